@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class DecorateClose : MonoBehaviour
+{
+
+	// Use this for initialization
+	void Start ()
+	{
+		// Decorations are hidden on levels whose animation type is Normal; with no level manager
+		// they stay visible.
+		LevelManager m_LevelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		if(m_LevelManager != null)
+		{
+			LevelData levelData = m_LevelManager.LevelData_0;
+			if(levelData.animType == LevelData.AnimType.Normal)
+			{
+				gameObject.SetActiveRecursively(false);
+			}
+		}
+	}
+}

@@ -1,0 +1,1 @@
+using UnityEngine;public class ExampleDragDropSurface:MonoBehaviour{public bool rotatePlacedObject=false;}

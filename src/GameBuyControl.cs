@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class GameBuyControl : MonoBehaviour
+{
+	private int inteval = 0;
+	
+	void EnterState (GameInUIManager.State state)
+	{	
+		switch(state)
+		{
+			case GameInUIManager.State.GameBuyState:
+			{
+				// intValue picks the item: 0 opens the drink purchase and any other value opens
+				// the battery purchase.
+				inteval = GameInUIManager.Instance.intValue;
+				// Options are disabled before the purchase dialog opens.
+				UITopMenu.Instance.SetEnableOptions(false);
+				if(inteval == 0)
+				{
+					UITopMenu.Instance.ClickGameInBuyDrink();
+				}
+				else
+				{
+					UITopMenu.Instance.ClickGameInBuyBattery();
+				}
+				break;
+			}
+			default:
+			{
+				break;
+			}
+		}
+	}
+
+   private void OnEnable()
+   {	
+		// Subscribes only when the manager exists, so enabling before it is created leaves this
+		// control unsubscribed.
+		if(GameInUIManager.hasInstance)
+		{	
+			GameInUIManager.Instance.EnterState+=EnterState;
+		}			
+	}
+
+	private void OnDisable()
+	{
+		if(GameInUIManager.hasInstance)
+		{
+			GameInUIManager.Instance.EnterState-=EnterState;
+		}
+	}
+	// Update is called once per frame
+	void Update ()
+	{
+	}
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Pause menu: shows the level objectives and handles exit, retry and resume.
+/// </summary>
+public class GameInPauseControl : MonoBehaviour
+{
+    public UILabel ObjectLabel;
+    public UIButton uiretryButton;
+    private float retryTime = -1f;
+
+    public GameInPauseControl()
+    {
+    }
+
+    public void GameInPauseExit()
+    {
+        Debug.Log("+++ pause exit");
+        Adunion4Unity.Instance.ShowVideoAd("16");
+        // Counted the same way on exit and on retry.
+        PlayerDataManager.int_19++;
+        // Restores normal time before leaving, since pause may have stopped it.
+        Time.timeScale = 1f;
+        SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+    }
+
+    public void ClicRetry()
+    {
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        // The first call with true only checks for enough energy; the call with false further down
+        // spends it.
+        if (PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, true))
+        {
+            PlayerDataManager.int_19++;
+            // The level reloads one real second later through Update; realtime is used because
+            // timeScale may be zero while paused.
+            this.retryTime = Time.realtimeSinceStartup + 1f;
+            // The button is greyed out on the next frame so a second tap can't spend energy twice.
+            base.StartCoroutine(this.NextFrame());
+            SingletonUnity<GameInUIManager>.Prop_0.SetClickEnable();
+            PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, false);
+            SingletonDontDestoryUnity<GameManger>.Prop_0.SetGameStateNone();
+            SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+            return;
+        }
+        // Not enough energy: opens the energy purchase dialog instead.
+        SingletonUnity<UITopMenu>.Prop_0.ClickBuyEnergy();
+        string text2 = PlayerDataManager.GetPlayerLevel().ToString();
+        SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_21, text2);
+    }
+
+    private IEnumerator NextFrame()
+    {
+        yield return null;
+        this.uiretryButton.enabled = (false);
+        this.uiretryButton.GetComponent<UISprite>().Color_0 = new Color(0.5f, 0.5f, 0.5f, 0.2f);
+    }
+
+    public void RetryGame()
+    {
+        Time.timeScale = 1f;
+        SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        string levelName = levelManager.LevelData_0.ScenceName;                
+        // Stores the level to load, then goes through the "Empty" scene so the old level is
+        // unloaded first.
+        SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = levelName;
+        SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_0, "level_pause_retry", levelManager.LevelData_0.LevelName);
+        Application.LoadLevel("Empty");
+    }
+
+    public void ClickContineButton()
+    {
+        SingletonUnity<GameInUIManager>.Prop_0.ReturnPause();
+        SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+    }
+
+    private void ShowInfo()
+    {
+        LevelManager level_mgr = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        string ObjectLog = StringUtil.GetPlayingObjectInfoStr(level_mgr);
+        ObjectLabel.String_0 = ObjectLog;
+        SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0.SightReticle_0.SetVisual(false);
+    }
+
+    private void OnEnable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.action_0 += new Action<GameInUIManager.State>(this.EnterState);
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new Action<GameInUIManager.State>(this.EnterState);
+        }
+    }
+
+    private void Update()
+    {
+        // retryTime of -1 means no retry is pending; it is reset after firing so the reload runs
+        // only once.
+        if (0f < retryTime && retryTime <= Time.realtimeSinceStartup)
+        {
+            RetryGame();
+            retryTime = -1f;
+        }
+    }
+
+    private void EnterState(GameInUIManager.State state)
+    {
+        GameInUIManager.State a = state;
+        if (a != GameInUIManager.State.GamePauseState)
+        {
+        }
+        else
+        {
+            ShowInfo();
+            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            Debug.Log("+++ pause fullads");
+            // A full-screen ad is requested each time the game enters pause.
+            Adunion4Unity.Instance.ShowFullScreenAd("10");
+            SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(1);
+        }
+    }
+}

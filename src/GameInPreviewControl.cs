@@ -1,0 +1,129 @@
+using UnityEngine;
+
+/// <summary>
+/// Level intro screen: shows objectives and reward, runs the showcase camera, and starts the level
+/// on a tap.
+/// </summary>
+public class GameInPreviewControl : MonoBehaviour
+{
+    public UILabel RewardUILabel;
+    public UILabel ObjectShowLabel;
+    public GameObject UIPreviewButton;
+    public GameObject UICar;
+    public GameObject UIMen;
+
+    public GameInPreviewControl()
+    {
+    }
+
+    private void Awake()
+    {
+        // Runs in Awake so the player exists before Start uses the level data.
+        SingletonDontDestoryUnity<GameManger>.Prop_0.CreaterPlayer();
+    }
+
+    private void Start()
+    {
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        // Turn levels skip the preview and start at once; the others hide whichever figure doesn't
+        // fit the mode.
+        if (levelManager.LevelData_0.animType != LevelData.AnimType.Turn)
+        {
+            // Motion hunt and motion wave modes keep the car and hide the men; every other mode
+            // hides the car.
+            if (levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
+            {
+                UICar.SetActiveRecursively(false);
+            }    
+            else
+            {
+                UIMen.SetActiveRecursively(false);
+            }
+            
+            StartCaseCamera();
+            ShowObjectInfo();
+            CheckGameHelper();
+        }
+        else
+        {
+            SingletonDontDestoryUnity<GameManger>.Prop_0.StartLevel();
+        }
+		string levelName = levelManager.LevelData_0.LevelName;
+		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_0, "level_enter", levelName);
+    }
+
+    private void CheckGameHelper()
+    {
+        Debug.Log("+++ test 111");
+        if(SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        {
+            // While the truck tutorial runs, taps are handled by the tutorial rather than by
+            // Update.
+            SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE, false);
+        } else {
+            SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(1);
+        }
+    }
+
+    private void OnEnable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+        }
+    }
+
+    private void EnterState(GameInUIManager.State state)
+    {
+        GameInUIManager.State a = state;
+        if (a == GameInUIManager.State.GameLoseState)
+        {
+        }
+    }
+
+    private void Update()
+    {
+        // Any touch or left click starts the level, except during the truck tutorial.
+        if(!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        {
+            // Touches are counted every frame they are held, so ClickStart may run on more than
+            // one frame.
+            if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
+            {
+                ClickStart();
+            }
+        }
+    }
+
+    public void ClickStart()
+    {
+        if(SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        {
+            SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+        }
+        SingletonDontDestoryUnity<GameManger>.Prop_0.StartLevel();
+        SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+    }
+
+    public void StartCaseCamera()
+    {
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        playerCamera.StartShowCase();
+    }
+
+    public void ShowObjectInfo()
+    {
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        ObjectShowLabel.String_0 = StringUtil.GetObjectInfoStr(levelManager);
+        RewardUILabel.String_0 = levelManager.LevelData_0.bounsValue.ToString();
+    }
+}

@@ -1,0 +1,1098 @@
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+public class GameInUIControl : MonoBehaviour
+{
+	private float isLeftGoButtonPress;
+
+	private float isRightGoButtonPress;
+
+	private Vector2 mouseAxis;
+
+	private Vector3 inputValue;
+
+	public GameObject ScopeSight;
+
+	public GameObject LeftGoGameObject;
+
+	public GameObject RightGoGameObject;
+
+	public GameObject ShotButtonGameObject;
+
+	public GameObject SightButtonGameObject;
+
+	public GameObject BulletInfoGameObject;
+
+	public GameObject ShotButtonBgGameObject;
+
+	public GameObject UIPauseGameObject;
+
+	public GameObject UILoadGameObject;
+
+	public GameObject UIDrinkGameObject;
+
+	public GameObject UIInfraredGameObject;
+
+	public GameObject UIBatteryGameObject;
+
+	public Transform UIDrinkBgTrans;
+
+	public UISprite InfraredIconTips;
+
+	public UISprite InfraredBkTips;
+
+	private UIButton LeftButton;
+
+	private UIButton RightButton;
+
+	private UIButton Button_Short;
+
+	private UIButton Button_Sight;
+
+	public UIButton GrenadeButton;
+
+	public UIButton NightVisionButton;
+
+	private Player player;
+
+	public UILabel UIMaxBulletLabel;
+
+	public UILabel UICurrentBulletLabel;
+
+	public UILabel UILabelshowObjectData;
+
+	public UILabel UIDrinkLabel;
+
+	public GameObject UIDrinkInfo;
+
+	public TweenAlpha UIDrinkInfoAlpha;
+
+	public UILabel UIBatteryLabel;
+
+	public GameObject UIBatteryInfo;
+
+	public TweenAlpha UIBatteryInfoAlpha;
+
+	public ParticleSystem UIBatterySystem;
+
+	public UISlider InfraredSlider;
+
+	public UIButton UIDrinkButton;
+
+	public UIButton UIReloadButton;
+
+	public UIButton UIBatteryButton;
+
+	public UILabel UIGameProggressTime;
+
+	private float gameProgressTime;
+
+	private float lastStunDiffTime;
+
+	public UILabel ShowAnimaNameLabel;
+
+	private Animal lastShowAnimal;
+
+	private bool isBatteryState;
+
+	private bool isWaitUsingBattery;
+
+	private bool isBatteryMinState;
+
+	private bool isBackStunGrenadeTips;
+
+	private float lastShotButtonTime;
+
+	private bool isClickShot;
+
+	private int currentTouchNumber = -1;
+
+	private int currentLeftButtonID = -1;
+
+	private int currentRightButtonID = -1;
+
+	private int currentBulletNumber = -1;
+
+	private int currentObjectState = -1;
+
+	private StringBuilder showBatterStringBuilder = new StringBuilder(256);
+
+	private int currentDrinkNumber = -1;
+
+	private int currentBatteryNumber = -1;
+
+	private bool backObjectInfo = true;
+
+	private int currentHelpStep = -1;
+
+	/// <summary>
+	/// Caches the last shown count so the label is rewritten only when the count changes. An empty
+	/// stock shows "+" to invite a purchase.
+	/// </summary>
+	public void UpdateDrinkInfo()
+	{
+		if (currentDrinkNumber != PlayerDataManager.GetCurrentDrink())
+		{
+			currentDrinkNumber = PlayerDataManager.GetCurrentDrink();
+			if (currentDrinkNumber == 0)
+			{
+				UIDrinkLabel.String_0 = "+";
+			}
+			else
+			{
+				UIDrinkLabel.String_0 = currentDrinkNumber.ToString();
+			}
+		}
+	}
+
+	public void ShowObjectInfo()
+	{
+		LevelManager levelManager_ = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		// Rebuilds the goal text only when the level's progress value changes. Reaching 1 during
+		// the truck shot tutorial moves that tutorial on to its next step.
+		if (currentObjectState != levelManager_.Int32_0)
+		{
+			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager_);
+			currentObjectState = levelManager_.Int32_0;
+			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
+			{
+				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
+			}
+		}
+	}
+
+	public void FinishDrinkAnim()
+	{
+		UIDrinkInfo.SetActiveRecursively(false);
+	}
+
+	/// <summary>
+	/// The first use during the stun grenade tutorial undoes the pause set by StunGrenadeTips,
+	/// restoring timeScale to 1, and marks the tip as done before the grenade is used.
+	/// </summary>
+	public void ClickUseDrink()
+	{
+		if (PlayerDataManager.GetHelpUseEnergy() && SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE))
+		{
+			Time.timeScale = 1f;
+			SingletonUnity<GameHelperManager>.Prop_0.SetBkGameObject(false);
+			SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
+			SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = false;
+			UIPauseGameObject.SetActiveRecursively(true);
+			PlayerDataManager.SetHelpUseEnergy();
+		}
+		if (player.isCanUseProp())
+		{
+			// With no grenades left, the buy screen opens with int_0 set to 0. ClickUseBattery
+			// uses 1 for the same screen.
+			if (PlayerDataManager.UseCurrentDrink())
+			{
+				player.UseStunGrenade();
+				SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
+				Singleton<AchievementManager>.Prop_0.AddAchievementDrink();
+				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+				SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_14, lastPlayLevelData.LevelName);
+			}
+			else
+			{
+				SingletonUnity<GameInUIManager>.Prop_0.int_0 = 0;
+				SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameBuyState);
+			}
+		}
+	}
+
+	public void InfraredOnClick()
+	{
+		if (player.isCanUseProp())
+		{
+			if (SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared)
+			{
+				player.UseNightVision(false);
+				return;
+			}
+			player.UseNightVision(true);
+			if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL))
+			{
+				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1f, 0f, false);
+				SightButtonGameObject.SetActiveRecursively(true);
+				SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SightButtonGameObject, 14);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Both branches refresh the count, but only the closed state turns particle emission on. On
+	/// the lowest performance level the thermal and battery widgets are hidden, and backObjectInfo
+	/// is cleared so Update does not show them again.
+	/// </summary>
+	public void ShowBatteryInfo(bool isOpenBatteryTips)
+	{
+		if (isOpenBatteryTips)
+		{
+			UIBatteryInfo.SetActiveRecursively(true);
+			UIBatterySystem.enableEmission = false;
+			if (PlayerDataManager.GetCurrentBattery() > 0)
+			{
+				UIBatteryLabel.String_0 = PlayerDataManager.GetCurrentBattery().ToString();
+			}
+			else
+			{
+				UIBatteryLabel.String_0 = "+";
+			}
+		}
+		else
+		{
+			UIBatterySystem.enableEmission = true;
+			if (PlayerDataManager.GetCurrentBattery() > 0)
+			{
+				UIBatteryLabel.String_0 = PlayerDataManager.GetCurrentBattery().ToString();
+			}
+			else
+			{
+				UIBatteryLabel.String_0 = "+";
+			}
+		}
+		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() <= PerformanceManager.PerformanceLevel.none)
+		{
+			backObjectInfo = false;
+			NGUITools.SetActive(UIInfraredGameObject, false);
+			NGUITools.SetActive(UIBatteryGameObject, false);
+		}
+	}
+
+	public void UpdateBatteryInfo()
+	{
+		if (currentBatteryNumber != PlayerDataManager.GetCurrentBattery())
+		{
+			currentBatteryNumber = PlayerDataManager.GetCurrentBattery();
+			if (currentBatteryNumber > 0)
+			{
+				UIBatteryLabel.String_0 = currentBatteryNumber.ToString();
+			}
+			else
+			{
+				UIBatteryLabel.String_0 = "+";
+			}
+		}
+	}
+
+	public void ClickUseBattery()
+	{
+		if (!PlayerDataManager.UseCurrentBattery())
+		{
+			SingletonUnity<GameInUIManager>.Prop_0.int_0 = 1;
+			SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameBuyState);
+			return;
+		}
+		// Once a battery is spent, the button stays disabled and isWaitUsingBattery stays set.
+		// This keeps later calls to ShowBatteryInfo from reopening the tips panel.
+		UIBatteryInfoAlpha.enabled = true;
+		UIBatteryInfoAlpha.PlayForward();
+		player.Weapon_0.Sight_0.Boolean_2 = true;
+		isWaitUsingBattery = true;
+		ShowBatteryInfo(false);
+		UIBatteryButton.enabled = false;
+		Singleton<AchievementManager>.Prop_0.AddAchievementBattery();
+		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_12, lastPlayLevelData.LevelName);
+	}
+
+	public void FinishBatterAnim()
+	{
+		UIBatteryInfo.SetActiveRecursively(false);
+	}
+
+	/// <summary>
+	/// Sprites are swapped only on a change of state, so calling this every frame from
+	/// InfraredUpdate costs nothing in steady state.
+	/// </summary>
+	public void SetBatteryState(bool isElectrity)
+	{
+		if (isBatteryState != isElectrity)
+		{
+			if (!isElectrity)
+			{
+				InfraredIconTips.String_0 = "UI_Game_infrared_noelectricity_icon";
+				InfraredBkTips.String_0 = "UI_Game_infrared_noelectricity";
+			}
+			else
+			{
+				InfraredIconTips.String_0 = "UI_Game_infrared_electricity_icon";
+				InfraredBkTips.String_0 = "UI_Game_infrared_electricity_1";
+			}
+			isBatteryState = isElectrity;
+		}
+	}
+
+	public void IsNeedCloseLeftButtonTips()
+	{
+	}
+
+	/// <summary>
+	/// Each call toggles the button. The pressing touch id is stored on press and cleared on
+	/// release, so the walk input acts like a held button driven by press and release events.
+	/// </summary>
+	public void ClickLeftGoButton()
+	{
+		if (isLeftGoButtonPress == 0f)
+		{
+			isLeftGoButtonPress = 1f;
+			currentLeftButtonID = UICamera.int_0;
+		}
+		else
+		{
+			isLeftGoButtonPress = 0f;
+			currentLeftButtonID = -1;
+		}
+	}
+
+	public void ClickRightGoButton()
+	{
+		if (isRightGoButtonPress == 0f)
+		{
+			isRightGoButtonPress = 1f;
+			currentRightButtonID = UICamera.int_0;
+		}
+		else
+		{
+			isRightGoButtonPress = 0f;
+			currentRightButtonID = -1;
+		}
+	}
+
+	public void ClickSightButton()
+	{
+		if (!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
+		{
+			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+			if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
+			{
+				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0f, false);
+			}
+		}
+	}
+
+	public void ClickLoadButton()
+	{
+		SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+	}
+
+	/// <summary>
+	/// Alternates on each call, so press fires one shot and release clears the flag. While the flag
+	/// is set, UpdateShotButton keeps firing automatic weapons every frame.
+	/// </summary>
+	public void ClickShotButton()
+	{
+		if (!isClickShot)
+		{
+			if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE) || SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
+			{
+				SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+				SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
+			}
+			isClickShot = true;
+			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+		}
+		else
+		{
+			isClickShot = false;
+		}
+	}
+
+	/// <summary>
+	/// Counts whole minutes by repeated subtraction and leaves the leftover seconds in the ref
+	/// argument, so 135 returns 2 and leaves 15. It returns 0 for any input under 60, including
+	/// negatives.
+	/// </summary>
+	private int SecondToMinute(ref int seconds)
+	{
+		int result = 0;
+		while (seconds >= 60)
+		{
+			result++;
+			seconds -= 60;
+		}
+		return result;
+	}
+
+	private void UpdateGameProgress()
+	{
+		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		showBatterStringBuilder.Length = 0;
+		float time2 = lm.Single_0;
+		int second = Mathf.FloorToInt(time2);
+		// The fraction of a second is shown in hundredths and truncated, not rounded. For example
+		// 83.456 gives second 83 and millisecond 45, then 1 minute and 23 seconds, shown as
+		// "01:23.45".
+		int millisecond = Mathf.FloorToInt((time2 - (float)second) * 100f);
+		int minute = second / 60;
+		second -= minute * 60;
+		showBatterStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
+		string timeText = showBatterStringBuilder.ToString();
+		if (UIGameProggressTime.String_0 != timeText)
+		{
+			UIGameProggressTime.String_0 = timeText;
+		}
+		// Plays a tick once per real second during the last five seconds. When the display reaches
+		// zero, the time stamp is set to float.MaxValue so that Time.time minus it can never reach
+		// 1 again, and the tick stops for good.
+		if (minute <= 0 && second <= 5 && Time.time - lastStunDiffTime >= 1f)
+		{
+			lastStunDiffTime = Time.time;
+			SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_7);
+			if (second <= 0)
+			{
+				lastStunDiffTime = float.MaxValue;
+			}
+		}
+		// This is a one-shot: the flag is set only by the tutorial branch of SetGameHelper and is
+		// cleared here, so the stun grenade tip is scheduled at most once per entry into play.
+		// Both performance branches use the same 2.5 second delay.
+		if (lm.Single_1 >= 1f && isBackStunGrenadeTips)
+		{
+			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+			if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.none)
+			{
+				Invoke("StunGrenadeTips", 2.5f);
+			}
+			else
+			{
+				Invoke("StunGrenadeTips", 2.5f);
+			}
+			isBackStunGrenadeTips = false;
+		}
+	}
+
+	private void UpdateShotButton()
+	{
+		if (isClickShot && player.Weapon_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto)
+		{
+			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+		}
+	}
+
+	private void ShowBulletInfo()
+	{
+		if (currentBulletNumber != player.Weapon_0.Int32_2)
+		{
+			currentBulletNumber = player.Weapon_0.Int32_2;
+			UIMaxBulletLabel.String_0 = player.Weapon_0.Int32_1.ToString();
+			UICurrentBulletLabel.String_0 = player.Weapon_0.Int32_2.ToString();
+		}
+	}
+
+	/// <summary>
+	/// Subscription depends on the manager existing, and the same check guards removal, so enable
+	/// and disable stay paired.
+	/// </summary>
+	private void OnEnable()
+	{
+		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		{
+			SingletonUnity<GameInUIManager>.Prop_0.action_0 += EnterState;
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		{
+			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= EnterState;
+		}
+	}
+
+	private void Awake()
+	{
+		Button_Short = ShotButtonGameObject.GetComponent<UIButton>();
+		LeftButton = LeftGoGameObject.GetComponent<UIButton>();
+		RightButton = RightGoGameObject.GetComponent<UIButton>();
+		Button_Sight = SightButtonGameObject.GetComponent<UIButton>();
+		SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
+	}
+
+	public void ClickPauseButton()
+	{
+		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePauseState);
+	}
+
+	private void Start()
+	{
+		player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+		player.GameObject_0 = ScopeSight;
+	}
+
+	/// <summary>
+	/// Returns the point on segment p1-p2 nearest to p3, clamped to the endpoints. p1 and p2 must
+	/// differ, or the division is by zero.
+	/// </summary>
+	private Vector3 GetNearPoint(Vector3 p1, Vector3 p2, Vector3 p3)
+	{
+		Vector3 p1p2 = p2 - p1;
+		float t = Vector3.Dot(p3 - p1, p1p2);
+		float distance = Vector3.Dot(p1p2, p1p2);
+		float p = t / distance;
+		if (p <= 0f)
+		{
+			return p1;
+		}
+		if (p >= 1f)
+		{
+			return p2;
+		}
+		return p1 + p * p1p2;
+	}
+
+	/// <summary>
+	/// Picks the animal whose Vector3_2 lies closest to the centre-screen ray, limited to 1000
+	/// units, and only within that animal's own Single_8 radius. All comparisons are squared
+	/// distances, so no square roots are taken. It returns null when nothing qualifies or when
+	/// Boolean_4 is false.
+	/// </summary>
+	private Animal GetNearAnimal()
+	{
+		if (!player.Boolean_4)
+		{
+			InSightChange();
+			return null;
+		}
+		Camera camera = null;
+		camera = SingletonUnity<PlayerCamera>.Prop_0.GetComponent<Camera>();
+		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Vector3 rayPoint1 = ray.origin;
+		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
+		List<Animal> animals = ListedUnity<Animal>.List_0;
+		float diffDis2 = float.MaxValue;
+		Animal temp = null;
+		for (int i = 0; i < animals.Count; i++)
+		{
+			Animal animal = animals[i];
+			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
+			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
+			if (currentDis2 < diffDis2 && currentDis2 < animal.Single_8 * animal.Single_8)
+			{
+				diffDis2 = currentDis2;
+				temp = animals[i];
+			}
+		}
+		return temp;
+	}
+
+	/// <summary>
+	/// Reports whether any animal falls inside a cone around the centre ray. The allowed radius
+	/// grows with distance, equal to the distance times tan of the reticle angle Single_3. It stops
+	/// at the first match rather than the nearest one, which is enough for a yes/no answer.
+	/// </summary>
+	private void InSightChange()
+	{
+		if (!player.Boolean_5)
+		{
+			return;
+		}
+		PlayerCamera pc = SingletonUnity<PlayerCamera>.Prop_0;
+		if (pc.IsDoingLastShow())
+		{
+			player.Weapon_0.SightReticle_0.Single_0 = 0f;
+			return;
+		}
+		Camera camera = null;
+		camera = pc.GetComponent<Camera>();
+		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Vector3 rayPoint1 = ray.origin;
+		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
+		List<Animal> animals = ListedUnity<Animal>.List_0;
+		float diffDis2 = float.MaxValue;
+		Animal temp = null;
+		for (int i = 0; i < animals.Count; i++)
+		{
+			Animal animal = animals[i];
+			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
+			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
+			// Despite the name, this holds a radius, not a squared value. It is squared in the
+			// test that follows.
+			float currentRadius2 = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
+			if (currentDis2 < diffDis2 && currentDis2 < currentRadius2 * currentRadius2)
+			{
+				temp = animals[i];
+				break;
+			}
+		}
+		player.Weapon_0.SightReticle_0.TargetInSight(temp != null);
+	}
+
+	private void ShowAnimaName()
+	{
+		Animal nearAnimal = GetNearAnimal();
+		if (nearAnimal != lastShowAnimal)
+		{
+			lastShowAnimal = nearAnimal;
+			if (ShowAnimaNameLabel != null)
+			{
+				if (nearAnimal != null)
+				{
+					ShowAnimaNameLabel.String_0 = nearAnimal.AnimalData_0.GetDisplayName(1);
+				}
+				else
+				{
+					ShowAnimaNameLabel.String_0 = string.Empty;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Play state resets the per-session UI caches and the tutorial flags before SetGameHelper
+	/// runs. SetGameHelper may then clear backObjectInfo and isBackStunGrenadeTips again.
+	/// </summary>
+	private void EnterState(GameInUIManager.State newState)
+	{
+		GameInUIManager.State state = newState;
+		if (state != GameInUIManager.State.GamePlayState)
+		{
+			return;
+		}
+		backObjectInfo = true;
+		currentHelpStep = -1;
+		isBackStunGrenadeTips = false;
+		UpdateDrinkInfo();
+		ShowBatteryInfo(!isWaitUsingBattery);
+		ShowObjectInfo();
+		mouseAxis = Vector2.zero;
+		lastShowAnimal = null;
+		SetGameHelper();
+	}
+
+	private void SetGameHelper()
+	{
+		if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+		{
+			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2f, 0f, false);
+			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+			backObjectInfo = false;
+			UIInfraredGameObject.SetActiveRecursively(false);
+			UIBatteryGameObject.SetActiveRecursively(false);
+			SightButtonGameObject.SetActiveRecursively(false);
+			ShotButtonGameObject.SetActiveRecursively(false);
+			ShotButtonBgGameObject.SetActiveRecursively(false);
+			UIPauseGameObject.SetActiveRecursively(false);
+			UIDrinkGameObject.SetActiveRecursively(false);
+			UILoadGameObject.SetActiveRecursively(false);
+			BulletInfoGameObject.SetActiveRecursively(false);
+		}
+		else if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+		{
+			backObjectInfo = false;
+			UIInfraredGameObject.SetActiveRecursively(false);
+			UIBatteryGameObject.SetActiveRecursively(false);
+			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+			ShotButtonGameObject.SetActiveRecursively(false);
+			ShotButtonBgGameObject.SetActiveRecursively(false);
+			UIPauseGameObject.SetActiveRecursively(false);
+			UIDrinkGameObject.SetActiveRecursively(false);
+			UILoadGameObject.SetActiveRecursively(false);
+			BulletInfoGameObject.SetActiveRecursively(false);
+			SingletonUnity<GameHelperManager>.Prop_0.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
+		}
+		else if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+		{
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+			LevelData ld = lm.LevelData_0;
+			// The branches below are exclusive and are ordered by tutorial priority: the thermal
+			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
+			// hides the widgets its tutorial will reveal later.
+			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.int_23 && Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0)
+			{
+				PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE, 0);
+			}
+			if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.int_23 && Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0)
+			{
+				SightButtonGameObject.SetActiveRecursively(false);
+				UIInfraredGameObject.SetActiveRecursively(false);
+				UIBatteryGameObject.SetActiveRecursively(false);
+				UIPauseGameObject.SetActiveRecursively(false);
+				ShotButtonGameObject.SetActiveRecursively(false);
+				ShotButtonBgGameObject.SetActiveRecursively(false);
+				UILoadGameObject.SetActiveRecursively(false);
+				BulletInfoGameObject.SetActiveRecursively(false);
+				UIDrinkGameObject.SetActiveRecursively(false);
+				SingletonUnity<GameHelperManager>.Prop_0.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+				SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+				SingletonUnity<GameHelperManager>.Prop_0.SetCallBack(ThermalGiveTips);
+				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
+			}
+			else if (PlayerDataManager.GetHelpUseEnergy() && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.int_24)
+			{
+				isBackStunGrenadeTips = true;
+				backObjectInfo = false;
+				UIInfraredGameObject.SetActiveRecursively(false);
+				UIBatteryGameObject.SetActiveRecursively(false);
+				UIPauseGameObject.SetActiveRecursively(false);
+				UIDrinkGameObject.SetActiveRecursively(false);
+			}
+			else if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
+			{
+				if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0 && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.int_23)
+				{
+					PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+				}
+				else
+				{
+					backObjectInfo = false;
+					UIInfraredGameObject.SetActiveRecursively(false);
+					UIBatteryGameObject.SetActiveRecursively(false);
+				}
+				if (PlayerDataManager.GetHelpUseEnergy())
+				{
+					UIDrinkGameObject.SetActiveRecursively(false);
+				}
+			}
+			else if (PlayerDataManager.GetHelpUseEnergy())
+			{
+				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.int_24)
+				{
+					PlayerDataManager.SetHelpUseEnergy();
+				}
+				else
+				{
+					UIDrinkGameObject.SetActiveRecursively(false);
+				}
+			}
+		}
+		else
+		{
+			LevelManager lm2 = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+			LevelData ld = lm2.LevelData_0;
+			if (PlayerDataManager.GetHelpUseEnergy())
+			{
+				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.int_24)
+				{
+					PlayerDataManager.SetHelpUseEnergy();
+				}
+				else
+				{
+					UIDrinkGameObject.SetActiveRecursively(false);
+				}
+			}
+		}
+		// Levels with a person target always disable the grenade button, whatever the tutorial
+		// state.
+		if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.animType == Animal.AnimalType.person)
+		{
+			UIDrinkButton.Boolean_0 = false;
+		}
+	}
+
+	private void StunGrenadeTips()
+	{
+		if (base.gameObject.active)
+		{
+			UIDrinkGameObject.SetActiveRecursively(true);
+			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE);
+			SingletonUnity<GameHelperManager>.Prop_0.AddPanel(UIDrinkGameObject, 14);
+			// Time stops so the player must respond to the tip. ClickUseDrink sets timeScale back
+			// to 1.
+			Time.timeScale = 0f;
+			backObjectInfo = true;
+		}
+	}
+
+	private void ThermalGiveTips(GameHelperManager.HELPINDEXSTATE state)
+	{
+		if (state == GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS)
+		{
+			UIInfraredGameObject.SetActiveRecursively(true);
+			player.Weapon_0.Sight_0.Boolean_2 = true;
+			SingletonUnity<GameHelperManager>.Prop_0.AddPanel(UIInfraredGameObject, 14);
+			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
+		}
+	}
+
+	private void SetTouchEvent()
+	{
+		if (Application.platform == RuntimePlatform.Android)
+		{
+			if (Input.touchCount > 0)
+			{
+				bool valid = false;
+				Touch[] touches = Input.touches;
+				for (int i = 0; i < Input.touchCount; i++)
+				{
+					// Touches that NGUI has claimed for a widget are skipped, so pressing a button
+					// never steers the camera.
+					if (UICamera.UseTouch(touches[i].fingerId))
+					{
+						continue;
+					}
+					// Only one finger aims at a time. The first free finger to begin becomes the
+					// tracked one, and later fingers are ignored until it ends.
+					if (currentTouchNumber == -1 && touches[i].phase == TouchPhase.Began)
+					{
+						valid = true;
+						currentTouchNumber = touches[i].fingerId;
+						mouseAxis = touches[i].position;
+					}
+					else if (currentTouchNumber == touches[i].fingerId)
+					{
+						valid = true;
+						inputValue = touches[i].position - mouseAxis;
+						mouseAxis = touches[i].position;
+						// Throws away a jump larger than 9000 pixels per second while the game
+						// runs at normal speed, for example more than 150 px in a 1/60 s frame.
+						// This keeps a finger that lands far from the last point from snapping the
+						// view. When the game is paused or slowed below 0.5, the check is skipped.
+						if (Time.timeScale > 0.5f && inputValue.magnitude > 9000f * Time.deltaTime)
+						{
+							inputValue = Vector3.zero;
+						}
+						SingletonUnity<PlayerCamera>.Prop_0.OnTouchInput(inputValue);
+						// The look tutorial moves on only after a real drag, with a movement over
+						// 10 px in one frame, because the squared magnitude must exceed 100.
+						if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
+						{
+							SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+							ShotButtonGameObject.SetActiveRecursively(true);
+							BulletInfoGameObject.SetActiveRecursively(true);
+							ShotButtonBgGameObject.SetActiveRecursively(true);
+						}
+						if (touches[i].phase == TouchPhase.Ended || touches[i].phase == TouchPhase.Canceled)
+						{
+							currentTouchNumber = -1;
+							mouseAxis = Vector2.zero;
+						}
+					}
+				}
+				// If the tracked finger is no longer among the uncaptured touches, tracking is
+				// reset. Without this, a lost finger id would block all new aiming touches.
+				if (!valid)
+				{
+					currentTouchNumber = -1;
+					mouseAxis = Vector2.zero;
+				}
+			}
+			else
+			{
+				currentTouchNumber = -1;
+				mouseAxis = Vector2.zero;
+			}
+		}
+		else
+		{
+			if (Input.GetMouseButton(0))
+			{
+				// The bottom 20% of the screen is left for the buttons and never rotates the
+				// camera with the mouse.
+				if (Input.mousePosition.y > (float)Screen.height * 0.2f)
+				{
+					// A value of zero means "no drag in progress", so the first frame only records
+					// the position. The side effect is that a press exactly at the origin is
+					// treated as a new drag start.
+					if (mouseAxis == Vector2.zero)
+					{
+						mouseAxis = Input.mousePosition;
+					}
+					else
+					{
+						inputValue = (Vector2)Input.mousePosition - mouseAxis;
+						mouseAxis = Input.mousePosition;
+						SingletonUnity<PlayerCamera>.Prop_0.OnTouchInput(inputValue);
+						if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
+						{
+							SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+							ShotButtonGameObject.SetActiveRecursively(true);
+							BulletInfoGameObject.SetActiveRecursively(true);
+							ShotButtonBgGameObject.SetActiveRecursively(true);
+						}
+					}
+				}
+			}
+			if (Input.GetMouseButtonUp(0))
+			{
+				mouseAxis = Vector2.zero;
+			}
+			if (Input.GetKeyDown(KeyCode.A))
+			{
+				ClickShotButton();
+			}
+		}
+	}
+
+	private void InfraredUpdate()
+	{
+		Sight sight = player.Weapon_0.Sight_0;
+		if (sight != null)
+		{
+			if (sight.Boolean_3 || sight.Boolean_2)
+			{
+				InfraredSlider.Single_0 = 1f - sight.Single_4;
+				// When the charge drops to 35% or lower, the battery tip is shown once. The scope
+				// is closed first so the tip's button can be reached.
+				if (sight.Single_4 <= 0.35f && PlayerDataManager.GetHelpUseBattery())
+				{
+					if (player.Weapon_0.Boolean_0)
+					{
+						player.SightToIdle(-1f);
+					}
+					SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
+					PlayerDataManager.SetHelpUseBattery();
+				}
+				SetBatteryState(sight.Single_4 > 0f);
+			}
+			else
+			{
+				InfraredSlider.Single_0 = 1f - sight.Single_4;
+				if (sight.Boolean_1)
+				{
+					SetBatteryState(sight.Single_4 > 0f);
+				}
+			}
+		}
+	}
+
+	private void Update()
+	{
+		if (SingletonUnity<PlayerCamera>.Boolean_0)
+		{
+			player.Int32_0 = 0;
+			// Walking happens only when exactly one of the two buttons is held. Holding both, or
+			// neither, leaves Int32_0 at 0.
+			if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 1f)
+			{
+				player.Int32_0 = 0;
+			}
+			else if (isLeftGoButtonPress == 0f && isRightGoButtonPress == 1f)
+			{
+				player.Int32_0 = 1;
+				player.SetTouchEvent(Player.TouchEvent.WalkOne);
+			}
+			else if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 0f)
+			{
+				player.Int32_0 = -1;
+				player.SetTouchEvent(Player.TouchEvent.WalkTwo);
+			}
+		}
+		UpdateDrinkInfo();
+		UpdateBatteryInfo();
+		ShowBulletInfo();
+		ShowObjectInfo();
+		UpdateShotButton();
+		SetTouchEvent();
+		UpdateGameProgress();
+		ShowAnimaName();
+		InfraredUpdate();
+		// Walk buttons exist only while neither Weapon_0.Boolean_0 nor Boolean_6 is set. Hiding a
+		// button also clears its pressed flag, so the player cannot keep walking with the button
+		// gone.
+		if (!player.Weapon_0.Boolean_0 && !player.Boolean_6)
+		{
+			if (!player.Weapon_0.Boolean_0 && backObjectInfo && !UIBatteryGameObject.active)
+			{
+				NGUITools.SetActive(UIBatteryGameObject, true);
+				NGUITools.SetActive(UIInfraredGameObject, true);
+				ShowBatteryInfo(!isWaitUsingBattery);
+			}
+			if (player.Boolean_7)
+			{
+				if (!LeftGoGameObject.active)
+				{
+					LeftGoGameObject.active = true;
+				}
+			}
+			else
+			{
+				if (LeftGoGameObject.active)
+				{
+					LeftGoGameObject.active = false;
+				}
+				isLeftGoButtonPress = 0f;
+			}
+			if (player.Boolean_8)
+			{
+				if (!RightGoGameObject.active)
+				{
+					RightGoGameObject.active = true;
+				}
+			}
+			else
+			{
+				if (RightGoGameObject.active)
+				{
+					RightGoGameObject.active = false;
+				}
+				isRightGoButtonPress = 0f;
+			}
+		}
+		else
+		{
+			if (LeftGoGameObject.active)
+			{
+				LeftGoGameObject.active = false;
+			}
+			if (RightGoGameObject.active)
+			{
+				RightGoGameObject.active = false;
+			}
+			isRightGoButtonPress = 0f;
+			isLeftGoButtonPress = 0f;
+			if (player.Weapon_0.Boolean_0 && backObjectInfo)
+			{
+				if (UIBatteryGameObject.active)
+				{
+					NGUITools.SetActive(UIBatteryGameObject, false);
+					NGUITools.SetActive(UIInfraredGameObject, false);
+				}
+			}
+			else if (!player.Weapon_0.Boolean_0 && backObjectInfo && !UIBatteryGameObject.active)
+			{
+				NGUITools.SetActive(UIBatteryGameObject, true);
+				NGUITools.SetActive(UIInfraredGameObject, true);
+				ShowBatteryInfo(!isWaitUsingBattery);
+			}
+		}
+		// Shoot, scope and reload are enabled only when the weapon state is none of 2, 3, 6, 8, 9
+		// or 10, state 7 is allowed only while Boolean_6 is set, Boolean_3 is false and the camera
+		// reports Boolean_1.
+		if (player.Weapon_0.Int32_0 != 2 && player.Weapon_0.Int32_0 != 3 && player.Weapon_0.Int32_0 != 8 && player.Weapon_0.Int32_0 != 9 && player.Weapon_0.Int32_0 != 10 && player.Weapon_0.Int32_0 != 6 && (player.Weapon_0.Int32_0 != 7 || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Prop_0.Boolean_1)
+		{
+			if (!Button_Short.Boolean_0)
+			{
+				Button_Short.Boolean_0 = true;
+			}
+			if (!Button_Sight.Boolean_0)
+			{
+				Button_Sight.Boolean_0 = true;
+			}
+			if (!UIReloadButton.Boolean_0)
+			{
+				UIReloadButton.Boolean_0 = true;
+			}
+			player.Weapon_0.SightReticle_0.SetVisual(true);
+		}
+		else
+		{
+			// In state 2 the shoot button is turned off only for external-magazine weapons. Any
+			// other weapon keeps whatever enabled state it already had.
+			if (player.Weapon_0.Int32_0 == 2)
+			{
+				if (player.Weapon_0.MagazineType_0 == WeaponData.MagazineType.External && Button_Short.Boolean_0)
+				{
+					Button_Short.Boolean_0 = false;
+				}
+			}
+			else if (Button_Short.Boolean_0)
+			{
+				Button_Short.Boolean_0 = false;
+			}
+			if (Button_Sight.Boolean_0)
+			{
+				Button_Sight.Boolean_0 = false;
+			}
+			if (UIReloadButton.Boolean_0)
+			{
+				UIReloadButton.Boolean_0 = false;
+			}
+			player.Weapon_0.SightReticle_0.SetVisual(false);
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+/// <summary>
+/// Reacts to the pre-over state by disabling options and opening the pre-over dialog on the top
+/// menu.
+/// </summary>
+public class GamePreOverControl : MonoBehaviour
+{
+    int m_iCD = 0;
+    private void EnterState(GameInUIManager.State state)
+    {
+        switch (state)
+        {
+            case GameInUIManager.State.GamePreOverState:
+                SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+                SingletonUnity<UITopMenu>.Prop_0.ClikcPreOverDialog();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Subscribes only while the manager singleton exists; this must stay paired with the
+    /// unsubscribe in OnDisable to avoid double calls.
+    /// </summary>
+    void OnEnable()
+    {
+
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.OnGameInUIManagerEnterState += EnterState;
+        }
+    }
+
+    void OnDisable()
+    {
+        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        {
+            SingletonUnity<GameInUIManager>.Prop_0.OnGameInUIManagerEnterState -= EnterState;
+        }
+    }
+
+}

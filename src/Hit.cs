@@ -1,0 +1,116 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Hit reaction: animals that attack the player turn to face it then wait before attacking; others
+/// play a hit clip and flee.
+/// </summary>
+public class Hit : FSMState<Animal> {
+	private Quaternion startRotation = Quaternion.identity;
+
+	private Quaternion targetRotation = Quaternion.identity;
+
+	private bool isTurning = false;
+
+	private float turnTimer;
+
+	private float turnDuration;
+
+	private int turnPhase = 0;
+
+	private float waitTimer;
+
+	public Hit(Animal animal_0) {
+		base.Prop_0 = animal_0;
+	}
+
+	public override void Enter(int int_1) {
+		this.turnPhase = 0;
+		if(base.Prop_0.AttackPlayer) {
+			this.isTurning = true;
+			this.startRotation = base.Prop_0.transform.rotation;
+			Vector3 toPlayer = PlayerCamera.Prop_0.transform.position - base.Prop_0.Vector3_1;
+			this.targetRotation = Quaternion.LookRotation(toPlayer, Vector3.up);
+
+			float angle = Quaternion.Angle(this.startRotation, this.targetRotation);
+			// Turn takes one second per 180 degrees, at least 0.5 s; e.g. 90 degrees gives 0.5 s,
+			// 135 gives 0.75 s.
+			float turnTime = Mathf.Max(angle / 180f, 0.5f);
+			if(Vector3.Cross(base.Prop_0.transform.forward, toPlayer).y < 0f) {
+				base.Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+			} else {
+				base.Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+			}
+
+			float animLength = base.Prop_0.GetAnimLength();
+			// Scales the clip so it finishes exactly when the turn ends.
+			float animSpeed = animLength / turnTime;
+			base.Prop_0.SetPlayAnimSpeed(animSpeed);
+			this.turnTimer = 0;
+			this.turnDuration = turnTime;
+		} else {
+			if(base.Prop_0.Boolean_0) {
+				base.Prop_0.PlayAnim(AnimationType.HitToWound);
+			} else {
+				base.Prop_0.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
+			}
+
+			this.isTurning = false;
+		}
+	}
+
+	/// <summary>
+	/// Only one animal attacks at a time; returns false while any listed animal has Boolean_3 set.
+	/// </summary>
+	public bool IsStartAttacking() {
+		List<Animal> list = ListedUnity<Animal>.List_0;
+		for(int i = 0; i < list.Count; i++) {
+			if(list[i].Boolean_3) {
+				return false;
+			}
+		}
+
+		return true;
+	}
+
+	public override void Notify(int int_1, params object[] object_0) {
+		if(int_1 == 2) {
+			this.SetState(10);
+		}
+	}
+
+	public override void Update() {
+		if(this.isTurning) {
+			if(this.turnPhase == 0) {
+				this.turnTimer += Time.deltaTime;
+				if(this.turnTimer >= this.turnDuration) {
+					base.Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
+					this.waitTimer = base.Prop_0.GetAnimLength() * 0.8f;
+					this.turnPhase = 1;
+				}
+			} else if(this.turnPhase == 1) {
+				this.waitTimer -= Time.deltaTime;
+				if(this.waitTimer <= 0f) {
+					if(this.IsStartAttacking()) {
+						this.SetState(6);
+					} else {
+						// Retries every 0.5 to 1 second until no other animal is attacking.
+						this.waitTimer = UnityEngine.Random.Range(0.5f, 1f);
+					}
+				}
+			}
+
+			// Turn timer stops at turnDuration, so this holds the target rotation during the wait
+			// phase.
+			base.Prop_0.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(this.turnTimer / this.turnDuration)));
+			base.Prop_0.UpdateGround();
+			return;
+		}
+
+		// Non-turning animals move to state 3 at 80 percent of the hit clip.
+		if(base.Prop_0.AnimationState_0.normalizedTime > 0.8f) {
+			SetState(3);
+		}
+	}
+
+}

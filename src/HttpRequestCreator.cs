@@ -1,0 +1,10 @@
+using System;
+using System.Net;
+
+public class HttpRequestCreator : IWebRequestCreate
+{
+    public WebRequest Create(Uri uri)
+    {
+        return new HttpWebRequest(uri);
+    }
+}

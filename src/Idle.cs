@@ -1,0 +1,148 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System;
+
+/// <summary>
+/// Idle state: plays random idle variants, starts walking when crowded or at random, and routes
+/// events to other states.
+/// </summary>
+public class Idle : FSMState<Animal> {
+
+	private float enterTime;
+
+	private bool isPlayingVariant = false;
+
+	public Idle(Animal animal_0) {
+		base.Prop_0 = animal_0;
+	}
+
+	public override void Enter(int int_0, params object[] object_0) {
+		AnimationState animation = base.Prop_0.PlayAnim((AnimationType)(int)object_0[0], WrapMode.ClampForever);
+		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
+		this.enterTime = Time.time;
+		base.Prop_0.Boolean_10 = false;
+		this.isPlayingVariant = false;
+	}
+
+	public override void Enter(int int_0) {
+		AnimationState animation = base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.ClampForever);
+		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
+		this.enterTime = Time.time;
+		base.Prop_0.Boolean_10 = false;
+		this.isPlayingVariant = false;
+        // Reseeds Unity's global random generator on every entry, which affects all other random
+        // calls.
+        UnityEngine.Random.seed = (int)System.DateTime.UtcNow.Ticks;
+	}
+
+	private void PlayAnim(AnimationType animationType) {
+		AnimationState animation = base.Prop_0.PlayAnim(animationType, WrapMode.ClampForever);
+		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
+		this.enterTime = Time.time;
+		base.Prop_0.Boolean_10 = false;
+	}
+
+	public override void Update() {
+		if(this.isNearWithOther()) {
+			// Overlapping with another animal forces walking so animals spread out.
+			this.SetState(1, new WalkNavigation(base.Prop_0));
+			return;
+		}
+
+		int range = 3;
+		// Walking is only possible when range is 4, i.e. for animals neither flagged Boolean_8 nor
+		// showcase.
+		if(!base.Prop_0.Boolean_8 && !base.Prop_0.isShowCaseAnimal) {
+			range = 4;
+		}
+
+		// While a variant plays, wait for it and then go back to Idle1 before choosing again.
+		if(this.isPlayingVariant) {
+			if(base.Prop_0.IsAnimDone()) {
+				this.PlayAnim(AnimationType.Idle1);
+				this.isPlayingVariant = false;
+			}
+
+			return;
+		}
+
+		// A new choice is rolled every frame but acted on only when the current clip has ended.
+		switch(UnityEngine.Random.Range(0, range)) {
+			case 0:
+				if(base.Prop_0.IsAnimDone()) {
+					this.PlayAnim(AnimationType.Idle2);
+					this.isPlayingVariant = true;
+				}
+
+				break;
+
+			case 1:
+				if(base.Prop_0.IsAnimDone()) {
+					this.PlayAnim(AnimationType.Idle3);
+					this.isPlayingVariant = true;
+				}
+
+				break;
+
+			case 2:
+				if(base.Prop_0.IsAnimDone()) {
+					this.PlayAnim(AnimationType.Idle4);
+					this.isPlayingVariant = true;
+				}
+
+				break;
+            case 3:
+				if(base.Prop_0.IsAnimDone()) {
+					this.SetState(1, new WalkNavigation(base.Prop_0));
+				}
+
+				break;
+		}
+	}
+
+	public override void Notify(int int_0, params object[] object_0) {
+		switch(int_0) {
+			case 0:
+				SetState(2);
+				return;
+			case 1:
+				SetState(4);
+				return;
+			case 2:
+				SetState(10);
+				return;
+			default:
+				return;
+		}
+	}
+
+	public override void Exit(int int_0) {
+	}
+
+	private bool isNearWithOther() {
+		int i = 0;
+		List<Animal> list;
+		// Checks only animals in the same group node when there is one, otherwise every listed
+		// animal.
+		if(base.Prop_0.Node_1 != null) {
+			list = base.Prop_0.Node_1.List_1;
+		} else {
+			list = ListedUnity<Animal>.List_0;
+		}
+
+		List<Animal> animals = list;
+		for(i = 0; i < animals.Count; i++) {
+			if(animals[i] != base.Prop_0) {
+				float sqrDistance = (animals[i].Vector3_1 - base.Prop_0.Vector3_1).sqrMagnitude;
+				// Too close means within 75 percent of the summed radii; compared squared to avoid
+				// a square root.
+				float minDistance = (animals[i].Single_8 + base.Prop_0.Single_8) * 0.75f;
+				if(sqrDistance < minDistance * minDistance) {
+					return true;
+				}
+			}
+		}
+
+		return false;
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Success dialog that plays the success sound and shows a title taken from its parameters.
+/// </summary>
+public class ImportTimeOkDialog : UiDialog 
+{
+	
+	public GameObject EffectObject;
+
+	// Use this for initialization
+	void Start () 
+    {
+		
+		// The effect is hidden on devices whose performance level is below Low.
+		if(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < PerFormanceLevel.Low)
+		{
+            EffectObject.SetActiveRecursively(false);
+		}
+		else
+		{
+		
+		}
+	}
+
+    public override void InitDialog(System.Action<object> action, System.Action<object> action1, params object[] p)
+    {
+        base.InitDialog(action, action1, p);
+        // The title comes from the second parameter, so callers must pass at least two values and
+        // the second must be a string.
+        LabelTitlel.String_0 = ((string)p[1]);
+        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.Succeed);
+
+    }
+
+	public override void ClickYes ()
+	{
+		base.ClickYes ();
+	}
+
+
+
+};

@@ -1,0 +1,38 @@
+using UnityEngine;
+
+	/// <summary>
+	/// 导航器。
+	/// </summary>
+	public interface Navigation
+	{
+		/// <summary>
+		/// 动物移动目标位置。
+		/// </summary>
+		Vector3 Vector3_0
+		{
+			// The position the animal is heading toward.
+			get;
+		}
+
+		/// <summary>
+		/// 动物移动“到达”的位置坐标。
+		/// </summary>
+		Vector3 Vector3_1
+		{
+			// The position counted as "arrived".
+			get;
+		}
+
+		/// <summary>
+		/// 节点。
+		/// </summary>
+		Node Node_0
+		{
+			get;
+		}
+
+		/// <summary>
+		/// 计算节点方向。
+		/// </summary>
+		VectorXZ CalculateDirection( Animal animal );
+	}

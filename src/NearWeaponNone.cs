@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Idle counter state with no behaviour of its own, entered as state 3 after a successful counter.
+/// </summary>
+public class NearWeaponNone : FSMState<NearWeapon>
+{
+    public NearWeaponNone(NearWeapon nearWeapon)
+    {
+        base.Prop_0 = nearWeapon;
+    }
+}

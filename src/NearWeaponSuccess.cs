@@ -1,0 +1,64 @@
+using UnityEngine;
+
+/// <summary>
+/// Successful counter: plays the animation, spawns blood once after a short delay, then hands
+/// control back to the player.
+/// </summary>
+public class NearWeaponSuccess : FSMState<NearWeapon>
+{
+    private float animLength;
+    private float bloodFxDelay;
+
+    public NearWeaponSuccess(NearWeapon nearWeapon)
+    {
+        base.Prop_0 = nearWeapon;
+    }
+
+    public override void Enter(int previousState)
+    {
+        // Blood appears 0.15 s into the animation.
+        this.bloodFxDelay = 0.15f;
+        this.animLength = base.Prop_0.animation["SuccessfulCounter"].length;
+        base.Prop_0.animation.Play("SuccessfulCounter");
+    }
+
+    public void PlayBloodFx()
+    {
+        // Blood is skipped entirely at the lowest performance level.
+        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceLevel.Low)
+        {
+            string str = "FX/AnimalBloodEffect";
+            GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(str);
+            if (gameObject != null)
+            {
+                gameObject.SetActiveRecursively(true);
+                // The pooled effect is returned after 1.5 s.
+                this.RecyleObject(1.5f, gameObject, str);
+            }
+        }
+    }
+
+    private void RecyleObject(float delay, GameObject target, string poolPath)
+    {
+        SingletonUnity<PoolManager>.Prop_0.Destory(target, poolPath, delay);
+    }
+
+    public override void Update()
+    {
+        if (!base.Prop_0.animation.isPlaying)
+        {
+            Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+            player.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ShowNearWeapon(false);
+            SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
+            base.SetState(3);
+        }
+        // After firing once the delay is set to float.MaxValue so the effect never repeats while
+        // the state stays active.
+        if ((this.bloodFxDelay -= Time.deltaTime) <= 0f)
+        {
+            this.PlayBloodFx();
+            this.bloodFxDelay = float.MaxValue;
+        }
+    }
+}

@@ -1,0 +1,135 @@
+using UnityEngine;
+
+/// <summary>
+/// Raises the scope into night-vision view; when the telescope animation ends it switches to state
+/// 6 with infrared on.
+/// </summary>
+public class NightVisionUse : FSMState<Weapon>
+{
+    private int stateParam;
+    private float backgroundShown;
+    private GameObject nightVisionObject;
+    private string unusedName;
+    private float elapsed;
+    private float zoomAmount;
+    private GameObject unusedObject;
+    private Transform childTransform;
+    /// <summary>
+    /// Fixed local pose of the sight, relative to the camera when the weapon has a child and
+    /// otherwise relative to the weapon's parent.
+    /// </summary>
+    private Vector3 sightPosition = new Vector3(0.2042827f, -0.08607483f, 0.5544221f);
+    private Vector3 sightEulerAngles = new Vector3(355.0652f, 359.8572f, 359.2187f);
+
+    public NightVisionUse(Weapon weapon)
+    {
+        base.Prop_0 = weapon;
+    }
+
+    private void AttachNightVision()
+    {
+        if (base.Prop_0.SightVisionObject == null)
+        {
+            base.Prop_0.InitSightUse();
+        }
+        this.nightVisionObject = base.Prop_0.SightVisionObject;
+        if (this.nightVisionObject != null)
+        {
+            this.nightVisionObject.SetActiveRecursively(true);
+            Transform transform = this.nightVisionObject.transform;
+            Transform nightVisionTransform = base.Prop_0.NightVisionTransform;
+            transform.parent = nightVisionTransform;
+            this.nightVisionObject.transform.localPosition = Vector3.zero;
+            this.nightVisionObject.transform.localEulerAngles = Vector3.zero;
+        }
+    }
+
+    public override void Enter(int previousState)
+    {
+        this.backgroundShown = 0f;
+        this.nightVisionObject = null;
+        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+    }
+
+    /// <summary>
+    /// args must hold an int state parameter, a float duration and a float zoom amount, in that
+    /// order; other types throw on unboxing.
+    /// </summary>
+    public override void Enter(int previousState, params object[] args)
+    {
+        this.backgroundShown = 0f;
+        this.stateParam = (int) args[0];
+        this.elapsed = 0f;
+        float duration = (float) args[1];
+        this.zoomAmount = (float) args[2];
+        this.nightVisionObject = null;
+        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+        float animLength = base.Prop_0.GetAnimLength();
+        float speed = -1f;
+        // The animation speed is scaled so it lasts exactly the given duration: a 1.2 s clip with
+        // a 0.6 s duration plays at speed 2. A zero duration gives an infinite speed.
+        speed = animLength / duration;
+        base.Prop_0.SetPlayAnimSpeed(speed);
+        this.ChangPosition();
+    }
+
+    public void ChangPosition()
+    {
+        if (base.Prop_0.isHasChild)
+        {
+            Transform transform = SingletonUnity<PlayerCamera>.Prop_0.transform;
+            // Reparents the first child to the camera; Exit restores it, so Exit must run before
+            // this weapon is reused.
+            this.childTransform = base.Prop_0.transform.GetChild(0);
+            this.childTransform.parent = transform;
+            this.childTransform.localPosition = this.sightPosition;
+            this.childTransform.localEulerAngles = this.sightEulerAngles;
+        }
+        else
+        {
+            base.Prop_0.transform.localPosition = this.sightPosition;
+            base.Prop_0.transform.localEulerAngles = this.sightEulerAngles;
+        }
+    }
+
+    public override void Update()
+    {
+        // After the animation, state 6 receives the same parameter and zoom, and the background
+        // overlay shown midway is hidden again.
+        if (base.Prop_0.IsAnimDone())
+        {
+            base.SetState(6, new object[] { this.stateParam, this.zoomAmount });
+            base.Prop_0.Sight_0.SightInfraredEnable(true);
+            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(false);
+            if (this.nightVisionObject != null)
+            {
+                this.nightVisionObject.SetActiveRecursively(false);
+            }
+        }
+        else if (this.nightVisionObject == null)
+        {
+            this.AttachNightVision();
+        }
+        else if (((base.Prop_0.AnimationState_0 != null) && (base.Prop_0.AnimationState_0.normalizedTime > 0.6f)) && (this.backgroundShown == 0f))
+        {
+            this.backgroundShown = 1f;
+            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(true);
+        }
+    }
+
+    public override void Exit(int nextState)
+    {
+        if (base.Prop_0.isHasChild)
+        {
+            // Puts the child back under the weapon at its stored original pose.
+            this.childTransform.parent = base.Prop_0.transform;
+            this.childTransform.transform.localPosition = base.Prop_0.orginal1;
+            this.childTransform.transform.localEulerAngles = base.Prop_0.orgianl2;
+            base.Prop_0.SetWeaponOriginPositionIdle();
+        }
+        if (this.nightVisionObject != null)
+        {
+            this.nightVisionObject.SetActiveRecursively(false);
+        }
+    }
+}

@@ -1,0 +1,1 @@
+using UnityEngine;public class ShaderQuality:MonoBehaviour{int mCurrent=600;void Update(){int current=(QualitySettings.GetQualityLevel()+1)*100;if(mCurrent!=current){mCurrent=current;Shader.globalMaximumLOD=mCurrent;}}}

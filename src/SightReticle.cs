@@ -1,0 +1,167 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Four-part crosshair whose spread jumps on recoil and settles back to minSpread at decaySpeed per
+/// second.
+/// </summary>
+public class SightReticle : MonoBehaviour
+{
+    private float spread;
+    private float minSpread;
+    private float maxSpread;
+    private float baseSpread;
+    private float decaySpeed;
+    private float angle;
+    public GameObject[] ReticleFour;
+    public UISprite[] ReticleSprite;
+    private bool visible = true;
+
+    public void ApplyRecoil(float recoil)
+    {
+        this.spread += recoil;
+        // Recoil never pushes the spread outside the min-max range.
+        this.spread = Mathf.Clamp(this.spread, this.minSpread, this.maxSpread);
+    }
+
+    public void CaluAngel()
+    {
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        // The angle of the minimum spread is measured between the screen centre ray and a ray
+        // offset by half the spread in pixels, e.g. 0.02 on a 1000 px screen gives a 10 px offset.
+        float num = this.minSpread * Screen.height;
+        float x = num / 2f;
+        Vector2 vector = new Vector2(x, 0f);
+        Vector2 offsetPoint = playerCamera.Vector2_0 + vector;
+        Vector3 direction = playerCamera.camera.ScreenPointToRay(offsetPoint).direction;
+        Vector3 centerDirection = playerCamera.camera.ScreenPointToRay(playerCamera.Vector2_0).direction;
+        // The dot product of two unit rays gives their angle in radians.
+        this.angle = Mathf.Acos(Vector3.Dot(direction, centerDirection));
+    }
+
+    public void InitReticle(float spreadA, float spreadB)
+    {
+        // The smaller value becomes both the base and the minimum, so the argument order doesn't
+        // matter; the spread starts at the second argument.
+        this.baseSpread = this.minSpread = Mathf.Min(spreadA, spreadB);
+        this.maxSpread = Mathf.Max(spreadA, spreadB);
+        this.spread = spreadB;
+        this.CaluAngel();
+    }
+
+    private void OnDestroy()
+    {
+        UnityEngine.Object.Destroy(base.gameObject);
+    }
+
+    private void UpdatePosition()
+    {
+        // The array order is left, right, up, down; ReticleFour must hold at least four entries.
+        this.ReticleFour[0].transform.position = new Vector3(-this.spread, 0f, 0f);
+        this.ReticleFour[1].transform.position = new Vector3(this.spread, 0f, 0f);
+        this.ReticleFour[2].transform.position = new Vector3(0f, this.spread, 0f);
+        this.ReticleFour[3].transform.position = new Vector3(0f, -this.spread, 0f);
+    }
+
+    private void Update()
+    {
+        // Movement is toward minSpread from either side and stops exactly at it, so the spread
+        // never overshoots.
+        if (this.spread > this.minSpread)
+        {
+            this.spread -= this.decaySpeed * Time.deltaTime;
+            if (this.spread < this.minSpread)
+            {
+                this.spread = this.minSpread;
+            }
+        }
+        else if (this.spread < this.minSpread)
+        {
+            this.spread += this.decaySpeed * Time.deltaTime;
+            if (this.spread > this.minSpread)
+            {
+                this.spread = this.minSpread;
+            }
+        }
+        this.UpdatePosition();
+    }
+
+    public Color Color_0
+    {
+        set
+        {
+            Color color = value;
+            // The current alpha is kept so only the colour changes.
+            color.a = this.ReticleSprite[0].Single_2;
+            this.ReticleSprite[0].Color_0 = color;
+            this.ReticleSprite[1].Color_0 = color;
+            this.ReticleSprite[2].Color_0 = color;
+            this.ReticleSprite[3].Color_0 = color;
+        }
+    }
+
+    public float Single_0
+    {
+        set
+        {
+            this.ReticleSprite[0].Single_2 = value;
+            this.ReticleSprite[1].Single_2 = value;
+            this.ReticleSprite[2].Single_2 = value;
+            this.ReticleSprite[3].Single_2 = value;
+        }
+    }
+
+    public float Single_1
+    {
+        get
+        {
+            return this.spread;
+        }
+    }
+
+    public float Single_2
+    {
+        get
+        {
+            return this.minSpread;
+        }
+    }
+
+    public float Single_3
+    {
+        get
+        {
+            return this.angle;
+        }
+    }
+
+    public void SetDeccSpeed(float speed)
+    {
+        this.decaySpeed = speed;
+    }
+
+    public void SetVisual(bool show)
+    {
+        if (show != base.gameObject.active)
+        {
+            base.gameObject.SetActiveRecursively(show);
+            this.visible = show;
+        }
+    }
+
+    public void TargetInSight(bool inSight)
+    {
+        if (inSight)
+        {
+            this.minSpread = this.baseSpread;
+            this.Color_0 = Color.red;
+        }
+        else
+        {
+            // With no target in sight the resting spread widens to 1.2x the base.
+            this.minSpread = this.baseSpread * 1.2f;
+            this.Color_0 = Color.white;
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Throws a stun grenade: takes a body and a ring from the pool, releases the body with physics
+/// 0.56 s into the animation, then moves to state 6.
+/// </summary>
+public class ThrowGrenade : FSMState<Weapon>
+{
+    private const string BodyPath = "WeaponBullets/stungrenade_body";
+    private const string RingPath = "WeaponBullets/stungrenade_ring";
+    private int stateParam;
+    private float throwTimer;
+    private GameObject grenadeBody;
+
+    public ThrowGrenade(Weapon weapon)
+    {
+        base.Prop_0 = weapon;
+    }
+
+    private void AttachGrenade()
+    {
+        GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/stungrenade_body");
+        if (gameObject != null)
+        {
+            gameObject.SetActiveRecursively(true);
+            this.grenadeBody = gameObject;
+            Transform transform = gameObject.transform;
+            Transform bodyTransform = base.Prop_0.StungrenadeBodyTransform;
+            transform.parent = bodyTransform;
+            gameObject.transform.localPosition = Vector3.zero;
+            gameObject.transform.localEulerAngles = Vector3.zero;
+        }
+        gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/stungrenade_ring");
+        if (gameObject != null)
+        {
+            Transform transform = gameObject.transform;
+            Transform stungrenadeRingTransform = base.Prop_0.StungrenadeRingTransform;
+            transform.parent = stungrenadeRingTransform;
+            gameObject.transform.localPosition = Vector3.zero;
+            gameObject.transform.localEulerAngles = Vector3.zero;
+            gameObject.SetActiveRecursively(true);
+            // The ring is returned to the pool after 1 s.
+            SingletonUnity<PoolManager>.Prop_0.Destory(gameObject, "WeaponBullets/stungrenade_ring", 1f);
+        }
+    }
+
+    public override void Enter(int previousState)
+    {
+        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+        this.throwTimer = 0f;
+        this.grenadeBody = null;
+    }
+
+    public override void Enter(int previousState, params object[] args)
+    {
+        this.stateParam = (int) args[0];
+        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+        this.throwTimer = 0f;
+        this.grenadeBody = null;
+    }
+
+    public override void Exit(int nextState)
+    {
+        // A throwTimer of -1 means the grenade was already thrown. Leaving for state 8 before that
+        // removes its physics parts and returns it to the pool.
+        if ((nextState == 8) && (this.throwTimer != -1f))
+        {
+            Rigidbody component = this.grenadeBody.GetComponent<Rigidbody>();
+            UnityEngine.Object.Destroy(component);
+            Collider collider = this.grenadeBody.GetComponent<BoxCollider>();
+            UnityEngine.Object.Destroy(collider);
+            SingletonUnity<PoolManager>.Prop_0.Destory(this.grenadeBody, "WeaponBullets/stungrenade_body", -1f);
+        }
+    }
+
+    public override void Update()
+    {
+        if (base.Prop_0.IsAnimDone())
+        {
+            // This runs before the attach and throw logic, so the rest of this frame still
+            // executes after the state change.
+            base.SetState(6, new object[] { this.stateParam });
+        }
+        if (this.grenadeBody == null)
+        {
+            this.AttachGrenade();
+        }
+        else if (this.throwTimer >= 0f)
+        {
+            this.throwTimer += Time.deltaTime;
+            // The release point of 0.56 s must fall inside the animation, or the grenade is never
+            // thrown.
+            if (this.throwTimer >= 0.56f)
+            {
+                Rigidbody component = this.grenadeBody.AddComponent<Rigidbody>();
+                Collider collider = this.grenadeBody.AddComponent<BoxCollider>();
+                collider.isTrigger = true;
+                Transform cameraTransform = SingletonUnity<PlayerCamera>.Prop_0.transform;
+                // The impulse is forward plus a slight lift: (2·forward + 0.6·up) × 5.
+                component.AddForce(((cameraTransform.forward * 2f) + (cameraTransform.up * 0.6f)) * 5f, ForceMode.Impulse);
+                component.AddRelativeTorque(((cameraTransform.forward * 2f) + (cameraTransform.up * 0.6f)) * 100f, ForceMode.Impulse);
+                StungrenadeControl control = this.grenadeBody.GetComponent<StungrenadeControl>();
+                control.Init(1f);
+                // Setting throwTimer to -1 makes the throw happen only once.
+                this.throwTimer = -1f;
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+
+/// <summary>
+/// The attached object's tag decides the action: "TrigerNew" advances the wave, and any other tag
+/// passes this object's name as a flee tip.
+/// </summary>
+public class TrigerTips : MonoBehaviour
+{
+    void Start()
+    {
+        Collider collider = GetComponent<Collider>();
+        if (collider != null)
+        {
+            collider.isTrigger = true;
+        }
+        else
+        {
+            // Collider is abstract, so AddComponent cannot create one.
+            collider = this.gameObject.AddComponent<Collider>();
+            collider.isTrigger = true;
+        }
+    }
+    void OnTriggerEnter(Collider collider)
+    {
+        if (this.gameObject.tag == "TrigerNew")
+        {
+            SingletonUnity<SpecialLevelManager>.Prop.TrigerNew();
+        }
+        else
+        {
+            SingletonUnity<SpecialLevelManager>.Prop.TrigerTips(this.gameObject.name);
+        }
+    }
+}

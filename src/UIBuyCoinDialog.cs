@@ -1,0 +1,124 @@
+using UnityEngine;
+
+/// <summary>
+/// Shortfall dialog that offers the smallest cash or diamond pack worth more than the missing
+/// amount.
+/// </summary>
+public class UIBuyCoinDialog : MonoBehaviour
+{
+	public UILabel buyNameLabel;
+	public UILabel enoughLabel;
+	public UISprite enoughIconSprite;
+	public UILabel enoughCountLabel;
+	public UILabel enoughDollarlabel;
+	private int currencyType;
+	private bool videoAdsWasShown;
+	private string[] diamondIcons = new string[]
+	{
+		"moneyshop_shuijing_1",
+		"moneyshop_shuijing_2",
+		"moneyshop_shuijing_3",
+		"moneyshop_shuijing_4",
+		"moneyshop_shuijing_5",
+		"moneyshop_shuijing_6"
+	};
+	private string[] cashIcons = new string[]
+	{
+		"moneyshop_papaermoney_1",
+		"moneyshop_papaermoney_2",
+		"moneyshop_papaermoney_3",
+		"moneyshop_papaermoney_4",
+		"moneyshop_papaermoney_5",
+		"moneyshop_papaermoney_6"
+	};
+	private string[] priceTexts = new string[]
+	{
+		"$1.99 BUY",
+		"$4.99 BUY",
+		"$9.99 BUY",
+		"$19.99 BUY",
+		"$49.99 BUY",
+		"$99.99 BUY"
+	};
+	private int selectedIndex = 5;
+	private int otherIndex = 5;
+
+	public void CloseDialog()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(videoAdsWasShown);
+		NGUITools.SetActive(gameObject, false);
+	}
+
+	public void OpenDialog(int type, int amount)
+	{
+		NGUITools.SetActive(gameObject, true);
+		videoAdsWasShown = false;
+		if (SingletonUnity<UITopMenu>.Prop_0.gameObject_2 != null)
+		{
+			// Remembers whether the video-ad offer was visible so that CloseDialog can restore it.
+			videoAdsWasShown = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.active;
+			SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(true);
+		}
+		currencyType = type;
+		// Defaults to the largest pack (index 5) when no pack exceeds the amount.
+		selectedIndex = 5;
+		otherIndex = 5;
+		if (type == 0)
+		{
+			for (int i = 0; i < 6; i++)
+			{
+				if (PlayerDataManager.int_26[i] > amount)
+				{
+					selectedIndex = i;
+					break;
+				}
+			}
+			enoughIconSprite.String_0 = cashIcons[selectedIndex];
+			UISpriteData atlasSprite = enoughIconSprite.GetAtlasSprite();
+			enoughIconSprite.Int32_0 = atlasSprite.width;
+			enoughIconSprite.Int32_1 = atlasSprite.height;
+			enoughCountLabel.String_0 = PlayerDataManager.int_26[selectedIndex].ToString();
+			enoughDollarlabel.String_0 = priceTexts[selectedIndex];
+			buyNameLabel.String_0 = "You need more CASH";
+			return;
+		}
+		for (int j = 0; j < 6; j++)
+		{
+			if (PlayerDataManager.int_25[j] > amount)
+			{
+				selectedIndex = j;
+				break;
+			}
+		}
+		enoughIconSprite.String_0 = diamondIcons[selectedIndex];
+		UISpriteData atlasSprite2 = enoughIconSprite.GetAtlasSprite();
+		enoughIconSprite.Int32_0 = atlasSprite2.width;
+		enoughIconSprite.Int32_1 = atlasSprite2.height;
+		buyNameLabel.String_0 = "You need more DIAMOND";
+		enoughCountLabel.String_0 = PlayerDataManager.int_25[selectedIndex].ToString();
+		enoughDollarlabel.String_0 = priceTexts[selectedIndex];
+	}
+
+	public void ClickEnough()
+	{
+		if (currencyType == 0)
+		{
+			SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(selectedIndex);
+			return;
+		}
+		// Diamond packs occupy product indices 6 to 11, after the six cash packs.
+		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(selectedIndex + 6);
+	}
+
+	public void ClickBiggerDiscount()
+	{
+	}
+
+	private void Start()
+	{
+	}
+
+	private void Update()
+	{
+	}
+}

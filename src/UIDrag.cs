@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// Converts a horizontal swipe of 30 scaled pixels into ClickLeft/ClickRight on the target. A swipe
+/// to the right sends ClickLeft.
+/// </summary>
+public class UIDrag : MonoBehaviour
+{
+	private bool isPressed;
+	private Vector2 pressPosition;
+	public GameObject target;
+	private bool released = true;
+	private int touchId = -1;
+	private string rightMessage = "ClickRight";
+	private string leftMessage = "ClickLeft";
+
+	private void OnPress(bool pressed)
+	{
+		if (pressed)
+		{
+			if (!isPressed)
+			{
+				touchId = UICamera.int_0;
+				isPressed = true;
+				released = false;
+				pressPosition = UICamera.GetTouch(touchId).vector2_0;
+			}
+		}
+		else if (isPressed && touchId == UICamera.int_0)
+		{
+			if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
+			{
+				target.SendMessage(leftMessage, SendMessageOptions.DontRequireReceiver);
+			}
+			else if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
+			{
+				target.SendMessage(rightMessage, SendMessageOptions.DontRequireReceiver);
+			}
+			isPressed = false;
+		}
+	}
+
+	private void OnDrag(Vector2 delta)
+	{
+		if (isPressed && touchId == UICamera.int_0)
+		{
+			if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
+			{
+				target.SendMessage(leftMessage, SendMessageOptions.DontRequireReceiver);
+				// Clearing isPressed makes one drag fire only one page turn.
+				isPressed = false;
+			}
+			else if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
+			{
+				target.SendMessage(rightMessage, SendMessageOptions.DontRequireReceiver);
+				isPressed = false;
+			}
+		}
+	}
+}

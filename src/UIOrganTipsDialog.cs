@@ -1,0 +1,51 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Tips dialog that shows only the organ named by the current level.
+/// </summary>
+public class UIOrganTipsDialog : MonoBehaviour {
+   private LevelData levelData;
+   public UILabel TipsLabel;
+   /// <summary>
+   /// Index 0 is Lung, 1 Heart and 2 Brain; hiding the other two leaves one visible.
+   /// </summary>
+   public GameObject[] Organs;
+
+   public void OpenDialog() {
+      NGUITools.SetActive(gameObject, true);
+      this.levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+      // An empty or unknown name hides nothing, so all organs stay visible.
+      if (!string.IsNullOrEmpty(this.levelData.OrgameName)) {
+         if (this.levelData.OrgameName == "Lung") {
+            this.Organs[1].SetActiveRecursively(false);
+            this.Organs[2].SetActiveRecursively(false);
+         } else if (this.levelData.OrgameName == "Heart") {
+            this.Organs[0].SetActiveRecursively(false);
+            this.Organs[2].SetActiveRecursively(false);
+         } else if (this.levelData.OrgameName == "Brain") {
+            this.Organs[0].SetActiveRecursively(false);
+            this.Organs[1].SetActiveRecursively(false);
+         }
+      }
+   }
+
+   public void CloseDialog() {
+      SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0f);
+      Destroy(gameObject);
+      // Closing moves the in-game UI to the game-over state.
+      SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+   }
+
+   public void ClickCloseDialog() {
+      SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+   }
+
+    void Start() {
+
+    }
+
+    void Update() {
+
+    }
+}

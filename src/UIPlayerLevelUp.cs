@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Level-up popup that closes itself after 2.5 seconds.
+/// </summary>
+public class UIPlayerLevelUp : MonoBehaviour {
+   public UILabel ShowInfo;
+   public UILabel ShowRewardInfo;
+
+   public void OpenDialog() {
+      NGUITools.SetActive(gameObject, true);
+      this.gameObject.animation.Play();
+      ShowInfo.String_0 = PlayerDataManager.GetPlayerLevel().ToString();
+      this.ShowRewardInfo.String_0 = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
+      SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_25);
+      // Closes through the top menu, the same path as pressing OK.
+      base.Invoke("ClickoK", 2.5f);
+                    
+   }
+
+   public void CloseDialog() {
+      NGUITools.SetActive(gameObject, false);
+   }
+
+   public void ClickoK() {
+      SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+   }
+}

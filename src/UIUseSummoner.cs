@@ -1,0 +1,108 @@
+using UnityEngine;
+public class UIUseSummoner : MonoBehaviour
+{
+	public UILabel LevelInfo;
+	public GameObject UiContainer1;
+	public UILabel Container1LabelInfo;
+	public GameObject UiContainer2;
+	public UILabel showPriceLable;
+	public GameObject AdsObject;
+	/// <summary>
+	/// With no summoners left, the ads option is hidden when the same level is revived again;
+	/// string_48 stores the last level where it was offered.
+	/// </summary>
+	private void ShowInfo()
+	{
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		this.LevelInfo.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
+		// Matches the 10 of the second currency spent in ClickBuyUse.
+		this.showPriceLable.String_0 = 10.ToString();
+		if (PlayerDataManager.GetSummoner() <= 0)
+		{
+			if (PlayerDataManager.string_48 == levelManager.LevelData_0.LevelName && this.AdsObject != null)
+			{
+				NGUITools.SetActive(this.AdsObject, false);
+			}
+			PlayerDataManager.string_48 = levelManager.LevelData_0.LevelName;
+		}
+	}
+	public void OpenDialog()
+	{
+		NGUITools.SetActive(base.gameObject, true);
+		if (PlayerDataManager.GetSummoner() > 0)
+		{
+			this.Container1LabelInfo.String_0 = "x " + PlayerDataManager.GetSummoner().ToString() + " left.";
+			NGUITools.SetActive(this.UiContainer2, false);
+		}
+		else
+		{
+			NGUITools.SetActive(this.UiContainer1, false);
+		}
+		this.ShowInfo();
+	}
+	public void CloseDialog()
+	{
+		NGUITools.SetActive(base.gameObject, false);
+	}
+	public void ClickCancel()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+	}
+	/// <summary>
+	/// UseCoinsTwo returning a negative number means the balance was short by that amount, and the
+	/// coin shop opens for that shortfall. On success the same level reloads through the "Empty"
+	/// scene.
+	/// </summary>
+	public void ClickBuyUse()
+	{
+		int num = PlayerDataManager.UseCoinsTwo(10);
+		if (num < 0)
+		{
+			SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
+			// The options the coin shop may have turned back on are hidden again, because the
+			// revive dialog stays open under it.
+			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+			return;
+		}
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelData levelData = levelManager.LevelData_0;
+		string text = levelData.ScenceName;
+		PlayerDataManager.SetUseAgain(true);
+		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_17, levelData.LevelName);
+		UnityEngine.Application.LoadLevel("Empty");
+	}
+	public void ClickUse()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		PlayerDataManager.UseSummoner();
+		Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelData levelData = levelManager.LevelData_0;
+		string text = levelData.ScenceName;
+		PlayerDataManager.SetUseAgain(true);
+		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		UnityEngine.Application.LoadLevel("Empty");
+	}
+	/// <summary>
+	/// Same as ClickUse, but no summoner is consumed and no achievement is counted.
+	/// </summary>
+	public void AdsUse()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelData levelData = levelManager.LevelData_0;
+		string text = levelData.ScenceName;
+		PlayerDataManager.SetUseAgain(true);
+		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		UnityEngine.Application.LoadLevel("Empty");
+	}
+}

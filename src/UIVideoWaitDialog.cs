@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+public class UIVideoWaitDialog : MonoBehaviour
+{
+	private float lastCheckTime;
+	private float timeoutTime;
+	/// <summary>
+	/// Waits up to 5 real seconds for an ad. Unscaled time is used, so it still counts while the
+	/// game is paused.
+	/// </summary>
+	public void OpenDialog()
+	{
+		NGUITools.SetActive(base.gameObject, true);
+		this.timeoutTime = (this.lastCheckTime = Time.realtimeSinceStartup);
+		this.timeoutTime += 5f;
+	}
+	public void CloseDialog()
+	{
+		UnityEngine.Object.Destroy(base.gameObject);
+	}
+	public void ClickCloseDialog()
+	{
+		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+	}
+	private void Start()
+	{
+	}
+	private void Update()
+	{
+		if (this.timeoutTime >= Time.realtimeSinceStartup)
+		{
+			// This check lets the ad check through only within 0.5 s of the previous check, and
+			// each pass resets that time.
+			if (this.lastCheckTime + 0.5f > Time.realtimeSinceStartup)
+			{
+				this.lastCheckTime = Time.realtimeSinceStartup;
+				if (SingletonDontDestoryUnity<GameManger>.Prop_0.CanShowUnityAds())
+				{
+					this.ClickCloseDialog();
+					SingletonDontDestoryUnity<GameManger>.Prop_0.ShowUnityAds();
+				}
+			}
+		}
+		else
+		{
+			// After the timeout the dialog closes with no ad.
+			this.ClickCloseDialog();
+		}
+	}
+}

@@ -1,0 +1,179 @@
+using UnityEngine;
+
+public class Vigilance : FSMState<Animal>
+{
+    int mState;
+    float mWeakTime;
+    float mVigianceTime = 0;
+    float mActivelyMaxTime;
+    float mTurnTime;
+    float mMaxTurnTime;
+    Quaternion qBefore = Quaternion.identity;
+    Quaternion qAfter = Quaternion.identity;
+    /// <summary>
+    /// Read in pairs: an index of 0, 2 or 4 picks the range [a[i], a[i+1]], so index 2 gives
+    /// 3.0–3.5 s.
+    /// </summary>
+    float[] ArrayIdelTime = new float[] { 1.5f, 2.7f, 3.0f, 3.5f, 4.0f, 4.7f };
+    float[] ArrayActivelyTime = new float[] { 0.01f, 0.3f, 0.5f, 0.8f, 1.0f, 1.3f };
+
+    public Vigilance(Animal animal0)
+    {
+        Prop_0 = animal0;
+    }
+
+    public override void Enter(int iPreState)
+    {
+        mActivelyMaxTime = 0;
+        if (Prop_0.AnimationState_0 != null)
+        {
+            Prop_0.AnimationState_0.wrapMode = WrapMode.Once;
+        }
+        // Random.Range with ints excludes the maximum, so the index is 0, 2 or 4.
+        int index = UnityEngine.Random.Range(0, 3) * 2;
+        mWeakTime = UnityEngine.Random.Range(ArrayIdelTime[index], ArrayIdelTime[index+1]);
+        mState = 0;
+		Animal.AnimalState at = (Animal.AnimalState)iPreState; 
+		// Coming from Stun skips the idle wait and starts the vigilance pose at once.
+		if (at == Animal.AnimalState.Stun) {
+			mWeakTime = 0f;
+			Prop_0.PlayAnim (AnimationType.Vigilance, WrapMode.ClampForever);
+			mState = 1;
+		}
+    }
+    public override void Notify(int iEvent, params object[] obj)
+    {
+        switch (iEvent)
+        {
+            case 2:
+                SetState(10);
+                break;
+            case 1:
+                SetState(4);
+                break;
+            default:
+                break;
+        }
+    }
+    public override void Update()
+    {
+        switch (mState)
+        {
+            case 0:
+                mWeakTime -= Time.deltaTime;
+                if (Prop_0.IsAnimDone())
+                {
+                    if (mWeakTime <= 0)
+                    {
+                            Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+                            // Speed 0.01 holds the pose nearly still for the short
+                            // ArrayActivelyTime delay; case 1 then resumes at a random 0.7–1.8.
+                            Prop_0.SetPlayAnimSpeed(0.01f);
+                            mState = 1;
+                            int index = UnityEngine.Random.Range(0, 3) * 2;
+                            mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
+                    }
+                    else
+					{
+                        Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                    }
+                }
+                else
+                {
+                    if (mWeakTime <= 0)
+                    {
+                        Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
+                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        mState = 1;
+                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        int index = UnityEngine.Random.Range(0, 3) * 2;
+                        mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
+                    }
+                }
+                break;
+            case 1:
+                mWeakTime-=Time.deltaTime;
+                if (mWeakTime<=0)
+                {
+                    Prop_0.SetPlayAnimSpeed(UnityEngine.Random.Range(0.7f, 1.8f));
+                    mState = 2;
+                }
+                break;
+            case 2:            
+                if (Prop_0.IsAnimDone())
+                {
+                    // An animal with AttackPlayer turns to face the camera; otherwise case 3
+                    // switches to state 3.
+                    if (Prop_0.AttackPlayer)
+                    {
+                        Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                        mState = 4;
+                    }
+                    else
+                    {
+                        mState = 3;
+                    }
+                }
+			break;
+			case 3:
+				SetState(3);
+			break;
+            case 4:
+                qBefore = Prop_0.transform.rotation;
+                Vector3 diff = SingletonUnity<PlayerCamera>.Prop_0.transform.position - Prop_0.Vector3_1;
+                qAfter = Quaternion.LookRotation(diff, Vector3.up);
+                float angle = Quaternion.Angle(qBefore, qAfter);
+                float fRote = 0;
+                if (angle > 20)
+                {
+                    // Turn time is angle/90 clamped to 2–3 s, so 90° takes 2 s. At 20° or less it
+                    // stays 0 and case 5 ends on its first frame.
+                    fRote = Mathf.Clamp(angle / 90, 2, 3);
+                    // The sign of the cross product's y tells which side the player is on.
+                    if (Vector3.Cross(Prop_0.transform.forward, diff).y < 0)
+                    {
+                        Prop_0.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
+                    }
+                    else
+                    {
+                        Prop_0.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
+                    }
+                }
+                mTurnTime = 0;
+                mMaxTurnTime = fRote;
+                mState = 5;
+                break;
+            case 5:
+                mTurnTime+= Time.deltaTime;
+                float kkk = 0f;
+                if (mTurnTime > mMaxTurnTime)
+                {
+                    Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);                    
+                    mWeakTime = UnityEngine.Random.Range(0.3f, 1f);             
+                    mActivelyMaxTime = 0;
+                    mState = 6;
+                    mTurnTime = mMaxTurnTime;
+                }              
+                if (mMaxTurnTime>0)
+                {
+                    kkk = mTurnTime / mMaxTurnTime;
+                }
+                Prop_0.transform.rotation = Quaternion.Slerp(qBefore, qAfter, MathUtil.SmoothLerpTo(0f, 1f, kkk));
+                Prop_0.UpdateGround();
+                break;
+            case 6:
+                mWeakTime -= Time.deltaTime;
+                mActivelyMaxTime -= Time.deltaTime;
+                if (mWeakTime <= 0 &&  mActivelyMaxTime <= 0)
+                {
+                    // After the wait, the attack check is retried every 0.1–0.25 s.
+                    mActivelyMaxTime = UnityEngine.Random.Range(0.1f, 0.25f);
+                    if (Animal.isCanStartAttack(Prop_0) )
+                    {
+                        SetState(6);
+                    }
+                }
+                break;
+        }        
+    }
+}

@@ -1,0 +1,83 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+
+//武器工厂
+public class WeaponFactroy : Singleton<WeaponFactroy>
+{
+    private AssetBase currentAsset;
+    private List<AssetBase> loadedAssets = new List<AssetBase>();
+
+    public GameObject LoadAsset(string string_0)
+    {
+        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(string_0);
+        if (asset != null)
+        {
+            if (!loadedAssets.Contains(asset))
+            {
+                // Once more bundles are held than the player setting allows, all of them are
+                // unloaded before adding the new one.
+                if (loadedAssets.Count > PlayerDataManager.Int32_0)
+                {
+                    while (loadedAssets.Count > 0)
+                    {
+                        AssetBase assetBase = loadedAssets[0];
+                        loadedAssets.RemoveAt(0);
+                        assetBase.UnLoad(true);
+                    }
+                }
+                loadedAssets.Add(asset);
+                if (!asset.Boolean_4)
+                {
+                    asset.Load();
+                }
+            }
+            // Returns the prefab from the bundle; the caller instantiates it.
+            return asset.LoadAsset(string_0) as GameObject;
+        }
+        return null;
+    }
+    public void Unload(string string_0)
+    {
+        for (int i = 0; i < loadedAssets.Count; i++)
+        {
+            if (loadedAssets[i] != null)
+            {
+                // Every bundle except the named one is fully unloaded; the named one keeps its
+                // instances alive and is remembered for UnloadCurrentUse.
+                if (loadedAssets[i].String_0 != string_0)
+                {
+                    loadedAssets[i].UnLoad(true);
+                }
+                else
+                {
+                    loadedAssets[i].UnLoad(false);
+                    currentAsset = loadedAssets[i];
+                }
+            }
+        }
+        loadedAssets.Clear();
+        Resources.UnloadUnusedAssets();
+    }
+
+    public void UnloadCurrentUse()
+    {
+        if (currentAsset != null)
+            currentAsset.UnLoad(true);
+    }
+
+    /// <summary>
+    /// Unloads every tracked bundle with the given flag and forgets them all.
+    /// </summary>
+    public void Unload(bool bool_0)
+    {
+        for (int i = 0; i < loadedAssets.Count; i++)
+        {
+            if (loadedAssets[i] != null)
+            {
+                loadedAssets[i].UnLoad(bool_0);
+            }
+        }
+        loadedAssets.Clear();
+    }
+}

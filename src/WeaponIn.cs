@@ -1,0 +1,77 @@
+using UnityEngine;
+//武器进入镜头状态
+public class WeaponIn : FSMState<Weapon>
+{
+    //若传为1则从瞄准状态转向待机
+    private int sightFlag;
+    //播放时间
+    private float playTime = 0;
+
+    private int lastState = -1;
+    public WeaponIn(Weapon weapon_0)
+    {
+        this.Prop_0 = weapon_0;
+    }
+    public override void Enter(int int_2)
+    {
+        Prop_0.ReturnShotPosition();    //射击位置回到原始位置
+        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);
+    }
+
+    //双参数播放武器动画
+    //单位时间=动画时间/播放时间
+    public override void Enter(int int_2, params object[] object_0)
+    {
+        lastState = int_2;
+        Prop_0.ReturnShotPosition();    //射击位置回到原始位置
+        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);//播放取出动画
+        // The first argument must be an int, 1 meaning return to the sight afterwards; a missing
+        // argument throws.
+        sightFlag = (int)object_0[0];
+
+        if (object_0.Length > 1)
+        {
+            playTime = (float)object_0[1];   //播放时间
+            float animLength = Prop_0.GetAnimLength();
+            float speed = 1;
+            if (animLength > 0 && playTime > 0)
+            {
+                // Fits the take-out clip into the requested time, e.g. a 0.8 s clip in 0.4 s plays
+                // at speed 2.
+                speed = animLength / playTime;   //动画播放速度
+            }
+            Prop_0.SetAnimSpeed(speed);
+            
+        }
+    }
+
+    public override void Update()
+    {
+        if (Prop_0.IsAnimDone())
+        {
+            // An empty magazine goes straight to loading instead of idle, passing the sight flag
+            // along.
+            if (!Prop_0.Boolean_3)
+            {
+                SetState((int)WeaponState.IDLE);
+                if (sightFlag == 1)
+                {                    
+                    float _distance = Prop_0.WeaponData_0.animTime;
+                    if(lastState == (int)WeaponState.SPECIAL || lastState == (int)WeaponState.NIGHT_VISION)
+                    {
+                        // After a grenade throw or night vision the return to the sight takes half
+                        // the usual time, but at least 0.1 s.
+                        _distance = Mathf.Max(_distance *0.5f,0.1F);
+                    }
+              
+                    SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ReturnToSight(_distance);
+
+                }
+            }
+            else
+            {
+                SetState((int)WeaponState.LOAD, sightFlag);
+            }
+        }
+    }
+}
