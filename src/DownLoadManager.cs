@@ -52,13 +52,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
     static DownLoadManager()
     {
-        Type webRequestType = typeof(WebRequest);
-        FieldInfo dFieldInfo = webRequestType.GetField("prefixes", BindingFlags.NonPublic | BindingFlags.Static);
-        HybridDictionary hybridDictionary = (HybridDictionary)dFieldInfo.GetValue(null);
-        if (hybridDictionary.Contains("http") == false)
-        {
-            WebRequest.RegisterPrefix("http", new HttpRequestCreator());
-        }
+        WebRequest.RegisterPrefix("http", new HttpRequestCreator());
         if (dRemoteCertificateValidationCallback == null)
         {
             dRemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(

@@ -5,6 +5,6 @@ public class HttpRequestCreator : IWebRequestCreate
 {
     public WebRequest Create(Uri uri)
     {
-        return new HttpWebRequest(uri);
+        return WebRequest.CreateHttp(uri);
     }
 }

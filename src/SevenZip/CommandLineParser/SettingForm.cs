@@ -3,15 +3,6 @@ using System.Collections;
 
 namespace SevenZip.CommandLineParser
 {
-	public enum SwitchType
-	{
-		Simple,
-		PostMinus,
-		LimitedPostString, 
-		UnLimitedPostString,
-		PostChar
-	};
-	
 	public class SwitchForm
 	{
 		public string IDString;
