@@ -52,6 +52,9 @@ namespace UnityEngine
             pendingLevel = null; pendingOp = null; inFrame = false; QuitRequested = false;
             Time.Reset(); Input.Reset(); Resources.ClearCache(); PlayerPrefs.Reload();
             Application.loadedLevelName = "";
+            Application.isLoadingLevel = false;
+            var a = AndroidJavaObject.Activity;
+            lock (a.Calls) { a.Calls.Clear(); a.Purchases.Clear(); a.Notifications.Clear(); }
         }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
@@ -60,7 +63,7 @@ namespace UnityEngine
         internal static void RequestLevel(string name, AsyncOperation op)
         {
             if (!scenes.ContainsKey(name)) { Debug.LogError("Level '" + name + "' couldn't be loaded because it is not in the scene table"); return; }
-            if (!inFrame && op == null) { DoLoad(name); return; }
+            if (!inFrame && op == null && !Application.isLoadingLevel) { DoLoad(name); return; }
             pendingLevel = name;
             pendingOp = op;
         }

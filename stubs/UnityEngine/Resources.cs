@@ -46,6 +46,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json;
+#pragma warning disable SYSLIB0050 // IsSerializable/IsNotSerialized mirror Unity's [Serializable]/[NonSerialized]
 
 namespace UnityEngine
 {
