@@ -334,7 +334,13 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static bool IsEngineType(Type t) => t.Assembly.GetName().Name is "UnityEngine" or "NGUI";
+        static readonly Dictionary<Assembly, bool> engineAssemblies = new Dictionary<Assembly, bool>();
+        /// <summary>Declared in the UnityEngine or NGUI assembly.</summary>
+        internal static bool IsEngineType(Type t)
+        {
+            lock (engineAssemblies)
+                return engineAssemblies.TryGetValue(t.Assembly, out var e) ? e : engineAssemblies[t.Assembly] = t.Assembly.GetName().Name is "UnityEngine" or "NGUI";
+        }
 
         /// <summary>A type by full or short name in any loaded assembly ("UnityEngine." may be left out).</summary>
         internal static Type FindType(string name)
