@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Ray, RaycastHit and Bounds value types.
-using System;
-
 namespace UnityEngine
 {
     public partial struct Ray
@@ -39,30 +37,11 @@ namespace UnityEngine
         }
 
         // Slab test; distance is 0 when the origin is inside.
-        public bool IntersectRay(Ray ray, out float distance) { return IntersectRay(ray, out distance, out _); }
-        internal bool IntersectRay(Ray ray, out float distance, out Vector3 normal)
+        public bool IntersectRay(Ray ray, out float distance)
         {
-            distance = 0; normal = Vector3.zero;
-            double tmin = double.NegativeInfinity, tmax = double.PositiveInfinity;
-            int axis = -1; float sign = 0;
-            Vector3 o = ray.origin, d = ray.direction, lo = min, hi = max;
-            for (int i = 0; i < 3; i++)
-            {
-                if (Math.Abs(d[i]) < 1e-12f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i]) return false;
-                    continue;
-                }
-                double t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
-                float s = -1;
-                if (t1 > t2) { var t = t1; t1 = t2; t2 = t; s = 1; }
-                if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
-                if (t2 < tmax) tmax = t2;
-                if (tmin > tmax || tmax < 0) return false;
-            }
-            if (tmin > 0 && axis >= 0) { distance = (float)tmin; normal[axis] = sign; }
-            else normal = -d;
-            return true;
+            bool hit = Collider.Slab(ray.origin, ray.direction, min, max, out distance, out _, out _);
+            if (distance < 0) distance = 0;
+            return hit;
         }
 
         public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
