@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Ray, RaycastHit and Bounds value types.
+// Stand-in for UnityEngine's Ray and Bounds value types.
 namespace UnityEngine
 {
     public partial struct Ray
@@ -9,13 +9,6 @@ namespace UnityEngine
         public Vector3 direction { get => m_Direction; set => m_Direction = value.normalized; }
         public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
         public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
-    }
-
-    public partial struct RaycastHit
-    {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
     }
 
     public partial struct Bounds

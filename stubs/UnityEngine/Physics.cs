@@ -7,6 +7,9 @@ namespace UnityEngine
 {
     public partial struct RaycastHit
     {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
         public Collider collider { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
         public Rigidbody rigidbody => collider != null ? collider.GetComponent<Rigidbody>() : null;
@@ -81,8 +84,12 @@ namespace UnityEngine
             }
         }
 
-        // Unity's Collider.Raycast ignores layers and the enabled flag of other colliders.
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Intersect(ray, 0f, maxDistance, out hitInfo);
+        // This collider alone, whatever its layer; a disabled one or one on an inactive object is not hit.
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            return m_Enabled && gameObject.activeInHierarchy && Intersect(ray, 0f, maxDistance, out hitInfo);
+        }
 
         // Local-space box of the shape (spheres override Intersect).
         internal virtual (Vector3, Vector3) LocalBox() => (Vector3.zero, Vector3.zero);
