@@ -137,7 +137,9 @@ namespace UnityEngine
             shader = Shader.Find(e > q ? contents.Substring(q + 1, e - q - 1) : "");
         }
 
-        public Shader shader { get; set; }
+        Shader m_Shader;
+        // A material always has a shader: Unity 4's default is Diffuse.
+        public Shader shader { get => m_Shader ?? (m_Shader = Shader.Find("Diffuse")); set => m_Shader = value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
