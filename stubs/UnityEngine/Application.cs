@@ -172,6 +172,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public byte[] bytes => done ? data : null;
         public string text => done && data != null ? Encoding.UTF8.GetString(data) : "";
+        /// <summary>A blank texture: downloaded images are not decoded.</summary>
+        public Texture2D texture => new Texture2D(2, 2);
         public AssetBundle assetBundle => done && data != null ? AssetBundle.CreateFromMemoryImmediate(data) : null;
         public void Dispose() { }
     }
