@@ -44,7 +44,7 @@ namespace UnityEngine
         {
             if (destroyed || this is Transform) return;
             Teardown();
-            go?.components.Remove(this);
+            if (go != null) RemoveRef(go.components, this);
         }
         /// <summary>OnDisable (if it was enabled on an active object) and OnDestroy (if it was awoken), then marks it destroyed.</summary>
         internal void Teardown()

@@ -27,6 +27,7 @@ namespace UnityEngine
     public static partial class EngineHost
     {
         public const float FrameTime = 1f / 30f;
+        const double FrameSeconds = 1.0 / 30;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<Invocation> invokes = new List<Invocation>();
@@ -73,7 +74,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && g.transform.parentT == null && !g.keepOnLoad) g.DestroyNow();
             Application.loadedLevelName = name;
-            Time.levelStart = Time.time;
+            Time.levelStart = Time.scaled;
             try { scenes[name](); } catch (Exception e) { Report(e); }
             Application.isLoadingLevel = false;
         }
@@ -86,14 +87,14 @@ namespace UnityEngine
         public static void Step()
         {
             inFrame = true;
-            Time.Advance(FrameTime);
+            Time.Advance(FrameSeconds);
             Input.BeginFrame();
             var list = LiveBehaviours();
             foreach (var b in list) if (!b.started && Live(b)) DoStart(b);
             if (Time.timeScale > 0)
             {
                 Time.inFixed = true;
-                Time.fixedTime += Time.fixedDeltaTime;
+                Time.fixedClock += Time.fixedDeltaTime;
                 foreach (var b in list) if (b.started && Live(b)) Send(b, "FixedUpdate", null, out _);
                 Time.inFixed = false;
             }
@@ -200,23 +201,24 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static float scaled, unscaled, unscaledDelta, levelStart;
+        internal static double scaled, unscaled, levelStart, fixedClock;
+        internal static float unscaledDelta;
         internal static bool inFixed;
         internal static int frames;
         static float scale = 1f;
 
-        internal static void Reset() { scaled = unscaled = unscaledDelta = levelStart = fixedTime = 0; frames = 0; scale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
-        internal static void Advance(float dt) { frames++; unscaledDelta = dt; unscaled += dt; scaled += dt * scale; }
+        internal static void Reset() { scaled = unscaled = levelStart = fixedClock = 0; unscaledDelta = 0; frames = 0; scale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
+        internal static void Advance(double dt) { frames++; unscaledDelta = (float)dt; unscaled += dt; scaled += dt * scale; }
 
         /// <summary>Scaled frame time (0 while timeScale is 0); fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDelta * scale;
         public static float smoothDeltaTime => deltaTime;
         public static float unscaledDeltaTime => unscaledDelta;
-        public static float time => inFixed ? fixedTime : scaled;
-        public static float unscaledTime => unscaled;
-        public static float realtimeSinceStartup => unscaled;
-        public static float timeSinceLevelLoad => scaled - levelStart;
-        public static float fixedTime { get; internal set; }
+        public static float time => (float)(inFixed ? fixedClock : scaled);
+        public static float unscaledTime => (float)unscaled;
+        public static float realtimeSinceStartup => (float)unscaled;
+        public static float timeSinceLevelLoad => (float)(scaled - levelStart);
+        public static float fixedTime => (float)fixedClock;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount => frames;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }

@@ -167,7 +167,7 @@ namespace UnityEngine
             foreach (var c in components.ToArray()) c.Teardown();
             tr.Unlink();
             destroyed = true;
-            EngineHost.objects.Remove(this);
+            RemoveRef(EngineHost.objects, this);
         }
     }
 }

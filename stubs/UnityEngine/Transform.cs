@@ -92,7 +92,7 @@ namespace UnityEngine
         }
         static float Div(float a, float b) => b == 0 ? a : a / b;
         internal void Link(Transform p) { parentT = p; p?.children.Add(this); }
-        internal void Unlink() { parentT?.children.Remove(this); parentT = null; }
+        internal void Unlink() { if (parentT != null) RemoveRef(parentT.children, this); parentT = null; }
 
         public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
@@ -104,7 +104,7 @@ namespace UnityEngine
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;
-            parentT.children.Remove(this);
+            RemoveRef(parentT.children, this);
             parentT.children.Insert(System.Math.Clamp(index, 0, parentT.children.Count), this);
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
