@@ -114,7 +114,7 @@ namespace UnityEngine
     public static partial class Debug
     {
         static readonly object gate = new object();
-        public static bool isDebugBuild => true;
+        public static bool isDebugBuild => EngineHost.DebugBuild;
         static void Write(string level, object message)
         {
             lock (gate) EngineHost.Log?.WriteLine(level + (message ?? "Null"));

@@ -43,6 +43,9 @@ namespace UnityEngine
         /// <summary>Where Debug writes (null: nowhere).</summary>
         public static TextWriter Log = Console.Error;
         public static bool QuitRequested { get; internal set; }
+        /// <summary>Debug.isDebugBuild: true (a development build, the game then leaves the Android activity alone);
+        /// a host running the game as a release player sets it false.</summary>
+        public static bool DebugBuild = true;
 
         internal sealed class Invocation { public MonoBehaviour target; public string method; public float due, repeat; }
 
