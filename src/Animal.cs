@@ -1364,6 +1364,7 @@ public class Animal : ListedUnity<Animal> {
 
     float float_11 = -1f;
     public bool AttackPlayer ;
+    public bool IsEnemy { get { return AttackPlayer; } }
     bool bool_5;
     [SerializeField]
     bool bool_3;

@@ -94,6 +94,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public static AndroidJavaClass androidJavaClass_0;
     public static AndroidJavaObject androidJavaObject_0;
     public static bool bool_0;
+    public static int EnumNewBall;
     private static int notificationId = 0;
 
     public static String string_0 = "LevelEvents";

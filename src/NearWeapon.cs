@@ -6,6 +6,7 @@ using UnityEngine;
 /// </summary>
 public class NearWeapon : MonoBehaviour
 {
+    public enum NearWeaponState { In, Success, Failure, Idle }
     private StateMachine<NearWeapon> stateMachine;
     private MeshRenderer[] meshRenderers;
     public Transform BloodFXPointTransform;

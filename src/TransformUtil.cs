@@ -1,3 +1,4 @@
+global using TranformUtil = TransformUtil;
 using UnityEngine;
 
 public class TransformUtil
@@ -25,6 +26,8 @@ public class TransformUtil
 
         return pArray[i].gameObject;
     }
+
+    public static Transform FindChildTransform(GameObject baseGameObject, string targetGameObjectName) { return FindChildTransform(baseGameObject.transform, targetGameObjectName); }
 
     /// <summary>
     /// Same search as FindChildGameObject, but returns the Transform.

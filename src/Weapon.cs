@@ -5,6 +5,7 @@ using Random = UnityEngine.Random;
 
 public class Weapon : MonoBehaviour
 {
+    public static class ID { public const int Idle = (int)WeaponState.IDLE; }
     public enum EventState
     {
         None,
