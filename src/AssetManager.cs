@@ -93,7 +93,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         base.Awake();
         // Only the instance the singleton base accepts goes on to build the catalogue and clean up
         // files.
-        if (!SingletonDontDestoryUnity<AssetManager>.Boolean_0)
+        if (Instance != this)
         {
             return;
         }

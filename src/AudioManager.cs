@@ -86,7 +86,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	protected override void Awake ()
 	{
 		base.Awake();
-		if(!isExit)
+		if(Instance != this)
 		{
 			return;
 		}

@@ -48,7 +48,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         base.Awake();
 
-        if (!Boolean_0)
+        if (Instance != this)
         {
             return;
         }
