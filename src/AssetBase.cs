@@ -28,7 +28,7 @@ public class AssetBase
     private bool canceled;
     private object loadedObject;
     private AssetsType assetsType;
-    private DownLoadManager.ErrorCode errorCode;
+    public DownLoadManager.ErrorCode errorCode;
     private FileDownLoad fileDownLoad;
 
     private int version;
@@ -353,6 +353,9 @@ public class AssetBase
             this.fileDownLoad = value;
         }
     }
+    public FileDownLoad dFileDownLoad { get { return FileDownLoad_0; } set { FileDownLoad_0 = value; } }
+    public string dName { get { return String_0; } }
+    public bool IsCancel { get { return Boolean_3; } }
 
     /// <summary>
     /// The callbacks are stored on the asset, so a second call replaces the callbacks of any

@@ -10,40 +10,40 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	private const int Max_AudioSources = 10;
 	private const int Max_AudioClips = 10;
 
-    public static string Anim_UIbtn = "animalMenu";
+    public static string string_0 = "animalMenu";
 
-    public static string VictoryUI = "UI_success";
+    public static string string_1 = "UI_success";
 
-    public static string Anim_Shoot_Fail = "UI_fail";
+    public static string string_2 = "UI_fail";
 
     public static string Anim_Shoot = "player_fs_catwalk_3";
 
-    public static string Animal_Bite = "Animal_bite";
+    public static string string_4 = "Animal_bite";
 
-    public static string Player_Fire = "Melee_use";
+    public static string string_5 = "Melee_use";
 
-    public static string Animal_Cry = "Animal_attack";
+    public static string string_6 = "Animal_attack";
 
-    public static string Animal_FadeInScore = "UI_timeup";
+    public static string string_7 = "UI_timeup";
 
     public static string Animal_Scope_Open = "Sight_use";
 
-    public static string Animal_Scope_Switchbullet = "UI_weapon_IR";
+    public static string string_9 = "UI_weapon_IR";
 
-    public static string Animal_Attack_Player = "Animal_attack_button";
+    public static string string_10 = "Animal_attack_button";
 
     public static string Player_Drink = "Player_drink";
 
     
-    public static string GunBto_PanRocket = "Rocket_blast";
+    public static string strRocketExplodeGun1HitSound = "Rocket_blast";
 
-    public static string GunBto_Rocket_Dur = "Rocket_shot_loop";
+    public static string strRocketLaunchGunSound = "Rocket_shot_loop";
 
-    public static string GunBto_Bto_Missile = "bgm_drivehunt";
+    public static string string_14 = "bgm_drivehunt";
     
-    public static string GunBto_Bgm_ther = "bgm_animal_run1";
+    public static string string_15 = "bgm_animal_run1";
 
-    public static string GunBto_War_Bgm = "bgm_animal_run2";
+    public static string string_16 = "bgm_animal_run2";
 
     public static string GunBto_Timmer = "bgm_gethigh";
 
@@ -55,15 +55,15 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 
     public static string GunBto_Whistle = "UI_weapon_purchase";
 	
-    public static string GunBto_Qp = "bullet_time";
+    public static string string_22 = "bullet_time";
 
-    public static string GunBto_Fh = "bullet_fly";
+    public static string string_23 = "bullet_fly";
 
-    public static string GunBto_Bgm_Emery = "Bullet_hit";
+    public static string string_24 = "Bullet_hit";
 
-    public static string GunBto_Harm = "UI_levelup";
+    public static string string_25 = "UI_levelup";
 
-    public static string Animal_Angry = "UI_pack_dpen";
+    public static string string_26 = "UI_pack_dpen";
 
     public AudioClip[] AudioSourceArray;
 	
@@ -233,7 +233,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 				return null;
 			}
 			
-			if(!assetBase.exit)
+			if(!assetBase.Boolean_4)
 			{
 				assetBase.Load();
 				AddClipsLoad(assetBase);

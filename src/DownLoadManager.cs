@@ -124,9 +124,9 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     private IEnumerator StartDownLoad(AssetBase assetBase)
     {
         assetBase.dFileDownLoad = new FileDownLoad();
-        assetBase.dFileDownLoad.DownLoadFile(assetBase.dFileInfo.dUrl, assetBase.dFileInfo.dLocalPath);
+        assetBase.dFileDownLoad.DownLoadFile(assetBase.String_5, assetBase.String_4);
         assetBase.OnStartDownLoad();
-        assetBase.IsRemove = false;
+        assetBase.Boolean_2 = false;
         dReadyToDownLoad = true;
 
 
@@ -164,7 +164,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     private IEnumerator StartDecompress(AssetBase assetBase)
     {
         assetBase.StartDecompress();
-        while (assetBase.IsError == false)
+        while (assetBase.Boolean_0 == false)
         {
             yield return null;
         }

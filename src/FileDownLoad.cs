@@ -53,6 +53,7 @@ public class FileDownLoad
             dProgress = value;
         }
     }
+    public float Single_0 { get { return Progress; } }
 
     public long TotalLength
     {

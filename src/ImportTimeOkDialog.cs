@@ -30,7 +30,7 @@ public class ImportTimeOkDialog : UiDialog
         // The title comes from the second parameter, so callers must pass at least two values and
         // the second must be a string.
         LabelTitlel.String_0 = ((string)p[1]);
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.Succeed);
+        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_1);
 
     }
 

@@ -16,13 +16,18 @@ public class LocalAsset : AssetBase
             mObject = value;
         }
     }
+    private object mObject { get { return Object_0; } set { Object_0 = value; } }
+    private string dFileName { get { return String_1; } }
+    private string mAssetName { get { return String_0; } set { String_0 = value; } }
+    private string dResourcePath { get { return String_3; } set { String_3 = value; } }
+    private const string rLocalExtendName = string_0;
 
     public LocalAsset() : base()
     {
 
     }
 
-    public override bool CanRemove
+    public bool CanRemove
     {
         get
         {

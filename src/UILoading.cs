@@ -40,7 +40,7 @@ public class UILoading : MonoBehaviour
 
     void EnterMainMenu()
     {
-        SingletonDontDestoryUnity<AudioManager>.GetInstance().PlayMusic(AudioManager.MainMenuBackground);
+        SingletonDontDestoryUnity<AudioManager>.GetInstance().PlayMusic(AudioManager.string_0);
         SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.MainMenuState);
     }
 }

@@ -34,7 +34,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
    /// whole download.
    /// </summary>
    private void DownLoadFinish(AssetManager.PackDownLoadState downLoadState) {
-      if (downLoadState == AssetManager.PackDownLoadState.SUCCESS) {
+      if (downLoadState == AssetManager.PackDownLoadState.SUCCEED) {
          LoadWeapon();
          downloadFinished = true;
          ButtonLabel.String_0 = "OK";
