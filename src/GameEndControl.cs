@@ -327,7 +327,7 @@ public class GameEndControl : MonoBehaviour
 					StartCoroutine(WaitTimeShowLevelUp(1.0f));
 				string tempStr = levelManager.LevelData.RegionName + "--" + levelManager.LevelData.missionMode
 						+ "--" + levelManager.LevelData.LevelName;
-					GameManger.Instance.FlurrySend(GameManger.GAME_EVENT_PLAYER_INFORMATION,
+					GameManger.Instance.FlurrySend(GameManger.string_10,
 											"Level"+PlayerDataManager.GetPlayerLevel().ToString(), tempStr);
 				}														
 				else if(PlayerDataManager.GetShowFiveStarState(0))
@@ -368,7 +368,7 @@ public class GameEndControl : MonoBehaviour
 					StartCoroutine(WaitTimeShowLevelUp(1.0f));
 				string tempStr = levelManager.LevelData.RegionName + "--" + levelManager.LevelData.missionMode
 						+ "--" + levelManager.LevelData.LevelName;
-					GameManger.Instance.FlurrySend(GameManger.GAME_EVENT_PLAYER_INFORMATION,
+					GameManger.Instance.FlurrySend(GameManger.string_10,
 											"Level"+PlayerDataManager.GetPlayerLevel().ToString(), tempStr);
 				}
 				else
@@ -504,7 +504,7 @@ public class GameEndControl : MonoBehaviour
 		} else {
 			// 购买能量
 			UITopMenu.Instance.ClickBuyEnergy ();
-			GameManger.Instance.FlurrySend(GameManger.GAME_EVENT_VIEW_BUY,GameManger.GAME_MISSION_RETRY_BUY_ENERGY_EVENT_NAME,
+			GameManger.Instance.FlurrySend(GameManger.string_18,GameManger.string_21,
 				PlayerDataManager.GetPlayerLevel().ToString());
 		}
 	}
@@ -520,8 +520,8 @@ public class GameEndControl : MonoBehaviour
 		GameManger.Instance.UnloadResources ();
 		LevelManager lvm = GameManger.Instance.LevelManager;
 		string sName = lvm.LevelData.ScenceName;
-		GameManger.Instance.LoadSceneName = sName;
-		GameManger.Instance.FlurrySend (GameManger.GAME_EVENT_INFO_EVENT_NAME, "level_fail_retry",
+		GameManger.Instance.String_0 = sName;
+		GameManger.Instance.FlurrySend (GameManger.string_0, "level_fail_retry",
 			lvm.LevelData.LevelName);
 		// Loads the Empty scene, which is expected to go on to LoadSceneName.
 		Application.LoadLevel("Empty");

@@ -85,7 +85,7 @@ public class GameInPreviewControl : MonoBehaviour
     private void EnterState(GameInUIManager.State state)
     {
         GameInUIManager.State a = state;
-        if (a == GameInUIManager.State.GameLoseState)
+        if (a == GameInUIManager.State.GameOverState)
         {
         }
     }

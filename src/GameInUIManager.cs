@@ -59,6 +59,13 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     /// </summary>
     bool bClickEnable = false;
     public GameObject mBkGameObject;
+    public Action<State> action_0 { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }
+    public Action<State> EnterState { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }
+    public Animal animal_0 { get { return m_AnimalTarget; } set { m_AnimalTarget = value; } }
+    public bool bool_1 { get { return m_bPressBack; } set { m_bPressBack = value; } }
+    public bool isTwinkle { get { return m_bPressBack; } set { m_bPressBack = value; } }
+    public int int_0 { get { return m_GameStarIndex; } set { m_GameStarIndex = value; } }
+    public int intValue { get { return m_GameStarIndex; } }
 
     public State State_0
     {

@@ -43,6 +43,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         get { return levelManager; }
     }
+    public LevelManager LevelManager { get { return levelManager; } }
+    public Player Player { get { return player; } }
 
     protected override void Awake()
     {

@@ -65,13 +65,13 @@ public class UIGameInBuy : MonoBehaviour
             {
                 PlayerDataManager.AddDrink(1);
                 SingletonUnity<GameInUIManager>.GetInstance().SendGameInUIMessage("ClickUseDrink");
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.WeaponTag, GameManger.BuyGrenade, currentLevelData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_11, GameManger.string_15, currentLevelData.LevelName);
             }
             else
             {
                 PlayerDataManager.AddBattery(1);
                 SingletonUnity<GameInUIManager>.GetInstance().SendGameInUIMessage("ClickUseBattery");
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.WeaponTag, GameManger.BuyBattery, currentLevelData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_11, GameManger.string_13, currentLevelData.LevelName);
             }
         }
         return;

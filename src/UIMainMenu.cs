@@ -226,7 +226,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             if (sevenDayState > -1)
             {
                 SingletonUnity<MenuUIManager>.GetInstance().OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, sevenDayState);
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.Login, "ShowSevenDayBouns", "YES");
+                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_8, "ShowSevenDayBouns", "YES");
                 return true;
             }
         }
@@ -452,7 +452,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         PlayerDataManager.SetMoreGameTips();
         showMoreGameTips();
         SingletonDontDestoryUnity<GameManger>.GetInstance().DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.MoreGame);
+        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_37);
 	}
 
     public void ClickRate()
@@ -468,7 +468,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         int _sevenDayStata = PlayerDataManager.GetSevenDayReward();
         // Logs whether the bonus was reachable; values below -1 mean offline.
-        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.Login, "ClickBouns", (_sevenDayStata >= -1).ToString());
+        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_8, "ClickBouns", (_sevenDayStata >= -1).ToString());
         if (_sevenDayStata < -1)
         {
             SingletonUnity<MenuUIManager>.GetInstance().Toast("You're currently offline.Please check your connection to claim your bonus.");

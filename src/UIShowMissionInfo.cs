@@ -222,7 +222,7 @@ public class UIShowMissionInfo : MonoBehaviour
             else
             {
                 SingletonUnity<UITopMenu>.Instance.ClickBuyEnergy();
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.BUY,GameManger.BUY_ENERGY, PlayerDataManager.GetPlayerLevel().ToString());
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18,GameManger.string_21, PlayerDataManager.GetPlayerLevel().ToString());
             }
         }
         SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
