@@ -65,6 +65,13 @@ public class Animal : ListedUnity<Animal> {
     public Navigation Navigation_0 { get { return navigation_0; } }
     public Vector3 Vector3_1 { get { return transform.position; } set { transform.position = value; } }
     public Vector3 Vector3_2 { get { return transform.position + Vector3.up * float_4; } }
+    public Vector3 Position { get { return Vector3_1; } set { Vector3_1 = value; } }
+    public Vector3 FlyToStart { get { return Vector3_1; } set { Vector3_1 = value; } }
+    public float Radius { get { return Single_8; } }
+    public VectorXZ Forward { get { return VectorXZ_0; } }
+    public AnimalData AnimalData { get { return AnimalData_0; } }
+    public bool IsAlive { get { return Boolean_6; } }
+    public bool IsActive { get { return Boolean_6; } }
 
     public enum AnimalState : int { 
         Idle = 0,
@@ -84,6 +91,7 @@ public class Animal : ListedUnity<Animal> {
     public class HitResult {
         public string string_0;
         public SkinnedCollisionHelper.HitInfo hitInfo_0;
+        public string partName { get { return string_0; } }
     }
     public class ShotInfo {
         public float float_0;
@@ -93,6 +101,8 @@ public class Animal : ListedUnity<Animal> {
         public float float_2;
         public bool bool_1;
         public List<HitResult> list_0;
+        public BodyData bodyData { get { return bodyData_0; } }
+        public List<HitResult> list { get { return list_0; } }
     }
     public int GetHitInfo() {
         return 0;
@@ -1270,9 +1280,9 @@ public class Animal : ListedUnity<Animal> {
     bool isNeedStartLastCamera(ShotInfo shotInfo_0)
     {
         LevelManager.AllShotInfo allShotInfo = new LevelManager.AllShotInfo();
-        allShotInfo.animalData_0 = AnimalData_0;
-        allShotInfo.bool_0 = true;
-        allShotInfo.shotInfo_0 = shotInfo_0;
+        allShotInfo.animalData = AnimalData_0;
+        allShotInfo.isKill = true;
+        allShotInfo.shotInfo = shotInfo_0;
         return levelManager_0.isNeedStartLastCamera(allShotInfo);
     }
     bool isGetGoal() {

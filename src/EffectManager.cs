@@ -209,7 +209,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         var animals = ListedUnity<Animal>.List_0;
         for (int i = 0; i < animals.Count; i++)
         {
-            animals[i].Notify(Animal.Behaviour.FLEE, null);
+            animals[i].Notify(0, null);
         }
     }
 

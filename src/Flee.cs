@@ -113,7 +113,7 @@ public class Flee : FSMState<Animal> {
 	private IEnumerator NotifyOtherIdleFlee() {
 		yield return new WaitForSeconds(3.5f);
 		if(base.Prop_0.Boolean_6 && !base.Prop_0.Boolean_4) {
-			base.Prop_0.Flee(1);
+			base.Prop_0.Flee(1, VectorXZ.zero);
 		}
 	}
 

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using AdUnionPlugin;
+using LEVELSTATE = LevelManager.LevelState;
 
 public class GameEndControl : MonoBehaviour
 {

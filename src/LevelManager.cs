@@ -10,6 +10,7 @@ public class LevelManager {
     private const int challengeModeRate=50;
     public enum LevelState {
         Won,
+        SUCCESS = Won,
         Lost,
         Playing,
         Quit
@@ -46,7 +47,7 @@ public class LevelManager {
         public AllShotInfo(Animal animal)
         {
             this.shotInfo = animal.GetLastShotInfo(false);
-            this.isKill = animal.DeathTime <= 0.0f;
+            this.isKill = animal.Single_2 <= 0.0f;
             this.animalData = animal.AnimalData;
         }
     }
@@ -74,7 +75,7 @@ public class LevelManager {
         Messager.evntLevelTimeEnd+= OnLevelTimeEnd;
     }
     
-    public bool NeedAttack {
+    public bool AttackCanStart {
         get { return needAttack; }
         set { needAttack = value; }
     }
@@ -82,6 +83,7 @@ public class LevelManager {
         get { return levelData; }
         set { levelData = value; }
     }
+    public LevelData LevelData_0 { get { return levelData; } set { levelData = value; } }
     
     public string RegionName
     {
@@ -89,18 +91,18 @@ public class LevelManager {
         set { regionName = value; }
     }
 
-    public int LevelNum
+    public int Int32_0
     {
         get { return hitCount; }
         set { hitCount = value; }
     }
 
-    public float LevelTime {
+    public float Single_0 {
         get { return levelTime; }
         set { levelTime = value; }
     }
 
-    public float LevelProcess {
+    public float Single_1 {
         get { return levelProcess; }
         set { levelProcess = value; }
     }
@@ -517,7 +519,7 @@ public class LevelManager {
         int i;
         List<Node> temp = new List<Node>();
         for(i=0;i<nodes.Length;i++) {
-            if (nodes[i].state == Node.LevelState.InState) {
+            if (nodes[i].levelState == Node.LevelState.InState) {
                 temp.Add(nodes[i]);
             }
         }
@@ -545,7 +547,7 @@ public class LevelManager {
             }
             count++;
             anim.SetAnimalData(target);
-            anim.Index = index;
+            anim.Int32_0 = index;
             anim.SetNode(node);
             UnityEngine.VectorXZ vectorXZ = node.GetRandomEmptyPosition(anim.Radius);
             anim.Position = vectorXZ.toVector3(0);

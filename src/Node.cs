@@ -225,7 +225,7 @@ public class Node : ListedUnity<Node>
             // position is relative to the node centre, so the node's Position is subtracted as
             // well.
             VectorXZ dir = (VectorXZ)animal.transform.position - position - Position;
-            float r = f + animal.BodyRadius;
+            float r = f + animal.Single_8;
             if (dir.sqrMagnitude >= r*r) {
                 continue;
             }

@@ -157,7 +157,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                     }
                     else
                     {
-                        var randomPos = node.GetRandomEmptyPosition(anim.InitialRadius);
+                        var randomPos = node.GetRandomEmptyPosition(anim.Single_8);
                         anim.SetNode(node);
                         pos = randomPos.toVector3(0);
                         anim.FlyToStart = pos;
@@ -196,7 +196,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         bool can = true;
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i] != animal && list[i].IsAlive && list[i].IsAttacking)
+            if (list[i] != animal && list[i].IsAlive && list[i].Boolean_3)
             {
                 can = false;
                 break;
@@ -300,7 +300,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     {
         for (int i = 0; i < animals.Count; i++)
         {
-            if (!animals[i].IsFleeing && animals[i].IsAlive)
+            if (!animals[i].Boolean_4 && animals[i].IsAlive)
             {
                 animals[i].Flee(0, (VectorXZ)animals[i].FlyToStart - node.VectorXZ);
             }

@@ -881,7 +881,7 @@ public class Weapon : MonoBehaviour
             {
                 for (int i = 0; i < animals.Count; i++)
                 {
-                    animals[i].Notify((int)AnimalState.FLEE, null);
+                    animals[i].Notify(0, null);
                 }
             }
         }
