@@ -99,7 +99,7 @@ public class AttackRun : FSMState<Animal> {
            for (int i=0; i<nodes.Count; i++)
            {
                 Node current = nodes[i] as Node;
-                if (current.bool_0)
+                if (current.isTrain)
                 {
                     float distance = (cameraPosition - current.transform.position).sqrMagnitude;
                     if (nearWithCameraSqrMagnitude > distance)

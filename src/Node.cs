@@ -77,6 +77,9 @@ public class Node : ListedUnity<Node>
             return animalList;
         }
     }
+    public int Level { get { return state; } }
+    public List<Animal> List_1 { get { return animalList; } }
+    public VectorXZ VectorXZ { get { return Position; } }
     private void InitConnectDict()
     {
         connectDict.Clear();

@@ -29,17 +29,17 @@ public class NodeNavigation : Navigation
 
     bool isUpdate = true;
 
-    public Vector3 OffsetPoint{
+    public Vector3 Vector3_0{
         get{
             return offsetPoint;
         }
     }
-    public Node DestNode{
+    public Node Node_0{
         get{
             return destNode;
         }
     }
-    public Vector3 Point{
+    public Vector3 Vector3_1{
         get{
             return point;
         }
