@@ -3,20 +3,9 @@ using System.Collections.Generic;
 
 using DicPointEffectInfos = System.Collections.Generic.Dictionary<string, string>;
 
-using UISEND = Singleton<MessageConst>;
-using UIRECEIVE = Singleton<MessageHandler>;
-using CMD = Singleton<ClientManager>;
-using ENV = Singleton<EnvironmentManager>;
 
 using HitResult = Animal.HitResult;
-using State = Animal.State;
-using StateParameter = Animal.StateParameter;
 
-using WeaponSubType = Weapon.SubType;
-using WeaponType = Weapon.Type;
-using WeaponUIParent = Weapon.UIParent;
-using FireState = Weapon.FireState;
-using DisplayerState = Weapon.DisplayerState;
 
 using System;
 

@@ -818,7 +818,7 @@ public class LevelManager {
         }
         
         // The weapon is captured at start, and later reward and achievement code reads this copy.
-        curWeaponData = GameManger.Instance.Player.mWeaponTableData.WeaponData;
+        curWeaponData = GameManger.Instance.Player.mWeaponTableData.WeaponData_1;
 
         CurrentLeveState = LevelState.Playing;
         levelProcess = 0;

@@ -25,10 +25,10 @@ public class Player : MonoBehaviour {
     /// </summary>
     public bool isCanUseProp()
     {
-        return m_weapon.Int32_0 != (int)Weapon.EventState.Init
-        && m_weapon.Int32_0 != (int)Weapon.EventState.ChangeWeapon
-        && m_weapon.Int32_0 != (int)Weapon.EventState.FinishStunGrenade 
-        && m_weapon.Int32_0 != (int)Weapon.EventState.StunGrenade
+        return m_weapon.Int32_0 != (int)WeaponState.NONE
+        && m_weapon.Int32_0 != (int)WeaponState.OUT
+        && m_weapon.Int32_0 != (int)WeaponState.IN 
+        && m_weapon.Int32_0 != (int)WeaponState.SPECIAL
         && m_isAttack == false;
     }
 
@@ -227,7 +227,7 @@ public class Player : MonoBehaviour {
 
 	public void ChangeWeapon(float time)
 	{
-	    m_weapon.SetState((int)Weapon.EventState.ChangeWeapon, time);
+	    m_weapon.SetState((int)WeaponState.OUT, time);
 	}
 
     /// <summary>
@@ -239,11 +239,11 @@ public class Player : MonoBehaviour {
     {
         if(m_state != (int) State.Sight && m_state != (int) State.IdleToSight)
         {
-            m_weapon.SetState((int)Weapon.EventState.ChangeWeapon, time, 1, 0);
+            m_weapon.SetState((int)WeaponState.OUT, time, 1, 0);
         }
         else
         {
-            m_weapon.SetState((int)Weapon.EventState.ChangeWeapon, time, 1, 1);
+            m_weapon.SetState((int)WeaponState.OUT, time, 1, 1);
 
             float changeSightTime = Mathf.Max(m_weapon.WeaponData_0.animTime * 0.5f, 0.1f);
             SightToIdle(changeSightTime);
@@ -264,11 +264,11 @@ public class Player : MonoBehaviour {
             {
                 if(m_state != (int) State.Sight && m_state != (int) State.IdleToSight)
                 {
-                    m_weapon.SetState((int)Weapon.EventState.ChangeWeapon, time, 2, 0);
+                    m_weapon.SetState((int)WeaponState.OUT, time, 2, 0);
                 }
                 else
                 {
-                    m_weapon.SetState((int)Weapon.EventState.ChangeWeapon, time, 2, 1);
+                    m_weapon.SetState((int)WeaponState.OUT, time, 2, 1);
 
                     // Same half-animTime rule as the grenade, but with a 0.15 second floor.
                     float changeSightTime = Mathf.Max(m_weapon.WeaponData_0.animTime * 0.5f, 0.15f);
@@ -303,7 +303,7 @@ public class Player : MonoBehaviour {
         {
             SetNearWeaponVisual(false);
             InitPlayer();
-            m_weapon.SetState((int)Weapon.EventState.Init);
+            m_weapon.SetState((int)WeaponState.NONE);
             m_weapon.SightReticle_0.Single_0 = 1f;
         }
     }

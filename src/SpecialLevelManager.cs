@@ -53,10 +53,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
-                vibr_real *= player.Weapon.WeaponData.shock;
+                vibr_real *= player.Weapon_0.WeaponData_2.shock;
                 // Higher weapon frequency gives fewer frames between jolts: frequency 1 gives 100
                 // frames, frequency 0 gives 400 frames, and 0.5 gives 250.
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.WeaponData.frequency);
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
                 ViewManager.Prop.DisableShadowsBeforeRegister();
 
@@ -71,8 +71,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
-                vibr_real *= player.Weapon.WeaponData.shock;
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.WeaponData.frequency);
+                vibr_real *= player.Weapon_0.WeaponData_2.shock;
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
 
                 ViewManager.Prop.DisableShadowsBeforeRegister();

@@ -828,14 +828,14 @@ public class Weapon : MonoBehaviour
                         List<Animal.HitResult> hitResults = new List<Animal.HitResult>();
                         // The finer per-animal check can reject the broad collider hit, in which
                         // case the pellet keeps going through.
-                        if (animal.DoMoreDetect(new Ray(origin, direction), out hitResults))
+                        if (animal.DoMoreDetect(new Ray(origin, direction), ref hitResults))
                         {
                             WeaponShotInfo shotInfo = new WeaponShotInfo();
                             shotInfo.animal_0 = animal;
                             shotInfo.float_0 = this.shotDamage;
                             shotInfo.list_0 = hitResults;
                             hitAnimals.Add(animal);
-                            animal.NotifyHit(shotInfo, hitAnimals, out stopShot);
+                            animal.NotifyHit(shotInfo, hitAnimals, ref stopShot);
                             break;
                         }
                     }

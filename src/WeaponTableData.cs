@@ -1,5 +1,3 @@
-using ENV = Singleton<EnvironmentManager>;
-using CMD = Singleton<ClientManager>;
 
 using System;
 using System.Security.Cryptography;

@@ -295,8 +295,8 @@ using UnityEngine;
 			if (this.int_0 == 2)
 			{
 				float num = this.Prop_0.WeaponData_1.PutOnTime;
-				float animLength = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.TakeOut, false);
-				float animLength2 = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.Telescope, false);
+				float animLength = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.TakeOut);
+				float animLength2 = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.Telescope);
 				// For mode 2, PutOnTime is split between two TakeOut passes and one Telescope pass
 				// by their lengths. With TakeOut 1, Telescope 2 and PutOnTime 8, float_0 is 1/4*8
 				// = 2 and float_2 is 8 - 4 = 4.
