@@ -131,7 +131,7 @@ public class ImportTipsDialog : MonoBehaviour
 			}
 		}
         
-		if (UITopMenu.Instance.ShowAccelerate)
+		if (UITopMenu.Instance.Boolean_2)
 		{
 			if (UISHowPart.active)
 				UISHowPart.SetActiveRecursively(false);

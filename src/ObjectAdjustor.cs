@@ -36,7 +36,7 @@ public class ObjectAdjustor : Adjustor
     {
         VectorXZ result = VectorXZ.zero;
         result = -dir1 * (1- Mathf.Clamp01(l / radiu));
-        result = -dir2 * (1 - Mathf.Clamp01(r / radiu));
+        result += -dir2 * (1 - Mathf.Clamp01(r / radiu));
         return result;
     }
 

@@ -336,8 +336,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    return;
   }
   SetCameraState(State.StartShow);
-  Transform lookPoint = SingletonUnity<ShowCase>.Prop_0.transform_0;
-  Vector3 vector = SingletonUnity<ShowCase>.Prop_0.transform_1.position;
+  Transform lookPoint = SingletonUnity<ShowCase>.Prop_0.tran;
+  Vector3 vector = SingletonUnity<ShowCase>.Prop_0.anim.position;
   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
   AnimalData animData = DataManager.GetAnimData(levelData.target);
   Animal animal = Singleton<AnimalFactroy>.Prop_0.CreateAnim(animData);

@@ -181,7 +181,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (SingletonUnity<GameHelperManager>.GetInstance().GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             // Type 2 and helper panel 13 go with the truck tutorial step.
-            SingletonUnity<UITopMenu>.GetInstance().type_state1 = 2;
+            SingletonUnity<UITopMenu>.GetInstance().int_5 = 2;
             SingletonUnity<GameHelperManager>.GetInstance().ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_START_SHOW_STATE, true);
             SingletonUnity<GameHelperManager>.GetInstance().AddPanel(HelperContainer, 13);
             return true;

@@ -39,6 +39,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	private List<int> openDialogs;
 	public GameObject gameObject_2;
 	public int int_5;
+	public int int_openLevel { get { return int_5; } set { int_5 = value; } }
 	private GameObject achievementToast;
 	public GameObject GameObject_0
 	{
@@ -379,6 +380,21 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			return;
 		}
 		this.ClickBuyDiamond(index);
+	}
+	public void ClickBuyMoney(int index)
+	{
+		this.OpenCoinShop(0, index);
+	}
+	public void ClickBuyDiamond(int index)
+	{
+		this.OpenCoinShop(1, index);
+	}
+	private void OpenCoinShop(int page, int index)
+	{
+		this.uibuyCoins_0.OpenDialog(page, index);
+		this.optionsWereShown = this.gameObject_0.active;
+		this.SetEnableOptions(false);
+		this.openDialogs.Add(0);
 	}
 	/// <summary>
 	/// Unlike the other openers, this one ignores int_5.
