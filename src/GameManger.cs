@@ -43,12 +43,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         get { return levelManager; }
     }
+    public LevelManager LevelManager { get { return levelManager; } }
+    public Player Player { get { return player; } }
 
     protected override void Awake()
     {
         base.Awake();
 
-        if (!Boolean_0)
+        if (Instance != this)
         {
             return;
         }
