@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using AdUnionPlugin;
-using LEVELSTATE = LevelManager.LevelState;
 
 public class GameEndControl : MonoBehaviour
 {

@@ -778,7 +778,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		// Levels with a person target always disable the grenade button, whatever the tutorial
 		// state.
-		if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.animType == Animal.AnimalType.person)
+		if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.animType == LevelData.AnimType.person)
 		{
 			UIDrinkButton.Boolean_0 = false;
 		}
