@@ -53,10 +53,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
-                vibr_real *= player.Weapon.WeaponData.shock;
+                vibr_real *= player.Weapon_0.WeaponData_2.shock;
                 // Higher weapon frequency gives fewer frames between jolts: frequency 1 gives 100
                 // frames, frequency 0 gives 400 frames, and 0.5 gives 250.
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.WeaponData.frequency);
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
                 ViewManager.Prop.DisableShadowsBeforeRegister();
 
@@ -71,8 +71,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
-                vibr_real *= player.Weapon.WeaponData.shock;
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.WeaponData.frequency);
+                vibr_real *= player.Weapon_0.WeaponData_2.shock;
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
 
                 ViewManager.Prop.DisableShadowsBeforeRegister();
@@ -157,7 +157,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                     }
                     else
                     {
-                        var randomPos = node.GetRandomEmptyPosition(anim.InitialRadius);
+                        var randomPos = node.GetRandomEmptyPosition(anim.Single_8);
                         anim.SetNode(node);
                         pos = randomPos.toVector3(0);
                         anim.FlyToStart = pos;
@@ -196,7 +196,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         bool can = true;
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i] != animal && list[i].IsAlive && list[i].IsAttacking)
+            if (list[i] != animal && list[i].IsAlive && list[i].Boolean_3)
             {
                 can = false;
                 break;
@@ -300,7 +300,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     {
         for (int i = 0; i < animals.Count; i++)
         {
-            if (!animals[i].IsFleeing && animals[i].IsAlive)
+            if (!animals[i].Boolean_4 && animals[i].IsAlive)
             {
                 animals[i].Flee(0, (VectorXZ)animals[i].FlyToStart - node.VectorXZ);
             }
