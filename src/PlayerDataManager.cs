@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -777,17 +776,13 @@ public static class PlayerDataManager
     }
 
     /// <summary>
-    /// The server's day, counted from 1970; -1 when offline.
+    /// The server's day, counted from 1970, as GameManger.GetServerTime reads the server time (ms)
+    /// from the activity; -1 when there is none (offline).
     /// </summary>
     private static long GetServerDay()
     {
-        long serverTime = -1;
-        if (!Debug.isDebugBuild)
-        {
-            AndroidJavaObject activity = new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
-            if (activity != null)
-                serverTime = activity.Call<long>("getServerTime");
-        }
+        AndroidJavaObject activity = GameManger.androidJavaObject_0;
+        long serverTime = activity == null ? -1 : activity.Call<long>("getServerTime");
         if (serverTime <= 0)
             return -1;
         return serverTime / (24L * 3600 * 1000);
