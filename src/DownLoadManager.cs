@@ -52,13 +52,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
     static DownLoadManager()
     {
-        Type webRequestType = typeof(WebRequest);
-        FieldInfo dFieldInfo = webRequestType.GetField("prefixes", BindingFlags.NonPublic | BindingFlags.Static);
-        HybridDictionary hybridDictionary = (HybridDictionary)dFieldInfo.GetValue(null);
-        if (hybridDictionary.Contains("http") == false)
-        {
-            WebRequest.RegisterPrefix("http", new HttpRequestCreator());
-        }
+        WebRequest.RegisterPrefix("http", new HttpRequestCreator());
         if (dRemoteCertificateValidationCallback == null)
         {
             dRemoteCertificateValidationCallback = new RemoteCertificateValidationCallback(
@@ -124,9 +118,9 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     private IEnumerator StartDownLoad(AssetBase assetBase)
     {
         assetBase.dFileDownLoad = new FileDownLoad();
-        assetBase.dFileDownLoad.DownLoadFile(assetBase.dFileInfo.dUrl, assetBase.dFileInfo.dLocalPath);
+        assetBase.dFileDownLoad.DownLoadFile(assetBase.String_5, assetBase.String_4);
         assetBase.OnStartDownLoad();
-        assetBase.IsRemove = false;
+        assetBase.Boolean_2 = false;
         dReadyToDownLoad = true;
 
 
@@ -164,7 +158,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     private IEnumerator StartDecompress(AssetBase assetBase)
     {
         assetBase.StartDecompress();
-        while (assetBase.IsError == false)
+        while (assetBase.Boolean_0 == false)
         {
             yield return null;
         }

@@ -3,20 +3,9 @@ using System.Collections.Generic;
 
 using DicPointEffectInfos = System.Collections.Generic.Dictionary<string, string>;
 
-using UISEND = Singleton<MessageConst>;
-using UIRECEIVE = Singleton<MessageHandler>;
-using CMD = Singleton<ClientManager>;
-using ENV = Singleton<EnvironmentManager>;
 
 using HitResult = Animal.HitResult;
-using State = Animal.State;
-using StateParameter = Animal.StateParameter;
 
-using WeaponSubType = Weapon.SubType;
-using WeaponType = Weapon.Type;
-using WeaponUIParent = Weapon.UIParent;
-using FireState = Weapon.FireState;
-using DisplayerState = Weapon.DisplayerState;
 
 using System;
 
@@ -138,8 +127,8 @@ public class EffectManager : SingletonUnity<EffectManager>
         }
         else
         {
-            // The flash shows unless Boolean_0 is set together with a sight other than NormalType.
-            if (!weapon.Boolean_0 || weapon.SightType_0 == Sight.SightType.NormalType)
+            // The flash shows unless Boolean_0 is set together with a sight other than Normal.
+            if (!weapon.Boolean_0 || weapon.SightType_0 == Sight.SightType.Normal)
             {
                 GameObject e = PoolManager.Instance.ActiveGameObject(resPath);
                 if (e != null)
@@ -209,7 +198,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         var animals = ListedUnity<Animal>.List_0;
         for (int i = 0; i < animals.Count; i++)
         {
-            animals[i].Notify(Animal.Behaviour.FLEE, null);
+            animals[i].Notify(0, null);
         }
     }
 
