@@ -5,6 +5,7 @@ using Random = UnityEngine.Random;
 
 public class Weapon : MonoBehaviour
 {
+    public static class ID { public const int Idle = (int)WeaponState.IDLE; }
     public enum EventState
     {
         None,
@@ -828,14 +829,14 @@ public class Weapon : MonoBehaviour
                         List<Animal.HitResult> hitResults = new List<Animal.HitResult>();
                         // The finer per-animal check can reject the broad collider hit, in which
                         // case the pellet keeps going through.
-                        if (animal.DoMoreDetect(new Ray(origin, direction), out hitResults))
+                        if (animal.DoMoreDetect(new Ray(origin, direction), ref hitResults))
                         {
                             WeaponShotInfo shotInfo = new WeaponShotInfo();
                             shotInfo.animal_0 = animal;
                             shotInfo.float_0 = this.shotDamage;
                             shotInfo.list_0 = hitResults;
                             hitAnimals.Add(animal);
-                            animal.NotifyHit(shotInfo, hitAnimals, out stopShot);
+                            animal.NotifyHit(shotInfo, hitAnimals, ref stopShot);
                             break;
                         }
                     }
@@ -881,7 +882,7 @@ public class Weapon : MonoBehaviour
             {
                 for (int i = 0; i < animals.Count; i++)
                 {
-                    animals[i].Notify((int)AnimalState.FLEE, null);
+                    animals[i].Notify(0, null);
                 }
             }
         }
