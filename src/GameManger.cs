@@ -43,12 +43,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         get { return levelManager; }
     }
+    public LevelManager LevelManager { get { return levelManager; } }
+    public Player Player { get { return player; } }
 
     protected override void Awake()
     {
         base.Awake();
 
-        if (!Boolean_0)
+        if (Instance != this)
         {
             return;
         }
@@ -94,6 +96,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public static AndroidJavaClass androidJavaClass_0;
     public static AndroidJavaObject androidJavaObject_0;
     public static bool bool_0;
+    public static int EnumNewBall;
     private static int notificationId = 0;
 
     public static String string_0 = "LevelEvents";
