@@ -118,4 +118,21 @@ public class DataTests
         Assert.Equal(1, PlayerDataManager.GetWeaponState("rocket_1"));
         Assert.Equal(1, PlayerDataManager.GetRegionLevelProgress("DesertLevelMode"));
     }
+
+    [Fact]
+    public void RegionOffersStoryRandomAndSpecialMissionsUntilItsStoryEnds()
+    {
+        LevelManager levelManager = new LevelManager();
+        Assert.Equal("A_Level_1", levelManager.GetCurrentMissionByMode("Desert", LevelData.MissionMode.LevelMode).LevelName);
+        var offer = levelManager.UpdateRandomMission("Desert");
+        Assert.Equal(3, offer.Count);
+        // A_Rand_3 opens at player level 3, so a new player gets the other two.
+        Assert.Equal(new[] { "A_Rand_1", "A_Rand_2" }, new[] { offer[0].LevelName, offer[1].LevelName });
+        Assert.Contains(offer[2].missionMode, new[] { LevelData.MissionMode.SpecialMode, LevelData.MissionMode.ChallengeMode });
+
+        foreach (LevelData story in DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode))
+            PlayerDataManager.AddRegionLevelName(story.RegionName + story.missionMode);
+        Assert.Null(levelManager.GetCurrentMissionByMode("Desert", LevelData.MissionMode.LevelMode));
+        Assert.Equal("Advanced", DataManager.GetRegionDataList()[1].RegionName);
+    }
 }
