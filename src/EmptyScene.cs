@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Script of the "Empty" transit scene: once the old scene is gone, it loads the scene that
+/// GameManger names.
+/// </summary>
+public class EmptyScene : MonoBehaviour
+{
+    void Start()
+    {
+        Application.LoadLevel(SingletonDontDestoryUnity<GameManger>.Prop_0.String_0);
+    }
+}
