@@ -1,0 +1,30 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Top-menu dialog 6: shows one weapon of a class (by its index in the class) with its stats.
+/// </summary>
+public class ChangeWeaponDialog : MonoBehaviour
+{
+    public UILabel NameLabel;
+    public UILabel InfoLabel;
+
+    public void OpenDialog(int weaponType, int weaponIndex)
+    {
+        NGUITools.SetActive(gameObject, true);
+        List<string> names = UIWeaponMenu.GetClassWeapons(weaponType);
+        WeaponData weapon = DataManager.GetWeaponTableData(names[weaponIndex]).WeaponData_1;
+        NameLabel.String_0 = weapon.weaponDisplayName;
+        InfoLabel.String_0 = "Damage " + weapon.damage + "  Magazine " + weapon.magazineCapacity + "  Zoom " + weapon.maxPower;
+    }
+
+    public void CloseDialog()
+    {
+        NGUITools.SetActive(gameObject, false);
+    }
+
+    public void ClickClose()
+    {
+        SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Toast naming an achievement just done; it hides itself after the given time, and the top menu
+/// shows it again for the next one.
+/// </summary>
+public class ToastAchievementDialog : MonoBehaviour
+{
+    public UILabel TitleLabel;
+    public UILabel DescLabel;
+
+    public void Init(AchievementData achievement, float duration)
+    {
+        TitleLabel.String_0 = achievement.title;
+        DescLabel.String_0 = achievement.desc;
+        CancelInvoke("Hide");
+        Invoke("Hide", duration);
+    }
+
+    void Hide()
+    {
+        gameObject.SetActiveRecursively(false);
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+/// <summary>
+/// The mission panel's gear note: required or recommended gear, shown only when the gear in use
+/// falls short.
+/// </summary>
+public class UIShowMissionTips : MonoBehaviour
+{
+    public UILabel TipsLabel;
+
+    public void UpdateShow(LevelData level)
+    {
+        int mask = Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Prop_0.UpdateOtherState(level);
+        if (mask == 0)
+        {
+            TipsLabel.String_0 = string.Empty;
+        }
+        else if (level.isMustSpecilaRequire)
+        {
+            TipsLabel.String_0 = "Required gear missing";
+        }
+        else
+        {
+            TipsLabel.String_0 = "Recommended gear missing";
+        }
+    }
+}
