@@ -86,12 +86,9 @@ namespace UnityEngine
         // Mixed forms: with both conversions implicit, VectorXZ and Vector3 together would
         // otherwise be ambiguous. The result stays on the ground plane.
         public static VectorXZ operator +(VectorXZ a, Vector3 b) { return new VectorXZ(a.x + b.x, a.z + b.z); }
-        public static VectorXZ operator +(Vector3 a, VectorXZ b) { return new VectorXZ(a.x + b.x, a.z + b.z); }
         public static VectorXZ operator -(VectorXZ a, Vector3 b) { return new VectorXZ(a.x - b.x, a.z - b.z); }
-        public static VectorXZ operator -(Vector3 a, VectorXZ b) { return new VectorXZ(a.x - b.x, a.z - b.z); }
         public static VectorXZ operator -(VectorXZ a) { return new VectorXZ(-a.x, -a.z); }
         public static VectorXZ operator *(VectorXZ a, float d) { return new VectorXZ(a.x * d, a.z * d); }
-        public static VectorXZ operator *(float d, VectorXZ a) { return new VectorXZ(a.x * d, a.z * d); }
         public static VectorXZ operator /(VectorXZ a, float d) { return new VectorXZ(a.x / d, a.z / d); }
         public static bool operator ==(VectorXZ a, VectorXZ b) { return a.x == b.x && a.z == b.z; }
         public static bool operator !=(VectorXZ a, VectorXZ b) { return !(a == b); }
