@@ -42,7 +42,7 @@ public class ItemClick : MonoBehaviour {
         if (string.IsNullOrEmpty(currentPackage.packageName))
         {
             ReName = currentPackage.weaponName;
-            Namelabel.text = DataManager.GetWeaponTableData(currentPackage.weaponName).WeaponData.weaponDisplayName;
+            Namelabel.text = DataManager.GetWeaponTableData(currentPackage.weaponName).WeaponData_0.weaponDisplayName;
         }
         else {
             Namelabel.text = currentPackage.packageName;
