@@ -33,7 +33,7 @@ public class BundleAsset : AssetBase
         String_1 = String_1.Replace('\\', '/');
         stringBuilder_0.Length = 0;
         stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, String_1);
-        String_5 = DownLoadManager.rUrlHead + stringBuilder_0.ToString();
+        String_5 = (Environment.GetEnvironmentVariable("ASSET_URL_HEAD") ?? DownLoadManager.rUrlHead) + stringBuilder_0.ToString();
         String_5 = String_5.Replace(Path.DirectorySeparatorChar, '/');
 
         stringBuilder_0.Length = 0;

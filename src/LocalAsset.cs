@@ -27,6 +27,9 @@ public class LocalAsset : AssetBase
 
     }
 
+    // A local pack ships with the game, so it is always there to load.
+    public override bool Boolean_5 { get { return true; } }
+
     public bool CanRemove
     {
         get

@@ -193,10 +193,11 @@ public class UIShowMissionInfo : MonoBehaviour
         
         string regionName = PlayerDataManager.GetCurrentRegionName();
         List<AssetBase> missNames;
-        // When region files are missing it goes back to the mission state and returns before
-        // DisableFeatureView runs.
+        // When region files are missing it fetches them (pressing Play again once they are in),
+        // goes back to the mission state and returns before DisableFeatureView runs.
         if (!SingletonDontDestoryUnity<AssetManager>.Instance.RegionFileCheck(regionName, out missNames))
         {
+            SingletonDontDestoryUnity<AssetManager>.Instance.DownLoadRegionFiles(missNames, (state, name) => { if (state == AssetManager.PackDownLoadState.SUCCEED) ClickPlayButton(); }, true, regionName);
             MenuUIManager.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
             return;
         }
