@@ -10,15 +10,15 @@ public class BundleAsset : AssetBase
     }
 
     /// <summary>
-    /// A bundle counts as downloaded only if its local file exists and no transfer is in flight, so
-    /// a partial file does not count. Setting this property does nothing, because only the getter
-    /// is overridden.
+    /// A bundle counts as downloaded only if its local file exists, no transfer is in flight and the
+    /// last one did not fail (an MD5 or unpack error), so a partial or bad file does not count.
+    /// Setting this property does nothing, because only the getter is overridden.
     /// </summary>
     public override bool Boolean_5
     {
         get
         {
-            return File.Exists(String_3) && !Boolean_6;
+            return File.Exists(String_3) && !Boolean_6 && ErrorCode_0 == DownLoadManager.ErrorCode.OK;
         }
     }
 
