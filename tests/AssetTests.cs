@@ -45,7 +45,6 @@ public class AssetTests : IDisposable
     /// <summary>The menu scene's root objects, as the start builds them.</summary>
     static void Menu()
     {
-        GC.KeepAlive(typeof(UIRoot)); // the descriptor reader finds NGUI types once NGUI is loaded
         GameObject managers = new GameObject("Managers");
         managers.AddComponent<GameManger>();
         managers.AddComponent<AudioManager>();

@@ -352,8 +352,9 @@ namespace UnityEngine
                 for (int pass = 0; pass < 2 && t == null; pass++)
                 {
                     if (pass == 1)
-                        foreach (var r in Assembly.GetEntryAssembly()?.GetReferencedAssemblies() ?? new AssemblyName[0])
-                            try { Assembly.Load(r); } catch (Exception) { }
+                        foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                            foreach (var r in a.GetReferencedAssemblies())
+                                try { Assembly.Load(r); } catch (Exception) { }
                     foreach (var prefix in new[] { "", "UnityEngine." })
                         foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                             if (t == null) t = asm.GetType(prefix + name);
