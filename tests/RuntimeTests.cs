@@ -57,19 +57,30 @@ public class RuntimeTests
         Assert.Null(NavPath.GetPath(start, (int)Node.LevelState.FarState));
     }
 
+    /// <summary>
+    /// The game scripts holding the first Desert level, as the level menu leaves them.
+    /// </summary>
+    static void MakeLevel()
+    {
+        GameManger gm = new GameObject("GameScripts").AddComponent<GameManger>();
+        gm.LevelManager_0.LevelData = DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode)[0];
+    }
+
     static Animal MakeAnimal()
     {
-        new GameObject("GameManger").AddComponent<GameManger>();
+        MakeLevel();
         var go = new GameObject("deer");
         go.AddComponent<SphereCollider>();
         Animation animation = go.AddComponent<Animation>();
-        foreach (string clip in new[] { "Idle1", "Vigilance", "Walk", "Stun" })
+        foreach (string clip in new[] { "Idle1", "Vigilance", "Walk", "Run", "Stun" })
             animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
-        return go.AddComponent<Animal>();
+        Animal animal = go.AddComponent<Animal>();
+        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Prop_0.LevelManager_0.LevelData.target));
+        return animal;
     }
 
     [Fact]
-    public void AnAlarmedAnimalTurnsAlertThenFleesAndAStunStopsIt()
+    public void AnAlarmedAnimalTurnsAlertAndAStunStopsIt()
     {
         Animal animal = MakeAnimal();
         Assert.Equal(-1, animal.StateMachine_0.mCurrentId);
@@ -79,5 +90,88 @@ public class RuntimeTests
         Assert.IsType<Vigilance>(animal.FSMState_0);
         animal.StateMachine_0.Notify(2);
         Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine_0.Int32_0);
+    }
+
+    [Fact]
+    public void AnAlarmedAnimalFleesAtRunningSpeedToAnExitAndLeaves()
+    {
+        new GameObject("UI").AddComponent<UIRoot>();
+        new GameObject("View").AddComponent<ViewManager>();
+        Node start = MakeNode("start", 0, 0, Node.LevelState.NearState);
+        Node exit = MakeNode("exit", 20, 0, Node.LevelState.InOutState, start);
+        Set(start, "connection", new[] { exit });
+        start.gameObject.active = exit.gameObject.active = true;
+        NodeManager.Instance.InitNode();
+        Animal animal = MakeAnimal();
+        animal.SetPlace(start);
+        Animal exited = null;
+        Action<Animal> onExited = a => exited = a;
+        Messager.onAnimalExited += onExited;
+        try
+        {
+            EngineHost.Step();
+            animal.Notify(0);
+            Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+            for (int i = 0; i < 300 && !animal.Boolean_4; i++) EngineHost.Step();
+            Assert.True(animal.Boolean_4);
+            Assert.Same(exit, animal.Node_0);
+            Assert.InRange(animal.Single_13, 0.9f * animal.AnimalData_0.maxSpeedRun, 1.1f * animal.AnimalData_0.maxSpeedRun);
+            EngineHost.Run(10f);
+            Assert.Same(animal, exited);
+            Assert.False(animal.gameObject.active);
+        }
+        finally { Messager.onAnimalExited -= onExited; }
+    }
+
+    /// <summary>
+    /// A weapon built from its row, held by a player whose Awake (it loads the weapon asset) has not run.
+    /// </summary>
+    static Weapon MakeWeapon(string name)
+    {
+        MakeLevel();
+        new GameObject("Audio").AddComponent<AudioManager>();
+        new GameObject("SightReticle").AddComponent<SightReticle>().ReticleFour = new[] { new GameObject(), new GameObject(), new GameObject(), new GameObject() };
+        new GameObject("Camera").AddComponent<Camera>().gameObject.AddComponent<PlayerCamera>();
+        var holder = new GameObject("Player");
+        holder.active = false;
+        var go = new GameObject(name);
+        Animation animation = go.AddComponent<Animation>();
+        foreach (string clip in new[] { "Takeout", "Idle", "Shoot", "PullBolt", "BeloadedStart", "Beloaded", "BeloadedEnd", "DartleStart", "DartleEnd" })
+            animation.AddClip(new AnimationClip { length = 0.5f }, clip);
+        Weapon weapon = go.AddComponent<Weapon>();
+        weapon.Player_0 = holder.AddComponent<Player>();
+        weapon.InitWeapon(DataManager.GetWeaponTableData(name).WeaponData_1);
+        return weapon;
+    }
+
+    /// <summary>
+    /// Raises the event each frame until the weapon leaves its state, then runs frames until it is idle
+    /// again; lists each state and round count met on the way.
+    /// </summary>
+    static string Cycle(Weapon weapon, Weapon.EventState evt)
+    {
+        int from = weapon.Int32_0;
+        for (int i = 0; i < 100 && weapon.Int32_0 == from; i++) { weapon.SetCurrentState(evt); EngineHost.Step(); }
+        var seen = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < 300 && (seen.Count == 0 || weapon.Int32_0 != (int)WeaponState.IDLE); i++)
+        {
+            string now = (WeaponState)weapon.Int32_0 + " " + weapon.Int32_2;
+            if (seen.Count == 0 || seen[seen.Count - 1] != now) seen.Add(now);
+            EngineHost.Step();
+        }
+        seen.Add((WeaponState)weapon.Int32_0 + " " + weapon.Int32_2);
+        return string.Join(", ", seen);
+    }
+
+    [Theory]
+    [InlineData("rifle_bolt", "TIME_SHOT 4, RECHAMBER 4, IDLE 4", "LOAD 3, LOAD 4, LOAD 5, IDLE 5")]
+    [InlineData("rifle_auto", "ONE_SHOT 19, IDLE 19", "LOAD 18, IDLE 20")]
+    public void AWeaponFiresAndReloadsByItsMagazine(string name, string shot, string reload)
+    {
+        Weapon weapon = MakeWeapon(name);
+        Assert.Equal("IN " + weapon.Int32_1 + ", IDLE " + weapon.Int32_1, Cycle(weapon, Weapon.EventState.WeaponIn));
+        Assert.Equal(shot, Cycle(weapon, Weapon.EventState.Shoot));
+        Cycle(weapon, Weapon.EventState.Shoot);
+        Assert.Equal(reload, Cycle(weapon, Weapon.EventState.Load));
     }
 }
