@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -152,7 +153,7 @@ public class RuntimeTests
     {
         int from = weapon.Int32_0;
         for (int i = 0; i < 100 && weapon.Int32_0 == from; i++) { weapon.SetCurrentState(evt); EngineHost.Step(); }
-        var seen = new System.Collections.Generic.List<string>();
+        var seen = new List<string>();
         for (int i = 0; i < 300 && (seen.Count == 0 || weapon.Int32_0 != (int)WeaponState.IDLE); i++)
         {
             string now = (WeaponState)weapon.Int32_0 + " " + weapon.Int32_2;
