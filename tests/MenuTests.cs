@@ -1,28 +1,56 @@
+using System;
+using System.IO;
+using System.Linq;
+using AdUnionPlugin;
 using UnityEngine;
 using Xunit;
 
 // Issue 6 jobs through the menu scene (MenuUIRoot) and the persistent managers.
 [Collection("engine")]
-public class MenuTests
+public class MenuTests : IDisposable
 {
-    static MenuUIManager Boot()
+    static AndroidJavaObject Activity => AndroidJavaObject.Activity;
+
+    // A start of the game with a fresh save; release: as a release player, with the Android activity.
+    static MenuUIManager Boot(bool release = false, bool keepSave = false)
     {
+        if (!keepSave) Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N")));
+        EngineHost.DebugBuild = !release;
+        UIMainMenu.GetSevenDayState = false;
         EngineHost.Reset();
+        Adunion4Unity.Instance.Requests.Clear();
+        if (!keepSave) PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE); // a player past the truck tutorial
         EngineHost.RegisterScene("Main", () =>
         {
             if (!SingletonDontDestoryUnity<GameManger>.IsCreated)
             {
-                GameObject managers = new GameObject("GameScripts");
+                GameObject managers = new GameObject("GameManger");
+                managers.active = false;
                 managers.AddComponent<GameManger>();
-                managers.AddComponent<AudioManager>();
+                managers.AddComponent<AudioManager>().AudioSourceArray = new AudioClip[0];
                 managers.AddComponent<AssetManager>();
                 managers.AddComponent<DownLoadManager>();
+                managers.active = true;
             }
-            Object.Instantiate(Resources.Load("MenuUIRoot"));
+            UnityEngine.Object.Instantiate(Resources.Load("MenuUIRoot"));
         });
         EngineHost.LoadLevel("Main");
-        EngineHost.Run(2f);
+        EngineHost.Run(6f); // a release player waits out the activity's 5 s splash
         return MenuUIManager.Instance;
+    }
+
+    public void Dispose() => EngineHost.DebugBuild = true;
+
+    static void Click(string handler)
+    {
+        Assert.True(UICamera.Click(handler), handler);
+        EngineHost.Step();
+    }
+
+    static void Key(KeyCode key)
+    {
+        EngineHost.KeyDown(key);
+        EngineHost.Step();
     }
 
     [Fact]
@@ -31,5 +59,106 @@ public class MenuTests
         MenuUIManager menu = Boot();
         Assert.Equal(MenuUIManager.UIState.MainMenuState, menu.CurrentUIState);
         Assert.Equal(PlayerDataManager.GetCurrentCoinsOne().ToString(), UITopMenu.Instance.uilabel_0.text);
+    }
+
+    [Fact]
+    public void OptionsAreKeptInTheSave()
+    {
+        Boot();
+        Click("UITopMenu.ClickOptions");
+        foreach (string m in new[] { "ClickMusic", "ClickSound", "ClickNotify", "ClickNotify2" }) Click("UIOptions." + m);
+        Click("UITopMenu.ClickBackButton");
+        Boot(keepSave: true);
+        Click("UITopMenu.ClickOptions");
+        Assert.False(PlayerDataManager.ReadMusic() || PlayerDataManager.ReadSound());
+        Assert.True(PlayerDataManager.ReadNotification(0) && PlayerDataManager.ReadNotification(1));
+        Assert.Matches(@"OFF\W+Options_OFF\W+OFF\W+Options_ON\W+ON\W+Options_ON\W+ON", UIRoot.ScreenText());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void SevenDayBonusIsClaimedOnceAndNeedsTheServer()
+    {
+        Boot(release: true);
+        int cash = PlayerDataManager.GetCurrentCoinsOne();
+        Click("UISevenDayBouns.ClickOK");
+        Click("UISevenDayBouns.ClickOK");
+        Assert.Equal(cash + 800, PlayerDataManager.GetCurrentCoinsOne());
+        Click("UIMainMenu.ClickBouns");
+        Click("UISevenDayBouns.ClickOK");
+        Assert.False(UICamera.Click("UISevenDayBouns.ClickOK"));
+        Assert.Equal(cash + 800, PlayerDataManager.GetCurrentCoinsOne());
+        Assert.Empty(EngineHost.Errors);
+        Boot();
+        Click("UIMainMenu.ClickBouns");
+        Assert.False(UICamera.Click("UISevenDayBouns.ClickOK"));
+    }
+
+    [Fact]
+    public void BuyEnergyForDiamondsOrOpenShopAtShortfall()
+    {
+        Boot();
+        PlayerDataManager.UsePlayerEnergy(2, false);
+        Click("UITopMenu.ClickBuyEnergy");
+        Click("UIBuyEnergy.ClickBuyEnergy");
+        Assert.Contains("10 [65ea37][ENOUGH][-]", UIRoot.ScreenText());
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddConisTwo(10);
+        Click("UIBuyEnergy.ClickBuyEnergy");
+        Assert.Equal(5, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.True(PlayerDataManager.isFullEnergy());
+        Assert.False(UICamera.Click("UIBuyEnergy.ClickBuyEnergy"));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void CoinShopPurchaseIsPaidOnlyOnSuccess()
+    {
+        Boot(release: true);
+        int cash = PlayerDataManager.GetCurrentCoinsOne();
+        Click("UITopMenu.ClickOpenMoney");
+        foreach (int n in PlayerDataManager.int_26.Concat(PlayerDataManager.int_25)) Assert.Contains($"\"{n}\"", UIRoot.ScreenText());
+        Click("UIBuyCoins.ClickMoneyTwo");
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { 1 }, Activity.Purchases);
+        Assert.Equal(cash, PlayerDataManager.GetCurrentCoinsOne());
+        GameManger.Instance.SendMessage("onPurcaseSuccess", "money_499");
+        Assert.Equal(cash + 26000, PlayerDataManager.GetCurrentCoinsOne());
+        Assert.True(PlayerDataManager.ReadAddFree());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void RewardedVideoPaysOnlyWhenWatched()
+    {
+        Boot();
+        int diamonds = PlayerDataManager.GetCurrentCoinsTwo();
+        Click("UITopMenu.ClickOpenDiamond");
+        Click("VideoAdsMoneyControl.ClickVideoAds");
+        Assert.Contains("ShowVideoAd 18", Adunion4Unity.Instance.Requests);
+        EngineHost.Run(1f);
+        Assert.False(UICamera.Click("UIVideoRewardDialog.ClickCloseDialog"));
+        Assert.True(AdVedioCallBack.Instance.Watched());
+        EngineHost.Step();
+        Click("UIVideoRewardDialog.ClickCloseDialog");
+        Assert.Equal(diamonds + 2, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ExitDialogSchedulesNotificationsSavesAndQuits()
+    {
+        Boot(release: true);
+        Key(KeyCode.Escape); // closes the seven-day bonus
+        Key(KeyCode.Escape);
+        Click("UICloseDialog.ClickNo");
+        Assert.False(UICamera.Click("UICloseDialog.ClickYes"));
+        Click("UIMainMenu.ClickMoreGame");
+        Assert.Contains("MoreGame", Adunion4Unity.Instance.Requests);
+        Key(KeyCode.Escape);
+        Click("UICloseDialog.ClickYes");
+        Assert.Equal(3, Activity.Notifications.Count);
+        Assert.True(EngineHost.QuitRequested);
+        Assert.Empty(EngineHost.Errors);
     }
 }
