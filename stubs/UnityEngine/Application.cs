@@ -206,7 +206,7 @@ namespace UnityEngine
             lock (Calls) Calls.Add(methodName);
             object r = methodName switch
             {
-                "getServerTime" => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
+                "getServerTime" => Offline ? -1L : DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                 "getElapsedRealTime" => Environment.TickCount64,
                 _ => null
             };
