@@ -39,7 +39,11 @@ public class MenuTests : IDisposable
         return MenuUIManager.Instance;
     }
 
-    public void Dispose() => EngineHost.DebugBuild = true;
+    public void Dispose()
+    {
+        EngineHost.DebugBuild = true;
+        AndroidJavaObject.Offline = false;
+    }
 
     static void Click(string handler)
     {
@@ -88,10 +92,11 @@ public class MenuTests : IDisposable
         Click("UISevenDayBouns.ClickOK");
         Assert.False(UICamera.Click("UISevenDayBouns.ClickOK"));
         Assert.Equal(cash + 800, PlayerDataManager.GetCurrentCoinsOne());
-        Assert.Empty(EngineHost.Errors);
-        Boot();
+        AndroidJavaObject.Offline = true;
         Click("UIMainMenu.ClickBouns");
+        Assert.Contains("internalShowTotal", Activity.Calls); // the toast
         Assert.False(UICamera.Click("UISevenDayBouns.ClickOK"));
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -149,7 +154,11 @@ public class MenuTests : IDisposable
     public void ExitDialogSchedulesNotificationsSavesAndQuits()
     {
         Boot(release: true);
+        PlayerDataManager.UsePlayerEnergy(1, false);
         Key(KeyCode.Escape); // closes the seven-day bonus
+        Click("UITopMenu.ClickOptions");
+        Click("UIOptions.ClickNotify"); // the full-pass notification
+        Click("UITopMenu.ClickBackButton");
         Key(KeyCode.Escape);
         Click("UICloseDialog.ClickNo");
         Assert.False(UICamera.Click("UICloseDialog.ClickYes"));
@@ -157,7 +166,7 @@ public class MenuTests : IDisposable
         Assert.Contains("MoreGame", Adunion4Unity.Instance.Requests);
         Key(KeyCode.Escape);
         Click("UICloseDialog.ClickYes");
-        Assert.Equal(3, Activity.Notifications.Count);
+        Assert.Equal(4, Activity.Notifications.Count); // full pass, and back in 1, 3 and 7 days
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Errors);
     }
