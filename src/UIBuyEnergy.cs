@@ -28,6 +28,7 @@ public class UIBuyEnergy : MonoBehaviour
 			dialogState = 0;
 			return;
 		}
+		NGUITools.SetActive(buyEnergyDialog, true);
 		BuyIcon.enabled = true;
 		labelInfo1.String_0 = "Hunting requires Hunting Pass!";
 		labelInfo3.String_0 = string.Empty;

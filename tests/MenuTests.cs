@@ -103,6 +103,9 @@ public class MenuTests : IDisposable
     public void BuyEnergyForDiamondsOrOpenShopAtShortfall()
     {
         Boot();
+        Click("UITopMenu.ClickBuyEnergy");
+        Assert.False(UICamera.Click("UIBuyEnergy.ClickBuyEnergy")); // the pass is full
+        Click("UIBuyEnergy.ClickCancel");
         PlayerDataManager.UsePlayerEnergy(2, false);
         Click("UITopMenu.ClickBuyEnergy");
         Click("UIBuyEnergy.ClickBuyEnergy");
