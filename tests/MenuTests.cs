@@ -163,10 +163,11 @@ public class MenuTests : IDisposable
         Click("UIOptions.ClickNotify"); // the full-pass notification
         Click("UITopMenu.ClickBackButton");
         Key(KeyCode.Escape);
+        Click("UICloseDialog.ClickMoreGame");
+        Assert.Contains("MoreGame", Adunion4Unity.Instance.Requests);
+        Key(KeyCode.Escape);
         Click("UICloseDialog.ClickNo");
         Assert.False(UICamera.Click("UICloseDialog.ClickYes"));
-        Click("UIMainMenu.ClickMoreGame");
-        Assert.Contains("MoreGame", Adunion4Unity.Instance.Requests);
         Key(KeyCode.Escape);
         Click("UICloseDialog.ClickYes");
         Assert.Equal(4, Activity.Notifications.Count); // full pass, and back in 1, 3 and 7 days
