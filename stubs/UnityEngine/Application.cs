@@ -188,6 +188,8 @@ namespace UnityEngine
         public readonly List<string> Calls = new List<string>();
         public readonly List<int> Purchases = new List<int>();
         public readonly List<object[]> Notifications = new List<object[]>();
+        /// <summary>True: the device is offline and the activity has no server time (getServerTime answers -1).</summary>
+        public static bool Offline;
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 
