@@ -1,8 +1,58 @@
-// The host's part: in Unity the engine loads the first scene and runs the loop.
+// The host's part: in Unity the engine loads the first scene and runs the loop. Here the start registers the scene
+// table, loads the first scene and runs the player loop at EngineHost's fixed step, fed by typed commands:
+//   click <Component>.<Method>   press the button wired to that handler      key <KeyCode>   press a key
+//   drag <dx> <dy>               drag on the screen (aim)                     wait <seconds>  run the game that long
+//   screen                       print the screen stand-in                    watched         a rewarded video was watched
+//   quit
+using System;
+using System.Globalization;
+using AdUnionPlugin;
+using UnityEngine;
+
 public static class Program
 {
     public static int Main(string[] args)
     {
+        Scenes.Launch();
+        EngineHost.Run(1f);
+        string line;
+        while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] word = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (word.Length == 0) continue;
+            switch (word[0])
+            {
+                case "click":
+                    if (!UICamera.Click(word[1])) Console.WriteLine("no button for " + word[1]);
+                    EngineHost.Step();
+                    break;
+                case "key":
+                    EngineHost.KeyDown(Enum.Parse<KeyCode>(word[1], true));
+                    EngineHost.Step();
+                    break;
+                case "drag":
+                    EngineHost.MouseMove(Screen.width / 2, Screen.height / 2);
+                    EngineHost.Drag(Number(word[1]), Number(word[2]));
+                    break;
+                case "wait":
+                    EngineHost.Run(Number(word[1]));
+                    break;
+                case "screen":
+                    Console.Write(UIRoot.ScreenText());
+                    break;
+                case "watched":
+                    if (!AdVedioCallBack.Instance.Watched()) Console.WriteLine("no video is playing");
+                    EngineHost.Step();
+                    break;
+                case "quit":
+                    return 0;
+                default:
+                    Console.WriteLine("commands: click <Component>.<Method>, key <KeyCode>, drag <dx> <dy>, wait <seconds>, screen, watched, quit");
+                    break;
+            }
+        }
         return 0;
     }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
 }

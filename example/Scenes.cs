@@ -1,0 +1,63 @@
+// The scene table: in Unity each scene file holds its root objects; here each scene is the few lines that make them.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Scenes
+{
+    /// <summary>The first scene (build index 0): the persistent managers and the menu.</summary>
+    public const string First = "Start";
+
+    public static void Register()
+    {
+        EngineHost.RegisterScene(First, () =>
+        {
+            GameObject managers = new GameObject("GameManger");
+            managers.active = false;
+            GameManger game = managers.AddComponent<GameManger>();
+            game.CameraMotionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            game.BulletMotionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+            managers.AddComponent<AudioManager>().AudioSourceArray = new AudioClip[0];
+            managers.AddComponent<AssetManager>();
+            managers.AddComponent<DownLoadManager>();
+            managers.active = true;
+            Menu();
+        });
+        EngineHost.RegisterScene("Main", Menu);
+        EngineHost.RegisterScene("Empty", () => new GameObject("Empty").AddComponent<EmptyScene>());
+        HashSet<string> levels = new HashSet<string>();
+        foreach (LevelData level in DataReader.LoadList<LevelData>("Level"))
+            if (levels.Add(level.ScenceName)) EngineHost.RegisterScene(level.ScenceName, Level);
+    }
+
+    /// <summary>Registers the table and loads the first scene, as the player does at launch.</summary>
+    public static void Launch()
+    {
+        EngineHost.DebugBuild = false;
+        Register();
+        EngineHost.LoadLevel(First);
+    }
+
+    static void Menu() => Object.Instantiate(Resources.Load("MenuUIRoot"));
+
+    static void Level()
+    {
+        GameObject camera = new GameObject("PlayerCamera");
+        camera.AddComponent<Camera>();
+        camera.AddComponent<PlayerCamera>();
+        SightReticle reticle = new GameObject("SightReticle").AddComponent<SightReticle>();
+        reticle.ReticleFour = new GameObject[4];
+        reticle.ReticleSprite = new UISprite[4];
+        for (int i = 0; i < 4; i++)
+        {
+            reticle.ReticleFour[i] = new GameObject("Reticle" + i);
+            reticle.ReticleFour[i].transform.parent = reticle.transform;
+            reticle.ReticleSprite[i] = reticle.ReticleFour[i].AddComponent<UISprite>();
+        }
+        GameObject showCase = new GameObject("ShowCase");
+        new GameObject("Look").transform.parent = showCase.transform;
+        showCase.AddComponent<ShowCase>();
+        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.gameMode != LevelData.GameMode.Hunt_Mode)
+            new GameObject("SpecialLevelManager").AddComponent<SpecialLevelManager>();
+        new GameObject("UILoadControl").AddComponent<UILoadControl>();
+    }
+}
