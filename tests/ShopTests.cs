@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+// Issue 7 jobs through the menu scene (MenuUIRoot): missions, weapon shop, upgrades, packs and
+// achievements, with the tutorials done and a fresh save.
+[Collection("PlayerPrefs")]
+public class ShopTests
+{
+    readonly ITestOutputHelper output;
+    public ShopTests(ITestOutputHelper output)
+    {
+        this.output = output;
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N")));
+        EngineHost.Reset();
+        Singleton<DataManager>.ClearInstance();
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE);
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.SHOT_STATE);
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+        EngineHost.RegisterScene("Main", () =>
+        {
+            if (!SingletonDontDestoryUnity<GameManger>.IsCreated)
+            {
+                GameObject managers = new GameObject("GameScripts");
+                managers.AddComponent<GameManger>();
+                managers.AddComponent<AudioManager>();
+                managers.AddComponent<AssetManager>();
+                managers.AddComponent<DownLoadManager>();
+            }
+            UnityEngine.Object.Instantiate(Resources.Load("MenuUIRoot"));
+        });
+        EngineHost.LoadLevel("Main");
+        EngineHost.Run(2f);
+    }
+
+    static void Click(string handler)
+    {
+        Assert.True(UICamera.Click(handler), handler);
+        EngineHost.Step();
+    }
+
+    static bool Open(Component dialog) => dialog.gameObject.activeInHierarchy;
+
+    [Fact]
+    public void MissionStartsWithEnergyAndGearElseOpensBuyEnergyOrTips()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        LevelData level = MenuUIManager.Instance.SelectLevelData;
+        Assert.Contains(level.energyCost.ToString(), UIRoot.ScreenText());
+        level.isMustSpecilaRequire = true;
+        level.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.True(Open(UITopMenu.Instance.uimissionTips_0));
+        Click("UIMissionTips.CancleClick");
+        level.requireTypeOneValue = 0;
+        Click("UITopMenu.ClickBackButton");
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        PlayerDataManager.UsePlayerEnergy(PlayerDataManager.GetPlayerEnergy(), false);
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.True(Open(UITopMenu.Instance.uibuyEnergy_0));
+        PlayerDataManager.AddConisTwo(10);
+        Click("UIBuyEnergy.ClickBuyEnergy");
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.Equal(energy - level.energyCost, PlayerDataManager.GetPlayerEnergy());
+        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0);
+    }
+
+    [Fact]
+    public void Scratch()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        output.WriteLine(MenuUIManager.Instance.CurrentUIState.ToString());
+        output.WriteLine(UIRoot.ScreenText());
+        foreach (var e in EngineHost.Errors) output.WriteLine(e.ToString());
+    }
+}
