@@ -12,7 +12,7 @@ public class ChangeWeaponDialog : MonoBehaviour
     public void OpenDialog(int weaponType, int weaponIndex)
     {
         NGUITools.SetActive(gameObject, true);
-        List<string> names = UIWeaponMenu.GetClassWeapons(weaponType);
+        List<string> names = DataManager.GetWeaponTypeList((WeaponData.WeaponType)weaponType);
         WeaponData weapon = DataManager.GetWeaponTableData(names[weaponIndex]).WeaponData_1;
         NameLabel.String_0 = weapon.weaponDisplayName;
         InfoLabel.String_0 = "Damage " + weapon.damage + "  Magazine " + weapon.magazineCapacity + "  Zoom " + weapon.maxPower;

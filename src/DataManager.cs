@@ -75,14 +75,34 @@ public class DataManager : Singleton<DataManager>
     /// <summary>
     /// The weapon tables are built on first use, as the discounts they file depend on the save.
     /// </summary>
+    private static DataManager Weapons
+    {
+        get
+        {
+            DataManager data = Data;
+            if (data.weaponTables == null)
+                data.weaponTables = WeaponTableData.GetAllTables(data.weaponList, out data.weaponTypeDic);
+            return data;
+        }
+    }
+
     public static WeaponTableData GetWeaponTableData(string tableName)
     {
-        DataManager data = Data;
-        if (data.weaponTables == null)
-            data.weaponTables = WeaponTableData.GetAllTables(data.weaponList, out data.weaponTypeDic);
         WeaponTableData table;
-        data.weaponTables.TryGetValue(tableName, out table);
+        Weapons.weaponTables.TryGetValue(tableName, out table);
         return table;
+    }
+
+    /// <summary>
+    /// The tableNames of a shop category in table order, discount tabs included; empty for a
+    /// category without weapons.
+    /// </summary>
+    public static List<string> GetWeaponTypeList(WeaponData.WeaponType weaponType)
+    {
+        List<string> list;
+        if (!Weapons.weaponTypeDic.TryGetValue(weaponType, out list))
+            list = new List<string>();
+        return list;
     }
 
     public static WeaponAudioData GetWeaponAudioData(string name)

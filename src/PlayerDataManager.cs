@@ -450,6 +450,24 @@ public static class PlayerDataManager
         return GetString("UseTruck", DefaultTruck);
     }
 
+    /// <summary>
+    /// Equips an owned item by tableName; Player builds the weapon in use at the next level.
+    /// </summary>
+    public static void SetCurrentUseWeapon(string tableName)
+    {
+        SetString("UseWeapon", tableName);
+    }
+
+    public static void SetCurrentUseVision(string tableName)
+    {
+        SetString("UseVision", tableName);
+    }
+
+    public static void SetCurrentUseTruck(string tableName)
+    {
+        SetString("UseTruck", tableName);
+    }
+
     public static void SetDefaultUseWeapon()
     {
         SetString("UseWeapon", DefaultWeapon);

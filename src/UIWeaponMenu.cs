@@ -11,27 +11,9 @@ public class UIWeaponMenu : MonoBehaviour
     public UILabel NameLabel;
     public UILabel CostLabel;
 
-    private static Dictionary<WeaponData.WeaponType, List<string>> classWeapons;
     private List<string> weapons = new List<string>();
     private int index;
     private int weaponClass;
-
-    /// <summary>
-    /// tableNames of a shop class, discount classes included, in table order.
-    /// </summary>
-    public static List<string> GetClassWeapons(int weaponClass)
-    {
-        if (classWeapons == null)
-        {
-            WeaponTableData.GetAllTables(DataReader.LoadList<WeaponData>("Weapon"), out classWeapons);
-        }
-        List<string> list;
-        if (!classWeapons.TryGetValue((WeaponData.WeaponType)weaponClass, out list))
-        {
-            list = new List<string>();
-        }
-        return list;
-    }
 
     private void Awake()
     {
@@ -50,7 +32,7 @@ public class UIWeaponMenu : MonoBehaviour
             SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
             string current = PlayerDataManager.GetCurrentUseWeapon();
             this.weaponClass = param1 != null ? (int)param1 : (int)DataManager.GetWeaponTableData(current).WeaponData_0.weaponType;
-            this.weapons = GetClassWeapons(this.weaponClass);
+            this.weapons = DataManager.GetWeaponTypeList((WeaponData.WeaponType)this.weaponClass);
             this.index = param2 is int ? (int)param2 : 0;
             PackageData pack = param2 as PackageData;
             if (pack != null && this.weapons.Contains(pack.weaponName))
@@ -70,7 +52,14 @@ public class UIWeaponMenu : MonoBehaviour
         this.index = Mathf.Clamp(this.index, 0, this.weapons.Count - 1);
         WeaponTableData table = DataManager.GetWeaponTableData(this.weapons[this.index]);
         this.NameLabel.String_0 = table.WeaponData_0.weaponDisplayName;
-        this.CostLabel.String_0 = PlayerDataManager.GetWeaponState(table.WeaponData_0.tableName) > 0 ? "OWNED" : this.GetCost(table).ToString();
+        if (PlayerDataManager.GetWeaponState(table.WeaponData_0.tableName) < 1)
+        {
+            this.CostLabel.String_0 = this.GetCost(table) + (table.WeaponData_0.costType == 1 ? " diamonds" : " cash");
+        }
+        else
+        {
+            this.CostLabel.String_0 = IsInUse(table.WeaponData_0) ? "EQUIPPED" : "OWNED";
+        }
         SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
     }
 
@@ -92,7 +81,24 @@ public class UIWeaponMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Buys the weapon on show with cash; a shortfall opens the coin shop at the shortfall.
+    /// Goggles and the truck have their own slot; every other class is the weapon in use.
+    /// </summary>
+    private static bool IsInUse(WeaponData data)
+    {
+        switch (data.weaponType)
+        {
+            case WeaponData.WeaponType.Vision:
+                return PlayerDataManager.GetCurrentUseVision() == data.tableName;
+            case WeaponData.WeaponType.Truck:
+                return PlayerDataManager.GetCurrentUseTruck() == data.tableName;
+            default:
+                return PlayerDataManager.GetCurrentUseWeapon() == data.tableName;
+        }
+    }
+
+    /// <summary>
+    /// Buys the weapon on show with the row's currency (costType 1 diamonds, else cash); a
+    /// shortfall opens the coin shop at the shortfall.
     /// </summary>
     public void ClickBuy()
     {
@@ -101,13 +107,41 @@ public class UIWeaponMenu : MonoBehaviour
         {
             return;
         }
-        int num = PlayerDataManager.UseCoinsOne(this.GetCost(DataManager.GetWeaponTableData(tableName)));
+        WeaponTableData table = DataManager.GetWeaponTableData(tableName);
+        int costType = table.WeaponData_0.costType;
+        int num = costType == 1 ? PlayerDataManager.UseCoinsTwo(this.GetCost(table)) : PlayerDataManager.UseCoinsOne(this.GetCost(table));
         if (num < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(0, -num);
+            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(costType, -num);
             return;
         }
         PlayerDataManager.SaveWeaponState(tableName, 1L);
+        PlayerDataManager.Save();
+        this.ShowWeapon();
+    }
+
+    /// <summary>
+    /// Equips the owned item on show in its slot; Player builds the weapon in use.
+    /// </summary>
+    public void ClickEquip()
+    {
+        WeaponData data = DataManager.GetWeaponTableData(this.weapons[this.index]).WeaponData_0;
+        if (PlayerDataManager.GetWeaponState(data.tableName) < 1)
+        {
+            return;
+        }
+        switch (data.weaponType)
+        {
+            case WeaponData.WeaponType.Vision:
+                PlayerDataManager.SetCurrentUseVision(data.tableName);
+                break;
+            case WeaponData.WeaponType.Truck:
+                PlayerDataManager.SetCurrentUseTruck(data.tableName);
+                break;
+            default:
+                PlayerDataManager.SetCurrentUseWeapon(data.tableName);
+                break;
+        }
         PlayerDataManager.Save();
         this.ShowWeapon();
     }

@@ -101,6 +101,10 @@ public class WeaponData
     public float Quality;
     public float velocity;
     public int cost;
+    /// <summary>
+    /// The currency of cost, as the coin shop's pages: 0 cash, 1 diamonds.
+    /// </summary>
+    public int costType;
     public bool isNeedUpdatePart;
     public Vector3 muzzleScale;
 

@@ -13,7 +13,9 @@ public class ShopTests
     public ShopTests(ITestOutputHelper output)
     {
         this.output = output;
-        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N")));
+        string tmp = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(tmp, "prefs"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(tmp, "data"));
         EngineHost.Reset();
         Singleton<DataManager>.ClearInstance();
         PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE);
@@ -68,6 +70,47 @@ public class ShopTests
         Click("UIShowMissionInfo.ClickPlayButton");
         Assert.Equal(energy - level.energyCost, PlayerDataManager.GetPlayerEnergy());
         Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0);
+    }
+
+    [Fact]
+    public void WeaponIsBoughtInItsRowsCurrencyAndAShortfallOpensTheCoinShop()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UIWeaponMenu.ClickRight");
+        int cost = Mathf.CeilToInt(5000 * 0.7f);
+        Assert.Contains(cost + " cash", UIRoot.ScreenText());
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Assert.Contains("ENOUGH", UITopMenu.Instance.uibuyCoins_0.NumLable[0].text);
+        Assert.Equal(0, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddCoinsOne(5000);
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Assert.Equal(6000 - cost, PlayerDataManager.GetCurrentCoinsOne());
+        Click("UITopMenu.ClickBackButton");
+        Click("UIShopMenu.ClickWeaponClassD");
+        PlayerDataManager.AddConisTwo(90);
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rocket_1"));
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(6000 - cost, PlayerDataManager.GetCurrentCoinsOne());
+    }
+
+    [Fact]
+    public void EquippedWeaponIsTheOnePlayerBuilds()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UIWeaponMenu.ClickRight");
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.Equal("rifle_bolt", PlayerDataManager.GetCurrentUseWeapon());
+        PlayerDataManager.SaveWeaponState("rifle_auto", 1L);
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.Contains("EQUIPPED", UIRoot.ScreenText());
+        // Player.Awake builds the weapon in use from its table row's asset.
+        Assert.Equal("rifle_auto", DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1.weaponName);
     }
 
     [Fact]
