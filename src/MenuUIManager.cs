@@ -422,6 +422,14 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     void Update()
     {
+        // An upgrade whose time is up is finished by the upgrade screen, shown or not; while a
+        // top-menu dialog is open (the speed-up tips) that dialog finishes it.
+        ImportUpdateManager.UpdateWeaponInfo info;
+        GameObject upgrade = m_StatePanels != null && m_StatePanels.Length > (int)UIState.ShopWeaponUpgradeState ? m_StatePanels[(int)UIState.ShopWeaponUpgradeState] : null;
+        if (upgrade != null && SingletonUnity<UITopMenu>.Prop_0.Boolean_1 && Singleton<ImportUpdateManager>.Prop_0.UpdateWaitTimeOk(out info))
+        {
+            upgrade.GetComponent<UIWeaponUpgradeMenu>().FinishUpgrade(info);
+        }
         // Escape is the Android back key; the exit dialog handles it itself, and a tutorial step
         // (int_5 of 2 or more) blocks it as it blocks the back button.
         if (Input.GetKeyDown(KeyCode.Escape) && SingletonUnity<UITopMenu>.Prop_0.int_5 < 2)

@@ -114,6 +114,27 @@ public class ShopTests
     }
 
     [Fact]
+    public void UpgradeIsPaidRunsOnTheTimerAndSpeedUpChangesTheStats()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Click("UIMissionTips.ClickGunButton");
+        Assert.Contains("DamageUpgrade 0/2", UIRoot.ScreenText());
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Assert.Equal(500, PlayerDataManager.GetCurrentCoinsOne());
+        Assert.Contains("UPGRADING", UIRoot.ScreenText());
+        Assert.Equal(100f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Assert.True(Open(UITopMenu.Instance.importTipsDialog_0));
+        Click("ImportTipsDialog.ClickYes");
+        Assert.Equal(10 - (UIWeaponUpgradeMenu.UPGRADE_SECONDS + 59) / 60, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
+        Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+    }
+
+    [Fact]
     public void Scratch()
     {
         Click("UIMainMenu.ClickPlayButton");
