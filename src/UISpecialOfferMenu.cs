@@ -2,11 +2,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Special offer screen: one ItemClick row per pack of the package table; a row opens the pack.
+/// Special offer screen: one ItemClick row per pack of the package table; a row opens the pack. A
+/// single-weapon pack (param2, from its row) is shown here with its price and bought here.
 /// </summary>
 public class UISpecialOfferMenu : MonoBehaviour
 {
     public UIGrid uiGrid;
+    public UILabel OfferLabel;
+    public UILabel CostLabel;
+
+    private PackageData offer;
 
     private List<GameObject> itemList = new List<GameObject>();
 
@@ -43,7 +48,34 @@ public class UISpecialOfferMenu : MonoBehaviour
                 item.GetComponent<ItemClick>().InitItem(list[i]);
             }
             this.uiGrid.Reposition();
+            this.offer = param2 as PackageData;
+            this.OfferLabel.String_0 = this.offer == null ? string.Empty : DataManager.GetWeaponTableData(this.offer.weaponName).WeaponData_0.weaponDisplayName;
+            this.CostLabel.String_0 = this.offer == null ? string.Empty : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");
         }
+    }
+
+    /// <summary>
+    /// Buys the weapon offer on show as UIPackageInfo buys a pack: with diamonds, or through the
+    /// store for a dollar pack.
+    /// </summary>
+    public void ClickBuy()
+    {
+        if (this.offer == null || this.offer.isHaveBuy)
+        {
+            return;
+        }
+        if (this.offer.dollarCost > -1)
+        {
+            SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(13);
+            return;
+        }
+        int num = PlayerDataManager.UseCoinsTwo(this.offer.diamondCost);
+        if (num < 0)
+        {
+            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
+            return;
+        }
+        SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.offer.packageName ?? this.offer.weaponName);
     }
 
     private void OnDestroy()

@@ -135,6 +135,28 @@ public class ShopTests
     }
 
     [Fact]
+    public void DiamondPackIsPaidAndItsContentsGranted()
+    {
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow");
+        Assert.Equal(MenuUIManager.UIState.SpecilaPackageInfoState, MenuUIManager.Instance.CurrentUIState);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(PackageInfoItem)).Length);
+        int drinks = PlayerDataManager.GetCurrentDrink();
+        Click("UIPackageInfo.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Assert.Equal(drinks, PlayerDataManager.GetCurrentDrink());
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddConisTwo(30);
+        Click("UIPackageInfo.ClickBuy");
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(drinks + 2, PlayerDataManager.GetCurrentDrink());
+        Assert.Equal(1, PlayerDataManager.GetSummoner());
+        Assert.Contains("\"OK\"", UIRoot.ScreenText());
+        Click("UIBuyPackageOk.ClickView");
+        Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(UIBuyPackageOk)));
+    }
+
+    [Fact]
     public void Scratch()
     {
         Click("UIMainMenu.ClickPlayButton");
