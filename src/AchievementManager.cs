@@ -76,6 +76,36 @@ public class AchievementManager : Singleton<AchievementManager>
         return count;
     }
 
+    public int GetProgress(AchievementData achievement)
+    {
+        return PlayerPrefs.GetInt("Ach_" + achievement.id + "_p", 0);
+    }
+
+    /// <summary>
+    /// 0 in progress, 1 done and not claimed, 2 claimed.
+    /// </summary>
+    public int GetState(AchievementData achievement)
+    {
+        return PlayerPrefs.GetInt(StateKey(achievement), 0);
+    }
+
+    /// <summary>
+    /// Credits the reward of a done achievement once and marks it claimed; false when it is not
+    /// done or already claimed.
+    /// </summary>
+    public bool ClaimAchievement(AchievementData achievement)
+    {
+        if (GetState(achievement) != 1)
+            return false;
+        PlayerPrefs.SetInt(StateKey(achievement), 2);
+        if (achievement.rewardCoins > 0)
+            PlayerDataManager.AddCoinsOne(achievement.rewardCoins);
+        if (achievement.rewardDiamonds > 0)
+            PlayerDataManager.AddConisTwo(achievement.rewardDiamonds);
+        PlayerDataManager.Save();
+        return true;
+    }
+
     private void Add(AchievementData.AchievementType type, string param)
     {
         foreach (AchievementData achievement in DataManager.GetAchievementDataList())

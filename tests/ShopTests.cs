@@ -157,6 +157,19 @@ public class ShopTests
     }
 
     [Fact]
+    public void DoneAchievementIsClaimedOnce()
+    {
+        Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
+        Click("UIMainMenu.ClickAchievement");
+        Assert.Contains("Second Chance  1/1", UIRoot.ScreenText());
+        Click("UIAchievementMenu.ClickClaim");
+        Click("UIAchievementMenu.ClickClaim");
+        Assert.Equal(12, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(0, Singleton<AchievementManager>.Prop_0.GetAchievementState());
+        Assert.Contains("CLAIMED", UIRoot.ScreenText());
+    }
+
+    [Fact]
     public void Scratch()
     {
         Click("UIMainMenu.ClickPlayButton");
