@@ -2,17 +2,14 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 // Issue 7 jobs through the menu scene (MenuUIRoot): missions, weapon shop, upgrades, packs and
 // achievements, with the tutorials done and a fresh save.
 [Collection("PlayerPrefs")]
 public class ShopTests
 {
-    readonly ITestOutputHelper output;
-    public ShopTests(ITestOutputHelper output)
+    public ShopTests()
     {
-        this.output = output;
         string tmp = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(tmp, "prefs"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(tmp, "data"));
@@ -167,14 +164,5 @@ public class ShopTests
         Assert.Equal(12, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Equal(0, Singleton<AchievementManager>.Prop_0.GetAchievementState());
         Assert.Contains("CLAIMED", UIRoot.ScreenText());
-    }
-
-    [Fact]
-    public void Scratch()
-    {
-        Click("UIMainMenu.ClickPlayButton");
-        output.WriteLine(MenuUIManager.Instance.CurrentUIState.ToString());
-        output.WriteLine(UIRoot.ScreenText());
-        foreach (var e in EngineHost.Errors) output.WriteLine(e.ToString());
     }
 }
