@@ -1,0 +1,168 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Issue 7 jobs through the menu scene (MenuUIRoot): missions, weapon shop, upgrades, packs and
+// achievements, with the tutorials done and a fresh save.
+[Collection("PlayerPrefs")]
+public class ShopTests
+{
+    public ShopTests()
+    {
+        string tmp = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(tmp, "prefs"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(tmp, "data"));
+        EngineHost.Reset();
+        Singleton<DataManager>.ClearInstance();
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE);
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.SHOT_STATE);
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
+        EngineHost.RegisterScene("Main", () =>
+        {
+            if (!SingletonDontDestoryUnity<GameManger>.IsCreated)
+            {
+                GameObject managers = new GameObject("GameScripts");
+                managers.AddComponent<GameManger>();
+                managers.AddComponent<AudioManager>();
+                managers.AddComponent<AssetManager>();
+                managers.AddComponent<DownLoadManager>();
+            }
+            UnityEngine.Object.Instantiate(Resources.Load("MenuUIRoot"));
+        });
+        EngineHost.LoadLevel("Main");
+        EngineHost.Run(2f);
+    }
+
+    static void Click(string handler)
+    {
+        Assert.True(UICamera.Click(handler), handler);
+        EngineHost.Step();
+    }
+
+    static bool Open(Component dialog) => dialog.gameObject.activeInHierarchy;
+
+    [Fact]
+    public void MissionStartsWithEnergyAndGearElseOpensBuyEnergyOrTips()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        LevelData level = MenuUIManager.Instance.SelectLevelData;
+        Assert.Contains(level.energyCost.ToString(), UIRoot.ScreenText());
+        level.isMustSpecilaRequire = true;
+        level.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.True(Open(UITopMenu.Instance.uimissionTips_0));
+        Click("UIMissionTips.CancleClick");
+        level.requireTypeOneValue = 0;
+        Click("UITopMenu.ClickBackButton");
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        PlayerDataManager.UsePlayerEnergy(PlayerDataManager.GetPlayerEnergy(), false);
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.True(Open(UITopMenu.Instance.uibuyEnergy_0));
+        PlayerDataManager.AddConisTwo(10);
+        Click("UIBuyEnergy.ClickBuyEnergy");
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.Equal(energy - level.energyCost, PlayerDataManager.GetPlayerEnergy());
+        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0);
+    }
+
+    [Fact]
+    public void WeaponIsBoughtInItsRowsCurrencyAndAShortfallOpensTheCoinShop()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UIWeaponMenu.ClickRight");
+        int cost = Mathf.CeilToInt(5000 * 0.7f);
+        Assert.Contains(cost + " cash", UIRoot.ScreenText());
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Assert.Contains("ENOUGH", UITopMenu.Instance.uibuyCoins_0.NumLable[0].text);
+        Assert.Equal(0, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddCoinsOne(5000);
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Assert.Equal(6000 - cost, PlayerDataManager.GetCurrentCoinsOne());
+        Click("UITopMenu.ClickBackButton");
+        Click("UIShopMenu.ClickWeaponClassD");
+        PlayerDataManager.AddConisTwo(90);
+        Click("UIWeaponMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rocket_1"));
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(6000 - cost, PlayerDataManager.GetCurrentCoinsOne());
+    }
+
+    [Fact]
+    public void EquippedWeaponIsTheOnePlayerBuilds()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UIWeaponMenu.ClickRight");
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.Equal("rifle_bolt", PlayerDataManager.GetCurrentUseWeapon());
+        PlayerDataManager.SaveWeaponState("rifle_auto", 1L);
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.Contains("EQUIPPED", UIRoot.ScreenText());
+        // Player.Awake builds the weapon in use from its table row's asset.
+        Assert.Equal("rifle_auto", DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1.weaponName);
+    }
+
+    [Fact]
+    public void UpgradeIsPaidRunsOnTheTimerAndSpeedUpChangesTheStats()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Click("UIMissionTips.ClickGunButton");
+        Assert.Contains("DamageUpgrade 0/2", UIRoot.ScreenText());
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Assert.Equal(500, PlayerDataManager.GetCurrentCoinsOne());
+        Assert.Contains("UPGRADING", UIRoot.ScreenText());
+        Assert.Equal(100f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Assert.True(Open(UITopMenu.Instance.importTipsDialog_0));
+        Click("ImportTipsDialog.ClickYes");
+        Assert.Equal(10 - (UIWeaponUpgradeMenu.UPGRADE_SECONDS + 59) / 60, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
+        Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+    }
+
+    [Fact]
+    public void DiamondPackIsPaidAndItsContentsGranted()
+    {
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow");
+        Assert.Equal(MenuUIManager.UIState.SpecilaPackageInfoState, MenuUIManager.Instance.CurrentUIState);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType(typeof(PackageInfoItem)).Length);
+        int drinks = PlayerDataManager.GetCurrentDrink();
+        Click("UIPackageInfo.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Assert.Equal(drinks, PlayerDataManager.GetCurrentDrink());
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddConisTwo(30);
+        Click("UIPackageInfo.ClickBuy");
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(drinks + 2, PlayerDataManager.GetCurrentDrink());
+        Assert.Equal(1, PlayerDataManager.GetSummoner());
+        Assert.Contains("\"OK\"", UIRoot.ScreenText());
+        Click("UIBuyPackageOk.ClickView");
+        Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(UIBuyPackageOk)));
+    }
+
+    [Fact]
+    public void DoneAchievementIsClaimedOnce()
+    {
+        Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
+        Click("UIMainMenu.ClickAchievement");
+        Assert.Contains("Second Chance  1/1", UIRoot.ScreenText());
+        Click("UIAchievementMenu.ClickClaim");
+        Click("UIAchievementMenu.ClickClaim");
+        Assert.Equal(12, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Equal(0, Singleton<AchievementManager>.Prop_0.GetAchievementState());
+        Assert.Contains("CLAIMED", UIRoot.ScreenText());
+    }
+}
