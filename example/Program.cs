@@ -5,7 +5,9 @@
 //   screen                       print the screen stand-in                    watched         a rewarded video was watched
 //   quit
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using AdUnionPlugin;
 using UnityEngine;
 
@@ -14,7 +16,7 @@ public static class Program
     public static int Main(string[] args)
     {
         Scenes.Launch();
-        EngineHost.Run(1f);
+        Wait(1f);
         string line;
         while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
         {
@@ -35,7 +37,7 @@ public static class Program
                     EngineHost.Drag(Number(word[1]), Number(word[2]));
                     break;
                 case "wait":
-                    EngineHost.Run(Number(word[1]));
+                    Wait(Number(word[1]));
                     break;
                 case "screen":
                     Console.Write(UIRoot.ScreenText());
@@ -52,6 +54,17 @@ public static class Program
             }
         }
         return 0;
+    }
+
+    /// <summary>Runs the game that long in real time, as a player does: downloads go on meanwhile.</summary>
+    static void Wait(float seconds)
+    {
+        Stopwatch clock = Stopwatch.StartNew();
+        for (int n = 1; n <= Math.Max(1, (int)Math.Round(seconds / EngineHost.FrameTime)); n++)
+        {
+            EngineHost.Step();
+            Thread.Sleep(Math.Max(0, (int)(n * EngineHost.FrameTime * 1000 - clock.ElapsedMilliseconds)));
+        }
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
