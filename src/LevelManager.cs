@@ -180,9 +180,9 @@ public class LevelManager {
             nowLevelDataList = UpdateRandomMission(regionName);
         }
        
-        if (missionMode == LevelData.MissionMode.LevelMode)
+        if (missionMode == LevelData.MissionMode.RandomMode)
         {
-            // index must be 0 or 1. Any non-LevelMode request gets slot 2.
+            // index must be 0 or 1. Any other request gets slot 2.
             return nowLevelDataList[index];
         }
         else
@@ -235,9 +235,9 @@ public class LevelManager {
             return lastLevelDataList;
         }
         List<LevelData> ramdomdataList=null;
-        // After a LevelMode mission only the slot just played is rerolled. The filter excludes
+        // After a random mission only the slot just played is rerolled. The filter excludes
         // both current random missions, so the new one differs from both.
-        if (curData.missionMode == LevelData.MissionMode.LevelMode)
+        if (curData.missionMode == LevelData.MissionMode.RandomMode)
         {
             // Missions are matched by LevelName, not by reference.
             if (curData.LevelName == lastLevelDataList[0].LevelName)

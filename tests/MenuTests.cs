@@ -174,4 +174,16 @@ public class MenuTests : IDisposable
         Assert.True(EngineHost.QuitRequested);
         Assert.Empty(EngineHost.Errors);
     }
+
+    [Fact]
+    public void MissionsBAndCAreTheTwoRandomMissions()
+    {
+        Boot();
+        Click("UIMainMenu.ClickPlayButton");
+        Click("UIShowMissionInfo.ClickSelectMissionB");
+        LevelData b = MenuUIManager.Instance.SelectLevelData;
+        Click("UIShowMissionInfo.ClickSelectMissionC");
+        Assert.Equal(new[] { LevelData.MissionMode.RandomMode, LevelData.MissionMode.RandomMode }, new[] { b.missionMode, MenuUIManager.Instance.SelectLevelData.missionMode });
+        Assert.NotSame(b, MenuUIManager.Instance.SelectLevelData);
+    }
 }
