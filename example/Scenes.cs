@@ -16,10 +16,10 @@ public static class Scenes
             GameManger game = managers.AddComponent<GameManger>();
             game.CameraMotionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
             game.BulletMotionCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
-            managers.AddComponent<AudioManager>().AudioSourceArray = new AudioClip[0];
             managers.AddComponent<AssetManager>();
             managers.AddComponent<DownLoadManager>();
             managers.active = true;
+            Audio();
             Menu();
         });
         EngineHost.RegisterScene("Main", Menu);
@@ -35,6 +35,18 @@ public static class Scenes
         EngineHost.DebugBuild = false;
         Register();
         EngineHost.LoadLevel(First);
+    }
+
+    /// <summary>The first scene's AudioManager, its clip list set as the inspector sets it (empty: the clips are art
+    /// that is not here) before its Awake reads it.</summary>
+    public static AudioManager Audio()
+    {
+        GameObject audio = new GameObject("AudioManager");
+        audio.active = false;
+        AudioManager manager = audio.AddComponent<AudioManager>();
+        manager.AudioSourceArray = new AudioClip[0];
+        audio.active = true;
+        return manager;
     }
 
     static void Menu() => Object.Instantiate(Resources.Load("MenuUIRoot"));

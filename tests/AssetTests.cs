@@ -47,7 +47,7 @@ public class AssetTests : IDisposable
     {
         GameObject managers = new GameObject("Managers");
         managers.AddComponent<GameManger>();
-        managers.AddComponent<AudioManager>();
+        Scenes.Audio();
         managers.AddComponent<DownLoadManager>();
         managers.AddComponent<AssetManager>();
         UnityEngine.Object.Instantiate(Resources.Load("MenuUIRoot"));

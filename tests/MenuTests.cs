@@ -27,7 +27,7 @@ public class MenuTests : IDisposable
                 GameObject managers = new GameObject("GameManger");
                 managers.active = false;
                 managers.AddComponent<GameManger>();
-                managers.AddComponent<AudioManager>().AudioSourceArray = new AudioClip[0];
+                Scenes.Audio();
                 managers.AddComponent<AssetManager>();
                 managers.AddComponent<DownLoadManager>();
                 managers.active = true;

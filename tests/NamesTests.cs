@@ -39,7 +39,7 @@ public class NamesTests
     public void AnExplosionAlertsAnIdleAnimal()
     {
         new GameObject("Assets").AddComponent<AssetManager>();
-        new GameObject("Audio").AddComponent<AudioManager>();
+        Scenes.Audio();
         new GameObject("Pool").AddComponent<PoolManager>();
         EffectManager effects = new GameObject("Effects").AddComponent<EffectManager>();
         Animal animal = MakeAnimal();

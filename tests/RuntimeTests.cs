@@ -130,7 +130,7 @@ public class RuntimeTests
     static Weapon MakeWeapon(string name)
     {
         MakeLevel();
-        new GameObject("Audio").AddComponent<AudioManager>();
+        Scenes.Audio();
         new GameObject("SightReticle").AddComponent<SightReticle>().ReticleFour = new[] { new GameObject(), new GameObject(), new GameObject(), new GameObject() };
         new GameObject("Camera").AddComponent<Camera>().gameObject.AddComponent<PlayerCamera>();
         var holder = new GameObject("Player");

@@ -24,7 +24,7 @@ public class ShopTests
             {
                 GameObject managers = new GameObject("GameScripts");
                 managers.AddComponent<GameManger>();
-                managers.AddComponent<AudioManager>();
+                Scenes.Audio();
                 managers.AddComponent<AssetManager>();
                 managers.AddComponent<DownLoadManager>();
             }
