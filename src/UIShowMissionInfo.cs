@@ -188,6 +188,11 @@ public class UIShowMissionInfo : MonoBehaviour
         ShowMissionInfo(2);
     }
 
+    public void ClickSelectMissionD()
+    {
+        ShowMissionInfo(3);
+    }
+
     public void ClickPlayButton()
     {
         

@@ -176,14 +176,17 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
-    public void MissionsBAndCAreTheTwoRandomMissions()
+    public void MissionScreenOffersTheFourMissions()
     {
         Boot();
         Click("UIMainMenu.ClickPlayButton");
-        Click("UIShowMissionInfo.ClickSelectMissionB");
-        LevelData b = MenuUIManager.Instance.SelectLevelData;
-        Click("UIShowMissionInfo.ClickSelectMissionC");
-        Assert.Equal(new[] { LevelData.MissionMode.RandomMode, LevelData.MissionMode.RandomMode }, new[] { b.missionMode, MenuUIManager.Instance.SelectLevelData.missionMode });
-        Assert.NotSame(b, MenuUIManager.Instance.SelectLevelData);
+        LevelData.MissionMode[] modes = "ABCD".Select(m =>
+        {
+            Click("UIShowMissionInfo.ClickSelectMission" + m);
+            return MenuUIManager.Instance.SelectLevelData.missionMode;
+        }).ToArray();
+        Assert.Equal(new[] { LevelData.MissionMode.LevelMode, LevelData.MissionMode.RandomMode, LevelData.MissionMode.RandomMode }, modes[..3]);
+        Assert.Contains(modes[3], new[] { LevelData.MissionMode.SpecialMode, LevelData.MissionMode.ChallengeMode });
+        Assert.NotSame(UIShowMissionInfo.currentSelectLevelDatas[1], UIShowMissionInfo.currentSelectLevelDatas[2]);
     }
 }
