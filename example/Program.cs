@@ -15,6 +15,8 @@ public static class Program
 {
     public static int Main(string[] args)
     {
+        // The packs' URL head points at the asset server stand-in on this machine, never at the host the game names.
+        if (Environment.GetEnvironmentVariable("ASSET_URL_HEAD") == null) Environment.SetEnvironmentVariable("ASSET_URL_HEAD", "http://127.0.0.1:8000/");
         Scenes.Launch();
         Wait(1f);
         string line;
