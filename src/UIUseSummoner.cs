@@ -91,6 +91,14 @@ public class UIUseSummoner : MonoBehaviour
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 	/// <summary>
+	/// The ads option: a rewarded video, then AdsUse once it has been watched.
+	/// </summary>
+	public void ClickAds()
+	{
+		Adunion4Unity.Instance.ShowVideoAd("18");
+		AdVedioCallBack.Instance.SetCallback(AdsUse);
+	}
+	/// <summary>
 	/// Same as ClickUse, but no summoner is consumed and no achievement is counted.
 	/// </summary>
 	public void AdsUse()

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's physics queries and colliders: real ray/box and ray/sphere tests against
-// enabled Box/Sphere colliders (MeshCollider as its mesh bounds) on active objects; Rigidbody only holds values.
+// enabled Box/Sphere colliders (MeshCollider as its mesh bounds) on active objects; a Rigidbody moves by its
+// velocity and gravity each frame (no collisions, no rotation).
 using System;
 using System.Collections.Generic;
 
@@ -210,11 +211,24 @@ namespace UnityEngine
         public float mass = 1f;
         public float drag;
         public float angularDrag = 0.05f;
-        // Forces and torques received (world space); nothing is simulated.
+        // Forces and torques received (world space); forces change the velocity, torques are only kept.
         public Vector3 force { get; private set; }
         public Vector3 torque { get; private set; }
 
-        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force) => force += f;
+        public void AddForce(Vector3 f, ForceMode mode = ForceMode.Force)
+        {
+            force += f;
+            float scale = mode == ForceMode.Impulse ? 1f / mass : mode == ForceMode.VelocityChange ? 1f
+                : (mode == ForceMode.Force ? 1f / mass : 1f) * Time.fixedDeltaTime;
+            velocity += f * scale;
+        }
+
+        internal override void EngineFrame()
+        {
+            if (isKinematic) return;
+            if (useGravity) velocity += new Vector3(0f, -9.81f, 0f) * Time.deltaTime;
+            transform.position += velocity * Time.deltaTime;
+        }
         public void AddForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddForce(new Vector3(x, y, z), mode);
         public void AddRelativeForce(Vector3 f, ForceMode mode = ForceMode.Force) => AddForce(transform.rotation * f, mode);
         public void AddRelativeForce(float x, float y, float z, ForceMode mode = ForceMode.Force) => AddRelativeForce(new Vector3(x, y, z), mode);
