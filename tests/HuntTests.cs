@@ -30,6 +30,7 @@ public class HuntTests
     static LevelManager EnterHunt()
     {
         foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) PlayerDataManager.SetGameHelper(step);
+        PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         Click("UIMainMenu.ClickPlayButton");
         EngineHost.Run(1f);
         Click("UIShowMissionInfo.ClickSelectMissionA");
@@ -40,6 +41,42 @@ public class HuntTests
         EngineHost.Run(1f);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         return GameManger.Instance.LevelManager;
+    }
+
+    /// <summary>Aims at the animal's head by dragging, then shoots with key A (press, release).</summary>
+    static void Shoot(Animal animal)
+    {
+        Camera camera = PlayerCamera.Instance.camera;
+        for (int i = 0; i < 40; i++)
+        {
+            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
+            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
+        }
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Step();
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Run(1f);
+    }
+
+    static Animal Target() => ListedUnity<Animal>.List.Find(a => a.IsActive);
+
+    [Fact]
+    public void FirstStoryMissionIsWonByHeadShots()
+    {
+        LevelManager level = EnterHunt();
+        Assert.Equal("A_Level_2", level.LevelData_0.LevelName);
+        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsActive).Count);
+        Assert.Contains("Head[-] shot (0/2)", UIRoot.ScreenText());
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++) Shoot(Target());
+        EngineHost.Run(3f);
+        Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
+        Assert.Equal(2, level.Int32_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
