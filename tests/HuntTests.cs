@@ -43,11 +43,11 @@ public class HuntTests
         return GameManger.Instance.LevelManager;
     }
 
-    /// <summary>Aims at the animal's head by dragging, then shoots with key A (press, release).</summary>
+    /// <summary>Aims at the animal's head (if any) by dragging, then shoots with key A (press, release).</summary>
     static void Shoot(Animal animal)
     {
         Camera camera = PlayerCamera.Instance.camera;
-        for (int i = 0; i < 40; i++)
+        for (int i = 0; animal != null && i < 40; i++)
         {
             Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
             if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
@@ -76,6 +76,25 @@ public class HuntTests
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
         Assert.Equal(2, level.Int32_0);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory, InlineData(false), InlineData(true)]
+    public void LostByTimeOutOrWhenEveryAnimalLeaves(bool scare)
+    {
+        LevelManager level = EnterHunt();
+        if (scare)
+        {
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(-300, 200);
+            Shoot(null);
+        }
+        while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
+        Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
+        Assert.Equal(scare, Target() == null);
+        Assert.Equal(scare, level.Single_0 > 0f);
+        EngineHost.Run(3f);
+        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
         Assert.Empty(EngineHost.Errors);
     }
 
