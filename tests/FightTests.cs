@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using AdUnionPlugin;
+using UnityEngine;
+using Xunit;
+using State = GameInUIManager.State;
+
+/// <summary>
+/// Issue 8 jobs 3, 4 and 7: the boars' attack, the stun grenade and the thermal view, the revive and the organ hint;
+/// from the start's scene table on a fresh save.
+/// </summary>
+[Collection("PlayerPrefs")]
+public class FightTests
+{
+    public FightTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "fight-tests-" + Guid.NewGuid().ToString("N")));
+        EngineHost.Reset();
+        Singleton<DataManager>.ClearInstance();
+        EngineHost.Log = null;
+        UIRoot.list.Clear();
+        Scenes.Launch();
+        EngineHost.Run(6f);
+    }
+
+    static void Click(string handler)
+    {
+        Assert.True(UICamera.Click(handler), "no button for " + handler);
+        EngineHost.Step();
+    }
+
+    static bool In(State state) => GameInUIManager.Instance.State_0 == state;
+
+    static void RunUntil(Func<bool> done, float seconds)
+    {
+        for (float end = Time.time + seconds; !done() && Time.time < end;) EngineHost.Step();
+        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.Int32_0 + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.State_0 + " t" + Time.time);
+    }
+
+    /// <summary>The story mission after <paramref name="done"/> finished ones (1: A_Level_2, 2: A_Level_3 with its
+    /// charging boars), the tutorials and tips behind us: the mission screen, Go, the preview.</summary>
+    static LevelManager EnterMission(int done)
+    {
+        foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) PlayerDataManager.SetGameHelper(step);
+        PlayerDataManager.SetHelpUseEnergy();
+        PlayerDataManager.SetHelpAttackState();
+        PlayerDataManager.SetHelpUseBattery();
+        for (int i = 0; i < done; i++) PlayerDataManager.AddRegionLevelName("DesertLevelMode");
+        Click("UIMainMenu.ClickPlayButton");
+        EngineHost.Run(1f);
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        EngineHost.Run(4f);
+        return EndPreview();
+    }
+
+    static LevelManager EndPreview()
+    {
+        Assert.True(In(State.GamePreViewState));
+        EngineHost.Drag(0, 0);
+        EngineHost.Run(1f);
+        Assert.True(In(State.GamePlayState));
+        return GameManger.Instance.LevelManager;
+    }
+
+    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends.</summary>
+    static void TapRings()
+    {
+        while (In(State.GameAttackState))
+        {
+            EngineHost.Step();
+            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
+                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
+        }
+    }
+
+    /// <summary>The shot alerts the boars; one kill by the rings, then the next attack is lost.</summary>
+    static void KillOneThenLose(LevelManager level)
+    {
+        Click("GameInUIControl.ClickShotButton");
+        RunUntil(() => In(State.GameAttackState), 30f);
+        TapRings();
+        RunUntil(() => In(State.GameAttackState), 30f);
+        RunUntil(() => !In(State.GameAttackState), 10f);
+    }
+
+    [Fact]
+    public void ChargingBoarDiesWhenEveryRingIsTappedAndWinsWhenOneBreaks()
+    {
+        LevelManager level = EnterMission(2);
+        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Click("GameInUIControl.ClickShotButton");
+        RunUntil(() => In(State.GameAttackState), 30f);
+        Assert.Contains("[UI_touchring_1]", UIRoot.ScreenText());
+        TapRings();
+        Assert.Equal(1, level.Int32_0);
+        Assert.True(In(State.GamePlayState));
+        RunUntil(() => In(State.GameAttackState), 30f);
+        RunUntil(() => !In(State.GameAttackState), 10f);
+        Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
+        RunUntil(() => In(State.GamePreOverState), 10f);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ThermalViewRunsOnItsBatteryAndCoolantThenAGrenadeStunsTheChargeAndOneIsBoughtInTheLevel()
+    {
+        UnityEngine.Random.seed = 1;
+        PlayerDataManager.AddCoinsOne(2000);
+        LevelManager level = EnterMission(2);
+        Sight sight = GameManger.Instance.Player_0.Weapon_0.Sight_0;
+        Renderer body = ListedUnity<Animal>.List[0].GetComponentInChildren<SkinnedMeshRenderer>();
+        Click("GameInUIControl.InfraredOnClick");
+        EngineHost.Run(1f);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal("Custom/ThermalBody", body.sharedMaterial.shader.name);
+        EngineHost.Run(12f);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
+        Assert.False(sight.Boolean_1);
+        Click("GameInUIControl.ClickUseBattery");
+        Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
+        EngineHost.Run(1f);
+        Click("GameInUIControl.InfraredOnClick");
+        EngineHost.Run(20f);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Click("GameInUIControl.InfraredOnClick");
+
+        Click("GameInUIControl.ClickShotButton");
+        Predicate<Animal> charging = a => a.StateMachine_0.Int32_0 == (int)Animal.AnimalState.AttackRun
+            && Vector3.Distance(a.transform.position, PlayerCamera.Instance.transform.position) < 26f;
+        RunUntil(() => ListedUnity<Animal>.List.Exists(charging), 30f);
+        Animal boar = ListedUnity<Animal>.List.Find(charging);
+        Click("GameInUIControl.ClickUseDrink");
+        RunUntil(() => boar.StateMachine_0.Int32_0 == (int)Animal.AnimalState.Stun, 3f);
+        Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
+        Click("GameInUIControl.ClickUseDrink");
+        Assert.True(In(State.GameBuyState));
+        Assert.Contains("You don't have any Stun Grenades left.", UIRoot.ScreenText());
+        Click("UIGameInBuy.ClickBuy");
+        Assert.Equal(1000, PlayerDataManager.GetCurrentCoinsOne());
+        Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
+        Assert.True(In(State.GamePlayState));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory, InlineData("ClickUse"), InlineData("ClickBuyUse"), InlineData("ClickAds")]
+    public void RevivedAfterFailingWithASummonerOwnedBoughtForDiamondsOrForAVideo(string option)
+    {
+        if (option == "ClickUse") PlayerDataManager.AddSummoner(1);
+        LevelManager level = EnterMission(2);
+        KillOneThenLose(level);
+        RunUntil(() => In(State.GamePreOverState), 10f);
+        Assert.Contains(option == "ClickUse" ? "x 1 left." : "\"10\"", UIRoot.ScreenText());
+        Click("UIUseSummoner." + option);
+        if (option == "ClickAds") Assert.True(AdVedioCallBack.Instance.Watched());
+        EngineHost.Run(5f);
+        level = EndPreview();
+        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Assert.Equal(LevelManager.LevelState.Playing, level.CurrentLeveState);
+        Assert.Equal(1, level.Int32_0);
+        Assert.Contains("(1/3)", UIRoot.ScreenText());
+        Assert.Equal(0, PlayerDataManager.GetSummoner());
+        Assert.Equal(option == "ClickBuyUse" ? 0 : 10, PlayerDataManager.GetCurrentCoinsTwo());
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void FailedTutorialMissionShowsTheOrganHint()
+    {
+        LevelManager level = EnterMission(1);
+        RunUntil(() => In(State.GameHelpOverState), 130f);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<UIOrganTipsDialog>());
+        Click("UIOrganTipsDialog.ClickCloseDialog");
+        EngineHost.Step();
+        Assert.Null(UnityEngine.Object.FindObjectOfType<UIOrganTipsDialog>());
+        Assert.True(In(State.GameOverState));
+        Assert.Empty(EngineHost.Errors);
+    }
+}
