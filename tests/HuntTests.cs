@@ -113,7 +113,7 @@ public class HuntTests
     }
 
     [Fact]
-    public void PauseResumeAndQuitToTheMissions()
+    public void PauseResumeRetryAndQuitToTheMissions()
     {
         EnterHunt();
         Assert.Contains("(0/", UIRoot.ScreenText());
@@ -123,9 +123,19 @@ public class HuntTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         Click("GameInUIControl.ClickPauseButton");
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        Click("GameInPauseControl.ClicRetry");
+        Assert.Equal(energy - GameManger.Instance.LevelManager.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
+        EngineHost.Run(4f);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
+        EngineHost.Drag(0, 0);
+        EngineHost.Run(1f);
+        Click("GameInUIControl.ClickPauseButton");
         Click("GameInPauseControl.GameInPauseExit");
         EngineHost.Run(8f);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        Assert.Empty(EngineHost.Errors);
     }
 }
