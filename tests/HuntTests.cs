@@ -30,6 +30,7 @@ public class HuntTests
     static LevelManager EnterHunt()
     {
         foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) PlayerDataManager.SetGameHelper(step);
+        PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         Click("UIMainMenu.ClickPlayButton");
         EngineHost.Run(1f);
         Click("UIShowMissionInfo.ClickSelectMissionA");
@@ -40,6 +41,61 @@ public class HuntTests
         EngineHost.Run(1f);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         return GameManger.Instance.LevelManager;
+    }
+
+    /// <summary>Aims at the animal's head (if any) by dragging, then shoots with key A (press, release).</summary>
+    static void Shoot(Animal animal)
+    {
+        Camera camera = PlayerCamera.Instance.camera;
+        for (int i = 0; animal != null && i < 40; i++)
+        {
+            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
+            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
+        }
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Step();
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Run(1f);
+    }
+
+    static Animal Target() => ListedUnity<Animal>.List.Find(a => a.IsActive);
+
+    [Fact]
+    public void FirstStoryMissionIsWonByHeadShots()
+    {
+        LevelManager level = EnterHunt();
+        Assert.Equal("A_Level_2", level.LevelData_0.LevelName);
+        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsActive).Count);
+        Assert.Contains("Head[-] shot (0/2)", UIRoot.ScreenText());
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++) Shoot(Target());
+        EngineHost.Run(3f);
+        Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
+        Assert.Equal(2, level.Int32_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory, InlineData(false), InlineData(true)]
+    public void LostByTimeOutOrWhenEveryAnimalLeaves(bool scare)
+    {
+        LevelManager level = EnterHunt();
+        if (scare)
+        {
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(-300, 200);
+            Shoot(null);
+        }
+        while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
+        Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
+        Assert.Equal(scare, Target() == null);
+        Assert.Equal(scare, level.Single_0 > 0f);
+        EngineHost.Run(3f);
+        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -57,7 +113,7 @@ public class HuntTests
     }
 
     [Fact]
-    public void PauseResumeAndQuitToTheMissions()
+    public void PauseResumeRetryAndQuitToTheMissions()
     {
         EnterHunt();
         Assert.Contains("(0/", UIRoot.ScreenText());
@@ -67,9 +123,19 @@ public class HuntTests
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
         Click("GameInUIControl.ClickPauseButton");
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        Click("GameInPauseControl.ClicRetry");
+        Assert.Equal(energy - GameManger.Instance.LevelManager.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
+        EngineHost.Run(4f);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
+        EngineHost.Drag(0, 0);
+        EngineHost.Run(1f);
+        Click("GameInUIControl.ClickPauseButton");
         Click("GameInPauseControl.GameInPauseExit");
         EngineHost.Run(8f);
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        Assert.Empty(EngineHost.Errors);
     }
 }
