@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 8 jobs 8 and 9 from the start's scene table on a fresh save: the tutorial, a wave mission and a motion
+/// (truck) mission; and issue 4's truck-row check.
+/// </summary>
+[Collection("PlayerPrefs")]
+public class ModeTests
+{
+    public ModeTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "mode-tests-" + Guid.NewGuid().ToString("N")));
+        EngineHost.Reset();
+        Singleton<DataManager>.ClearInstance();
+        EngineHost.Log = null;
+        UIRoot.list.Clear();
+        UnityEngine.Random.seed = 8;
+        Scenes.Launch();
+        EngineHost.Run(6f);
+    }
+
+    static void Click(string handler)
+    {
+        Assert.True(UICamera.Click(handler), "no button for " + handler);
+        EngineHost.Step();
+    }
+
+    static void Tap()
+    {
+        EngineHost.MousePress(0);
+        EngineHost.Step();
+        EngineHost.MouseRelease(0);
+        EngineHost.Step();
+    }
+
+    static LevelManager Level => GameManger.Instance.LevelManager;
+
+    /// <summary>Drags the view onto the first living animal, then shoots.</summary>
+    static void Shoot()
+    {
+        Animal animal = ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active);
+        Camera camera = PlayerCamera.Instance.camera;
+        for (int i = 0; i < 40; i++)
+        {
+            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
+            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
+        }
+        // Key A presses and releases the shot button (the handler toggles), as in the editor.
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Step();
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Run(1.5f);
+    }
+
+    [Fact]
+    public void TutorialTruckTrialThenRifleAndScopeEachStepByATap()
+    {
+        // The truck trial: the menu's dialog, Play straight into the first story mission, the target shown.
+        Assert.Contains("upgrading trial", UIRoot.ScreenText());
+        Click("UIMainMenu.ClickPlayButton");
+        EngineHost.Run(4f);
+        Assert.Equal("A_Level_1", Level.LevelData_0.LevelName);
+        Assert.Contains("This is your target", UIRoot.ScreenText());
+        EngineHost.Run(1.5f);
+        Tap();
+        Assert.DoesNotContain("This is your target", UIRoot.ScreenText());
+        Click("GameInPreviewControl.ClickStart");
+        EngineHost.Run(2.5f);
+        Assert.Contains("Move your finger", UIRoot.ScreenText());
+        Assert.False(UICamera.Click("GameInUIControl.ClickShotButton"));
+        EngineHost.MouseMove(400, 300);
+        EngineHost.Drag(60, 0);
+        Assert.Contains("Aim and shot", UIRoot.ScreenText());
+        for (int shot = 0; shot < 5 && Level.CurrentLeveState == LevelManager.LevelState.Playing; shot++) Shoot();
+        EngineHost.Run(4f);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Contains("completed the upgrading trial", UIRoot.ScreenText());
+        Tap();
+        Assert.DoesNotContain("completed the upgrading trial", UIRoot.ScreenText());
+        Click("GameEndControl.ClickContinueButton");
+        EngineHost.Run(6f);
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        Assert.True(PlayerDataManager.GetGameHelper(GameHelperManager.HelpState.TRUCK_STATE));
+        Assert.Empty(EngineHost.Errors);
+
+        // The trial ends after a second story mission (GameEndControl); from here the rifle and its scope.
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE);
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        EngineHost.Run(4f);
+        Tap();
+        EngineHost.Run(1f);
+        Assert.Equal("A_Level_2", Level.LevelData_0.LevelName);
+        Assert.Contains("bring up your sight", UIRoot.ScreenText());
+        Assert.False(UICamera.Click("GameInUIControl.ClickShotButton"));
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        Assert.Contains("Aim and shot", UIRoot.ScreenText());
+        for (int shot = 0; shot < 5 && Level.Int32_0 == 0; shot++) Shoot();
+        Assert.Contains("Head[-] shot (1/2)", UIRoot.ScreenText());
+    }
+}
