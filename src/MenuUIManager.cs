@@ -31,6 +31,11 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     public GameObject[] m_StatePanels;
 
     /// <summary>
+    /// The menu camera's rim light; disabled in the scene until there is a menu weapon to light.
+    /// </summary>
+    public OutLine outLine;
+
+    /// <summary>
     /// Raised with the state being left and the new state (as int), before the panels switch.
     /// </summary>
     public Action<UIState, int> ExitState;
@@ -356,6 +361,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         m_WeaponObject.transform.position = position;
         m_WeaponObject.transform.eulerAngles = eulerAngles;
         m_WeaponObject.transform.localScale = Vector3.one * scale;
+        outLine.enabled = true;
+        outLine.InitOtherLight();
     }
 
     /// <summary>

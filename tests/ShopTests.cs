@@ -100,6 +100,8 @@ public class ShopTests
     {
         Click("UIMainSelect.ClickAchivement");
         Click("UIShopMenu.ClickWeaponClassA");
+        // The menu camera's OutLine puts the weapon on show in the rim shader.
+        Assert.Equal("Custom/LightShader1", MenuUIManager.Instance.GameObject_0.GetComponent<Renderer>().sharedMaterial.shader.name);
         Click("UIWeaponMenu.ClickRight");
         Click("UIWeaponMenu.ClickEquip");
         Assert.Equal("rifle_bolt", PlayerDataManager.GetCurrentUseWeapon());
@@ -108,6 +110,7 @@ public class ShopTests
         Assert.Contains("EQUIPPED", UIRoot.ScreenText());
         // Player.Awake builds the weapon in use from its table row's asset.
         Assert.Equal("rifle_auto", DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1.weaponName);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
