@@ -105,7 +105,6 @@ public class FightTests
     [Fact]
     public void ThermalViewRunsOnItsBatteryAndCoolantThenAGrenadeStunsTheChargeAndOneIsBoughtInTheLevel()
     {
-        UnityEngine.Random.seed = 1;
         PlayerDataManager.AddCoinsOne(2000);
         LevelManager level = EnterMission(2);
         Sight sight = GameManger.Instance.Player_0.Weapon_0.Sight_0;

@@ -17,7 +17,6 @@ public class ModeTests
         Singleton<DataManager>.ClearInstance();
         EngineHost.Log = null;
         UIRoot.list.Clear();
-        UnityEngine.Random.seed = 8;
         Scenes.Launch();
         EngineHost.Run(6f);
     }

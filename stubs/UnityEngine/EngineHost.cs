@@ -2,7 +2,8 @@
 //
 // EngineHost is the host's handle on the engine; the start and the tests drive it:
 //   EngineHost.Reset()                     destroy every object; clear time, input, routines, Invokes, scene table,
-//                                          Resources cache; reload PlayerPrefs from its file.
+//                                          Resources cache; reload PlayerPrefs from its file; Random gives one fixed
+//                                          sequence from then on (tests repeat).
 //   EngineHost.RegisterScene(name, build)  a scene is an Action that creates its root objects.
 //   EngineHost.LoadLevel(name)             = Application.LoadLevel: destroys the roots not kept by DontDestroyOnLoad,
 //                                          then runs the scene's build (at once outside a frame, at frame end inside one).
@@ -54,7 +55,7 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (g.transform.parentT == null) g.DestroyNow();
             objects.Clear(); routines.Clear(); invokes.Clear(); destroyQueue.Clear(); scenes.Clear(); Errors.Clear();
             pendingLevel = null; pendingOp = null; inFrame = false; QuitRequested = false;
-            Time.Reset(); Input.Reset(); Resources.ClearCache(); PlayerPrefs.Reload();
+            Time.Reset(); Input.Reset(); Resources.ClearCache(); PlayerPrefs.Reload(); Random.Fix(1);
             Application.loadedLevelName = "";
             Application.isLoadingLevel = false;
             var a = AndroidJavaObject.Activity;

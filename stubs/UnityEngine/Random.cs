@@ -8,7 +8,12 @@ namespace UnityEngine
         static int s_Seed = Environment.TickCount;
         static System.Random s_Rng = new System.Random(s_Seed);
 
-        public static int seed { get => s_Seed; set { s_Seed = value; s_Rng = new System.Random(value); } }
+        static bool s_Fixed;
+
+        public static int seed { get => s_Seed; set { if (!s_Fixed) Seed(value); } }
+        static void Seed(int value) { s_Seed = value; s_Rng = new System.Random(value); }
+        /// <summary>Host: one fixed sequence from this seed; the game's own re-seeding (from the clock) is then ignored.</summary>
+        internal static void Fix(int value) { s_Fixed = true; Seed(value); }
         public static float value => (float)s_Rng.NextDouble();
         // Inclusive of both ends, as Unity.
         public static float Range(float min, float max) => min + (max - min) * (float)(s_Rng.Next(0, 16777217) / 16777216.0);
