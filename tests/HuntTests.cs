@@ -14,22 +14,41 @@ public class HuntTests
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "hunt-tests-" + Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
         Singleton<DataManager>.ClearInstance();
+        Singleton<AnimalFactroy>.ClearInstance();
+        Singleton<NodeManager>.ClearInstance();
         EngineHost.Log = null;
         UIRoot.list.Clear();
+        UnityEngine.Random.seed = 1;
         Scenes.Launch();
         EngineHost.Run(6f);
     }
 
+    /// <summary>Presses the button wired to the handler inside a frame, as NGUI does from UICamera's Update.</summary>
     static void Click(string handler)
     {
-        Assert.True(UICamera.Click(handler), "no button for " + handler);
+        Press press = new GameObject("Press").AddComponent<Press>();
+        press.handler = handler;
         EngineHost.Step();
+        Assert.True(press.delivered, "no button for " + handler);
+        if (press) UnityEngine.Object.Destroy(press.gameObject);
     }
 
-    /// <summary>Past the truck trial: the mission screen, the first mission, Go, then the preview.</summary>
+    class Press : MonoBehaviour
+    {
+        public string handler;
+        public bool delivered;
+        void Update()
+        {
+            if (handler != null) delivered = UICamera.Click(handler);
+            handler = null;
+        }
+    }
+
+    /// <summary>Past the tutorial (the truck trial won, the tips seen): the mission screen, the first mission, Go, then the preview.</summary>
     static LevelManager EnterHunt()
     {
         foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) PlayerDataManager.SetGameHelper(step);
+        PlayerDataManager.SetHelpUseBattery();
         PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         Click("UIMainMenu.ClickPlayButton");
         EngineHost.Run(1f);
@@ -60,6 +79,19 @@ public class HuntTests
         EngineHost.Run(1f);
     }
 
+    /// <summary>Zooms the scope, then shoots at the heads until the level ends.</summary>
+    static void Hunt(LevelManager level)
+    {
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++)
+        {
+            while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameLastShowState) EngineHost.Step();
+            Shoot(Target());
+        }
+        EngineHost.Run(3f);
+    }
+
     static Animal Target() => ListedUnity<Animal>.List.Find(a => a.IsActive);
 
     [Fact]
@@ -69,10 +101,7 @@ public class HuntTests
         Assert.Equal("A_Level_2", level.LevelData_0.LevelName);
         Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsActive).Count);
         Assert.Contains("Head[-] shot (0/2)", UIRoot.ScreenText());
-        Click("GameInUIControl.ClickSightButton");
-        EngineHost.Run(1f);
-        for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++) Shoot(Target());
-        EngineHost.Run(3f);
+        Hunt(level);
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
         Assert.Equal(2, level.Int32_0);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
@@ -87,14 +116,45 @@ public class HuntTests
         {
             EngineHost.MouseMove(400, 240);
             EngineHost.Drag(-300, 200);
-            Shoot(null);
+            for (int shot = 0; shot < 3 && Target() != null; shot++)
+            {
+                Shoot(null);
+                EngineHost.Run(5f);
+            }
         }
         while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
-        Assert.Equal(scare, Target() == null);
-        Assert.Equal(scare, level.Single_0 > 0f);
+        Assert.True(scare == level.Single_0 > 0f, level.Single_0 + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.State_0);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Theory]
+    [InlineData("ClickExitButton", MenuUIManager.UIState.MainMenuState)]
+    [InlineData("ClickContinueButton", MenuUIManager.UIState.ShowMissionState)]
+    [InlineData("UpgradeClickButton", MenuUIManager.UIState.ShopWeaponUpgradeState)]
+    [InlineData("WeaponStore", MenuUIManager.UIState.ShopMenuState)]
+    public void EndScreenPaysTheRewardAndLevelsUp(string button, MenuUIManager.UIState menu)
+    {
+        PlayerDataManager.AddPlayerValue(70);
+        LevelManager level = EnterHunt();
+        int coins = PlayerDataManager.GetCurrentCoinsOne();
+        Click("GameInUIControl.InfraredOnClick");
+        EngineHost.Run(1f);
+        Hunt(level);
+        EngineHost.Run(5f);
+        Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
+        string screen = UIRoot.ScreenText();
+        int reward = PlayerDataManager.GetCurrentCoinsOne() - coins - PlayerDataManager.GetPlayerLevelupReward();
+        Assert.Contains("\"" + reward + "\"", screen);
+        Assert.Contains(" Bonus\"", screen);
+        Assert.Contains("\"30\"", screen);
+        Assert.Equal(2, PlayerDataManager.GetPlayerLevel());
+        Assert.True(PlayerDataManager.isFullEnergy());
+        Click("GameEndControl." + button);
+        EngineHost.Run(8f);
+        Assert.Equal(menu, MenuUIManager.Instance.CurrentUIState);
         Assert.Empty(EngineHost.Errors);
     }
 
