@@ -27,8 +27,10 @@ public static class Program
             switch (word[0])
             {
                 case "click":
-                    if (!UICamera.Click(word[1])) Console.WriteLine("no button for " + word[1]);
-                    EngineHost.Step();
+                    // A tap is delivered inside a frame, as NGUI does: a level load it asks for waits for the frame's end.
+                    bool delivered = false;
+                    EngineHost.Step(() => delivered = UICamera.Click(word[1]));
+                    if (!delivered) Console.WriteLine("no button for " + word[1]);
                     break;
                 case "key":
                     EngineHost.KeyDown(Enum.Parse<KeyCode>(word[1], true));

@@ -18,7 +18,6 @@ public class HuntTests
         Singleton<NodeManager>.ClearInstance();
         EngineHost.Log = null;
         UIRoot.list.Clear();
-        UnityEngine.Random.seed = 1;
         Scenes.Launch();
         EngineHost.Run(6f);
     }
@@ -26,22 +25,9 @@ public class HuntTests
     /// <summary>Presses the button wired to the handler inside a frame, as NGUI does from UICamera's Update.</summary>
     static void Click(string handler)
     {
-        Press press = new GameObject("Press").AddComponent<Press>();
-        press.handler = handler;
-        EngineHost.Step();
-        Assert.True(press.delivered, "no button for " + handler);
-        if (press) UnityEngine.Object.Destroy(press.gameObject);
-    }
-
-    class Press : MonoBehaviour
-    {
-        public string handler;
-        public bool delivered;
-        void Update()
-        {
-            if (handler != null) delivered = UICamera.Click(handler);
-            handler = null;
-        }
+        bool delivered = false;
+        EngineHost.Step(() => delivered = UICamera.Click(handler));
+        Assert.True(delivered, "no button for " + handler);
     }
 
     /// <summary>Past the tutorial (the truck trial won, the tips seen): the mission screen, the first mission, Go, then the preview.</summary>

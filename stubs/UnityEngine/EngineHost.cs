@@ -88,7 +88,13 @@ namespace UnityEngine
             for (int n = Math.Max(1, (int)Math.Round(seconds / FrameTime)); n > 0; n--) Step();
         }
 
-        public static void Step()
+        /// <summary>True while a frame runs (a level load asked for then waits for the frame's end).</summary>
+        public static bool InFrame => inFrame;
+
+        public static void Step() => Step(null);
+
+        /// <summary>One frame in which input is delivered: the action runs at the start of the Update phase.</summary>
+        public static void Step(Action input)
         {
             inFrame = true;
             Time.Advance(FrameSeconds);
@@ -102,6 +108,7 @@ namespace UnityEngine
                 foreach (var b in list) if (b.started && Live(b)) Send(b, "FixedUpdate", null, out _);
                 Time.inFixed = false;
             }
+            if (input != null) try { input(); } catch (Exception e) { Report(e); }
             foreach (var b in list)
             {
                 if (!Live(b)) continue;
