@@ -94,6 +94,40 @@ public class HuntTests
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends (FightTests does the same).</summary>
+    static void TapRings()
+    {
+        while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameAttackState)
+        {
+            EngineHost.Step();
+            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
+                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
+        }
+    }
+
+    [Fact]
+    public void LastStoryMissionOfARegionMovesThePlayerToTheNextRegion()
+    {
+        PlayerDataManager.SetHelpUseEnergy();
+        PlayerDataManager.SetHelpAttackState();
+        PlayerDataManager.AddRegionLevelName("DesertLevelMode");
+        LevelManager level = EnterHunt();
+        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Click("GameInUIControl.ClickShotButton");
+        for (float end = Time.time + 120f; level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < end; TapRings()) EngineHost.Step();
+        Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
+        Assert.Equal(3, level.Int32_0);
+        EngineHost.Run(5f);
+        Assert.Equal("Advanced", PlayerDataManager.GetCurrentRegionName());
+        Click("GameEndControl.ClickContinueButton");
+        EngineHost.Run(8f);
+        Assert.Equal(MenuUIManager.UIState.ShowMissionState, MenuUIManager.Instance.CurrentUIState);
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Assert.Equal("B_Level_1", MenuUIManager.Instance.SelectLevelData.LevelName);
+        Assert.All(UIShowMissionInfo.currentSelectLevelDatas, m => Assert.Equal("Advanced", m.RegionName));
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Theory, InlineData(false), InlineData(true)]
     public void LostByTimeOutOrWhenEveryAnimalLeaves(bool scare)
     {
@@ -113,6 +147,14 @@ public class HuntTests
         Assert.True(scare == level.Single_0 > 0f, level.Single_0 + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.State_0);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Click("UIOrganTipsDialog.ClickCloseDialog");
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        int energy = PlayerDataManager.GetPlayerEnergy();
+        Click("GameEndControl.ClickRetryButton");
+        Assert.Equal(energy - level.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
+        EngineHost.Run(5f);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         Assert.Empty(EngineHost.Errors);
     }
 
