@@ -103,4 +103,43 @@ public class ModeTests
         for (int shot = 0; shot < 5 && Level.Int32_0 == 0; shot++) Shoot();
         Assert.Contains("Head[-] shot (1/2)", UIRoot.ScreenText());
     }
+
+    /// <summary>Tutorials of the truck and rifle done; the mission started as the mission screen's Play starts it, then
+    /// the preview ended by a drag.</summary>
+    static void Enter(string region, LevelData.MissionMode mode, int index)
+    {
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE);
+        PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.SHOT_STATE);
+        GameManger.Instance.SetLevel(DataManager.GetLevelDataList(region, mode)[index]);
+        EngineHost.Run(4f);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        EngineHost.Drag(0, 0);
+    }
+
+    [Fact]
+    public void TutorialThermalGogglesOnTheFifthAdvancedStoryMission()
+    {
+        for (int i = 0; i < 4; i++) PlayerDataManager.AddRegionLevelName("AdvancedLevelMode");
+        Enter("Advanced", LevelData.MissionMode.LevelMode, 4);
+        EngineHost.Run(3f);
+        Assert.Equal("B_Level_5", Level.LevelData_0.LevelName);
+        Assert.Contains("Put it on and get a", UIRoot.ScreenText());
+        Assert.False(UICamera.Click("GameInUIControl.ClickSightButton"));
+        Tap();
+        Assert.Contains("Tap to active thermal vision", UIRoot.ScreenText());
+        Click("GameInUIControl.InfraredOnClick");
+        EngineHost.Run(1.5f);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Prop_0.ViewMode_0);
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1.5f);
+        Assert.Contains("Aim at the [65ea37]Lung", UIRoot.ScreenText());
+        Shoot();
+        Assert.DoesNotContain("Aim at the", UIRoot.ScreenText());
+        EngineHost.Run(120f);
+        Click("UIOrganTipsDialog.ClickCloseDialog"); // a tutorial mission lost: the organ hint first
+        EngineHost.Run(1f);
+        Assert.Contains("you can keep this [65ea37]TVG", UIRoot.ScreenText());
+        Assert.False(PlayerDataManager.GetGameHelper(GameHelperManager.HelpState.THERMAL_STATE));
+        Assert.Empty(EngineHost.Errors);
+    }
 }
