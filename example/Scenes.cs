@@ -69,7 +69,7 @@ public static class Scenes
         new GameObject("Look").transform.parent = showCase.transform;
         showCase.AddComponent<ShowCase>();
         if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.gameMode != LevelData.GameMode.Hunt_Mode)
-            new GameObject("SpecialLevelManager").AddComponent<SpecialLevelManager>().SpeedCurve = AnimationCurve.Linear(0f, 1f, 1f, 1f);
+            new GameObject("SpecialLevelManager").AddComponent<SpecialLevelManager>().SpeedCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         new GameObject("UILoadControl").AddComponent<UILoadControl>();
     }
 }
