@@ -104,7 +104,7 @@ public class ModeTests
         Assert.Contains("Head[-] shot (1/2)", UIRoot.ScreenText());
     }
 
-    /// <summary>Tutorials of the truck and rifle done; the mission started as the mission screen's Play starts it, then
+    /// <summary>Tutorials of the truck and rifle done; the mission started by GameManger.SetLevel, as the mission screen's Play does, then
     /// the preview ended by a drag.</summary>
     static void Enter(string region, LevelData.MissionMode mode, int index)
     {
@@ -140,6 +140,43 @@ public class ModeTests
         EngineHost.Run(1f);
         Assert.Contains("you can keep this [65ea37]TVG", UIRoot.ScreenText());
         Assert.False(PlayerDataManager.GetGameHelper(GameHelperManager.HelpState.THERMAL_STATE));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void WaveMissionSendsItsEaglesUntilTheTimeRunsOut()
+    {
+        Enter("Desert", LevelData.MissionMode.SpecialMode, 0);
+        EngineHost.Run(2f);
+        Assert.Equal(LevelData.GameMode.Wave_Mode, Level.LevelData_0.gameMode);
+        Assert.True(ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active).transform.position.y > 1f);
+        Shoot();
+        Assert.Contains("Kill 5 Eagles (1/5)", UIRoot.ScreenText());
+        EngineHost.Run(20f);
+        Assert.True(ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.gameObject.active));
+        EngineHost.Run(110f);
+        Assert.Equal(LevelManager.LevelState.Lost, Level.CurrentLeveState);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>Also issue 4's truck row: the jolt comes after 250 frames (frequency 0.5) with the truck's shock; the
+    /// gun's row (no frequency, no shock) would give a still camera.</summary>
+    [Fact]
+    public void MotionMissionDrivesTheTruckAlongThePathJoltingByTheTruckRow()
+    {
+        Enter("Desert", LevelData.MissionMode.SpecialMode, 1);
+        Assert.Equal(LevelData.GameMode.Motion_Wave_Mode, Level.LevelData_0.gameMode);
+        Transform camera = PlayerCamera.Instance.transform;
+        Assert.True(camera.position.z < 0.1f);
+        int start = Time.frameCount;
+        while (camera.position.y > 0.9f && Time.frameCount < start + 420) EngineHost.Step();
+        Assert.InRange(Time.frameCount - start, 245, 255);
+        Assert.True(ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.gameObject.active));
+        EngineHost.Run(52f);
+        Assert.InRange(camera.position.z, 0.9f, 1.1f);
+        EngineHost.Run(60f);
+        Assert.True(camera.position.z > 1.95f);
+        Assert.Equal(LevelManager.LevelState.Lost, Level.CurrentLeveState);
         Assert.Empty(EngineHost.Errors);
     }
 }
