@@ -426,6 +426,21 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	public void OpenFiveStarTips()
 	{
 		Debug.Log("five star");
+		if (this.openDialogs.Count != 0)
+		{
+			return;
+		}
+		// The rating dialog destroys itself on close, so it is created again on each opening.
+		if (this.fiveStarDialog == null)
+		{
+			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIFiveStarDialog")) as GameObject;
+			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.localScale = Vector3.one;
+			this.fiveStarDialog = gameObject.GetComponent<UIFiveStarDialog>();
+		}
+		this.optionsWereShown = false;
+		this.SetEnableOptions(false);
+		this.openDialogs.Add(9);
 	}
 	public void OpenUpgradeTips()
 	{

@@ -30,10 +30,10 @@ public class HuntTests
         Assert.True(delivered, "no button for " + handler);
     }
 
-    /// <summary>Past the tutorial (the truck trial won, the tips seen): the mission screen, the first mission, Go, then the preview.</summary>
-    static LevelManager EnterHunt()
+    /// <summary>Past the first tutorialsDone tutorials (the truck trial won, the tips seen): the mission screen, the first mission, Go, then the preview.</summary>
+    static LevelManager EnterHunt(int tutorialsDone = 3)
     {
-        foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) PlayerDataManager.SetGameHelper(step);
+        foreach (GameHelperManager.HelpState step in Enum.GetValues(typeof(GameHelperManager.HelpState))) if ((int)step < tutorialsDone) PlayerDataManager.SetGameHelper(step);
         PlayerDataManager.SetHelpUseBattery();
         PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         Click("UIMainMenu.ClickPlayButton");
@@ -125,6 +125,21 @@ public class HuntTests
         Click("UIShowMissionInfo.ClickSelectMissionA");
         Assert.Equal("B_Level_1", MenuUIManager.Instance.SelectLevelData.LevelName);
         Assert.All(UIShowMissionInfo.currentSelectLevelDatas, m => Assert.Equal("Advanced", m.RegionName));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>The sight tutorial after the truck trial (two story wins, level 2) won without a level-up.</summary>
+    [Fact]
+    public void AWinWithoutLevelUpAsksForARatingAndItsOkOpensTheStore()
+    {
+        PlayerDataManager.AddRegionLevelName("DesertLevelMode");
+        PlayerDataManager.AddPlayerValue(120);
+        LevelManager level = EnterHunt(1);
+        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Hunt(level);
+        Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
+        Click("UIFiveStarDialog.ClickoK");
+        Assert.Contains("internalDirectToMarket", AndroidJavaObject.Activity.Calls);
         Assert.Empty(EngineHost.Errors);
     }
 
