@@ -10,19 +10,8 @@ using State = GameInUIManager.State;
 /// from the start's scene table on a fresh save.
 /// </summary>
 [Collection("PlayerPrefs")]
-public class FightTests
+public class FightTests : StartedGame
 {
-    public FightTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "fight-tests-" + Guid.NewGuid().ToString("N")));
-        EngineHost.Reset();
-        Singleton<DataManager>.ClearInstance();
-        EngineHost.Log = null;
-        UIRoot.list.Clear();
-        Scenes.Launch();
-        EngineHost.Run(6f);
-    }
-
     static void Click(string handler)
     {
         Assert.True(UICamera.Click(handler), "no button for " + handler);

@@ -7,21 +7,8 @@ using Xunit;
 /// Issue 8: from the start's scene table (example/Scenes.cs) through the menu into a level, on a fresh save.
 /// </summary>
 [Collection("PlayerPrefs")]
-public class HuntTests
+public class HuntTests : StartedGame
 {
-    public HuntTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "hunt-tests-" + Guid.NewGuid().ToString("N")));
-        EngineHost.Reset();
-        Singleton<DataManager>.ClearInstance();
-        Singleton<AnimalFactroy>.ClearInstance();
-        Singleton<NodeManager>.ClearInstance();
-        EngineHost.Log = null;
-        UIRoot.list.Clear();
-        Scenes.Launch();
-        EngineHost.Run(6f);
-    }
-
     /// <summary>Presses the button wired to the handler inside a frame, as NGUI does from UICamera's Update.</summary>
     static void Click(string handler)
     {

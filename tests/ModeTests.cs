@@ -8,19 +8,8 @@ using Xunit;
 /// (truck) mission; and issue 4's truck-row check.
 /// </summary>
 [Collection("PlayerPrefs")]
-public class ModeTests
+public class ModeTests : StartedGame
 {
-    public ModeTests()
-    {
-        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "mode-tests-" + Guid.NewGuid().ToString("N")));
-        EngineHost.Reset();
-        Singleton<DataManager>.ClearInstance();
-        EngineHost.Log = null;
-        UIRoot.list.Clear();
-        Scenes.Launch();
-        EngineHost.Run(6f);
-    }
-
     static void Click(string handler)
     {
         Assert.True(UICamera.Click(handler), "no button for " + handler);
