@@ -52,17 +52,6 @@ public class FightTests : StartedGame
         return GameManger.Instance.LevelManager;
     }
 
-    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends.</summary>
-    static void TapRings()
-    {
-        while (In(State.GameAttackState))
-        {
-            EngineHost.Step();
-            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
-                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
-        }
-    }
-
     /// <summary>The shot alerts the boars; one kill by the rings, then the next attack is lost.</summary>
     static void KillOneThenLose(LevelManager level)
     {

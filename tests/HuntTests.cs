@@ -35,23 +35,6 @@ public class HuntTests : StartedGame
         return GameManger.Instance.LevelManager;
     }
 
-    /// <summary>Aims at the animal's head (if any) by dragging, then shoots with key A (press, release).</summary>
-    static void Shoot(Animal animal)
-    {
-        Camera camera = PlayerCamera.Instance.camera;
-        for (int i = 0; animal != null && i < 40; i++)
-        {
-            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
-            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
-            EngineHost.MouseMove(400, 240);
-            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
-        }
-        EngineHost.KeyDown(KeyCode.A);
-        EngineHost.Step();
-        EngineHost.KeyDown(KeyCode.A);
-        EngineHost.Run(1f);
-    }
-
     /// <summary>Zooms the scope, then shoots at the heads until the level ends.</summary>
     static void Hunt(LevelManager level)
     {
@@ -60,7 +43,7 @@ public class HuntTests : StartedGame
         for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++)
         {
             while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameLastShowState) EngineHost.Step();
-            Shoot(Target());
+            Shoot(Target(), 1f);
         }
         EngineHost.Run(3f);
     }
@@ -79,17 +62,6 @@ public class HuntTests : StartedGame
         Assert.Equal(2, level.Int32_0);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
         Assert.Empty(EngineHost.Errors);
-    }
-
-    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends (FightTests does the same).</summary>
-    static void TapRings()
-    {
-        while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameAttackState)
-        {
-            EngineHost.Step();
-            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
-                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
-        }
     }
 
     [Fact]
@@ -140,7 +112,7 @@ public class HuntTests : StartedGame
             EngineHost.Drag(-300, 200);
             for (int shot = 0; shot < 3 && Target() != null; shot++)
             {
-                Shoot(null);
+                Shoot(null, 1f);
                 EngineHost.Run(5f);
             }
         }

@@ -27,23 +27,7 @@ public class ModeTests : StartedGame
     static LevelManager Level => GameManger.Instance.LevelManager;
 
     /// <summary>Drags the view onto the first living animal, then shoots.</summary>
-    static void Shoot()
-    {
-        Animal animal = ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active);
-        Camera camera = PlayerCamera.Instance.camera;
-        for (int i = 0; i < 40; i++)
-        {
-            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
-            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
-            EngineHost.MouseMove(400, 240);
-            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
-        }
-        // Key A presses and releases the shot button (the handler toggles), as in the editor.
-        EngineHost.KeyDown(KeyCode.A);
-        EngineHost.Step();
-        EngineHost.KeyDown(KeyCode.A);
-        EngineHost.Run(1.5f);
-    }
+    static void Shoot() => Shoot(ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active), 1.5f);
 
     [Fact]
     public void TutorialTruckTrialThenRifleAndScopeEachStepByATap()

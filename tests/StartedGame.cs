@@ -20,4 +20,33 @@ public abstract class StartedGame
         Scenes.Launch();
         EngineHost.Run(6f);
     }
+
+    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends.</summary>
+    protected static void TapRings()
+    {
+        while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameAttackState)
+        {
+            EngineHost.Step();
+            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
+                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
+        }
+    }
+
+    /// <summary>Aims at the animal's head (if any) by dragging, shoots with key A (the handler toggles: press, release,
+    /// as in the editor), then lets the game run that long.</summary>
+    protected static void Shoot(Animal animal, float seconds)
+    {
+        Camera camera = PlayerCamera.Instance.camera;
+        for (int i = 0; animal != null && i < 40; i++)
+        {
+            Vector3 at = camera.WorldToScreenPoint(animal.HeadTransform.position) - new Vector3(Screen.width / 2f, Screen.height / 2f);
+            if (Mathf.Abs(at.x) < 1f && Mathf.Abs(at.y) < 1f) break;
+            EngineHost.MouseMove(400, 240);
+            EngineHost.Drag(at.x / 2f, at.y / 2f, 1);
+        }
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Step();
+        EngineHost.KeyDown(KeyCode.A);
+        EngineHost.Run(seconds);
+    }
 }
