@@ -392,9 +392,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	private void OpenCoinShop(int page, int index)
 	{
 		this.uibuyCoins_0.OpenDialog(page, index);
-		this.optionsWereShown = this.gameObject_0.active;
-		this.SetEnableOptions(false);
-		this.openDialogs.Add(0);
+		this.OpenTopShop();
 	}
 	/// <summary>
 	/// Unlike the other openers, this one ignores int_5.
