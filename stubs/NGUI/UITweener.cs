@@ -22,8 +22,6 @@ public partial class UITweener : MonoBehaviour
     float mStartTime, mFactor;
     float mDirection = 1f;
 
-    /// <summary>0..1 along the tween.</summary>
-    public float tweenFactor => mFactor;
 
     void Update()
     {
@@ -55,7 +53,6 @@ public partial class UITweener : MonoBehaviour
 
     public void Play() => Play(true);
     public void PlayForward() => Play(true);
-    public void PlayReverse() => Play(false);
 
     public void Play(bool forward)
     {

@@ -10,10 +10,8 @@ namespace UnityEngine
     {
         [SerializeField] float m_Length;
         [SerializeField] WrapMode m_WrapMode;
-        [SerializeField] float m_FrameRate = 30f;
         public float length { get => m_Length; set => m_Length = value; }
         public WrapMode wrapMode { get => m_WrapMode; set => m_WrapMode = value; }
-        public float frameRate { get => m_FrameRate; set => m_FrameRate = value; }
     }
 
     public sealed partial class AnimationState
@@ -61,7 +59,6 @@ namespace UnityEngine
         public bool playAutomatically { get => m_PlayAutomatically; set => m_PlayAutomatically = value; }
         public WrapMode wrapMode { get => m_WrapMode; set { m_WrapMode = value; foreach (var s in States) s.wrapMode = value; } }
         public bool isPlaying { get { foreach (var s in States) if (s.enabled) return true; return false; } }
-        public int GetClipCount() => States.Count;
 
         List<AnimationState> States
         {
@@ -84,7 +81,6 @@ namespace UnityEngine
         AnimationState Find(string n) { foreach (var s in m_States) if (s.name == n) return s; return null; }
 
         public AnimationState this[string name] => name == null ? null : States.Find(s => s.name == name);
-        public AnimationClip GetClip(string name) => this[name]?.clip;
         public IEnumerator GetEnumerator() => States.ToArray().GetEnumerator();
 
         public void AddClip(AnimationClip clip, string newName)
@@ -96,16 +92,6 @@ namespace UnityEngine
             m_Animations.Add(clip);
             m_Names.Add(newName);
             NewState(clip, newName);
-        }
-        public void RemoveClip(string name)
-        {
-            for (int i = m_Animations.Count - 1; i >= 0; i--)
-                if ((i < m_Names.Count && m_Names[i] != null ? m_Names[i] : m_Animations[i]?.name) == name)
-                {
-                    m_Animations.RemoveAt(i);
-                    if (i < m_Names.Count) m_Names.RemoveAt(i);
-                }
-            States.RemoveAll(s => s.name == name);
         }
 
         public bool Play() => m_Animation != null && Play(m_Animation.name);
@@ -123,10 +109,8 @@ namespace UnityEngine
         }
         public void CrossFade(string name) => Play(name);
         public void CrossFade(string name, float fadeLength) => Play(name);
-        public bool IsPlaying(string name) => this[name]?.enabled == true;
         public void Stop() { m_Touched = true; foreach (var s in States) { s.enabled = false; s.time = 0f; } }
         public void Stop(string name) { var s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-        public void Rewind() { foreach (var s in States) s.time = 0f; }
         public void Sample() { }
 
         internal override void EngineFrame()

@@ -28,16 +28,11 @@ namespace UnityEngine
         public static string persistentDataPath => Dir(Env("UNITY_PERSISTENT_DATA_PATH") ?? Path.Combine(Root, "persistent"));
         public static string dataPath => Env("UNITY_DATA_PATH") ?? Path.Combine(Root, "data");
         public static string streamingAssetsPath => Env("UNITY_STREAMING_ASSETS_PATH") ?? Path.Combine(dataPath, "StreamingAssets");
-        public static string temporaryCachePath => Dir(Path.Combine(Root, "cache"));
         internal static string prefsPath => Dir(Env("UNITY_PREFS_PATH") ?? Path.Combine(Root, "prefs"));
 
         /// <summary>A desktop player: the game takes its mouse and keyboard path.</summary>
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
         public static bool isPlaying => true;
-        public static bool runInBackground { get; set; }
-        public static int targetFrameRate { get; set; } = -1;
         public static string loadedLevelName { get; internal set; } = "";
         public static bool isLoadingLevel { get; internal set; }
 
@@ -53,7 +48,6 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     /// <summary>Key/value store persisted in one file (prefs folder, see the top of this file), written on each change.</summary>
@@ -106,8 +100,6 @@ namespace UnityEngine
         public static string GetString(string key) => Get(key, "");
         public static string GetString(string key, string defaultValue) => Get(key, defaultValue);
         public static bool HasKey(string key) { lock (gate) return Data.ContainsKey(key); }
-        public static void DeleteKey(string key) { lock (gate) { if (Data.Remove(key)) Save(); } }
-        public static void DeleteAll() { lock (gate) { Data.Clear(); Save(); } }
     }
 
     /// <summary>Writes to EngineHost.Log from any thread.</summary>
@@ -126,14 +118,10 @@ namespace UnityEngine
         public static void LogError(object message) => Write("Error: ", message);
         public static void LogError(object message, Object context) => Write("Error: ", message);
         public static void LogException(Exception exception) => Write("Exception: ", exception);
-        public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-        public static void Break() { }
     }
 
     public static partial class QualitySettings

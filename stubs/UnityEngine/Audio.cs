@@ -6,7 +6,6 @@ namespace UnityEngine
         [SerializeField] float m_Length;
         public float length { get => m_Length; set => m_Length = value; }
         public int frequency { get; set; } = 44100;
-        public int channels { get; set; } = 1;
     }
 
     public sealed partial class AudioSource : Behaviour
@@ -14,7 +13,6 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         [SerializeField] bool m_Loop;
         [SerializeField] bool m_PlayOnAwake = true;
-        [SerializeField] bool m_Mute;
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;
         [System.NonSerialized] bool m_Playing, m_Paused, m_Touched;
@@ -23,7 +21,6 @@ namespace UnityEngine
         public AudioClip clip { get => m_Clip; set => m_Clip = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool playOnAwake { get => m_PlayOnAwake; set => m_PlayOnAwake = value; }
-        public bool mute { get => m_Mute; set => m_Mute = value; }
         public float volume { get => m_Volume; set => m_Volume = Mathf.Clamp01(value); }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         // Position in the clip, in seconds.

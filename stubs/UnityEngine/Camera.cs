@@ -11,14 +11,12 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float depth;
         public int cullingMask = -1;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public DepthTextureMode depthTextureMode;
         float m_Aspect = -1f;
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
         public float aspect { get => m_Aspect > 0f ? m_Aspect : (float)pixelWidth / pixelHeight; set => m_Aspect = value; }
-        public void ResetAspect() => m_Aspect = -1f;
 
         // First enabled camera tagged MainCamera, else the first enabled camera.
         public static Camera main
@@ -36,11 +34,9 @@ namespace UnityEngine
             }
         }
         public static Camera mainCamera => main;
-        public static Camera[] allCameras => System.Array.FindAll(FindObjectsOfType<Camera>(), c => c.enabled);
 
         // Camera space looks down -z, as in OpenGL.
         public Matrix4x4 worldToCameraMatrix => Matrix4x4.Scale(new Vector3(1, 1, -1)) * transform.worldToLocalMatrix;
-        public Matrix4x4 cameraToWorldMatrix => worldToCameraMatrix.inverse;
         public Matrix4x4 projectionMatrix => orthographic
             ? Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane)
             : Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
@@ -52,11 +48,6 @@ namespace UnityEngine
             Vector4 clip = projectionMatrix * new Vector4(c.x, c.y, c.z, 1f);
             float w = clip.w == 0f ? 1e-6f : clip.w;
             return new Vector3((clip.x / w + 1f) * 0.5f * pixelWidth, (clip.y / w + 1f) * 0.5f * pixelHeight, -c.z);
-        }
-        public Vector3 WorldToViewportPoint(Vector3 p)
-        {
-            Vector3 s = WorldToScreenPoint(p);
-            return new Vector3(s.x / pixelWidth, s.y / pixelHeight, s.z);
         }
 
         // Ray from the near plane through the screen point.
@@ -71,13 +62,6 @@ namespace UnityEngine
             Vector3 local = new Vector3(nx * th * aspect, ny * th, 1f);
             return new Ray(pos + rot * (local * nearClipPlane), rot * local);
         }
-        public Ray ViewportPointToRay(Vector3 vp) => ScreenPointToRay(new Vector3(vp.x * pixelWidth, vp.y * pixelHeight, vp.z));
 
-        public Vector3 ScreenToWorldPoint(Vector3 sp)
-        {
-            Ray r = ScreenPointToRay(sp);
-            float along = Vector3.Dot(r.direction, transform.rotation * Vector3.forward);
-            return orthographic ? r.origin + r.direction * (sp.z - nearClipPlane) : transform.position + r.direction * (sp.z / along);
-        }
     }
 }

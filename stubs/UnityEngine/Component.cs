@@ -69,7 +69,6 @@ namespace UnityEngine
             get => enabledFlag;
             set { if (enabledFlag != value) { enabledFlag = value; Sync(); } }
         }
-        public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
 
         internal void Message(string name) { if (this is MonoBehaviour mb) EngineHost.Send(mb, name, null, out _); }
 
@@ -93,7 +92,6 @@ namespace UnityEngine
 
         /// <summary>Runs the routine up to its first yield now; the player loop resumes it. Fails on an inactive object.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => StartRoutine(routine, null);
-        public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartRoutine(routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
         public Coroutine StartCoroutine(string methodName, object value)
         {

@@ -78,7 +78,6 @@ namespace UnityEngine
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && g.transform.parentT == null && !g.keepOnLoad) g.DestroyNow();
             Application.loadedLevelName = name;
-            Time.levelStart = Time.scaled;
             try { scenes[name](); } catch (Exception e) { Report(e); }
             Application.isLoadingLevel = false;
         }
@@ -88,8 +87,6 @@ namespace UnityEngine
             for (int n = Math.Max(1, (int)Math.Round(seconds / FrameTime)); n > 0; n--) Step();
         }
 
-        /// <summary>True while a frame runs (a level load asked for then waits for the frame's end).</summary>
-        public static bool InFrame => inFrame;
 
         public static void Step() => Step(null);
 
@@ -212,24 +209,20 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static double scaled, unscaled, levelStart, fixedClock;
+        internal static double scaled, unscaled, fixedClock;
         internal static float unscaledDelta;
         internal static bool inFixed;
         internal static int frames;
         static float scale = 1f;
 
-        internal static void Reset() { scaled = unscaled = levelStart = fixedClock = 0; unscaledDelta = 0; frames = 0; scale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
+        internal static void Reset() { scaled = unscaled = fixedClock = 0; unscaledDelta = 0; frames = 0; scale = 1; fixedDeltaTime = 0.02f; inFixed = false; }
         internal static void Advance(double dt) { frames++; unscaledDelta = (float)dt; unscaled += dt; scaled += dt * scale; }
 
         /// <summary>Scaled frame time (0 while timeScale is 0); fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime => inFixed ? fixedDeltaTime : unscaledDelta * scale;
-        public static float smoothDeltaTime => deltaTime;
         public static float unscaledDeltaTime => unscaledDelta;
         public static float time => (float)(inFixed ? fixedClock : scaled);
-        public static float unscaledTime => (float)unscaled;
         public static float realtimeSinceStartup => (float)unscaled;
-        public static float timeSinceLevelLoad => (float)(scaled - levelStart);
-        public static float fixedTime => (float)fixedClock;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount => frames;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
@@ -239,13 +232,13 @@ namespace UnityEngine
     {
         internal static Vector3 mouse;
         internal static readonly bool[] held = new bool[3], down = new bool[3], up = new bool[3], pendingPress = new bool[3], pendingRelease = new bool[3];
-        internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
         internal static void Reset()
         {
             mouse = Vector3.zero;
             for (int i = 0; i < 3; i++) held[i] = down[i] = up[i] = pendingPress[i] = pendingRelease[i] = false;
-            pendingKeys.Clear(); keysDown.Clear(); keysUp.Clear();
+            pendingKeys.Clear(); keysDown.Clear();
         }
         internal static void BeginFrame()
         {
@@ -256,9 +249,7 @@ namespace UnityEngine
                 if (up[i]) held[i] = false;
                 pendingPress[i] = pendingRelease[i] = false;
             }
-            keysUp.Clear(); keysUp.UnionWith(keysDown);
             keysDown.Clear(); keysDown.UnionWith(pendingKeys); pendingKeys.Clear();
-            keysUp.ExceptWith(keysDown);
         }
         internal static void EndFrame() { for (int i = 0; i < 3; i++) down[i] = up[i] = false; }
 
@@ -267,15 +258,9 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => down[button];
         public static bool GetMouseButtonUp(int button) => up[button];
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
-        public static bool anyKey => keysDown.Count > 0 || held[0] || held[1] || held[2];
-        public static bool anyKeyDown => keysDown.Count > 0 || down[0] || down[1] || down[2];
-        public static float GetAxis(string axisName) => 0f;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentOutOfRangeException(nameof(index), "no touches on this host");
-        public static bool multiTouchEnabled { get; set; }
     }
 
     public partial struct Touch
@@ -284,7 +269,6 @@ namespace UnityEngine
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -307,7 +291,6 @@ namespace UnityEngine
         public static int height => 480;
         public static float dpi => 0f;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
     }
     public static partial class SleepTimeout
     {

@@ -154,10 +154,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { var a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-            => EngineHost.objects.FindAll(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 
         /// <summary>Children first, then OnDisable/OnDestroy on own components; unlinks and leaves the scene.</summary>
         internal override void DestroyNow()

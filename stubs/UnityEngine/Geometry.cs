@@ -30,12 +30,6 @@ namespace UnityEngine
         }
 
         // Slab test; distance is 0 when the origin is inside.
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            bool hit = Collider.Slab(ray.origin, ray.direction, min, max, out distance, out _, out _);
-            if (distance < 0) distance = 0;
-            return hit;
-        }
 
         public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal virtual string GetName() => objName;
         internal virtual void SetName(string value) => objName = value;
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override int GetHashCode() => id;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && destroyed;
@@ -41,7 +40,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineHost.DestroyLater(obj, t); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
-        public static void DestroyObject(Object obj) => Destroy(obj);
         /// <summary>GameObject and Component override this to run OnDisable/OnDestroy and unlink.</summary>
         internal virtual void DestroyNow() => destroyed = true;
 

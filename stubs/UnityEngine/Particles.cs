@@ -9,21 +9,15 @@ namespace UnityEngine
         public bool loop = true;
         public float duration = 5f;
         public float startDelay;
-        public float emissionRate = 10f;
-        [System.NonSerialized] bool m_Playing, m_Paused;
+        [System.NonSerialized] bool m_Playing;
         [System.NonSerialized] float m_Time;
         public float time { get => m_Time; set => m_Time = value; }
         public bool isPlaying => m_Playing;
-        public bool isPaused => m_Paused;
-        public bool isStopped => !m_Playing && !m_Paused;
-        public int particleCount => 0;
 
         public void Play() => Play(true);
-        public void Play(bool withChildren) { m_Playing = true; m_Paused = false; if (withChildren) ForChildren(p => p.Play(false)); }
+        public void Play(bool withChildren) { m_Playing = true; if (withChildren) ForChildren(p => p.Play(false)); }
         public void Stop() => Stop(true);
-        public void Stop(bool withChildren) { m_Playing = m_Paused = false; if (withChildren) ForChildren(p => p.Stop(false)); }
-        public void Pause() => Pause(true);
-        public void Pause(bool withChildren) { if (m_Playing) { m_Playing = false; m_Paused = true; } if (withChildren) ForChildren(p => p.Pause(false)); }
+        public void Stop(bool withChildren) { m_Playing = false; if (withChildren) ForChildren(p => p.Stop(false)); }
         public void Clear() => Clear(true);
         public void Clear(bool withChildren) { time = 0f; if (withChildren) ForChildren(p => p.Clear(false)); }
         public void Simulate(float t) => Simulate(t, true, true);
@@ -31,10 +25,9 @@ namespace UnityEngine
         public void Simulate(float t, bool withChildren, bool restart)
         {
             time = restart ? t : time + t;
-            m_Playing = false; m_Paused = true;
+            m_Playing = false;
             if (withChildren) ForChildren(p => p.Simulate(t, false, restart));
         }
-        public void Emit(int count) { }
 
         void ForChildren(System.Action<ParticleSystem> act)
         {
@@ -46,7 +39,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public bool emit = true;
-        public float minEmission = 50f, maxEmission = 50f;
         public int particleCount => 0;
         public void ClearParticles() { }
         public void Emit() { }

@@ -20,7 +20,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = -1;
 
         static IEnumerable<Collider> Candidates(int layerMask)
         {
@@ -75,7 +74,6 @@ namespace UnityEngine
 
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
         public bool isTrigger { get => m_IsTrigger; set => m_IsTrigger = value; }
-        public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
         public Bounds bounds
         {
             get
@@ -189,9 +187,7 @@ namespace UnityEngine
     public partial class MeshCollider : Collider
     {
         [SerializeField] Mesh m_Mesh;
-        [SerializeField] bool m_Convex;
         public Mesh sharedMesh { get => m_Mesh; set => m_Mesh = value; }
-        public bool convex { get => m_Convex; set => m_Convex = value; }
         internal override (Vector3, Vector3) LocalBox()
         {
             Mesh mesh = m_Mesh;
@@ -205,12 +201,10 @@ namespace UnityEngine
     public partial class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public bool isKinematic;
         public bool useGravity = true;
         public float mass = 1f;
         public float drag;
-        public float angularDrag = 0.05f;
         // Forces and torques received (world space); forces change the velocity, torques are only kept.
         public Vector3 force { get; private set; }
         public Vector3 torque { get; private set; }

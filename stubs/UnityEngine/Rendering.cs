@@ -85,7 +85,6 @@ namespace UnityEngine
         public Vector2[] uv { get => (Vector2[])m_UV.Clone(); set => m_UV = (Vector2[])value.Clone(); }
         public BoneWeight[] boneWeights { get => (BoneWeight[])m_BoneWeights.Clone(); set => m_BoneWeights = (BoneWeight[])value.Clone(); }
         public Matrix4x4[] bindposes { get => (Matrix4x4[])m_BindPoses.Clone(); set => m_BindPoses = (Matrix4x4[])value.Clone(); }
-        public int vertexCount => m_Vertices.Length;
         public Bounds bounds { get => m_Bounds; set => m_Bounds = value; }
 
         // All sub-meshes' triangles in one list; setting puts them into sub-mesh 0.
@@ -104,11 +103,6 @@ namespace UnityEngine
             }
         }
         public int[] GetTriangles(int submesh) => (int[])m_SubMeshes[submesh].Clone();
-        public void SetTriangles(int[] tris, int submesh)
-        {
-            if (submesh >= m_SubMeshes.Count) subMeshCount = submesh + 1;
-            m_SubMeshes[submesh] = (int[])tris.Clone();
-        }
 
         public void RecalculateBounds()
         {
@@ -142,25 +136,16 @@ namespace UnityEngine
         public Shader shader { get => m_Shader ?? (m_Shader = Shader.Find("Diffuse")); set => m_Shader = value; }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
-        public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
 
         T Get<T>(string key, T fallback) => m_Props.TryGetValue(key, out var v) && v is T t ? t : fallback;
-        public bool HasProperty(string name) => m_Props.ContainsKey(name);
         public void SetColor(string name, Color c) => m_Props[name] = c;
         public Color GetColor(string name) => Get(name, Color.white);
         public void SetFloat(string name, float f) => m_Props[name] = f;
         public float GetFloat(string name) => Get(name, 0f);
-        public void SetVector(string name, Vector4 v) => m_Props[name] = v;
-        public Vector4 GetVector(string name) => Get(name, Vector4.zero);
         public void SetMatrix(string name, Matrix4x4 m) => m_Props[name] = m;
-        public Matrix4x4 GetMatrix(string name) => Get(name, Matrix4x4.identity);
         public void SetTexture(string name, Texture t) => m_Props[name] = t;
         public Texture GetTexture(string name) => Get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 o) => m_Props[name + "_ST.offset"] = o;
-        public Vector2 GetTextureOffset(string name) => Get(name + "_ST.offset", Vector2.zero);
-        public void SetTextureScale(string name, Vector2 s) => m_Props[name + "_ST.scale"] = s;
-        public Vector2 GetTextureScale(string name) => Get(name + "_ST.scale", Vector2.one);
     }
 
     public sealed partial class Shader : Object
@@ -168,8 +153,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, object> s_Globals = new Dictionary<string, object>();
         public static int globalMaximumLOD { get; set; } = int.MaxValue;
-        public int maximumLOD { get; set; } = int.MaxValue;
-        public bool isSupported => true;
 
         // Every shader name is known here: the same Shader for the same name.
         public static Shader Find(string name)
@@ -181,13 +164,9 @@ namespace UnityEngine
             }
         }
         public static void SetGlobalFloat(string name, float value) => s_Globals[name] = value;
-        public static float GetGlobalFloat(string name) => s_Globals.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public static void SetGlobalColor(string name, Color value) => s_Globals[name] = value;
-        public static void SetGlobalTexture(string name, Texture value) => s_Globals[name] = value;
     }
 
     public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 
     public partial class Texture : Object
     {
@@ -196,7 +175,6 @@ namespace UnityEngine
         public virtual int width { get => m_Width; set => m_Width = value; }
         public virtual int height { get => m_Height; set => m_Height = value; }
         public TextureWrapMode wrapMode { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
     }
 
     public sealed partial class Texture2D : Texture
@@ -209,7 +187,6 @@ namespace UnityEngine
         // Row-major from the bottom row up, as GetPixels.
         public Color[] pixels { get => m_Pixels; set => m_Pixels = value ?? new Color[0]; }
         public Color[] GetPixels() => (Color[])m_Pixels.Clone();
-        public void SetPixels(Color[] colors) => m_Pixels = (Color[])colors.Clone();
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
 
@@ -218,11 +195,6 @@ namespace UnityEngine
         {
             if (width <= 0 || height <= 0 || m_Pixels.Length < width * height) return Color.white;
             return m_Pixels[Wrap(y, height) * width + Wrap(x, width)];
-        }
-        public void SetPixel(int x, int y, Color c)
-        {
-            if (m_Pixels.Length < width * height) Array.Resize(ref m_Pixels, width * height);
-            m_Pixels[Wrap(y, height) * width + Wrap(x, width)] = c;
         }
 
         // Bilinear sample at normalized (u, v) between texel centres, wrapping by wrapMode.
@@ -244,10 +216,7 @@ namespace UnityEngine
         public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public static RenderTexture active { get; set; }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) => new RenderTexture(width, height, depthBuffer);
-        public static void ReleaseTemporary(RenderTexture temp) { }
         public bool Create() => true;
-        public void Release() { }
     }
 
     public partial class Graphics
@@ -268,7 +237,6 @@ namespace UnityEngine
         public static void DrawIcon(Vector3 center, string name) { }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
 }

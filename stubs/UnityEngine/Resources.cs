@@ -75,7 +75,6 @@ namespace UnityEngine
             }
         }
         public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { isDone = true, progress = 1 };
-        public static void UnloadAsset(Object assetToUnload) { }
 
         static Object FromFile(string path)
         {
@@ -143,7 +142,6 @@ namespace UnityEngine
             found = default;
             return false;
         }
-        public Object mainAsset { get { foreach (var p in assets.EnumerateObject()) return Load(p.Name); return null; } }
         public Object Load(string name) => Load(name, typeof(Object));
         public Object Load(string name, Type type)
         {
