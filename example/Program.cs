@@ -1,8 +1,9 @@
 // The host's part: in Unity the engine loads the first scene and runs the loop. Here the start registers the scene
 // table, loads the first scene and runs the player loop at EngineHost's fixed step, fed by typed commands:
-//   click <Component>.<Method>   press the button wired to that handler      key <KeyCode>   press a key
-//   drag <dx> <dy>               drag on the screen (aim)                     wait <seconds>  run the game that long
-//   screen                       print the screen stand-in                    watched         a rewarded video was watched
+//   click <Component>.<Method> [n]  press the n-th (default: first) button wired to that handler
+//   key <KeyCode>                   press a key                                  wait <seconds>  run the game that long
+//   drag <dx> <dy>                  drag on the screen (aim)                     watched         a rewarded video was watched
+//   screen                          print the screen stand-in
 //   quit
 using System;
 using System.Diagnostics;
@@ -29,7 +30,7 @@ public static class Program
                 case "click":
                     // A tap is delivered inside a frame, as NGUI does: a level load it asks for waits for the frame's end.
                     bool delivered = false;
-                    EngineHost.Step(() => delivered = UICamera.Click(word[1]));
+                    EngineHost.Step(() => delivered = UICamera.Click(word[1], word.Length > 2 ? int.Parse(word[2]) : 1));
                     if (!delivered) Console.WriteLine("no button for " + word[1]);
                     break;
                 case "key":
@@ -53,7 +54,7 @@ public static class Program
                 case "quit":
                     return 0;
                 default:
-                    Console.WriteLine("commands: click <Component>.<Method>, key <KeyCode>, drag <dx> <dy>, wait <seconds>, screen, watched, quit");
+                    Console.WriteLine("commands: click <Component>.<Method> [n], key <KeyCode>, drag <dx> <dy>, wait <seconds>, screen, watched, quit");
                     break;
             }
         }

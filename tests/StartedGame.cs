@@ -21,14 +21,17 @@ public abstract class StartedGame
         EngineHost.Run(6f);
     }
 
-    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends.</summary>
+    /// <summary>Taps each ring as its shrinking circle closes on the mark, until the attack ends: the n-th active ring
+    /// by the start's `click UIAttackButton.ClickButton n`.</summary>
     protected static void TapRings()
     {
         while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameAttackState)
         {
             EngineHost.Step();
-            foreach (UIAttackButton ring in GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>())
-                if (ring.ChangeTransform.localScale.x <= 0.62f && ring.ShowTransform.localScale.x == 1f) ring.SendMessage("OnClick");
+            UIAttackButton[] rings = GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>();
+            for (int n = 1; n <= rings.Length; n++)
+                if (rings[n - 1].ChangeTransform.localScale.x <= 0.62f && rings[n - 1].ShowTransform.localScale.x == 1f && !UICamera.Click("UIAttackButton.ClickButton", n))
+                    throw new InvalidOperationException("no ring " + n);
         }
     }
 

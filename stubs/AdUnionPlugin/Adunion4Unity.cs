@@ -1,5 +1,6 @@
-// Stand-in for the ads SDK (AdUnionPlugin): no ad is shown; each request is recorded.
+// Stand-in for the ads SDK (AdUnionPlugin): no ad is shown; each request is recorded and written to the engine log.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace AdUnionPlugin
 {
@@ -11,10 +12,16 @@ namespace AdUnionPlugin
         /// <summary>Every request in order, as "Method" or "Method id", e.g. "ShowVideoAd 17".</summary>
         public readonly List<string> Requests = new List<string>();
 
-        public void ShowVideoAd(string id) => Requests.Add("ShowVideoAd " + id);
-        public void ShowFullScreenAd(string id) => Requests.Add("ShowFullScreenAd " + id);
-        public void ShowBanner(string id) => Requests.Add("ShowBanner " + id);
-        public void CloseBanner() => Requests.Add("CloseBanner");
-        public void MoreGame() => Requests.Add("MoreGame");
+        public void ShowVideoAd(string id) => Record("ShowVideoAd " + id);
+        public void ShowFullScreenAd(string id) => Record("ShowFullScreenAd " + id);
+        public void ShowBanner(string id) => Record("ShowBanner " + id);
+        public void CloseBanner() => Record("CloseBanner");
+        public void MoreGame() => Record("MoreGame");
+
+        void Record(string request)
+        {
+            Requests.Add(request);
+            Debug.Log("Ads: " + request);
+        }
     }
 }

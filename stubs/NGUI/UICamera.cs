@@ -1,8 +1,8 @@
 // Stand-in for NGUI's UICamera and UIButton. The UICamera is passive: it reads no touches or mouse (UseTouch is
 // always false, so the game's own aiming sees every touch); the host delivers clicks.
 //
-// Host entry point: UICamera.Click("Type.Method") presses the button wired to that handler and returns whether it
-// was delivered. It looks below the enabled UIRoots, in hierarchy order, for the first active object that has
+// Host entry point: UICamera.Click("Type.Method", n) presses the n-th (default: first) button wired to that handler and
+// returns whether it was delivered. It counts below the enabled UIRoots, in hierarchy order, the active objects that have
 //   - an enabled UIButton with isEnabled whose onClick calls Method on a script of class Type, or
 //   - (Method "OnClick") an enabled script of class Type with an OnClick() method, and no disabled UIButton,
 // and sends it OnPress(true), OnPress(false) and OnClick() as NGUI does for a tap (UIButton.OnClick runs onClick).
@@ -56,7 +56,7 @@ public partial class UICamera : MonoBehaviour
     /// <summary>Whether NGUI holds that finger (pressed on a widget). No touch reaches a widget here.</summary>
     public static bool UseTouch(int fingerId) => false;
 
-    public static bool Click(string handler)
+    public static bool Click(string handler, int nth = 1)
     {
         int dot = handler.LastIndexOf('.');
         if (dot <= 0) return false;
@@ -67,7 +67,7 @@ public partial class UICamera : MonoBehaviour
             if (root == null) continue;
             foreach (MonoBehaviour mb in root.GetComponentsInChildren<MonoBehaviour>())
             {
-                if (!Receives(mb, type, method)) continue;
+                if (!Receives(mb, type, method) || --nth > 0) continue;
                 GameObject go = mb.gameObject;
                 currentTouchID = -1;
                 currentTouch = GetTouch(-1);

@@ -167,7 +167,8 @@ namespace UnityEngine
     }
 
     /// <summary>Android activity stand-in (com.unity3d.player.UnityPlayer.currentActivity). Billing answers unpaid:
-    /// `purchase` is recorded and never calls back. getServerTime is this machine's clock (ms). Notifications are recorded.</summary>
+    /// `purchase` is recorded and never calls back. getServerTime is this machine's clock (ms). Notifications are recorded.
+    /// Each call is written to the engine log.</summary>
     public partial class AndroidJavaObject : IDisposable
     {
         /// <summary>The single activity handed out as UnityPlayer.currentActivity.</summary>
@@ -183,9 +184,9 @@ namespace UnityEngine
 
         public void Call(string methodName, params object[] args)
         {
+            Receive(methodName, args);
             lock (Calls)
             {
-                Calls.Add(methodName);
                 if (methodName == "purchase" && args.Length > 0) Purchases.Add(Convert.ToInt32(args[0]));
                 if (methodName == "SetNotification") Notifications.Add(args);
                 if (methodName == "CancelNotification") Notifications.RemoveAll(n => n.Length > 0 && Equals(n[0], args[0]));
@@ -193,7 +194,7 @@ namespace UnityEngine
         }
         public T Call<T>(string methodName, params object[] args)
         {
-            lock (Calls) Calls.Add(methodName);
+            Receive(methodName, args);
             object r = methodName switch
             {
                 "getServerTime" => Offline ? -1L : DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
@@ -201,6 +202,12 @@ namespace UnityEngine
                 _ => null
             };
             return r == null ? default : (T)Convert.ChangeType(r, typeof(T));
+        }
+        /// <summary>Records the call and writes it to the engine log, so that the start's output shows it.</summary>
+        void Receive(string methodName, object[] args)
+        {
+            Debug.Log("Activity: " + methodName + "(" + string.Join(", ", args) + ")");
+            lock (Calls) Calls.Add(methodName);
         }
         public T GetStatic<T>(string fieldName)
             => fieldName == "currentActivity" && typeof(T) == typeof(AndroidJavaObject) ? (T)(object)Activity : default;
