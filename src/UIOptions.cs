@@ -101,6 +101,7 @@ public class UIOptions : MonoBehaviour {
    #endregion
    #region  Credits
    public void ClickCredits() {
+      SingletonUnity<MenuUIManager>.Prop_0.OpenDialog(null, null, 10);
    }
    #endregion
 

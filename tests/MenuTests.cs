@@ -176,6 +176,16 @@ public class MenuTests : IDisposable
     }
 
     [Fact]
+    public void CreditsOpenFromTheOptionsAndClose()
+    {
+        Boot();
+        Click("UITopMenu.ClickOptions");
+        Click("UIOptions.ClickCredits");
+        Click("UICreditsDialog.ClickClose");
+        Assert.False(UICamera.Click("UICreditsDialog.ClickClose"));
+    }
+
+    [Fact]
     public void MissionScreenOffersTheFourMissions()
     {
         Boot();

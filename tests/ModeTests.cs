@@ -97,6 +97,7 @@ public class ModeTests : StartedGame
         EngineHost.Run(3f);
         Assert.Equal("B_Level_5", Level.LevelData_0.LevelName);
         Assert.Contains("Put it on and get a", UIRoot.ScreenText());
+        Assert.Contains("Kill 5 Deer with a [65ea37]Lung", UIRoot.ScreenText());
         Assert.False(UICamera.Click("GameInUIControl.ClickSightButton"));
         Tap();
         Assert.Contains("Tap to active thermal vision", UIRoot.ScreenText());

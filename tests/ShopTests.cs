@@ -54,6 +54,7 @@ public class ShopTests
         Click("UIShowMissionInfo.ClickSelectMissionA");
         Click("UIShowMissionInfo.ClickPlayButton");
         Assert.True(Open(UITopMenu.Instance.uimissionTips_0));
+        Assert.False(UICamera.Click("UIMissionTips.AcceptClick")); // the gear is a must
         Click("UIMissionTips.CancleClick");
         level.requireTypeOneValue = 0;
         Click("UITopMenu.ClickBackButton");
