@@ -9,7 +9,7 @@
 //                                          then runs the scene's build (at once outside a frame, at frame end inside one).
 //   EngineHost.Step()                      one frame of FrameTime (1/30 s) unscaled; in order:
 //        Start of behaviours not started yet (IEnumerator Start runs as a coroutine), FixedUpdate (once,
-//        Time.deltaTime = fixedDeltaTime, skipped while timeScale is 0), Update (Start first for late arrivals),
+//        Time.deltaTime = fixedDeltaTime, skipped while timeScale is 0; then OnTriggerEnter), Update (Start first for late arrivals),
 //        coroutines, Invokes (scaled time), Component.EngineFrame() of every live component, LateUpdate,
 //        deferred Destroy, pending level load, input reset.
 //   EngineHost.Run(seconds)                Step() for that many seconds of frame time.
@@ -104,6 +104,7 @@ namespace UnityEngine
                 Time.fixedClock += Time.fixedDeltaTime;
                 foreach (var b in list) if (b.started && Live(b)) Send(b, "FixedUpdate", null, out _);
                 Time.inFixed = false;
+                Physics.SendTriggerEnter();
             }
             if (input != null) try { input(); } catch (Exception e) { Report(e); }
             foreach (var b in list)

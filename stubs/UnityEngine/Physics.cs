@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's physics queries and colliders: real ray/box and ray/sphere tests against
 // enabled Box/Sphere colliders (MeshCollider as its mesh bounds) on active objects; a Rigidbody moves by its
-// velocity and gravity each frame (no collisions, no rotation).
+// velocity and gravity each frame (no collisions, no rotation); OnTriggerEnter when colliders start to overlap.
 using System;
 using System.Collections.Generic;
 
@@ -61,6 +61,30 @@ namespace UnityEngine
 
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers) =>
             Nearest(Cast(ray, radius, maxDistance, layerMask), out hitInfo);
+
+        // The pairs found overlapping at the last check, so that each entry is sent once.
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        // Once a frame, after FixedUpdate: when an enabled collider starts to overlap (world bounds) an enabled trigger
+        // collider and one of the two has a Rigidbody, OnTriggerEnter goes to the scripts of both, each given the other.
+        internal static void SendTriggerEnter()
+        {
+            var all = new List<Collider>(Candidates(~0));
+            var body = all.ConvertAll(c => c.GetComponent<Rigidbody>() != null);
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < all.Count; i++)
+                for (int j = i + 1; j < all.Count; j++)
+                {
+                    Collider a = all[i], b = all[j];
+                    if (!a.isTrigger && !b.isTrigger || !body[i] && !body[j]) continue;
+                    Bounds p = a.bounds, q = b.bounds;
+                    Vector3 lo = Vector3.Max(p.min, q.min), hi = Vector3.Min(p.max, q.max);
+                    if (lo.x > hi.x || lo.y > hi.y || lo.z > hi.z || !now.Add((a, b)) || touching.Contains((a, b))) continue;
+                    a.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);
+                    b.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
+                }
+            touching = now;
+        }
 
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) =>
