@@ -54,8 +54,16 @@ public static class Scenes
     static void Level()
     {
         GameObject camera = new GameObject("PlayerCamera");
+        camera.active = false;
         camera.AddComponent<Camera>();
-        camera.AddComponent<PlayerCamera>();
+        // The truck PlayerCamera drives along the path (its model a blank placeholder), set before its Awake reads it; its
+        // collider and kinematic body pass the layout's triggers.
+        GameObject truck = new GameObject("Truck");
+        new GameObject("Model").transform.parent = truck.transform;
+        truck.AddComponent<BoxCollider>();
+        truck.AddComponent<Rigidbody>().isKinematic = true;
+        camera.AddComponent<PlayerCamera>().carTransform = truck.transform;
+        camera.active = true;
         SightReticle reticle = new GameObject("SightReticle").AddComponent<SightReticle>();
         reticle.ReticleFour = new GameObject[4];
         reticle.ReticleSprite = new UISprite[4];
