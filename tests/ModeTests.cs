@@ -132,6 +132,33 @@ public class ModeTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Issue 13: the truck passes the layout's triggers: the eagle left on its node takes off at its tip, the second
+    /// wave of two comes at "TrigerNew", and the four kills win.</summary>
+    [Fact]
+    public void MotionWaveMissionsTriggersLetTheEaglesTakeOffAndBringTheSecondWave()
+    {
+        Enter("Desert", LevelData.MissionMode.SpecialMode, 1);
+        EngineHost.Run(2f);
+        Shoot();
+        Assert.Contains("Kill 4 Eagles (1/4)", UIRoot.ScreenText());
+        Animal eagle = ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active);
+        Func<string, float> passed = trigger => GameObject.Find("Truck").collider.bounds.max.z - GameObject.Find(trigger).collider.bounds.min.z;
+        while (!eagle.Boolean_4 && Time.time < 120f) EngineHost.Step();
+        Assert.InRange(passed("node_5Tip"), 0f, 0.01f);
+        for (int shot = 0; shot < 3 && eagle.IsAlive; shot++) Shoot();
+        Assert.Contains("Kill 4 Eagles (2/4)", UIRoot.ScreenText());
+        while (!ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.Int32_0 == 1) && Time.time < 120f) EngineHost.Step();
+        Assert.InRange(passed("TrigerNew"), 0f, 0.01f);
+        EngineHost.Run(1f);
+        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsAlive && a.gameObject.active && a.Int32_0 == 1).Count);
+        Shoot(ListedUnity<Animal>.List.FindLast(a => a.IsAlive && a.gameObject.active), 1.5f);
+        Assert.Contains("Kill 4 Eagles (3/4)", UIRoot.ScreenText());
+        for (int shot = 0; shot < 3 && ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.gameObject.active); shot++) Shoot();
+        EngineHost.Run(6f);
+        Assert.Equal(LevelManager.LevelState.Won, Level.CurrentLeveState);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>Also issue 4's truck row: the jolt comes after 250 frames (frequency 0.5) with the truck's shock; the
     /// gun's row (no frequency, no shock) would give a still camera.</summary>
     [Fact]
