@@ -342,7 +342,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     }
 
     /// <summary>
-    /// Replaces the weapon model shown in the menu with the table's weapon.
+    /// Replaces the weapon model shown in the menu with the table's weapon; no table, no weapon.
     /// </summary>
     public void CreateWeapon(WeaponTableData weaponTableData, Vector3 position, Vector3 eulerAngles, float scale)
     {
@@ -350,6 +350,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             Destroy(m_WeaponObject);
             m_WeaponObject = null;
+        }
+        if (weaponTableData == null)
+        {
+            return;
         }
         m_WeaponId = weaponTableData.WeaponData_0.tableName;
         GameObject prefab = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponTableData.WeaponData_1.weaponName);

@@ -47,6 +47,10 @@ public class UIWeaponMenu : MonoBehaviour
     {
         if (this.weapons.Count == 0)
         {
+            // An empty class shows no weapon.
+            this.NameLabel.String_0 = string.Empty;
+            this.CostLabel.String_0 = string.Empty;
+            SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(null, Vector3.zero, Vector3.zero, 1f);
             return;
         }
         this.index = Mathf.Clamp(this.index, 0, this.weapons.Count - 1);
@@ -98,10 +102,14 @@ public class UIWeaponMenu : MonoBehaviour
 
     /// <summary>
     /// Buys the weapon on show with the row's currency (costType 1 diamonds, else cash); a
-    /// shortfall opens the coin shop at the shortfall.
+    /// shortfall opens the coin shop at the shortfall. An empty class has none.
     /// </summary>
     public void ClickBuy()
     {
+        if (this.weapons.Count == 0)
+        {
+            return;
+        }
         string tableName = this.weapons[this.index];
         if (PlayerDataManager.GetWeaponState(tableName) > 0)
         {
@@ -125,6 +133,10 @@ public class UIWeaponMenu : MonoBehaviour
     /// </summary>
     public void ClickEquip()
     {
+        if (this.weapons.Count == 0)
+        {
+            return;
+        }
         WeaponData data = DataManager.GetWeaponTableData(this.weapons[this.index]).WeaponData_0;
         if (PlayerDataManager.GetWeaponState(data.tableName) < 1)
         {
@@ -148,6 +160,10 @@ public class UIWeaponMenu : MonoBehaviour
 
     public void ClickInfo()
     {
+        if (this.weapons.Count == 0)
+        {
+            return;
+        }
         SingletonUnity<UITopMenu>.Prop_0.ChangWeaponDialog(this.weaponClass, this.index);
     }
 

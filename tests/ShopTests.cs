@@ -96,6 +96,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void EmptyWeaponClassShowsNoWeaponAndItsButtonsDoNothing()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UITopMenu.ClickBackButton");
+        Click("UIShopMenu.ClickWeaponClassE");
+        Click("UIWeaponMenu.ClickBuy");
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.DoesNotContain("Bolt Rifle", UIRoot.ScreenText());
+        Assert.Null(MenuUIManager.Instance.GameObject_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void EquippedWeaponIsTheOnePlayerBuilds()
     {
         Click("UIMainSelect.ClickAchivement");
