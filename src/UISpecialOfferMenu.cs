@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Special offer screen: one ItemClick row per pack of the package table; a row opens the pack. A
-/// single-weapon pack (param2, from its row) is shown here with its price and bought here.
+/// single-weapon pack (param2, from its row) is shown here with its price and bought here; without
+/// a pack the offer is the first weapon of the class in param1 (the week's discount class), at
+/// its discounted price.
 /// </summary>
 public class UISpecialOfferMenu : MonoBehaviour
 {
@@ -12,6 +14,7 @@ public class UISpecialOfferMenu : MonoBehaviour
     public UILabel CostLabel;
 
     private PackageData offer;
+    private string weapon;
 
     private List<GameObject> itemList = new List<GameObject>();
 
@@ -49,18 +52,41 @@ public class UISpecialOfferMenu : MonoBehaviour
             }
             this.uiGrid.Reposition();
             this.offer = param2 as PackageData;
-            this.OfferLabel.String_0 = this.offer == null ? string.Empty : DataManager.GetWeaponTableData(this.offer.weaponName).WeaponData_0.weaponDisplayName;
-            this.CostLabel.String_0 = this.offer == null ? string.Empty : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");
+            List<string> weapons = DataManager.GetWeaponTypeList((WeaponData.WeaponType)(int)param1);
+            this.weapon = this.offer != null ? this.offer.weaponName : (weapons.Count > 0 ? weapons[0] : null);
+            this.ShowOffer();
+        }
+    }
+
+    private void ShowOffer()
+    {
+        WeaponTableData table = this.weapon == null ? null : DataManager.GetWeaponTableData(this.weapon);
+        this.OfferLabel.String_0 = table == null ? string.Empty : table.WeaponData_0.weaponDisplayName;
+        if (this.offer != null)
+        {
+            this.CostLabel.String_0 = this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds";
+        }
+        else
+        {
+            this.CostLabel.String_0 = table == null ? string.Empty : (PlayerDataManager.GetWeaponState(this.weapon) > 0 ? "OWNED" : UIWeaponMenu.GetPrice(table));
         }
     }
 
     /// <summary>
     /// Buys the weapon offer on show as UIPackageInfo buys a pack: with diamonds, or through the
-    /// store for a dollar pack.
+    /// store for a dollar pack. A weapon of the class is bought as the weapon screen buys it.
     /// </summary>
     public void ClickBuy()
     {
-        if (this.offer == null || this.offer.isHaveBuy)
+        if (this.offer == null)
+        {
+            if (this.weapon != null && UIWeaponMenu.Buy(this.weapon))
+            {
+                this.ShowOffer();
+            }
+            return;
+        }
+        if (this.offer.isHaveBuy)
         {
             return;
         }

@@ -58,7 +58,7 @@ public class UIWeaponMenu : MonoBehaviour
         this.NameLabel.String_0 = table.WeaponData_0.weaponDisplayName;
         if (PlayerDataManager.GetWeaponState(table.WeaponData_0.tableName) < 1)
         {
-            this.CostLabel.String_0 = this.GetCost(table) + (table.WeaponData_0.costType == 1 ? " diamonds" : " cash");
+            this.CostLabel.String_0 = GetPrice(table);
         }
         else
         {
@@ -67,7 +67,15 @@ public class UIWeaponMenu : MonoBehaviour
         SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
     }
 
-    private int GetCost(WeaponTableData table)
+    /// <summary>
+    /// The price of a weapon: its row's cost at its discount, in its row's currency.
+    /// </summary>
+    public static string GetPrice(WeaponTableData table)
+    {
+        return GetCost(table) + (table.WeaponData_0.costType == 1 ? " diamonds" : " cash");
+    }
+
+    private static int GetCost(WeaponTableData table)
     {
         return Mathf.CeilToInt(table.WeaponData_0.cost * table.WeaponData_0.discountAmount);
     }
@@ -101,31 +109,37 @@ public class UIWeaponMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Buys the weapon on show with the row's currency (costType 1 diamonds, else cash); a
-    /// shortfall opens the coin shop at the shortfall. An empty class has none.
+    /// Buys a weapon not owned at its price, in its row's currency (costType 1 diamonds, else cash);
+    /// a shortfall opens the coin shop at the shortfall. True when it was bought.
     /// </summary>
-    public void ClickBuy()
+    public static bool Buy(string tableName)
     {
-        if (this.weapons.Count == 0)
-        {
-            return;
-        }
-        string tableName = this.weapons[this.index];
         if (PlayerDataManager.GetWeaponState(tableName) > 0)
         {
-            return;
+            return false;
         }
         WeaponTableData table = DataManager.GetWeaponTableData(tableName);
         int costType = table.WeaponData_0.costType;
-        int num = costType == 1 ? PlayerDataManager.UseCoinsTwo(this.GetCost(table)) : PlayerDataManager.UseCoinsOne(this.GetCost(table));
+        int num = costType == 1 ? PlayerDataManager.UseCoinsTwo(GetCost(table)) : PlayerDataManager.UseCoinsOne(GetCost(table));
         if (num < 0)
         {
             SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(costType, -num);
-            return;
+            return false;
         }
         PlayerDataManager.SaveWeaponState(tableName, 1L);
         PlayerDataManager.Save();
-        this.ShowWeapon();
+        return true;
+    }
+
+    /// <summary>
+    /// Buys the weapon on show; an empty class has none.
+    /// </summary>
+    public void ClickBuy()
+    {
+        if (this.weapons.Count > 0 && Buy(this.weapons[this.index]))
+        {
+            this.ShowWeapon();
+        }
     }
 
     /// <summary>

@@ -149,6 +149,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void WeeksOfferWeaponIsSoldAtItsDiscountAndAShortfallOpensTheCoinShop()
+    {
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Assert.Contains("\"3500 cash\"", UIRoot.ScreenText());
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddCoinsOne(2500);
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Assert.Equal(0, PlayerDataManager.GetCurrentCoinsOne());
+    }
+
+    [Fact]
     public void DiamondPackIsPaidAndItsContentsGranted()
     {
         Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
