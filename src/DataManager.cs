@@ -49,6 +49,9 @@ public class DataManager : Singleton<DataManager>
             GetLevels(data.RegionName, data.missionMode).Add(data);
         regions = DataReader.LoadList<RegionData>("Region");
         packages = DataReader.LoadList<PackageData>("Package");
+        // A pack's bought state is kept in the save.
+        foreach (PackageData data in packages)
+            data.isHaveBuy = PlayerDataManager.GetPackageBuy(data.packageName ?? data.weaponName);
         achievements = DataReader.LoadList<AchievementData>("Achievement");
     }
 

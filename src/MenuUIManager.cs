@@ -370,8 +370,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     }
 
     /// <summary>
-    /// Grants a bought pack (found by name as GameManger.AddBuyPackage finds it), saves, and opens
-    /// the pack-bought dialog.
+    /// Grants a bought pack (found by name as GameManger.AddBuyPackage finds it), saves it as bought,
+    /// and opens the pack-bought dialog.
     /// </summary>
     public void PackageBuyOk(string productName)
     {
@@ -393,6 +393,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
         SingletonDontDestoryUnity<GameManger>.Prop_0.AddBuyPackage(packageData);
         packageData.isHaveBuy = true;
+        PlayerDataManager.SavePackageBuy(packageData.packageName ?? packageData.weaponName);
         PlayerDataManager.Save();
         OpenDialog(null, null, 8, packageData);
         GameObject panel = m_StatePanels[(int)UIState.SpecilaPackageInfoState];

@@ -794,6 +794,19 @@ public static class PlayerDataManager
     }
 
     /// <summary>
+    /// A pack bought, by its name (packageName, or weaponName for a single weapon).
+    /// </summary>
+    public static bool GetPackageBuy(string name)
+    {
+        return GetBool("PackageBuy_" + name, false);
+    }
+
+    public static void SavePackageBuy(string name)
+    {
+        SetBool("PackageBuy_" + name, true);
+    }
+
+    /// <summary>
     /// The server's day, counted from 1970, as GameManger.GetServerTime reads the server time (ms)
     /// from the activity; -1 when there is none (offline).
     /// </summary>

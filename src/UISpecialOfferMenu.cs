@@ -64,7 +64,7 @@ public class UISpecialOfferMenu : MonoBehaviour
         this.OfferLabel.String_0 = table == null ? string.Empty : table.WeaponData_0.weaponDisplayName;
         if (this.offer != null)
         {
-            this.CostLabel.String_0 = this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds";
+            this.CostLabel.String_0 = this.offer.isHaveBuy ? "View" : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");
         }
         else
         {
@@ -74,7 +74,8 @@ public class UISpecialOfferMenu : MonoBehaviour
 
     /// <summary>
     /// Buys the weapon offer on show as UIPackageInfo buys a pack: with diamonds, or through the
-    /// store for a dollar pack. A weapon of the class is bought as the weapon screen buys it.
+    /// store for a dollar pack; a bought pack opens its weapon's screen instead (View). A weapon of
+    /// the class is bought as the weapon screen buys it.
     /// </summary>
     public void ClickBuy()
     {
@@ -88,6 +89,7 @@ public class UISpecialOfferMenu : MonoBehaviour
         }
         if (this.offer.isHaveBuy)
         {
+            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, this.offer.weaponClass, this.offer);
             return;
         }
         if (this.offer.dollarCost > -1)
@@ -102,6 +104,7 @@ public class UISpecialOfferMenu : MonoBehaviour
             return;
         }
         SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.offer.packageName ?? this.offer.weaponName);
+        this.ShowOffer();
     }
 
     private void OnDestroy()

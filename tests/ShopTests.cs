@@ -34,9 +34,9 @@ public class ShopTests
         EngineHost.Run(2f);
     }
 
-    static void Click(string handler)
+    static void Click(string handler, int n = 1)
     {
-        Assert.True(UICamera.Click(handler), handler);
+        Assert.True(UICamera.Click(handler, n), handler);
         EngineHost.Step();
     }
 
@@ -160,6 +160,24 @@ public class ShopTests
         Click("UISpecialOfferMenu.ClickBuy");
         Assert.Equal(1, PlayerDataManager.GetWeaponState("rifle_auto"));
         Assert.Equal(0, PlayerDataManager.GetCurrentCoinsOne());
+    }
+
+    [Fact]
+    public void BoughtPackIsNotSoldAgainAfterARestart()
+    {
+        PlayerDataManager.AddConisTwo(110);
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow", 2);
+        Click("UISpecialOfferMenu.ClickBuy");
+        Singleton<DataManager>.ClearInstance();
+        EngineHost.LoadLevel("Main");
+        EngineHost.Run(2f);
+        PlayerDataManager.AddConisTwo(120);
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow", 2);
+        Assert.Contains("\"View\"", UIRoot.ScreenText());
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.Equal(120, PlayerDataManager.GetCurrentCoinsTwo());
     }
 
     [Fact]
