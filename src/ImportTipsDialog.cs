@@ -51,6 +51,15 @@ public class ImportTipsDialog : MonoBehaviour
 		UITopMenu.Instance.CloseDialog();
 	}
 
+	/// <summary>
+	/// The video option: a rewarded video, then ClickAdsOk once it has been watched.
+	/// </summary>
+	public void ClickAds()
+	{
+		Adunion4Unity.Instance.ShowVideoAd("18");
+		AdVedioCallBack.Instance.SetCallback(ClickAdsOk);
+	}
+
 	public void ClickAdsOk()
 	{
 		if (funcOk != null)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using AdUnionPlugin;
 using UnityEngine;
 using Xunit;
 
@@ -146,6 +147,24 @@ public class ShopTests
         Assert.Equal(10 - (UIWeaponUpgradeMenu.UPGRADE_SECONDS + 59) / 60, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
         Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+    }
+
+    [Fact]
+    public void SpeedUpByVideoFinishesTheUpgradeOnlyOnceWatched()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Click("UIMissionTips.ClickGunButton");
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Click("ImportTipsDialog.ClickAds");
+        Assert.Contains("UPGRADING", UIRoot.ScreenText());
+        Assert.True(AdVedioCallBack.Instance.Watched());
+        EngineHost.Step();
+        Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
     }
 
     [Fact]
