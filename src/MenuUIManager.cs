@@ -342,7 +342,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     }
 
     /// <summary>
-    /// Replaces the weapon model shown in the menu with the table's weapon.
+    /// Replaces the weapon model shown in the menu with the table's weapon; no table, no weapon.
     /// </summary>
     public void CreateWeapon(WeaponTableData weaponTableData, Vector3 position, Vector3 eulerAngles, float scale)
     {
@@ -350,6 +350,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             Destroy(m_WeaponObject);
             m_WeaponObject = null;
+        }
+        if (weaponTableData == null)
+        {
+            return;
         }
         m_WeaponId = weaponTableData.WeaponData_0.tableName;
         GameObject prefab = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponTableData.WeaponData_1.weaponName);
@@ -366,8 +370,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     }
 
     /// <summary>
-    /// Grants a bought pack (found by name as GameManger.AddBuyPackage finds it), saves, and opens
-    /// the pack-bought dialog.
+    /// Grants a bought pack (found by name as GameManger.AddBuyPackage finds it), saves it as bought,
+    /// and opens the pack-bought dialog.
     /// </summary>
     public void PackageBuyOk(string productName)
     {
@@ -389,6 +393,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         }
         SingletonDontDestoryUnity<GameManger>.Prop_0.AddBuyPackage(packageData);
         packageData.isHaveBuy = true;
+        PlayerDataManager.SavePackageBuy(packageData.packageName ?? packageData.weaponName);
         PlayerDataManager.Save();
         OpenDialog(null, null, 8, packageData);
         GameObject panel = m_StatePanels[(int)UIState.SpecilaPackageInfoState];

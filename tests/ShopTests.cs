@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using AdUnionPlugin;
 using UnityEngine;
 using Xunit;
 
@@ -34,9 +35,9 @@ public class ShopTests
         EngineHost.Run(2f);
     }
 
-    static void Click(string handler)
+    static void Click(string handler, int n = 1)
     {
-        Assert.True(UICamera.Click(handler), handler);
+        Assert.True(UICamera.Click(handler, n), handler);
         EngineHost.Step();
     }
 
@@ -97,6 +98,20 @@ public class ShopTests
     }
 
     [Fact]
+    public void EmptyWeaponClassShowsNoWeaponAndItsButtonsDoNothing()
+    {
+        Click("UIMainSelect.ClickAchivement");
+        Click("UIShopMenu.ClickWeaponClassA");
+        Click("UITopMenu.ClickBackButton");
+        Click("UIShopMenu.ClickWeaponClassE");
+        Click("UIWeaponMenu.ClickBuy");
+        Click("UIWeaponMenu.ClickEquip");
+        Assert.DoesNotContain("Bolt Rifle", UIRoot.ScreenText());
+        Assert.Null(MenuUIManager.Instance.GameObject_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void EquippedWeaponIsTheOnePlayerBuilds()
     {
         Click("UIMainSelect.ClickAchivement");
@@ -133,6 +148,56 @@ public class ShopTests
         Assert.Equal(10 - (UIWeaponUpgradeMenu.UPGRADE_SECONDS + 59) / 60, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
         Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+    }
+
+    [Fact]
+    public void SpeedUpByVideoFinishesTheUpgradeOnlyOnceWatched()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Click("UIMissionTips.ClickGunButton");
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        Click("ImportTipsDialog.ClickAds");
+        Assert.Contains("UPGRADING", UIRoot.ScreenText());
+        Assert.True(AdVedioCallBack.Instance.Watched());
+        EngineHost.Step();
+        Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
+        Assert.Equal(10, PlayerDataManager.GetCurrentCoinsTwo());
+    }
+
+    [Fact]
+    public void WeeksOfferWeaponIsSoldAtItsDiscountAndAShortfallOpensTheCoinShop()
+    {
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Assert.Contains("\"3500 cash\"", UIRoot.ScreenText());
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.True(Open(UITopMenu.Instance.uibuyCoins_0));
+        Click("UITopMenu.ClickBackButton");
+        PlayerDataManager.AddCoinsOne(2500);
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.Equal(1, PlayerDataManager.GetWeaponState("rifle_auto"));
+        Assert.Equal(0, PlayerDataManager.GetCurrentCoinsOne());
+    }
+
+    [Fact]
+    public void BoughtPackIsNotSoldAgainAfterARestart()
+    {
+        PlayerDataManager.AddConisTwo(110);
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow", 2);
+        Click("UISpecialOfferMenu.ClickBuy");
+        Singleton<DataManager>.ClearInstance();
+        EngineHost.LoadLevel("Main");
+        EngineHost.Run(2f);
+        PlayerDataManager.AddConisTwo(120);
+        Click("UIMainMenu.ClickOpenSpecialOfferWeapon");
+        Click("ItemClick.ClickShow", 2);
+        Assert.Contains("\"View\"", UIRoot.ScreenText());
+        Click("UISpecialOfferMenu.ClickBuy");
+        Assert.Equal(120, PlayerDataManager.GetCurrentCoinsTwo());
     }
 
     [Fact]
