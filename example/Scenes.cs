@@ -56,8 +56,8 @@ public static class Scenes
         GameObject camera = new GameObject("PlayerCamera");
         camera.active = false;
         camera.AddComponent<Camera>();
-        // The truck PlayerCamera drives along the path (its model a blank placeholder), set before its Awake reads it; its
-        // collider and kinematic body pass the layout's triggers.
+        // The truck that PlayerCamera drives along the path (a blank model), given before its Awake reads it; its collider
+        // and kinematic body pass through the layout's triggers.
         GameObject truck = new GameObject("Truck");
         new GameObject("Model").transform.parent = truck.transform;
         truck.AddComponent<BoxCollider>();

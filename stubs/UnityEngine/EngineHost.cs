@@ -9,8 +9,8 @@
 //                                          then runs the scene's build (at once outside a frame, at frame end inside one).
 //   EngineHost.Step()                      one frame of FrameTime (1/30 s) unscaled; in order:
 //        Start of behaviours not started yet (IEnumerator Start runs as a coroutine), FixedUpdate (once,
-//        Time.deltaTime = fixedDeltaTime, skipped while timeScale is 0; then OnTriggerEnter), Update (Start first for late arrivals),
-//        coroutines, Invokes (scaled time), Component.EngineFrame() of every live component, LateUpdate,
+//        Time.deltaTime = fixedDeltaTime, skipped while timeScale is 0; then OnTriggerEnter), Update (Start first
+//        for late arrivals), coroutines, Invokes (scaled time), Component.EngineFrame() of every live component, LateUpdate,
 //        deferred Destroy, pending level load, input reset.
 //   EngineHost.Run(seconds)                Step() for that many seconds of frame time.
 //   Input feed: MouseMove(x, y), MousePress(button), MouseRelease(button), KeyDown(key) (down for the next frame),
