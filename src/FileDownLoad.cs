@@ -145,6 +145,8 @@ public class FileDownLoad
         Debug.Log("DownLoadFile");
         dFilePath = filepath;
         dTimeOut = timeout;
+        dReceive = 0;
+        dErrorString = string.Empty;
         dBackgroundWorker = new BackgroundWorker();
         IsDownLoading = true;
         dBackgroundWorker.DoWork += DoDownLoadWork;
@@ -170,7 +172,8 @@ public class FileDownLoad
                 try
                 {
                     TotalLength = dWebRespons.ContentLength;
-                    while (dReceive < TotalLength)
+                    // Without a content length (-1) the body is read until the server ends it.
+                    while (TotalLength < 0 || dReceive < TotalLength)
                     {
                         if (bgWorker.CancellationPending)
                         {
@@ -180,13 +183,16 @@ public class FileDownLoad
                         int length = stream.Read(dDataBuffer, 0, 1024);
                         if (length <= 0)
                         {
-                            dErrorString = "DownLoad interrupted";
+                            if (TotalLength >= 0)
+                            {
+                                dErrorString = "DownLoad interrupted";
+                            }
                             break;
                         }
                         tFileStream.Write(dDataBuffer, 0, length);
                         dReceive += (long)(length);
                         int Progress = 0;
-                        if (dReceive > 0)
+                        if (TotalLength > 0)
                         {
                             Progress = (int)(((float)dReceive / (float)TotalLength) * 100);
                         }

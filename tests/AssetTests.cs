@@ -2,7 +2,11 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -32,11 +36,16 @@ public class AssetTests : IDisposable
         if (server != null) { server.Kill(); server.WaitForExit(); server = null; }
     }
 
-    string Serve(string port = "0")
+    static string AssetServer()
     {
         string dir = AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(dir, "stubs", "AssetServer"))) dir = Path.GetDirectoryName(dir);
-        server = Process.Start(new ProcessStartInfo("sh", new[] { Path.Combine(dir, "stubs", "AssetServer", "serve.sh"), port }) { RedirectStandardOutput = true });
+        return Path.Combine(dir, "stubs", "AssetServer");
+    }
+
+    string Serve(string port = "0")
+    {
+        server = Process.Start(new ProcessStartInfo("sh", new[] { Path.Combine(AssetServer(), "serve.sh"), port }) { RedirectStandardOutput = true });
         port = Regex.Match(server.StandardOutput.ReadLine(), @"port (\d+)").Groups[1].Value;
         Environment.SetEnvironmentVariable("ASSET_URL_HEAD", "http://127.0.0.1:" + port + "/");
         return port;
@@ -85,6 +94,42 @@ public class AssetTests : IDisposable
         Assert.True(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d")));
         Assert.False(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d_zip")));
         Assert.NotNull(Singleton<WeaponFactroy>.Prop_0.LoadAsset("rifle_auto").transform.FindChild("muzzleParent"));
+    }
+
+    /// <summary>A server that ends the body by closing, with no Content-Length, as HTTP/1.0 allows.</summary>
+    [Fact]
+    public void PackServedWithoutContentLengthIsFetchedWhole()
+    {
+        byte[] body = File.ReadAllBytes(Path.Combine(AssetServer(), "packs", "V001", "Weapon", "rifle_auto.unity3d_zip"));
+        TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        Task.Run(() =>
+        {
+            using TcpClient client = listener.AcceptTcpClient();
+            NetworkStream stream = client.GetStream();
+            StreamReader request = new StreamReader(stream);
+            while (!string.IsNullOrEmpty(request.ReadLine())) { }
+            stream.Write(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\n").Concat(body).ToArray());
+        });
+        Environment.SetEnvironmentVariable("ASSET_URL_HEAD", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/");
+        PlayerPrefs.SetString("UseWeapon", "rifle_auto");
+        Menu();
+        Assert.True(RunUntil(() => Find<UINecessaryDataDownload>() != null));
+        ShowsFetchedWeapon();
+        listener.Stop();
+    }
+
+    [Fact]
+    public void ReusedDownloaderFetchesItsSecondPackWhole()
+    {
+        string head = "http://127.0.0.1:" + Serve() + "/" + AssetManager.string_3 + "/" + AssetManager.string_2 + "/";
+        FileDownLoad download = new FileDownLoad();
+        foreach (string pack in new[] { "Weapon/rifle_auto.unity3d_zip", "Scene/advanced_scene.unity3d_zip" })
+        {
+            download.DownLoadFile(head + pack, Path.Combine(packRoot, pack));
+            Assert.True(RunUntil(() => !download.IsDownLoading));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AssetServer(), "packs", "V001", pack)), File.ReadAllBytes(Path.Combine(packRoot, pack)));
+        }
     }
 
     [Fact]
