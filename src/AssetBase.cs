@@ -443,10 +443,17 @@ public class AssetBase
         string strReturn = "";
         try
         {
-            FileStream file = new FileStream(String_3, FileMode.Open);
+            FileStream file = new FileStream(String_3, FileMode.Open, FileAccess.Read);
             MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            byte[] retVal = md5.ComputeHash(file);
-            file.Close();
+            byte[] retVal;
+            try
+            {
+                retVal = md5.ComputeHash(file);
+            }
+            finally
+            {
+                file.Close();
+            }
 
             StringBuilder stringbuild = new StringBuilder();
             for (int i = 0; i < retVal.Length; i++)
