@@ -477,8 +477,12 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         {
             AssetBase asset = assets[0];
             assets.RemoveAt(0);
-            asset.UnLoad(true);
-            Debug.Log(asset.String_1);
+            // The region list may hold nulls for names missing from the catalogue.
+            if (asset != null)
+            {
+                asset.UnLoad(true);
+                Debug.Log(asset.String_1);
+            }
             yield return null;
         }
         yield break;

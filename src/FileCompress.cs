@@ -23,15 +23,17 @@ public class FileCompress
     public void CompressFileLZMA()
     {
         Encoder encoder = new SevenZip.Compression.LZMA.Encoder();
-        FileStream source = new FileStream(dSourceFileName, FileMode.Open);
-        FileStream dest = new FileStream(dTargetFileName, FileMode.Create);
-        encoder.WriteCoderProperties(dest);
-        
-        dest.Write(BitConverter.GetBytes(source.Length), 0, 8);       
-        encoder.Code(source, dest, source.Length, -1, null);
-        dest.Flush();
-        dest.Close();
-        source.Close();
+        using (FileStream source = new FileStream(dSourceFileName, FileMode.Open))
+        using (FileStream dest = new FileStream(dTargetFileName, FileMode.Create))
+        {
+            encoder.WriteCoderProperties(dest);
+            
+            dest.Write(BitConverter.GetBytes(source.Length), 0, 8);       
+            encoder.Code(source, dest, source.Length, -1, null);
+            dest.Flush();
+            dest.Close();
+            source.Close();
+        }
     }
 
     #endregion

@@ -63,18 +63,20 @@ public class FileDecompress
         {
             BackgroundWorker backgroundWorker = sender as BackgroundWorker;
             Decoder LZMADecompress = new Decoder();
-            FileStream source = new FileStream(dSourceFileName, FileMode.Open);
-            FileStream dest = new FileStream(dTargetFileName, FileMode.Create);
-            byte[] properties = new byte[5];
-            source.Read(properties, 0, 5);
-            byte[] LengthB = new byte[8];
-            source.Read(LengthB, 0, 8);
-            long length = BitConverter.ToInt64(LengthB, 0);
-            LZMADecompress.SetDecoderProperties(properties);
-            LZMADecompress.Code(source, dest, source.Length, length, null, backgroundWorker, e);
-            dest.Flush();
-            dest.Close();
-            source.Close();
+            using (FileStream source = new FileStream(dSourceFileName, FileMode.Open))
+            using (FileStream dest = new FileStream(dTargetFileName, FileMode.Create))
+            {
+                byte[] properties = new byte[5];
+                source.Read(properties, 0, 5);
+                byte[] LengthB = new byte[8];
+                source.Read(LengthB, 0, 8);
+                long length = BitConverter.ToInt64(LengthB, 0);
+                LZMADecompress.SetDecoderProperties(properties);
+                LZMADecompress.Code(source, dest, source.Length, length, null, backgroundWorker, e);
+                dest.Flush();
+                dest.Close();
+                source.Close();
+            }
         }
         catch (Exception ex)
         {

@@ -43,7 +43,8 @@ public class LocalAsset : AssetBase
     /// </summary>
     public void GetPathName()
     {
-        dResourcePath = dFileName.Substring(0, dFileName.IndexOf('.'));
+        int index = dFileName.IndexOf('.');
+        dResourcePath = index == -1 ? dFileName : dFileName.Substring(0, index);
         dResourcePath = dResourcePath.Replace('\\', '/');
     }
 
