@@ -212,8 +212,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	}
 	
 	/// <summary>
-	/// Looks in the inspector clips first, then in the asset manager, loading and recording the
-	/// bundle on first use; an empty name or unknown asset gives null.
+	/// Looks in the inspector clips first, then in the asset manager, loading the bundle on first
+	/// use and recording each use; an empty name or unknown asset gives null.
 	/// </summary>
 	public AudioClip GetClips(string name)
 	{
@@ -236,8 +236,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(!assetBase.Boolean_4)
 			{
 				assetBase.Load();
-				AddClipsLoad(assetBase);
 			}
+			AddClipsLoad(assetBase);
 			clip = assetBase.LoadAsset(name) as AudioClip;
 		}
 

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 19: the start's AudioManager (Scenes.Audio) playing clips from packs (one pack file per clip, written here and
+/// entered in AssetManager's catalogue), its events run by the player loop.
+/// </summary>
+[Collection("PlayerPrefs")]
+public class AudioTests
+{
+    readonly string folder = Directory.CreateTempSubdirectory("audio-tests-").FullName;
+    readonly AudioManager audio;
+
+    public AudioTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(folder, "prefs"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(folder, "data"));
+        EngineHost.Reset();
+        new GameObject("Managers").AddComponent<AssetManager>();
+        audio = Scenes.Audio();
+        Pack("bgm", 5);
+        Pack("shot", 1);
+    }
+
+    AssetBase Pack(string name, int length)
+    {
+        BundleAsset pack = new BundleAsset { String_0 = name, AssetsType_0 = AssetsType.AssetBundles, String_3 = Path.Combine(folder, name) };
+        File.WriteAllText(pack.String_3, "{ \"" + name + "\": { \"$type\": \"AudioClip\", \"length\": " + length + " } }");
+        AssetManager.Prop_0.GetAssetByName(AssetsType.AssetBundles).Add(name, pack);
+        return pack;
+    }
+
+    static AudioSource Source(string clip) => UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.clip != null && s.clip.name == clip);
+
+    [Fact]
+    public void PackClipUsedAgainIsUnloadedLast()
+    {
+        AssetBase first = Pack("clip0", 1);
+        audio.GetClips("clip0");
+        for (int i = 1; i <= 11; i++)
+        {
+            Pack("clip" + i, 1);
+            audio.GetClips("clip" + i);
+            if (i == 5) audio.GetClips("clip0");
+        }
+        Assert.True(first.Boolean_4);
+    }
+}
