@@ -288,6 +288,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			// event replays by name later and claims a source again.
 			source.clip = clip;
 			source.volume = 1;
+			source.pitch = 1;
 			
 			source.loop = trailing;
 			
@@ -391,7 +392,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	
     /// <summary>
     /// Ramps the source's pitch from pitchmin to pitchmax over time seconds; with time 0 or less
-    /// the pitch is not set here.
+    /// the clip plays at pitchmin.
     /// </summary>
     public void PlaySoundAdjustPitch(string name,float pitchmin,float pitchmax,float time)
     {
@@ -409,6 +410,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 
         source.clip = clip;
         source.volume = 1;       
+        source.loop = false;
+        source.pitch = pitchmin;
 
         if (time > 0)
         {
@@ -447,6 +450,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 		
 		source.clip = clip;
 		source.volume = 1;
+		source.pitch = 1;
 		
 		source.loop = trailing;
 		

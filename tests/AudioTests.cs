@@ -36,6 +36,18 @@ public class AudioTests
     static AudioSource Source(string clip) => UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.clip != null && s.clip.name == clip);
 
     [Fact]
+    public void ReusedSourceTakesNoLoopOrPitchFromItsLastClip()
+    {
+        audio.PlayMusic("bgm", true);
+        audio.Stop("bgm");
+        audio.PlaySoundAdjustPitch("shot", 1f, 2f, 0.5f);
+        EngineHost.Run(2f);
+        Assert.False(Source("shot").isPlaying);
+        audio.PlaySound("bgm");
+        Assert.Equal(1f, Source("bgm").pitch);
+    }
+
+    [Fact]
     public void PackClipUsedAgainIsUnloadedLast()
     {
         AssetBase first = Pack("clip0", 1);
