@@ -139,18 +139,20 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
     }
 
     /// <summary>
-    /// Removes at most one FadeOut event for the source, so a reused source is not silenced by a
-    /// fade left over from its earlier clip.
+    /// Removes every fade and pitch event for the source, so a reused source is not silenced or
+    /// changed by events left over from its earlier clip. Delay and clock events replay by name
+    /// and stay.
     /// </summary>
     public void DeleteFadeOut(AudioSource audioSource)
     {
         for (int i = 0; i < activeEvents.Count; i++)
         {
-            if (activeEvents[i].eventType == AudioEventType.FadeOut && audioSource == activeEvents[i].audioSource)
+            AudioEventType type = activeEvents[i].eventType;
+            if ((type == AudioEventType.FadeOut || type == AudioEventType.FadeIn || type == AudioEventType.PitchOut) && audioSource == activeEvents[i].audioSource)
             {
                 this.RecyleAudioEvent(activeEvents[i]);
                 activeEvents.RemoveAt(i);
-                break;
+                i--;
             }
         }
     }

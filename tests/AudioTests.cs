@@ -48,6 +48,22 @@ public class AudioTests
     }
 
     [Fact]
+    public void ReusedSourceIsLeftByTheEventsOfItsLastClip()
+    {
+        audio.PlaySound("shot", false, 3f, 0f, 0f);
+        EngineHost.Run(1.5f);
+        audio.PlaySound("bgm");
+        EngineHost.Step();
+        Assert.Equal(1f, Source("bgm").volume);
+        audio.StopAll();
+        audio.PlaySoundAdjustPitch("shot", 0.5f, 1f, 4f);
+        EngineHost.Run(2.5f);
+        audio.PlaySound("bgm");
+        EngineHost.Step();
+        Assert.Equal(1f, Source("bgm").pitch);
+    }
+
+    [Fact]
     public void PackClipUsedAgainIsUnloadedLast()
     {
         AssetBase first = Pack("clip0", 1);
