@@ -596,6 +596,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(playSourceStates[i])
 			{
 				audioSources[i].Play();
+				playSourceStates[i] = false;
 			}
 		}
 	}

@@ -36,6 +36,20 @@ public class AudioTests
     static AudioSource Source(string clip) => UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.clip != null && s.clip.name == clip);
 
     [Fact]
+    public void ResumePlaysOnlyTheLoopsPlayingAtTheLastPause()
+    {
+        audio.PlayMusic("bgm", true);
+        EngineHost.Run(1f);
+        audio.Pause();
+        audio.Resume();
+        Assert.True(Source("bgm").isPlaying);
+        audio.Stop("bgm");
+        audio.Pause();
+        audio.Resume();
+        Assert.False(Source("bgm").isPlaying);
+    }
+
+    [Fact]
     public void ReusedSourceTakesNoLoopOrPitchFromItsLastClip()
     {
         audio.PlayMusic("bgm", true);
