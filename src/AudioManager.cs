@@ -329,13 +329,13 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 				{
 					float audioLength = clip.length;
 					// The fade-out starts when this much time is left; for a 10 s clip and
-					// fadeOutTime 3, the event is given 7, and Update ramps volume from 1 down to
-					// 0 over those 7 seconds before stopping.
-					fadeOutTime = Mathf.Clamp(audioLength - fadeOutTime, 0, audioLength);
+					// fadeOutTime 3, the event runs the clip's 10 seconds, and Update leaves the
+					// volume for 7, then ramps it from 1 down to 0 over the last 3 before stopping.
+					fadeOutTime = Mathf.Clamp(fadeOutTime, 0, audioLength);
 					AudioEvent e = GetAudioEvent();
 					e.delay = 0;
 					e.fadeTime = fadeOutTime;
-					e.timeRunning = fadeOutTime;
+					e.timeRunning = audioLength;
 					e.eventType = AudioEventType.FadeOut;
 					e.audioSource = source;
 					e.isMusic = true;
@@ -488,11 +488,11 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(fadeOutTime > 0)
 			{
 				float audioLength = clip.length;
-				fadeOutTime = Mathf.Clamp(audioLength - fadeOutTime, 0, audioLength);
+				fadeOutTime = Mathf.Clamp(fadeOutTime, 0, audioLength);
 				AudioEvent e = GetAudioEvent();
 				e.delay = 0;
 				e.fadeTime = fadeOutTime;
-				e.timeRunning = fadeOutTime;
+				e.timeRunning = audioLength;
 				e.eventType = AudioEventType.FadeOut;
 				e.audioSource = source;
 				e.isMusic = false;
@@ -713,8 +713,10 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
                 switch (activeEvents[i].eventType)
                 {
                     case AudioEventType.FadeOut:
-                        // Volume follows the remaining time over the fade time, clamped to 0–1.
-                        activeEvents[i].audioSource.volume = Mathf.Clamp01(activeEvents[i].timeRunning / activeEvents[i].fadeTime);
+                        // Volume follows the remaining time over the fade time, clamped to 0–1,
+                        // once no more than the fade time remains.
+                        if (activeEvents[i].timeRunning <= activeEvents[i].fadeTime)
+                            activeEvents[i].audioSource.volume = Mathf.Clamp01(activeEvents[i].timeRunning / activeEvents[i].fadeTime);
                         activeEvents[i].timeRunning -= Time.deltaTime;
                         if (activeEvents[i].timeRunning <= 0)
                         {

@@ -36,6 +36,21 @@ public class AudioTests
     static AudioSource Source(string clip) => UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.clip != null && s.clip.name == clip);
 
     [Fact]
+    public void MusicFadesInThenOutOverItsLastSeconds()
+    {
+        audio.PlayMusic("bgm", false, 1f, 2f);
+        EngineHost.Run(0.5f);
+        Assert.InRange(Source("bgm").volume, 0.4f, 0.6f);
+        EngineHost.Run(2f);
+        Assert.InRange(Source("bgm").volume, 0.9f, 1f);
+        EngineHost.Run(1.5f);
+        Assert.True(Source("bgm").isPlaying);
+        Assert.InRange(Source("bgm").volume, 0.4f, 0.6f);
+        EngineHost.Run(1.2f);
+        Assert.False(Source("bgm").isPlaying);
+    }
+
+    [Fact]
     public void ResumePlaysOnlyTheLoopsPlayingAtTheLastPause()
     {
         audio.PlayMusic("bgm", true);
