@@ -139,18 +139,20 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
     }
 
     /// <summary>
-    /// Removes at most one FadeOut event for the source, so a reused source is not silenced by a
-    /// fade left over from its earlier clip.
+    /// Removes every fade and pitch event for the source, so a reused source is not silenced or
+    /// changed by events left over from its earlier clip. Delay and clock events replay by name
+    /// and stay.
     /// </summary>
     public void DeleteFadeOut(AudioSource audioSource)
     {
         for (int i = 0; i < activeEvents.Count; i++)
         {
-            if (activeEvents[i].eventType == AudioEventType.FadeOut && audioSource == activeEvents[i].audioSource)
+            AudioEventType type = activeEvents[i].eventType;
+            if ((type == AudioEventType.FadeOut || type == AudioEventType.FadeIn || type == AudioEventType.PitchOut) && audioSource == activeEvents[i].audioSource)
             {
                 this.RecyleAudioEvent(activeEvents[i]);
                 activeEvents.RemoveAt(i);
-                break;
+                i--;
             }
         }
     }
@@ -212,8 +214,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	}
 	
 	/// <summary>
-	/// Looks in the inspector clips first, then in the asset manager, loading and recording the
-	/// bundle on first use; an empty name or unknown asset gives null.
+	/// Looks in the inspector clips first, then in the asset manager, loading the bundle on first
+	/// use and recording each use; an empty name or unknown asset gives null.
 	/// </summary>
 	public AudioClip GetClips(string name)
 	{
@@ -236,8 +238,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(!assetBase.Boolean_4)
 			{
 				assetBase.Load();
-				AddClipsLoad(assetBase);
 			}
+			AddClipsLoad(assetBase);
 			clip = assetBase.LoadAsset(name) as AudioClip;
 		}
 
@@ -288,6 +290,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			// event replays by name later and claims a source again.
 			source.clip = clip;
 			source.volume = 1;
+			source.pitch = 1;
 			
 			source.loop = trailing;
 			
@@ -326,13 +329,13 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 				{
 					float audioLength = clip.length;
 					// The fade-out starts when this much time is left; for a 10 s clip and
-					// fadeOutTime 3, the event is given 7, and Update ramps volume from 1 down to
-					// 0 over those 7 seconds before stopping.
-					fadeOutTime = Mathf.Clamp(audioLength - fadeOutTime, 0, audioLength);
+					// fadeOutTime 3, the event runs the clip's 10 seconds, and Update leaves the
+					// volume for 7, then ramps it from 1 down to 0 over the last 3 before stopping.
+					fadeOutTime = Mathf.Clamp(fadeOutTime, 0, audioLength);
 					AudioEvent e = GetAudioEvent();
 					e.delay = 0;
 					e.fadeTime = fadeOutTime;
-					e.timeRunning = fadeOutTime;
+					e.timeRunning = audioLength;
 					e.eventType = AudioEventType.FadeOut;
 					e.audioSource = source;
 					e.isMusic = true;
@@ -391,7 +394,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	
     /// <summary>
     /// Ramps the source's pitch from pitchmin to pitchmax over time seconds; with time 0 or less
-    /// the pitch is not set here.
+    /// the clip plays at pitchmin.
     /// </summary>
     public void PlaySoundAdjustPitch(string name,float pitchmin,float pitchmax,float time)
     {
@@ -409,6 +412,8 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 
         source.clip = clip;
         source.volume = 1;       
+        source.loop = false;
+        source.pitch = pitchmin;
 
         if (time > 0)
         {
@@ -447,6 +452,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 		
 		source.clip = clip;
 		source.volume = 1;
+		source.pitch = 1;
 		
 		source.loop = trailing;
 		
@@ -482,11 +488,11 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(fadeOutTime > 0)
 			{
 				float audioLength = clip.length;
-				fadeOutTime = Mathf.Clamp(audioLength - fadeOutTime, 0, audioLength);
+				fadeOutTime = Mathf.Clamp(fadeOutTime, 0, audioLength);
 				AudioEvent e = GetAudioEvent();
 				e.delay = 0;
 				e.fadeTime = fadeOutTime;
-				e.timeRunning = fadeOutTime;
+				e.timeRunning = audioLength;
 				e.eventType = AudioEventType.FadeOut;
 				e.audioSource = source;
 				e.isMusic = false;
@@ -590,6 +596,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 			if(playSourceStates[i])
 			{
 				audioSources[i].Play();
+				playSourceStates[i] = false;
 			}
 		}
 	}
@@ -706,8 +713,10 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
                 switch (activeEvents[i].eventType)
                 {
                     case AudioEventType.FadeOut:
-                        // Volume follows the remaining time over the fade time, clamped to 0–1.
-                        activeEvents[i].audioSource.volume = Mathf.Clamp01(activeEvents[i].timeRunning / activeEvents[i].fadeTime);
+                        // Volume follows the remaining time over the fade time, clamped to 0–1,
+                        // once no more than the fade time remains.
+                        if (activeEvents[i].timeRunning <= activeEvents[i].fadeTime)
+                            activeEvents[i].audioSource.volume = Mathf.Clamp01(activeEvents[i].timeRunning / activeEvents[i].fadeTime);
                         activeEvents[i].timeRunning -= Time.deltaTime;
                         if (activeEvents[i].timeRunning <= 0)
                         {
