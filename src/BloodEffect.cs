@@ -50,6 +50,7 @@ public class BloodEffect : MonoBehaviour
 		UIWidgerTweener.ResetToBeginning();
 		
 		m_currIndex = 0;
+		m_currTime = 0f;
 	}
 	
 	public void SetTime (float t1,float t2,float t3,float t4)

@@ -120,7 +120,11 @@ public class NodeNavigation : Navigation
             if (isBack)
             {
                 //有可能一条射线无法完成路径进入另一个路点。
-                if (UpdateIndex(animal)) index++;
+                if (UpdateIndex(animal))
+                {
+                    index++;
+                    nextRoomPoint = lineNode[index].Position + this.offset;
+                }
 
                 isUpdate = GetColider(animal);
             }

@@ -26,7 +26,7 @@ public class ParticaleAnimator:MonoBehaviour
     {
         // Advances by real elapsed time, so the effect keeps moving regardless of Time.timeScale.
         float fDetalTime = Time.realtimeSinceStartup - (float)time;
-        ps.Simulate(fDetalTime,true);
+        ps.Simulate(fDetalTime,true,false);
         time = Time.realtimeSinceStartup;
 	}
 }

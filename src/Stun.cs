@@ -25,6 +25,7 @@ public class Stun : FSMState<Animal>
         boolTmp = Prop_0.Boolean_1;
         Prop_0.Boolean_1 = false;
         mLastAnimalState = (Animal.AnimalState)iLastState;
+        m_iState = 1;
         if (Prop_0.HasAnim(AnimationType.Stun))
         {
             Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);

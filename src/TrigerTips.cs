@@ -15,8 +15,8 @@ public class TrigerTips : MonoBehaviour
         }
         else
         {
-            // Collider is abstract, so AddComponent cannot create one.
-            collider = this.gameObject.AddComponent<Collider>();
+            // Collider is abstract, so a box is added.
+            collider = this.gameObject.AddComponent<BoxCollider>();
             collider.isTrigger = true;
         }
     }

@@ -6,7 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the game's state machines and node search, built the way the level builds them.
+/// Issue 4: the game's state machines and node search, built the way the level builds them; issue 20: the hunt's
+/// effects.
 /// </summary>
 [Collection("PlayerPrefs")]
 public class RuntimeTests
@@ -93,6 +94,54 @@ public class RuntimeTests
         Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine_0.Int32_0);
     }
 
+    /// <summary>Issue 20: a stun entered with arguments wears off as one entered without.</summary>
+    [Fact]
+    public void AStunEnteredWithArgumentsWearsOffIntoAlert()
+    {
+        new GameObject("UI").AddComponent<UIRoot>();
+        new GameObject("View").AddComponent<ViewManager>();
+        Animal animal = MakeAnimal();
+        animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
+        animal.StateMachine_0.SetState((int)Animal.AnimalState.Stun, 1);
+        for (int i = 0; i < 90 && animal.StateMachine_0.Int32_0 == (int)Animal.AnimalState.Stun; i++) EngineHost.Step();
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    /// <summary>Issue 20: a close neighbour on either side pushes a walker away from it.</summary>
+    [Fact]
+    public void AWalkerIsPushedAwayFromACloseNeighbourOnEitherSide()
+    {
+        Animal walker = MakeAnimal();
+        Animal neighbour = UnityEngine.Object.Instantiate(walker);
+        var adjustor = new ObjectAdjustor(5f, new List<Animal> { walker, neighbour });
+        neighbour.Position = new Vector3(-1f, 0f, 0f);
+        Assert.True(adjustor.CalculateDirection(walker).x > 0.1f);
+        neighbour.Position = new Vector3(1f, 0f, 0f);
+        Assert.True(adjustor.CalculateDirection(walker).x < -0.1f);
+    }
+
+    /// <summary>Issue 20: an animal on a detour (a round obstacle on layer 10 gives no corner) that passes its node
+    /// aims at the next node, not back at the one passed.</summary>
+    [Fact]
+    public void ADetourPastANodeAimsAtTheNextNode()
+    {
+        Animal animal = MakeAnimal();
+        Node[] line = { MakeNode("a", 0, 0, Node.LevelState.NearState), MakeNode("b", 10, 0, Node.LevelState.MiddleState), MakeNode("c", 20, 0, Node.LevelState.InOutState) };
+        foreach (Node n in line) n.gameObject.active = true;
+        foreach (float x in new[] { 5f, 16f })
+        {
+            var rock = new GameObject("rock") { layer = 10 };
+            rock.transform.position = new Vector3(x, 0f, 0f);
+            rock.AddComponent<SphereCollider>();
+        }
+        var navigation = new NodeNavigation(animal, line, line[2], VectorXZ.zero);
+        Assert.Equal(new Vector3(10f, 0f, 0f), navigation.Vector3_1);
+        animal.Position = new Vector3(12f, 0f, 0f);
+        navigation.CalculateDirection(animal);
+        Assert.Equal(new Vector3(20f, 0f, 0f), navigation.Vector3_1);
+    }
+
     [Fact]
     public void AnAlarmedAnimalFleesAtRunningSpeedToAnExitAndLeaves()
     {
@@ -122,6 +171,43 @@ public class RuntimeTests
             Assert.False(animal.gameObject.active);
         }
         finally { Messager.onAnimalExited -= onExited; }
+    }
+
+    /// <summary>Issue 20: the blood splash of a lost attack, shown again from its pool, replays its stages on their
+    /// times; a particle effect runs on; a tip trigger without a collider gets one.</summary>
+    [Fact]
+    public void EffectsReplayAndRunOnAndATipTriggerGetsItsCollider()
+    {
+        var splash = new GameObject("BloodEffect") { active = false };
+        BloodEffect blood = splash.AddComponent<BloodEffect>();
+        var tweens = new List<UITweener>();
+        foreach (string field in new[] { "FirstTweener1", "FirstTweener2", "SecondTweener1", "SecondTweener2", "SecondTweener3", "ThirdTweener1", "ThirdTweener2", "UIWidgerTweener" })
+        {
+            UITweener tween = new GameObject(field).AddComponent<TweenAlpha>();
+            tween.enabled = false;
+            Set(blood, field, tween);
+            tweens.Add(tween);
+        }
+        blood.SetTime(0f, 0.5f, 1f, 1.5f);
+        for (int shown = 0; shown < 2; shown++)
+        {
+            splash.active = true;
+            EngineHost.Run(0.2f);
+            Assert.Equal(new[] { true, true, false, false, false, false, false, false }, tweens.ConvertAll(t => t.enabled));
+            EngineHost.Run(3f);
+            splash.active = false;
+        }
+
+        ParticleSystem smoke = new GameObject("smoke").AddComponent<ParticleSystem>();
+        smoke.gameObject.AddComponent<ParticaleAnimator>();
+        EngineHost.Run(1f);
+        Assert.InRange(smoke.time, 0.9f, 1.1f);
+
+        var tip = new GameObject("node_5Tip");
+        tip.AddComponent<TrigerTips>();
+        EngineHost.Step();
+        Assert.True(tip.GetComponent<Collider>().isTrigger);
+        Assert.Empty(EngineHost.Errors);
     }
 
     /// <summary>
