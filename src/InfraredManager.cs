@@ -93,7 +93,7 @@ public class InfraredManager : MonoBehaviour
 		isDead = true;
 		if (currentViewMode == ViewMode.Infrared)
 		{
-			SetInfrared(true);
+			AnimalDie(1f);
 		}
 	}
 
@@ -211,8 +211,8 @@ public class InfraredManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Thermal copies are created with new Material, so they are destroyed here. The original
-	/// materials are not touched.
+	/// Thermal copies are created with new Material, so they are destroyed here. The originals are
+	/// destroyed too when they were read through materials (per-renderer instances).
 	/// </summary>
 	private void OnDestroy()
 	{
@@ -226,6 +226,10 @@ public class InfraredManager : MonoBehaviour
 					if ((bool)materialMap.thermalMaterials[i])
 					{
 						Object.Destroy(materialMap.thermalMaterials[i]);
+					}
+					if (!IsShare && (bool)materialMap.originalMaterials[i])
+					{
+						Object.Destroy(materialMap.originalMaterials[i]);
 					}
 				}
 			}
@@ -330,8 +334,8 @@ public class InfraredManager : MonoBehaviour
 						}
 						else
 						{
-							materialMap.thermalMaterials[i].SetFloat("_RangeMin", specialRangeMin);
-							materialMap.thermalMaterials[i].SetFloat("_RangeMax", specialRangeMax);
+							materialMap.thermalMaterials[i].SetFloat("_RangeMin", isDead ? deadRangeMin : specialRangeMin);
+							materialMap.thermalMaterials[i].SetFloat("_RangeMax", isDead ? deadRangeMax : specialRangeMax);
 						}
 					}
 					else

@@ -91,6 +91,8 @@ public class FightTests : StartedGame
         EngineHost.Run(1f);
         Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
         Assert.Equal("Custom/ThermalBody", body.sharedMaterial.shader.name);
+        ListedUnity<Animal>.List[0].GetComponent<InfraredManager>().AnimalKilled(); // issue 20: cold at once
+        Assert.Equal(0.25f, body.sharedMaterial.GetFloat("_RangeMax"));
         EngineHost.Run(12f);
         Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
         Assert.False(sight.Boolean_1);
