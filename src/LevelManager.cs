@@ -538,7 +538,7 @@ public class LevelManager {
         List<Node> finalList = null;
         // Spawns minSpwanCount animals one at a time, each on a least-filled node, with a 0.1 to
         // 0.2 second pause between them. A null node array or a null animal ends the wave.
-        while (count < minSpawnCount) {
+        while (nodeArray != null && count < minSpawnCount) {
             finalList = GetLowestAnimalNodes(nodeArray, 1);
             Node node = finalList[UnityEngine.Random.Range(0, finalList.Count)];
             Animal anim=  AnimalFactroy.Instance.CreateAnim(target, node, index, levelNum);

@@ -126,12 +126,12 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         while (true)
         {
             // Range(1, 3) with int arguments excludes the upper bound, so this picks 1 or 2 nodes.
-            // The result is null when no node in the region is InState, and the indexing below
-            // then throws.
+            // The result is null when no node in the region is InState, and that wave is then
+            // skipped.
             nodes = GetNodesLand(UnityEngine.Random.Range(1, 3));
             delay = UnityEngine.Random.Range(cameraRotetRud, cameraRotetRudToo);
            
-            for (spawnCount = 0; spawnCount < waveAmount; spawnCount++)
+            for (spawnCount = 0; nodes != null && spawnCount < waveAmount; spawnCount++)
             {
                 // This counts addOn down by the real time passed between spawns, waits included.
                 addOn -= (Time.time - motionWarTime);

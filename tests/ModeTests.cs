@@ -133,6 +133,18 @@ public class ModeTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>Issue 20: on a layout whose region has no InState node the wave mission sends nothing and runs on.</summary>
+    [Fact]
+    public void WaveMissionWithoutAnInStateNodeRunsOn()
+    {
+        foreach (Node node in ((GameObject)Resources.Load("Desert_layout")).GetComponentsInChildren<Node>(true))
+            if (node.levelState == Node.LevelState.InState) node.levelState = Node.LevelState.NearState;
+        Enter("Desert", LevelData.MissionMode.SpecialMode, 0);
+        EngineHost.Run(12f);
+        Assert.Equal(LevelManager.LevelState.Playing, Level.CurrentLeveState);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     /// <summary>Issue 13: the truck passes the layout's triggers: the eagle left on its node takes off at its tip, the second
     /// wave of two comes at "TrigerNew", and the four kills win.</summary>
     [Fact]
