@@ -127,7 +127,7 @@ public class Animal : ListedUnity<Animal> {
         prePosition = Vector3.zero;
         isShowCaseAnimal = false;
         bool_4 = true;
-        float_6 = -1f;
+        float_6 = 1f;
         float_7 = Time.time;
         float_8 = 0f;
         AttackPlayer = false;

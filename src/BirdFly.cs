@@ -202,9 +202,8 @@ public class BirdFly : FSMState<Animal> {
 	}
 
 	private void UpdateDirection(float leaveAt, float returnAt) {
-		// Starts from Vector3.one, so the heading keeps a constant bias toward +X on top of the
-		// added unit vectors.
-		this.flyDirection = Vector3.one;
+		// Starts from zero, so the heading comes from the added unit vectors alone.
+		this.flyDirection = Vector3.zero;
 		if(leaveAt > Time.time) {
 			Vector3 normalized = (PlayerCamera.Prop_0.transform.position - base.Prop_0.transform.position);
 			normalized.y = 0;
