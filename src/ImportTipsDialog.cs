@@ -131,9 +131,8 @@ public class ImportTipsDialog : MonoBehaviour
 			}
 			else
 			{
-				// Expiry commits through the normal paid path, and a shortfall opens the buy-coins
-				// dialog instead of closing.
-				ClickYes();				
+				// Expiry commits free, as an elapsed timer does with no dialog open.
+				ClickAdsOk();				
 				// Setting -1 stops the countdown branch so the commit runs only once per opening.
 				_showTime = -1;
 				return;

@@ -129,14 +129,20 @@ public class ShopTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    [Fact]
-    public void UpgradeIsPaidRunsOnTheTimerAndSpeedUpChangesTheStats()
+    /// <summary>The first mission asks for more damage: its tips' gun button opens the upgrade menu.</summary>
+    static void OpenUpgradeMenu()
     {
         Click("UIMainMenu.ClickPlayButton");
         MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
         Click("UIShowMissionInfo.ClickSelectMissionA");
         Click("UIShowMissionInfo.ClickPlayButton");
         Click("UIMissionTips.ClickGunButton");
+    }
+
+    [Fact]
+    public void UpgradeIsPaidRunsOnTheTimerAndSpeedUpChangesTheStats()
+    {
+        OpenUpgradeMenu();
         Assert.Contains("DamageUpgrade 0/2", UIRoot.ScreenText());
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         Assert.Equal(500, PlayerDataManager.GetCurrentCoinsOne());
@@ -151,13 +157,25 @@ public class ShopTests
     }
 
     [Fact]
+    public void TimerEndingUnderTheSpeedUpTipsFinishesTheUpgradeFree()
+    {
+        OpenUpgradeMenu();
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        PlayerDataManager.UseCoinsTwo(10);
+        ImportUpdateManager.UpdateWeaponInfo info;
+        Singleton<ImportUpdateManager>.Prop_0.isHaveWait("rifle_bolt", 0, out info);
+        info.dateTime = DateTime.UtcNow.AddSeconds(-1);
+        Click("UIWeaponUpgradeMenu.ClickUpgrade");
+        EngineHost.Step();
+        Assert.False(Open(UITopMenu.Instance.uibuyCoins_0));
+        Assert.True(UITopMenu.Instance.Boolean_1);
+        Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
+    }
+
+    [Fact]
     public void SpeedUpByVideoFinishesTheUpgradeOnlyOnceWatched()
     {
-        Click("UIMainMenu.ClickPlayButton");
-        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
-        Click("UIShowMissionInfo.ClickSelectMissionA");
-        Click("UIShowMissionInfo.ClickPlayButton");
-        Click("UIMissionTips.ClickGunButton");
+        OpenUpgradeMenu();
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         Click("ImportTipsDialog.ClickAds");
