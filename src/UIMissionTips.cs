@@ -229,8 +229,11 @@ public class UIMissionTips : MonoBehaviour{
             UIRequireObjectAnchor[0].relativeOffset = objectlMiddleAnchor;
         }
 
-        // Container offset depends on how many item rows show; zero rows would index -1 and throw.
-        uiContainerAnchor.relativeOffset = objectLeftAnchor[quipmentShowIndex - 1];
+        // Container offset depends on how many item rows show; with none it is left as it was.
+        if (quipmentShowIndex > 0)
+        {
+            uiContainerAnchor.relativeOffset = objectLeftAnchor[quipmentShowIndex - 1];
+        }
 
     }
 

@@ -72,6 +72,18 @@ public class ShopTests
     }
 
     [Fact]
+    public void TipsOfAMissionWhoseGearIsMetMeanwhileShowNoRow()
+    {
+        Click("UIMainMenu.ClickPlayButton");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 1000;
+        Click("UIShowMissionInfo.ClickSelectMissionA");
+        MenuUIManager.Instance.SelectLevelData.requireTypeOneValue = 0;
+        Click("UIShowMissionInfo.ClickPlayButton");
+        Assert.True(Open(UITopMenu.Instance.uimissionTips_0));
+        Assert.False(Open(UnityEngine.Object.FindObjectOfType<UIShowMissionInfo>().uiWidget));
+    }
+
+    [Fact]
     public void WeaponIsBoughtInItsRowsCurrencyAndAShortfallOpensTheCoinShop()
     {
         Click("UIMainSelect.ClickAchivement");
