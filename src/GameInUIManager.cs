@@ -333,6 +333,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
                     // hid it.
                     NGUITools.SetActive(m_GameHelpObject, m_bGameHelpShow);
                     NGUITools.SetActive(mOtherObject, false);
+                    NGUITools.SetActive(m_BuyObject, false);
                     
                     InternalEnterState(state);
 

@@ -117,6 +117,7 @@ public class FightTests : StartedGame
         Assert.Equal(1000, PlayerDataManager.GetCurrentCoinsOne());
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         Assert.True(In(State.GamePlayState));
+        Assert.False(GameInUIManager.Instance.m_BuyObject.activeInHierarchy);
         Assert.Empty(EngineHost.Errors);
     }
 
