@@ -769,6 +769,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                     {
                                         SetDialogEnable(false);
                                         uiHandsAnchor.relativeOffset = new Vector2(0.4f, -0.48f);
+                                        mInternalState = INTERNALSTATE.SHOW_HAND;
                                     }
                                 }
                             }
@@ -795,6 +796,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                     {
                                         SetDialogEnable(false);
                                         uiHandsAnchor.relativeOffset = new Vector2(0.4072176f, -0.455274f);
+                                        mInternalState = INTERNALSTATE.SHOW_HAND;
                                     }
                                 }
                             }
