@@ -29,9 +29,8 @@ public class UIVideoWaitDialog : MonoBehaviour
 	{
 		if (this.timeoutTime >= Time.realtimeSinceStartup)
 		{
-			// This check lets the ad check through only within 0.5 s of the previous check, and
-			// each pass resets that time.
-			if (this.lastCheckTime + 0.5f > Time.realtimeSinceStartup)
+			// The ad is checked every half second; each check resets that time.
+			if (this.lastCheckTime + 0.5f <= Time.realtimeSinceStartup)
 			{
 				this.lastCheckTime = Time.realtimeSinceStartup;
 				if (SingletonDontDestoryUnity<GameManger>.Prop_0.CanShowUnityAds())
