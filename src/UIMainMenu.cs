@@ -125,10 +125,12 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
         else if (count > 9)
         {
+            achievementNewTag.SetActiveRecursively(true);
             newTagIconNumber.text = "!";
         }
         else
         {
+            achievementNewTag.SetActiveRecursively(true);
             newTagIconNumber.text = count.ToString();
         }
     }
