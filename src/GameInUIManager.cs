@@ -54,10 +54,10 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     /// </summary>
     public bool m_bPressBack = false;
     /// <summary>
-    /// Gate for BackState; SetClickEnable only ever clears it, so the back key stays inert until
-    /// something else sets it true.
+    /// Gate for BackState; SetClickEnable clears it when a retry starts leaving the level, so the back
+    /// key stays inert from then on.
     /// </summary>
-    bool bClickEnable = false;
+    bool bClickEnable = true;
     public GameObject mBkGameObject;
     public Action<State> action_0 { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }
     public Action<State> EnterState { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }

@@ -121,6 +121,21 @@ public class FightTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    [Fact]
+    public void BackButtonClosesTheCoinShopOfAShortBuyThenTheBuyScreen()
+    {
+        PlayerDataManager.UseCurrentDrink();
+        EnterMission(1);
+        Click("GameInUIControl.ClickUseDrink");
+        Click("UIGameInBuy.ClickBuy");
+        Assert.True(UITopMenu.Instance.uibuyCoins_0.gameObject.activeInHierarchy);
+        Click("UITopMenu.ClickBackButton");
+        Assert.False(UITopMenu.Instance.uibuyCoins_0.gameObject.activeInHierarchy);
+        Click("UITopMenu.ClickBackButton");
+        Assert.True(In(State.GamePlayState));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
     [Theory, InlineData("ClickUse"), InlineData("ClickBuyUse"), InlineData("ClickAds")]
     public void RevivedAfterFailingWithASummonerOwnedBoughtForDiamondsOrForAVideo(string option)
     {
