@@ -119,7 +119,23 @@ public class FightTests : StartedGame
         Assert.Equal(1000, PlayerDataManager.GetCurrentCoinsOne());
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         Assert.True(In(State.GamePlayState));
+        Assert.False(GameInUIManager.Instance.m_BuyObject.activeInHierarchy);
         Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void BackButtonClosesTheCoinShopOfAShortBuyThenTheBuyScreen()
+    {
+        PlayerDataManager.UseCurrentDrink();
+        EnterMission(1);
+        Click("GameInUIControl.ClickUseDrink");
+        Click("UIGameInBuy.ClickBuy");
+        Assert.True(UITopMenu.Instance.uibuyCoins_0.gameObject.activeInHierarchy);
+        Click("UITopMenu.ClickBackButton");
+        Assert.False(UITopMenu.Instance.uibuyCoins_0.gameObject.activeInHierarchy);
+        Click("UITopMenu.ClickBackButton");
+        Assert.True(In(State.GamePlayState));
+        Assert.Equal(1f, Time.timeScale);
     }
 
     [Theory, InlineData("ClickUse"), InlineData("ClickBuyUse"), InlineData("ClickAds")]
