@@ -492,7 +492,7 @@ public class Weapon : MonoBehaviour
     {
         // Frame 0 of the clip for this firing mode is frozen at speed 0 to pose the weapon at its
         // recoil start.
-        if (weaponData.weaponAction == WeaponData.WeaponAction.NoAuto 
+        if (weaponData.weaponAction == WeaponData.WeaponAction.auto 
             || weaponData.weaponAction == WeaponData.WeaponAction.Burst)
         { 
             PlayAnim(WeaponAnimType.DartlenStart, WrapMode.Once, 0);

@@ -53,9 +53,9 @@ public class WeaponIdle : FSMState<Weapon>
         {
             //如果发射射击的情况下
             case Weapon.EventState.Shoot:
-                // NoAuto and Burst weapons go to the repeating-shot state; the others fire a
+                // Automatic and Burst weapons go to the repeating-shot state; the others fire a
                 // single shot.
-                if (Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.NoAuto || Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
+                if (Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto || Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
                 {
                     SetState((int)WeaponState.TIME_SHOT);
                 }

@@ -165,8 +165,8 @@ public class RuntimeTests
     }
 
     [Theory]
-    [InlineData("rifle_bolt", "TIME_SHOT 4, RECHAMBER 4, IDLE 4", "LOAD 3, LOAD 4, LOAD 5, IDLE 5")]
-    [InlineData("rifle_auto", "ONE_SHOT 19, IDLE 19", "LOAD 18, IDLE 20")]
+    [InlineData("rifle_bolt", "ONE_SHOT 4, RECHAMBER 4, IDLE 4", "LOAD 3, LOAD 4, LOAD 5, IDLE 5")]
+    [InlineData("rifle_auto", "TIME_SHOT 19, IDLE 19", "LOAD 18, IDLE 20")]
     public void AWeaponFiresAndReloadsByItsMagazine(string name, string shot, string reload)
     {
         Weapon weapon = MakeWeapon(name);
