@@ -820,8 +820,8 @@ public class Weapon : MonoBehaviour
                             {
                                 hitPoint = hit.point;
                                 Messager.onEnvironmentHit(hit);
-                                break;
                             }
+                            break;
                         }
                     }
                     else

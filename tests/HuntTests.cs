@@ -64,6 +64,22 @@ public class HuntTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>A spread shot from the hip into a wall that hides the deer: no pellet reaches it.</summary>
+    [Fact]
+    public void SpreadShotStopsAtAWall()
+    {
+        EnterHunt();
+        GameManger.Instance.Player_0.Weapon_0.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").WeaponData_1);
+        GameObject wall = new GameObject("wall") { layer = 11 };
+        wall.AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 0.1f);
+        wall.transform.parent = PlayerCamera.Instance.transform;
+        wall.transform.localPosition = new Vector3(0f, 0f, 3f);
+        wall.transform.localRotation = Quaternion.identity;
+        Animal deer = Target();
+        Shoot(deer, 1f);
+        Assert.Null(deer.GetLastShotInfo(false));
+    }
+
     [Fact]
     public void LastStoryMissionOfARegionMovesThePlayerToTheNextRegion()
     {
