@@ -768,7 +768,7 @@ public class Player : MonoBehaviour {
             m_curTime = m_stateLastTime;
         }
 
-        m_soomAmount = MathUtil.SmoothLerpTo(m_tempStartAmount, m_tempEndAmount, m_curTime / m_stateLastTime);
+        m_soomAmount = MathUtil.SmoothLerpTo(m_tempStartAmount, m_tempEndAmount, m_stateLastTime > 0 ? m_curTime / m_stateLastTime : 1.0f);
 
         m_weapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, m_soomAmount);
 
@@ -847,7 +847,8 @@ public class Player : MonoBehaviour {
         {
             m_changeState++;
             m_state = (int)State.IdleToSight;
-            m_tempStartAmount = 1 - m_soomAmount;
+            // UpdateIdleToSight does not invert, so the move in starts where this one stopped.
+            m_tempStartAmount = m_soomAmount;
             m_tempEndAmount = 1.0f;
             m_stateLastTime = m_curTime;
             m_curTime = 0;
@@ -863,7 +864,7 @@ public class Player : MonoBehaviour {
 
         // The smooth 0 to 1 value is inverted, so the weapon moves from the aimed pose (1) back to
         // the hip pose (0).
-        m_soomAmount = 1.0f - MathUtil.SmoothLerpTo(m_tempStartAmount, m_tempEndAmount, m_curTime / m_stateLastTime);
+        m_soomAmount = 1.0f - MathUtil.SmoothLerpTo(m_tempStartAmount, m_tempEndAmount, m_stateLastTime > 0 ? m_curTime / m_stateLastTime : 1.0f);
         m_weapon.transform.localPosition = Vector3.Lerp(WeaponLocalPosition1, WeaponLocalPosition2, m_soomAmount);
 
         m_weapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), m_soomAmount);

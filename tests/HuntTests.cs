@@ -64,6 +64,27 @@ public class HuntTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>The sight asked for again with the gun a short way back from the scope (the button is off meanwhile):
+    /// the gun turns back from where it is.</summary>
+    [Fact]
+    public void SightAskedForOnTheWayBackTurnsBackFromWhereTheGunIs()
+    {
+        EnterHunt();
+        Player player = GameManger.Instance.Player_0;
+        Func<float> aimed = () => Vector3.Distance(player.Weapon_0.transform.localPosition, player.WeaponLocalPosition1) / Vector3.Distance(player.WeaponLocalPosition2, player.WeaponLocalPosition1);
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(0.1f);
+        float back = aimed();
+        player.SetTouchEvent(Player.TouchEvent.Sight);
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.InRange(aimed(), back, 1f);
+        EngineHost.Run(1f);
+        Assert.True(player.Boolean_4);
+    }
+
     /// <summary>A spread shot from the hip into a wall that hides the deer: no pellet reaches it.</summary>
     [Fact]
     public void SpreadShotStopsAtAWall()
