@@ -494,7 +494,7 @@ public class Player : MonoBehaviour {
             Transform[] transforms = obj.GetComponentsInChildren<Transform>();
             for (int i = 0; i < transforms.Length; i ++)
             {
-                if (transforms[i].gameObject != obj)
+                if (transforms[i] != null && transforms[i].gameObject != obj)
                 {
                     DestroyImmediate(transforms[i].gameObject);
                 }

@@ -101,6 +101,17 @@ public class HuntTests : StartedGame
         Assert.Null(deer.GetLastShotInfo(false));
     }
 
+    /// <summary>A bought magazine upgrade is fitted in place of the gun's own magazine, a part with a part inside.</summary>
+    [Fact]
+    public void BoughtMagazineTakesThePlaceOfTheGunsOwn()
+    {
+        PlayerDataManager.SaveWeaponState("rifle_bolt", 1 | 1L << 13);
+        EnterHunt();
+        Transform magazine = GameObject.Find("rifle_bolt(Clone)").transform.FindChild("magazineParent");
+        Assert.Equal("rifle_bolt_mag2(Clone)", Assert.Single(magazine.GetComponentsInChildren<Transform>(), t => t != magazine).name);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void LastStoryMissionOfARegionMovesThePlayerToTheNextRegion()
     {

@@ -10,7 +10,8 @@ namespace UnityEngine
     {
         internal GameObject go;
 
-        public GameObject gameObject => go;
+        /// <summary>Unity: a destroyed component's object cannot be read.</summary>
+        public GameObject gameObject => destroyed ? throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.") : go;
         public Transform transform => go?.transform;
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
