@@ -31,6 +31,7 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
             GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(str);
             if (gameObject != null)
             {
+                gameObject.transform.position = base.Prop_0.BloodFXPointTransform.position;
                 gameObject.SetActiveRecursively(true);
                 // The pooled effect is returned after 1.5 s.
                 this.RecyleObject(1.5f, gameObject, str);

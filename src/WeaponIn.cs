@@ -14,6 +14,8 @@ public class WeaponIn : FSMState<Weapon>
     }
     public override void Enter(int int_2)
     {
+        lastState = int_2;
+        sightFlag = 0;
         Prop_0.ReturnShotPosition();    //射击位置回到原始位置
         Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);
     }

@@ -120,6 +120,29 @@ public class FightTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>A grenade thrown from the scope brings the gun back to the scope; after a counter it stays at the hip, the
+    /// blood shown at the axe's blood point.</summary>
+    [Fact]
+    public void ACounterLeavesTheGunAtTheHipWithTheBloodAtTheAxe()
+    {
+        EnterMission(2);
+        Player player = GameManger.Instance.Player_0;
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        Click("GameInUIControl.ClickUseDrink");
+        RunUntil(() => player.Boolean_4, 5f);
+        EngineHost.Run(0.5f);
+        Click("GameInUIControl.ClickShotButton");
+        RunUntil(() => In(State.GameAttackState), 30f);
+        TapRings();
+        Func<Transform> blood = () => Array.Find(PoolManager.Instance.GetComponentsInChildren<Transform>(), t => t.name.Contains("AnimalBloodEffect"));
+        RunUntil(() => blood() != null, 1f);
+        Assert.Equal(player.NearWeapon_0.BloodFXPointTransform.position, blood().position);
+        EngineHost.Run(2f);
+        Assert.True(player.Boolean_5);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Theory, InlineData("ClickUse"), InlineData("ClickBuyUse"), InlineData("ClickAds")]
     public void RevivedAfterFailingWithASummonerOwnedBoughtForDiamondsOrForAVideo(string option)
     {
