@@ -63,8 +63,8 @@ public class ThrowGrenade : FSMState<Weapon>
     public override void Exit(int nextState)
     {
         // A throwTimer of -1 means the grenade was already thrown. Leaving for state 8 before that
-        // removes its physics parts and returns it to the pool.
-        if ((nextState == 8) && (this.throwTimer != -1f))
+        // removes the grenade's physics parts, if one was taken, and returns it to the pool.
+        if ((nextState == 8) && (this.throwTimer != -1f) && (this.grenadeBody != null))
         {
             Rigidbody component = this.grenadeBody.GetComponent<Rigidbody>();
             UnityEngine.Object.Destroy(component);

@@ -117,6 +117,11 @@ public class FightTests : StartedGame
         Assert.Equal(1000, PlayerDataManager.GetCurrentCoinsOne());
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         Assert.True(In(State.GamePlayState));
+        // A boar's approach puts the gun away in the frame the throw starts, before the grenade is in the hand.
+        Player player = GameManger.Instance.Player_0;
+        RunUntil(() => player.Weapon_0.Int32_0 == (int)WeaponState.SPECIAL, 3f);
+        player.ChangeWeapon(0.2f);
+        EngineHost.Run(1f);
         Assert.Empty(EngineHost.Errors);
     }
 
