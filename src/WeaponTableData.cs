@@ -226,9 +226,13 @@ public class WeaponTableData
         weaponData.oneEulerY = m_baseData.oneEulerY + weaponData2.oneEulerY;
         weaponData.oneEulerZ = m_baseData.oneEulerZ + weaponData2.oneEulerZ;
 
-        weaponData.twoPosX = m_baseData.twoPosX + weaponData2.twoPosX;
-        weaponData.twoPosY = m_baseData.twoPosY + weaponData2.twoPosY;
-        weaponData.twoPosZ = m_baseData.twoPosZ + weaponData2.twoPosZ;
+        // The second position set is only taken from ZoomUpgrade rows.
+        if (weaponData2.weaponDataType == WeaponData.WeaponDataType.ZoomUpgrade)
+        {
+            weaponData.twoPosX = m_baseData.twoPosX + weaponData2.twoPosX;
+            weaponData.twoPosY = m_baseData.twoPosY + weaponData2.twoPosY;
+            weaponData.twoPosZ = m_baseData.twoPosZ + weaponData2.twoPosZ;
+        }
 
         // Undefine means the row leaves the sight alone. Otherwise the last row that names a sight
         // wins.
@@ -283,7 +287,7 @@ public class WeaponTableData
         m_currentWeaponData.damage -= weaponData2.damage;
         m_currentWeaponData.minPower -= weaponData2.minPower;
         m_currentWeaponData.maxPower -= weaponData2.maxPower;
-        m_currentWeaponData.Shake += weaponData2.Shake;
+        m_currentWeaponData.Shake -= weaponData2.Shake;
         m_currentWeaponData.magazineCapacity -= weaponData2.magazineCapacity;
         m_currentWeaponData.cost = weaponData2.cost;
         m_currentWeaponData.batteryLife -= weaponData2.batteryLife;
