@@ -64,6 +64,54 @@ public class HuntTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
+    /// <summary>The sight asked for again with the gun a short way back from the scope (the button is off meanwhile):
+    /// the gun turns back from where it is.</summary>
+    [Fact]
+    public void SightAskedForOnTheWayBackTurnsBackFromWhereTheGunIs()
+    {
+        EnterHunt();
+        Player player = GameManger.Instance.Player_0;
+        Func<float> aimed = () => Vector3.Distance(player.Weapon_0.transform.localPosition, player.WeaponLocalPosition1) / Vector3.Distance(player.WeaponLocalPosition2, player.WeaponLocalPosition1);
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(1f);
+        Click("GameInUIControl.ClickSightButton");
+        EngineHost.Run(0.1f);
+        float back = aimed();
+        player.SetTouchEvent(Player.TouchEvent.Sight);
+        EngineHost.Step();
+        EngineHost.Step();
+        Assert.InRange(aimed(), back, 1f);
+        EngineHost.Run(1f);
+        Assert.True(player.Boolean_4);
+    }
+
+    /// <summary>A spread shot from the hip into a wall that hides the deer: no pellet reaches it.</summary>
+    [Fact]
+    public void SpreadShotStopsAtAWall()
+    {
+        EnterHunt();
+        GameManger.Instance.Player_0.Weapon_0.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").WeaponData_1);
+        GameObject wall = new GameObject("wall") { layer = 11 };
+        wall.AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 0.1f);
+        wall.transform.parent = PlayerCamera.Instance.transform;
+        wall.transform.localPosition = new Vector3(0f, 0f, 3f);
+        wall.transform.localRotation = Quaternion.identity;
+        Animal deer = Target();
+        Shoot(deer, 1f);
+        Assert.Null(deer.GetLastShotInfo(false));
+    }
+
+    /// <summary>A bought magazine upgrade is fitted in place of the gun's own magazine, a part with a part inside.</summary>
+    [Fact]
+    public void BoughtMagazineTakesThePlaceOfTheGunsOwn()
+    {
+        PlayerDataManager.SaveWeaponState("rifle_bolt", 1 | 1L << 13);
+        EnterHunt();
+        Transform magazine = GameObject.Find("rifle_bolt(Clone)").transform.FindChild("magazineParent");
+        Assert.Equal("rifle_bolt_mag2(Clone)", Assert.Single(magazine.GetComponentsInChildren<Transform>(), t => t != magazine).name);
+        Assert.Empty(EngineHost.Errors);
+    }
+
     [Fact]
     public void LastStoryMissionOfARegionMovesThePlayerToTheNextRegion()
     {
