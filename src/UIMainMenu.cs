@@ -147,6 +147,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private void InitSpecialOffer()
     {
         isInTime = false;
+        leftMinTime = DateTime.UtcNow.AddDays(1024);
         List<PackageData> _listPack = DataManager.GetPackageDataList();
         // With no packages the red effect is hidden; with untimed packages only the label text
         // changes.
@@ -158,10 +159,10 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < _listPack.Count; ++i)
             {
-                if (_listPack[i].limitTime > 0)
+                if (_listPack[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(_listPack[i].limitTime) >= DateTime.UtcNow)
                 {
                     isInTime = true;
-                    // Keeps the earliest deadline among timed packages; Update counts down to it.
+                    // Keeps the earliest deadline still ahead among timed packages; Update counts down to it.
                     DateTime _limitTime = PlayerDataManager.GetFirstStartGameTime(_listPack[i].limitTime);
                     if (_limitTime < leftMinTime)
                     {

@@ -213,6 +213,16 @@ public class ShopTests
     }
 
     [Fact]
+    public void OfferIconCountsDownToTheNewbiePackThenSaysSpecialOffer()
+    {
+        Assert.Contains("\"71:59:", UIRoot.ScreenText());
+        PlayerPrefs.SetString("FirstStartTime", DateTime.UtcNow.AddDays(-4).Ticks.ToString());
+        EngineHost.LoadLevel("Main");
+        EngineHost.Run(2f);
+        Assert.Contains("\"Special Offer\"", UIRoot.ScreenText());
+    }
+
+    [Fact]
     public void BoughtPackIsNotSoldAgainAfterARestart()
     {
         PlayerDataManager.AddConisTwo(110);
