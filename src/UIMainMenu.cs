@@ -102,9 +102,6 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
                 ShowSevenDayBouns();
             }
 
-             // A far-future seed, so the first timed package found always replaces it as the
-             // earliest deadline.
-             leftMinTime = DateTime.UtcNow.AddDays(1024);
              InitSpecialOffer();
             InitAchievement();
             showMoreGameTips();
@@ -147,6 +144,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private void InitSpecialOffer()
     {
         isInTime = false;
+        // A far-future seed, so the first timed package still ahead always replaces it as the
+        // earliest deadline.
         leftMinTime = DateTime.UtcNow.AddDays(1024);
         List<PackageData> _listPack = DataManager.GetPackageDataList();
         // With no packages the red effect is hidden; with untimed packages only the label text
@@ -159,13 +158,13 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             for (int i = 0; i < _listPack.Count; ++i)
             {
-                if (_listPack[i].limitTime > 0 && PlayerDataManager.GetFirstStartGameTime(_listPack[i].limitTime) >= DateTime.UtcNow)
+                if (_listPack[i].limitTime > 0)
                 {
-                    isInTime = true;
                     // Keeps the earliest deadline still ahead among timed packages; Update counts down to it.
                     DateTime _limitTime = PlayerDataManager.GetFirstStartGameTime(_listPack[i].limitTime);
-                    if (_limitTime < leftMinTime)
+                    if (_limitTime >= DateTime.UtcNow && _limitTime < leftMinTime)
                     {
+                        isInTime = true;
                         leftMinTime = _limitTime;
                     }
                 }
