@@ -20,7 +20,7 @@ public class Animal : ListedUnity<Animal> {
     public AnimalAudioData AnimalAudioData_0 { get { return animalAudioData_0; } set { animalAudioData_0 = value; } }
     public Node Node_0 { get { if (Navigation_0 != null) return Navigation_0.Node_0; return null; } }
     public AnimalData AnimalData_0 { get { return animalData_0; } }
-    public FSMState<Animal> FSMState_0 { get { return stateMachine_0.FSMState_0; } }
+    public FSMState<Animal> FSMState_0 { get { return stateMachine_0.CurrentState; } }
     public AnimationType AnimationType_0 { get { return animationType_0; } }
     public float Single_0 { get { return float_7; } }
     public float Single_1 { get { return float_8; } }
@@ -30,16 +30,16 @@ public class Animal : ListedUnity<Animal> {
     /// Health fraction in 0..1. For example, 40 of 100 gives 0.4.
     /// </summary>
     public float Single_4 { get { return Mathf.Clamp01(float_9 / float_10); } }
-    public bool Boolean_2 { get { if (SingletonDontDestoryUnity<GameManger>.Boolean_0) { Weapon temp = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0; return temp.Boolean_0; } return false; } }
+    public bool Boolean_2 { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { Weapon temp = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0; return temp.Boolean_0; } return false; } }
     /// <summary>
     /// State 6 is AttackRun.
     /// </summary>
-    public bool Boolean_3 { get { return Boolean_5 || stateMachine_0.Int32_0 == 6; } }
-    public bool Boolean_4 { get { return stateMachine_0.Int32_0 == 3; } }
+    public bool Boolean_3 { get { return Boolean_5 || stateMachine_0.CurrentId == 6; } }
+    public bool Boolean_4 { get { return stateMachine_0.CurrentId == 3; } }
     /// <summary>
     /// State 7 is Attack. bool_5 is set by SetGameEnd.
     /// </summary>
-    public bool Boolean_5 { get { return stateMachine_0.Int32_0 == 7 || bool_5; } }
+    public bool Boolean_5 { get { return stateMachine_0.CurrentId == 7 || bool_5; } }
     public Collider Collider_0 { get { return collider_1; } }
     public float Single_5 { get { return animationState_0.length; } }
     public AnimationState AnimationState_0 { get { return animationState_0; } }
@@ -118,7 +118,7 @@ public class Animal : ListedUnity<Animal> {
         bool_2 = true;
         collider_1.isTrigger = true;
         collider_1.enabled = false;
-        vectorXZ_0 = VectorXZ.VectorXZ_1;
+        vectorXZ_0 = VectorXZ.zero;
         float_0 = float.MaxValue;
         float_1 = 0;
         float_2 = 5;
@@ -148,7 +148,7 @@ public class Animal : ListedUnity<Animal> {
         }
         prePosition = Vector3.zero;
         // A reused animal picks up infrared rendering if infrared view is already on.
-        if (ViewManager.Boolean_0 && ViewManager.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared) {
+        if (ViewManager.IsCreated && ViewManager.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared) {
             InfraredManager temp = GetComponent<InfraredManager>();
             if (temp != null) {
                 temp.SetInfrared(true);
@@ -158,9 +158,9 @@ public class Animal : ListedUnity<Animal> {
     public void SetAnimalData(AnimalData animalData_1) {
         animalData_0 = animalData_1;
         AnimalAudioData_0 = DataManager.GetAnimalAudioData(animalData_1.AnimalAudioName);
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
         // Current and maximum health both start at the level-specific value.
-        float_10 = float_9 = animalData_0.GetAnimalHealth(levelData.organName);
+        float_10 = float_9 = animalData_0.GetAnimalHealth(levelData.OrgameName);
         Int32_0 = 0;
         float scale = animalData_0.scale;
         // The serialized sizes are multiplied in place. Each call with a scale other than 1
@@ -252,9 +252,9 @@ public class Animal : ListedUnity<Animal> {
     }
     public void UpdateDisplayPosition() {
         Vector3 vector31 = this.Vector3_1;
-        // The anchor is raised to twice float_4 above the feet, so it sits over the body.
+        // The anchor is raised to twice ShakeAmplitudeX above the feet, so it sits over the body.
         vector31.y = vector31.y + this.float_4 * 2f;
-        Camera camera = SingletonUnity<PlayerCamera>.Prop_0.camera;
+        Camera camera = SingletonUnity<PlayerCamera>.Instance.camera;
         Vector3 vector32 = camera.WorldToScreenPoint(vector31);
         // The health bar shrinks with depth: 12 units away gives a scale of 0.5. Anything closer
         // than 6 units stays at full size 1.
@@ -293,7 +293,7 @@ public class Animal : ListedUnity<Animal> {
         stateMachine_0.AddState(new BirdDie(this), 9);
         stateMachine_0.AddState(new Stun(this), 10);
         float_7 = Time.time;
-        levelManager_0 = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        levelManager_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         skinnedCollisionHelper_0 = GetComponentsInChildren<SkinnedCollisionHelper>();
     }
 
@@ -302,13 +302,13 @@ public class Animal : ListedUnity<Animal> {
     }
     public void InitView() {
         // On low performance the shadow and breathing layer are skipped.
-        if(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() ==PerformanceManager.PerformanceLevel.Low)
+        if(Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() ==PerformanceManager.PerformanceLevel.Low)
         {
             return;
         }
 
-        if (ViewManager.Boolean_0 && animalData_0.animalType != AnimalData.AnimalType.Bird) {
-            ViewManager.Prop_0.RegisterAnimalShadow(this);
+        if (ViewManager.IsCreated && animalData_0.animalType != AnimalData.AnimalType.Bird) {
+            ViewManager.Instance.RegisterAnimalShadow(this);
         }
         if (animalData_0.animalType != AnimalData.AnimalType.Bird) {
             // Breathing loops on layer 12, which sits above the locomotion clips and blends with
@@ -377,8 +377,8 @@ public class Animal : ListedUnity<Animal> {
         if (int_1 == 0 || int_1 == 2) {
             if (levelManager_0.Single_1 != 1f) {
                 if (levelManager_0.LevelData_0.gameMode == LevelData.GameMode.Hunt_Mode) {
-                    if (!SingletonUnity<PlayerCamera>.Prop_0.IsDoingLastShow()) {
-                        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_15, true, 1f, 0f, 0f);
+                    if (!SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow()) {
+                        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_15, true, 1f, 0f, 0f);
                     }
                     levelManager_0.Single_1 = 1f;
                 }
@@ -464,10 +464,10 @@ public class Animal : ListedUnity<Animal> {
     }
 
     public bool AnimGo(int int_1, int int_2) {
-        return AnimGo(int_1, int_2, VectorXZ.VectorXZ_1);
+        return AnimGo(int_1, int_2, VectorXZ.zero);
     }
     public bool AnimGo(int int_1, int int_2, int int_3) {
-        return AnimGo(int_1, int_2, int_3, VectorXZ.VectorXZ_1);
+        return AnimGo(int_1, int_2, int_3, VectorXZ.zero);
     }
     public bool AnimGo(int int_1, int int_2, int int_3, VectorXZ vectorXZ_1) {
         // The path's last node becomes the destination, and movement uses mode int_2.
@@ -489,10 +489,10 @@ public class Animal : ListedUnity<Animal> {
     }
 
     public bool AnimGo(int int_1, Node node_1) {
-        return AnimGo(int_1, node_1, VectorXZ.VectorXZ_1);
+        return AnimGo(int_1, node_1, VectorXZ.zero);
     }
     public bool AnimGo(int int_1, int int_2, Node node_1) {
-        return AnimGo(int_1, int_2, node_1, VectorXZ.VectorXZ_1);
+        return AnimGo(int_1, int_2, node_1, VectorXZ.zero);
     }
     public bool AnimGo(int int_1, int int_2, Node node_1, VectorXZ vectorXZ_1) {
         Node[] arrayNode = NavPath.GetPath(int_1, node_0, node_1);
@@ -602,9 +602,9 @@ public class Animal : ListedUnity<Animal> {
                 vectorXZ += adjustors[i].CalculateDirection(this);
             }
         }
-        // The combined steering is scaled down only when Single_1 exceeds 1, so weaker combined
+        // The combined steering is scaled down only when sqrMagnitude exceeds 1, so weaker combined
         // steering keeps its length.
-        if (vectorXZ.Single_1 > 1f) {
+        if (vectorXZ.sqrMagnitude > 1f) {
             vectorXZ.Normalize();
         }
         return vectorXZ;
@@ -928,9 +928,9 @@ public class Animal : ListedUnity<Animal> {
     /// that is closer to the player, may attack and has Boolean_6 set also blocks it.
     /// </summary>
     public static bool isCanStartAttack(Animal animal_0) {
-        Vector3 temp = SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+        Vector3 temp = SingletonUnity<PlayerCamera>.Instance.transform.position;
         float num = (temp - animal_0.Vector3_1).sqrMagnitude;
-        List<Animal> aninaList = Animal.List_0;
+        List<Animal> aninaList = Animal.List;
         for (int i = 0; i < aninaList.Count; i++) {
             Animal item = aninaList[i];
             if (animal_0 != item) {
@@ -951,7 +951,7 @@ public class Animal : ListedUnity<Animal> {
         UpdateAnimPositon();
     }
     public static void SettingBoundEnable(bool bool_9) {
-        List<Animal> aninaList = Animal.List_0;
+        List<Animal> aninaList = Animal.List;
         for (int i = 0; i < aninaList.Count; i++) {
             // The enabled flag is written only when it actually changes.
             if (aninaList[i].Collider_0 != null) {
@@ -1046,7 +1046,7 @@ public class Animal : ListedUnity<Animal> {
     public static Vector3 GetShowBloodHitPoint(List<HitResult> list_1) {
         Vector3 vector = Vector3.zero;
         float num = float.MaxValue;
-        Vector3 vector3_ = SingletonUnity<PlayerCamera>.Prop_0.Vector3_1;
+        Vector3 vector3_ = SingletonUnity<PlayerCamera>.Instance.Vector3_1;
         int num1 = 0;
         List<HitResult> bodyList = new List<HitResult>();
         for (num1 = 0; num1 < list_1.Count; num1++) {
@@ -1099,7 +1099,7 @@ public class Animal : ListedUnity<Animal> {
         ShotInfo current = new ShotInfo();
         current.float_1 = Time.time;
         current.float_0 = 0f;
-        current.bool_0 = SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared;
+        current.bool_0 = SingletonUnity<ViewManager>.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared;
         current.list_0 = null;
         current.bodyData_0 = DataManager.GetBodyData("Body");
         float_9 = 0f;
@@ -1114,7 +1114,7 @@ public class Animal : ListedUnity<Animal> {
         ShotInfo current = new ShotInfo();
         current.float_1 = Time.time;
         current.float_0 = 0f;
-        current.bool_0 = SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared;
+        current.bool_0 = SingletonUnity<ViewManager>.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared;
         current.list_0 = null;
         // GetTargetBodyData ignores its argument and always returns the Body entry.
         current.bodyData_0 = GetTargetBodyData(levelManager_0.LevelData_0.OrgameName);
@@ -1156,7 +1156,7 @@ public class Animal : ListedUnity<Animal> {
 
     IEnumerator WaitRecyleNearKillAnimal(float float_21) {
         yield return new WaitForSeconds(float_21);
-        Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(this);
+        Singleton<AnimalFactroy>.Instance.DestroyAnimal(this);
 
     }
     
@@ -1168,7 +1168,7 @@ public class Animal : ListedUnity<Animal> {
         ShotInfo current = new ShotInfo();
         current.float_1 = Time.time;
         current.float_0 = 0f;
-        current.bool_0 = SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared;
+        current.bool_0 = SingletonUnity<ViewManager>.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared;
         List<HitResult> list_2 = weaponShotInfo_0.list_0;
         BodyData bodyData1 = null;
         BodyData bodyDatas = null;
@@ -1250,12 +1250,12 @@ public class Animal : ListedUnity<Animal> {
            
             SetAnimalInfraredMode();
         }
-        else if (bool_4 && float_9 > 0f && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE) && !SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)) {
+        else if (bool_4 && float_9 > 0f && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE) && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)) {
             stateMachine_0.Notify(1, 0);
         }
         // The hit sound plays for every processed hit while the animal was still alive when this
         // call began.
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_24);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_24);
     }
 
     public void SetAnimalInfraredMode()
@@ -1271,8 +1271,8 @@ public class Animal : ListedUnity<Animal> {
 
     bool isLastShot(List<Animal> list_1, ShotInfo shotInfo_0)
     {
-        if (SingletonUnity<PlayerCamera>.Boolean_0 && !SingletonUnity<PlayerCamera>.Prop_0.IsDoingLastShow() && this.isNeedStartLastCamera(shotInfo_0)) {
-            SingletonUnity<PlayerCamera>.Prop_0.StartLastShow(this, list_1, shotInfo_0);
+        if (SingletonUnity<PlayerCamera>.IsCreated && !SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow() && this.isNeedStartLastCamera(shotInfo_0)) {
+            SingletonUnity<PlayerCamera>.Instance.StartLastShow(this, list_1, shotInfo_0);
             return true;
         }
         return false;
@@ -1348,7 +1348,7 @@ public class Animal : ListedUnity<Animal> {
 
     bool bool_0 = false;
     bool bool_2 = true;
-    VectorXZ vectorXZ_0 = VectorXZ.VectorXZ_1;
+    VectorXZ vectorXZ_0 = VectorXZ.zero;
     public UnityEngine.Vector3 prePosition = UnityEngine.Vector3.zero;
     float float_0 = 3.40282347E+38f;
     float float_1;

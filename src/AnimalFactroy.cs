@@ -20,7 +20,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     List<AssetBase> loadedTextures = new List<AssetBase>();
 
     public void DestroyAllAnimal() {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
             DestroyAnimal(animals[i]);
@@ -57,7 +57,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
 
         // Shadow and infrared are cleared before deactivation so a recycled animal starts without
         // them.
-        SingletonUnity<ViewManager>.Prop_0.RemoveDieShadow(animal);
+        SingletonUnity<ViewManager>.Instance.RemoveDieShadow(animal);
         animal.Boolean_6 = false;
         animal.isStartLastShow = true;
         // Animals other than CloseRun with posDown set drop 100 units below where they stood; all
@@ -77,7 +77,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// returns null when the asset manager has no entry for name.
     /// </summary>
     public GameObject LoadAsset(string name) {
-        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(name);
+        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(name);
         if (asset != null) {
             if (!loadedAssets.Contains(asset)) {
                 loadedAssets.Add(asset);
@@ -134,13 +134,13 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// Skipped at the Low performance level, so the model keeps the material it was built with.
     /// </summary>
     private void ChangeAnimalTexture(GameObject gameObject, AnimalData animalData) {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             return;
         }
 
         if (!string.IsNullOrEmpty(animalData.texture)) {
-            AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(animalData.texture);
+            AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(animalData.texture);
             if (asset != null) {
                 if (!loadedTextures.Contains(asset)) {
                     loadedTextures.Add(asset);
@@ -212,7 +212,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// hornType containing "null" leaves that node empty.
     /// </summary>
     private void ChangeAnimalHorn(GameObject gameObject, AnimalData animalData) {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             return;
         }
@@ -223,7 +223,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
                 DestroyChildren(tranform);
                 if (!animalData.hornType.Contains("null"))
                 {
-                    AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(animalData.hornType);
+                    AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(animalData.hornType);
                     if (asset != null)
                     {
                         if (!loadedAssets.Contains(asset))
@@ -251,7 +251,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// Pools animals whose Boolean_6 is false and whose Single_1 lies more than 5 s in the past.
     /// </summary>
     public void RecyleDieAnimal() {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++) {
             if (!animals[i].Boolean_6 && Time.time - animals[i].Single_1 > 5f) {
                 DestroyAnimal(animals[i]);
@@ -264,7 +264,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// above 5 s; otherwise it does nothing.
     /// </summary>
     public void RecyleLiveTimeLongestAnimal() {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         Animal animalLongestLiveTime = null;
         float maxLiveTime = 5f;
         for (int i = 0; i < animals.Count; i++)
@@ -284,7 +284,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// is refused, and then the method returns null.
     /// </summary>
     public Animal CreateAnim(AnimalData animalData, Node node, int index, int maxAnimal) {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         bool canCreate = true;
         if (animals != null && animals.Count >= maxAnimal) {
             canCreate = false;

@@ -365,7 +365,7 @@ public class AssetBase
     {
         this.action_0 = startCallback;
         this.action_1 = finishCallback;
-        SingletonDontDestoryUnity<DownLoadManager>.Prop_0.DownLoad(this, OnStartDownLoad, OnFinishDownLoad, flag);
+        SingletonDontDestoryUnity<DownLoadManager>.Instance.DownLoad(this, OnStartDownLoad, OnFinishDownLoad, flag);
     }
 
     /// <summary>

@@ -81,7 +81,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
 
     public void Test()
     {
-        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset("bgm_drivehunt");
+        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset("bgm_drivehunt");
         if (asset != null)
         {
             asset.DownLoad(null, TestFinsih, true);
@@ -294,7 +294,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             AssetBase cell = assets[i];
             if (cell != null)
             {
-                SingletonDontDestoryUnity<DownLoadManager>.Prop_0.CancelDownload(cell.String_0);
+                SingletonDontDestoryUnity<DownLoadManager>.Instance.CancelDownload(cell.String_0);
             }
         }
     }

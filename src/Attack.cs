@@ -13,7 +13,7 @@ public class Attack : FSMState<Animal> {
         private float landingTime = 1.1f;
 
         public Attack(Animal animal) {
-            this.Prop_0 = animal;
+            this.Owner = animal;
         }
 
         /// <summary>
@@ -21,31 +21,31 @@ public class Attack : FSMState<Animal> {
         /// attackStartTime seconds, turning to face the camera on the horizontal plane.
         /// </summary>
         public override void Enter(int previousState) {
-            this.Prop_0.Boolean_7 = true;
-            this.Prop_0.PlayAnim(AnimationType.AttackIng, 0.2f);
+            this.Owner.Boolean_7 = true;
+            this.Owner.PlayAnim(AnimationType.AttackIng, 0.2f);
             this.state = 0;
-            PlayerCamera camera = SingletonUnity<PlayerCamera>.Prop_0;
-            SingletonUnity<PlayerCamera>.Prop_0.LookAtAnimalPart(Prop_0.HeadTransform.position, this.Prop_0.AnimalData_0.attackStartTime + 0.1f);     
+            PlayerCamera camera = SingletonUnity<PlayerCamera>.Instance;
+            SingletonUnity<PlayerCamera>.Instance.LookAtAnimalPart(Owner.HeadTransform.position, this.Owner.AnimalData_0.attackStartTime + 0.1f);     
             camera.SetCameraState(PlayerCamera.State.Attack);
-            Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
             player.ShowNearWeapon(true);
             // Height change relative to the animal's start, used in Update as startPosition.y +
             // Lerp(0, descendHeight, t).
-            this.descendHeight = camera.transform.position.y - this.Prop_0.Vector3_1.y - 1.2f;
+            this.descendHeight = camera.transform.position.y - this.Owner.Vector3_1.y - 1.2f;
             this.descendElapsed = 0f;
-            this.descendDuration = this.Prop_0.AnimalData_0.attackStartTime;
+            this.descendDuration = this.Owner.AnimalData_0.attackStartTime;
             // y is zeroed so LookRotation turns only around the vertical axis.
-            Vector3 vector = camera.transform.position - this.Prop_0.Vector3_1;
+            Vector3 vector = camera.transform.position - this.Owner.Vector3_1;
             vector.y = 0f;
             this.targetRotation = Quaternion.LookRotation(vector);
-            this.startRotation = this.Prop_0.transform.rotation;
-            this.startPosition = this.Prop_0.Vector3_1;
-            SingletonDontDestoryUnity<GameManger>.Prop_0.StartAttack(this.Prop_0);
+            this.startRotation = this.Owner.transform.rotation;
+            this.startPosition = this.Owner.Vector3_1;
+            SingletonDontDestoryUnity<GameManger>.Instance.StartAttack(this.Owner);
         }
 
         public void KillHit() {
-            this.Prop_0.NotifyNearKill();
-            this.Prop_0.SpecialProcessingHit(true);           
+            this.Owner.NotifyNearKill();
+            this.Owner.SpecialProcessingHit(true);           
         }
 
         public void PlayNearKill() {
@@ -53,26 +53,26 @@ public class Attack : FSMState<Animal> {
         }
 
         public void AttackSucceed() {
-            Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
             player.NearWeapon_0.SetState(1);
             PlayNearKill();
-            SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePlayState);
+            SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
             this.state = 2;
         }
 
         public void AttackFailure() {
-            Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
             player.NearWeapon_0.SetState(2);
-            this.Prop_0.SetPlayAnimSpeed(1f);
+            this.Owner.SetPlayAnimSpeed(1f);
             float time = 3.5f;
-            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Boolean_1 = true;
-            SingletonUnity<PlayerCamera>.Prop_0.transform.parent = this.Prop_0.HeadTransform;
-            player.PlayCameraAnim(this.Prop_0.AnimalData_0);
+            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Boolean_1 = true;
+            SingletonUnity<PlayerCamera>.Instance.transform.parent = this.Owner.HeadTransform;
+            player.PlayCameraAnim(this.Owner.AnimalData_0);
             // The lost-level delay is set to the length of the camera clip
             // "attackCamera_<resName>", so that animation must exist. The 3.5 above is
             // overwritten.
-            time = SingletonUnity<PlayerCamera>.Prop_0.animation["attackCamera_" + this.Prop_0.AnimalData_0.resName].length;
-            SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, time);
+            time = SingletonUnity<PlayerCamera>.Instance.animation["attackCamera_" + this.Owner.AnimalData_0.resName].length;
+            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, time);
             PlayerDieFX(time);
         }
 
@@ -82,13 +82,13 @@ public class Attack : FSMState<Animal> {
         /// lower the speed stays 1.
         /// </summary>
         public void ReturnAnimaSpeed() {
-            float attackAnimTime = this.Prop_0.AnimalData_0.attackEndTime - this.Prop_0.AnimalData_0.attackStartTime;
-            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Prop_0.NumButton - 1);
+            float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
+            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
             float animSpeed = 1;
             if (attackAllDelayTime > 0) {
                 animSpeed = attackAnimTime / attackAllDelayTime;
             }
-            this.Prop_0.SetPlayAnimSpeed(animSpeed);
+            this.Owner.SetPlayAnimSpeed(animSpeed);
         }
 
         public override void Update() {
@@ -96,27 +96,27 @@ public class Attack : FSMState<Animal> {
             {
                 case 0:
                     //走下来的过程
-                    if (this.Prop_0.AnimationState_0.time >= this.Prop_0.AnimalData_0.attackStartTime) {
+                    if (this.Owner.AnimationState_0.time >= this.Owner.AnimalData_0.attackStartTime) {
                         //开始降落后
-                        float attackAnimTime = this.Prop_0.AnimalData_0.attackEndTime - this.Prop_0.AnimalData_0.attackStartTime;
-                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.attackHangTime;
-                        if (SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.IsUseProp(Player.PropType.Drink))
+                        float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
+                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime;
+                        if (SingletonDontDestoryUnity<GameManger>.Instance.Player_0.IsUseProp(Player.PropType.Drink))
                         {
                             attackAllDelayTime *= 2;
                         }
                         //是否为新手指导
-                        if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState())
+                        if (SingletonUnity<GameHelperManager>.Instance.GetAttackState())
                         {
                             // In the tutorial case the animation is frozen at speed 0.
-                            this.Prop_0.SetPlayAnimSpeed(0);
+                            this.Owner.SetPlayAnimSpeed(0);
                         }
                         else
                         {
                             // With a 2 s clip, hangTime 0.5 (doubled to 1 by Drink) and 4 buttons,
                             // the speed is 2 / 4 = 0.5.
-                            attackAllDelayTime *= SingletonDontDestoryUnity<GameManger>.Prop_0.NumButton;
+                            attackAllDelayTime *= SingletonDontDestoryUnity<GameManger>.Instance.NumButton;
                             float animSpeed = attackAnimTime / attackAllDelayTime;
-                            this.Prop_0.SetPlayAnimSpeed(animSpeed);
+                            this.Owner.SetPlayAnimSpeed(animSpeed);
                         }
                         this.state = 1;
                     }
@@ -126,17 +126,17 @@ public class Attack : FSMState<Animal> {
                         // Clamp01 holds the animal at the end pose. A zero attackStartTime gives
                         // NaN, which Clamp01 maps to 0.
                         float time = Mathf.Clamp01(this.descendElapsed / this.descendDuration);
-                        Vector3 figure = this.Prop_0.Vector3_1;
+                        Vector3 figure = this.Owner.Vector3_1;
                         //线性插值
                         figure.y = this.startPosition.y + Mathf.Lerp(0f, this.descendHeight, time);
-                        this.Prop_0.transform.position = figure;
-                        this.Prop_0.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, time);
+                        this.Owner.transform.position = figure;
+                        this.Owner.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, time);
                     }
-                    SingletonUnity<PlayerCamera>.Prop_0.UpdateLookAtAnimalPart(this.Prop_0.HeadTransform.transform.position);
+                    SingletonUnity<PlayerCamera>.Instance.UpdateLookAtAnimalPart(this.Owner.HeadTransform.transform.position);
                     break;
                 case 1:
                     //攻击流程
-                    SingletonUnity<PlayerCamera>.Prop_0.UpdateLookAtAnimalPart(this.Prop_0.HeadTransform.transform.position);
+                    SingletonUnity<PlayerCamera>.Instance.UpdateLookAtAnimalPart(this.Owner.HeadTransform.transform.position);
                     break;
                 case 2:
                     //胜负已分后不做任何处理 
@@ -145,13 +145,13 @@ public class Attack : FSMState<Animal> {
         }
 
         private void RecyleObject(float recyleTime, GameObject go, string name) {            
-            SingletonUnity<PoolManager>.Prop_0.Destory(go, name, recyleTime);
+            SingletonUnity<PoolManager>.Instance.Destory(go, name, recyleTime);
         }
 
         public void PlayerDieFX(float time) {
 
             string path = "FX/BloodEffect";
-            GameObject go = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(path);
+            GameObject go = SingletonUnity<PoolManager>.Instance.ActiveGameObject(path);
             if (go != null) {
                 go.SetActiveRecursively(true);
                 BloodEffect blood = go.GetComponent<BloodEffect>();

@@ -27,7 +27,7 @@ public class AttackRun : FSMState<Animal> {
 
 
         public AttackRun(Animal animal) {
-            this.Prop_0 = animal;
+            this.Owner = animal;
         }
 
         /// <summary>
@@ -38,8 +38,8 @@ public class AttackRun : FSMState<Animal> {
             int num = (int)args[0];
             if (num == 1)
             {
-                this.Prop_0.SettingMovePar(0);
-                this.Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
+                this.Owner.SettingMovePar(0);
+                this.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
             }
         }
         /// <summary>
@@ -53,12 +53,12 @@ public class AttackRun : FSMState<Animal> {
             // animal first walks there (moveStep 0). Otherwise it steers straight at the target
             // (moveStep 1).
             Node nearNode = GetNearWithCameraNode();
-            if (nearNode != null && nearNode != this.Prop_0.Node_1)
+            if (nearNode != null && nearNode != this.Owner.Node_1)
             {
-                if (!this.Prop_0.AnimGo(0, nearNode))
+                if (!this.Owner.AnimGo(0, nearNode))
                 {
                     this.adjustors[0] = null;
-                    this.Prop_0.SettingMovePar(0, new TargetNavigation(this.Prop_0));
+                    this.Owner.SettingMovePar(0, new TargetNavigation(this.Owner));
                     this.adjustors[1] = null;
                     this.adjustors[2] = null;
                     this.moveStep = 1;
@@ -74,28 +74,28 @@ public class AttackRun : FSMState<Animal> {
             else
             {
                 this.adjustors[0] = null;
-                this.Prop_0.SettingMovePar(0, new TargetNavigation(this.Prop_0));
+                this.Owner.SettingMovePar(0, new TargetNavigation(this.Owner));
                 this.adjustors[1] = null;
                 this.adjustors[2] = null;
                 this.moveStep = 1;
             }
-            this.Prop_0.SetAdjustor(this.adjustors);
-            this.Prop_0.Boolean_1 = true;
-            this.Prop_0.Boolean_10 = false;
-            this.Prop_0.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
+            this.Owner.SetAdjustor(this.adjustors);
+            this.Owner.Boolean_1 = true;
+            this.Owner.Boolean_10 = false;
+            this.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
             this.AttackState_0 = AttackState.AttackRun;
-            this.cameraTransform = SingletonUnity<PlayerCamera>.Prop_0.transform;
+            this.cameraTransform = SingletonUnity<PlayerCamera>.Instance.transform;
             this.approachStep = 0;
             // Replaces the 2.2 default with this animal's configured distance.
-            this.attackDistance = this.Prop_0.AnimalData_0.attackDistanceFromCamera;
+            this.attackDistance = this.Owner.AnimalData_0.attackDistanceFromCamera;
         }
 
         public Node GetNearWithCameraNode()
         {
             Node node = null;
-            List<Node> nodes = ListedUnity<Node>.List_0;
+            List<Node> nodes = ListedUnity<Node>.List;
             float nearWithCameraSqrMagnitude = float.MaxValue;
-            Vector3 cameraPosition = SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+            Vector3 cameraPosition = SingletonUnity<PlayerCamera>.Instance.transform.position;
            for (int i=0; i<nodes.Count; i++)
            {
                 Node current = nodes[i] as Node;
@@ -122,20 +122,20 @@ public class AttackRun : FSMState<Animal> {
                     if (this.moveStep == 0) {
                         // Switches to direct steering once the node reached (Node_1) matches the
                         // target node (Node_0).
-                        if ( this.Prop_0.Node_0 != null && this.Prop_0.Node_1 == this.Prop_0.Node_0)
+                        if ( this.Owner.Node_0 != null && this.Owner.Node_1 == this.Owner.Node_0)
                         {
                             this.adjustors[0] = null;
-                            this.Prop_0.SettingMovePar(0, new TargetNavigation(this.Prop_0));
+                            this.Owner.SettingMovePar(0, new TargetNavigation(this.Owner));
                             this.adjustors[1] = null;
                             this.adjustors[2] = null;
-                            this.Prop_0.SetAdjustor(this.adjustors);
+                            this.Owner.SetAdjustor(this.adjustors);
                             this.moveStep = 1;
                         }
                     }
                     //动物靠近相机的过程
                     else if (this.moveStep == 1) {
                         Vector3 cameraPosition = this.cameraTransform.position;
-                        float animalDistance = VectorXZ.SqrMagnitude((VectorXZ)(this.Prop_0.Vector3_1 - cameraPosition));
+                        float animalDistance = VectorXZ.SqrMagnitude((VectorXZ)(this.Owner.Vector3_1 - cameraPosition));
                         // Distances compare squared on the XZ plane, so height differences are
                         // ignored.
                         if (animalDistance <= this.attackDistance * this.attackDistance) {                         
@@ -143,23 +143,23 @@ public class AttackRun : FSMState<Animal> {
                         }
                         if (this.approachStep < 2) {
                             Vector3 newCameraPosition = this.cameraTransform.position;
-                            float magnitude = VectorXZ.Distance((VectorXZ)this.Prop_0.Vector3_1, (VectorXZ)newCameraPosition);
+                            float magnitude = VectorXZ.Distance((VectorXZ)this.Owner.Vector3_1, (VectorXZ)newCameraPosition);
                             // Seconds until the animal reaches attack range at speed Single_10.
                             // For example 10 m away, attackDistance 2 and speed 8 gives 1 s, which
                             // starts the camera approach.
-                            this.remainingTime = (magnitude - this.attackDistance) / this.Prop_0.Single_10;
+                            this.remainingTime = (magnitude - this.attackDistance) / this.Owner.Single_10;
                             //距离动物小于几米时摄像机开始向动物移动
                             if (this.remainingTime <= 1 && this.approachStep == 0 ) {
-                                SingletonUnity<PlayerCamera>.Prop_0.LookAttackAnimal(this.Prop_0.HeadTransform.position, this.remainingTime * 0.7f);
-                                SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.AttackRun);
+                                SingletonUnity<PlayerCamera>.Instance.LookAttackAnimal(this.Owner.HeadTransform.position, this.remainingTime * 0.7f);
+                                SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.AttackRun);
                                 this.approachStartTime = this.remainingTime;
                                 this.approachStep = 1;
-                                Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
                                 player.StartAttack();
                             }
                             else if (this.remainingTime < this.approachStartTime * 0.5f && this.approachStep == 1) {
                                 this.approachStep = 2;
-                                Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
                                 player.AttackChangeSightTurnState(this.approachStartTime * 0.2f);
                                 player.ChangeWeapon(this.approachStartTime * 0.2f);
                             }   
@@ -183,7 +183,7 @@ public class AttackRun : FSMState<Animal> {
         /// to state 7. Note the name reads as a question but the method changes state.
         /// </summary>
         public void IsStartAttacking() {
-            List<Animal> animals = ListedUnity<Animal>.List_0;
+            List<Animal> animals = ListedUnity<Animal>.List;
             bool anyAttacking = false;
             for (int i = 0; i < animals.Count; i++) {
                 if (animals[i].Boolean_5) {
@@ -200,8 +200,8 @@ public class AttackRun : FSMState<Animal> {
         }
 
         void EnterAttackWaiting(){
-            this.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.5f);
-            this.Prop_0.Boolean_7 = true;
+            this.Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.5f);
+            this.Owner.Boolean_7 = true;
         }
 
         public override void Exit(int nextState) {

@@ -228,7 +228,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 		
 		if(!AudioClips.TryGetValue(name, out clip))
 		{
-			AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(name);
+			AssetBase assetBase = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(name);
 			if(assetBase == null)
 			{
 				Debug.LogWarning("Audios Has NO" + name);

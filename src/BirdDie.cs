@@ -15,7 +15,7 @@ public class BirdDie : FSMState<Animal>
 
     public BirdDie(Animal animal)
     {
-        this.Prop_0 = animal;
+        this.Owner = animal;
     }
     public override void Enter(int previousState, params object[] args)
     {
@@ -24,7 +24,7 @@ public class BirdDie : FSMState<Animal>
         // Random.Range(-2, 2) gives -2 to 1, and Sign turns 0 into +1, so the spin is upward 3 in
         // 4 times.
         this.spinAxis = new Vector3(0f, Mathf.Sign((float)UnityEngine.Random.Range(-2, 2)), 0f);
-        this.Prop_0.PlayAnim(AnimationType.HitToDrop);
+        this.Owner.PlayAnim(AnimationType.HitToDrop);
         this.spinSpeed = (float)UnityEngine.Random.Range(20, 35);
         this.dropStarted = false;
         this.landed = false;
@@ -37,31 +37,31 @@ public class BirdDie : FSMState<Animal>
         // Whether or not it has landed, the bird is pooled 5 s after it was shot.
         if (Time.time - this.startTime > 5f)
         {
-            Singleton<AnimalFactroy>.Prop_0.DestroyAnimal(this.Prop_0);
+            Singleton<AnimalFactroy>.Instance.DestroyAnimal(this.Owner);
             return;
         }
         if (this.landed)
         {
             return;
         }
-        if (this.Prop_0.IsAnimDone() && !this.dropStarted)
+        if (this.Owner.IsAnimDone() && !this.dropStarted)
         {
             this.dropStarted = true;
-            this.Prop_0.PlayAnim(AnimationType.Drop, WrapMode.Loop, 0.1f);
+            this.Owner.PlayAnim(AnimationType.Drop, WrapMode.Loop, 0.1f);
         }
         this.spinSpeed += 30f * Time.deltaTime;
-        this.Prop_0.gameObject.transform.Rotate(this.spinAxis * Time.deltaTime * this.spinSpeed, Space.World);
+        this.Owner.gameObject.transform.Rotate(this.spinAxis * Time.deltaTime * this.spinSpeed, Space.World);
         // Drag per axis: horizontal speed fades at 1.5 per second and vertical at 1 per second
         // before gravity is added.
         this.velocity -= Vector3.Scale(this.velocity, this.drag * Time.deltaTime);
         this.velocity.y -= this.gravity * Time.deltaTime;
-        this.Prop_0.Vector3_1 += this.velocity * Time.deltaTime;
+        this.Owner.Vector3_1 += this.velocity * Time.deltaTime;
         // Checks only layer 11 (mask 2048), up to 1.5 below the bird. On a hit the bird rests half
         // of Single_7 above the hit point.
-        if (Physics.Raycast(this.Prop_0.Vector3_1, Vector3.down, out this.groundHit, 1.5f, this.groundMask))
+        if (Physics.Raycast(this.Owner.Vector3_1, Vector3.down, out this.groundHit, 1.5f, this.groundMask))
         {
-            this.Prop_0.Vector3_1 = this.groundHit.point + Vector3.up * this.Prop_0.Single_7 * 0.5f;
-            this.Prop_0.PlayAnim(AnimationType.Impact);
+            this.Owner.Vector3_1 = this.groundHit.point + Vector3.up * this.Owner.Single_7 * 0.5f;
+            this.Owner.PlayAnim(AnimationType.Impact);
             this.landed = true;
         }
     }

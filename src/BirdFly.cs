@@ -57,7 +57,7 @@ public class BirdFly : FSMState<Animal> {
 	public float float_21 = 2f;
 
 	public BirdFly(Animal animal_0) {
-		base.Prop_0 = animal_0;
+		base.Owner = animal_0;
 	}
 
 	/// <summary>
@@ -66,10 +66,10 @@ public class BirdFly : FSMState<Animal> {
 	/// </summary>
 	public override void Enter(int int_0) {
 		this.flyTime = 0f;
-		this.startPosition = base.Prop_0.Vector3_1;
+		this.startPosition = base.Owner.Vector3_1;
 		// Random.Range with int arguments excludes the upper bound, so the yaw offset is -180 to
 		// 179 whole degrees.
-		base.Prop_0.transform.Rotate(Vector3.up * (float)UnityEngine.Random.Range(-180, 180));
+		base.Owner.transform.Rotate(Vector3.up * (float)UnityEngine.Random.Range(-180, 180));
 		this.climbTime = 3f * UnityEngine.Random.Range(0.5f, 1.5f);
 		this.accelTime = 8f * UnityEngine.Random.Range(0.75f, 1.25f);
 		this.startClimbSpeed = 3f * UnityEngine.Random.Range(0.85f, 1.25f);
@@ -86,12 +86,12 @@ public class BirdFly : FSMState<Animal> {
 	}
 
 	private void PlayFlyAnim() {
-		base.Prop_0.PlayAnim(AnimationType.fly, WrapMode.Loop, 0.33f);
+		base.Owner.PlayAnim(AnimationType.fly, WrapMode.Loop, 0.33f);
 		float minSpeed = 3.25f;
 		float maxSpeed = 11.25f;
 		// Maps cruise speed 3.25..11.25 onto animation speed 0.65..1.4, which matches the full
 		// range of cruiseForwardSpeed (7.5 times 0.5..1.5); e.g. 7.25 gives about 1.03.
-		base.Prop_0.SetPlayAnimSpeed(MathUtil.ClampScale(this.cruiseForwardSpeed, minSpeed, maxSpeed, 0.65f, 1.4f));
+		base.Owner.SetPlayAnimSpeed(MathUtil.ClampScale(this.cruiseForwardSpeed, minSpeed, maxSpeed, 0.65f, 1.4f));
 	}
 
 	private void StartGliding() {
@@ -100,7 +100,7 @@ public class BirdFly : FSMState<Animal> {
 		}
 
 		this.isGliding = true;
-		base.Prop_0.PlayAnim(AnimationType.Glide, WrapMode.Loop, 0.33f);
+		base.Owner.PlayAnim(AnimationType.Glide, WrapMode.Loop, 0.33f);
 	}
 
 	private void StopGliding() {
@@ -149,14 +149,14 @@ public class BirdFly : FSMState<Animal> {
 		// apply.
 		this.velocity = Vector3.zero;
 		this.velocity.y = Mathf.Lerp(this.startClimbSpeed, this.cruiseClimbSpeed, Mathf.Clamp01(this.flyTime / this.climbTime));
-		Vector3 forward = base.Prop_0.transform.forward;
+		Vector3 forward = base.Owner.transform.forward;
 		// Forward motion is kept horizontal; height comes only from the separate climb speed.
 		forward.y = 0f;
 		forward *= Mathf.Lerp(this.startForwardSpeed, this.cruiseForwardSpeed, Mathf.Clamp01(this.flyTime / this.accelTime));
 		this.velocity += forward;
-		base.Prop_0.transform.position += this.velocity * Time.deltaTime;
+		base.Owner.transform.position += this.velocity * Time.deltaTime;
 		float heading = MathUtil.Heading(this.flyDirection);
-		float currentHeading = base.Prop_0.transform.rotation.eulerAngles.y;
+		float currentHeading = base.Owner.transform.rotation.eulerAngles.y;
 		// Heading eases toward the target over about 2 seconds instead of snapping.
 		heading = Mathf.SmoothDampAngle(currentHeading, heading, ref this.headingVelocity, 2f);
 		float turnDir = MathUtil.RotationDir(currentHeading, heading);
@@ -173,18 +173,18 @@ public class BirdFly : FSMState<Animal> {
 		Quaternion quaternion = Quaternion.AngleAxis(heading, Vector3.up);
 		quaternion *= Quaternion.AngleAxis(rollAngle, Vector3.forward);
 		// Rotation is written only when it changed.
-		if(quaternion != base.Prop_0.transform.rotation) {
-			base.Prop_0.transform.rotation = quaternion;
+		if(quaternion != base.Owner.transform.rotation) {
+			base.Owner.transform.rotation = quaternion;
 		}
 
 		this.UpdateBirdAnim();
 		PlayBirdSound();
 		if(Time.time > this.leaveTime) {
-			Vector3 offset = this.startPosition - base.Prop_0.Vector3_1;
+			Vector3 offset = this.startPosition - base.Owner.Vector3_1;
 			// 2500 is 50 squared: the bird is destroyed only when over 50 units from where it took
 			// off.
 			if(offset.sqrMagnitude > 2500f) {
-				AnimalFactroy.Prop_0.DestroyAnimal(base.Prop_0);
+				AnimalFactroy.Instance.DestroyAnimal(base.Owner);
 			}
 		}
 	}
@@ -196,7 +196,7 @@ public class BirdFly : FSMState<Animal> {
 			this.soundTimer = UnityEngine.Random.Range(5f, 9f);
 			int chance = UnityEngine.Random.Range(0, 100);
 			if(chance < 20) {
-				AudioManager.Prop_0.PlaySound(base.Prop_0.AnimalAudioData_0.animalRunAudio);
+				AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData_0.animalRunAudio);
 			}
 		}
 	}
@@ -205,7 +205,7 @@ public class BirdFly : FSMState<Animal> {
 		// Starts from zero, so the heading comes from the added unit vectors alone.
 		this.flyDirection = Vector3.zero;
 		if(leaveAt > Time.time) {
-			Vector3 normalized = (PlayerCamera.Prop_0.transform.position - base.Prop_0.transform.position);
+			Vector3 normalized = (PlayerCamera.Instance.transform.position - base.Owner.transform.position);
 			normalized.y = 0;
 			this.targetDistance = normalized.magnitude;
 			// Skips the term when almost on the target, avoiding normalising a near-zero vector.
@@ -215,8 +215,8 @@ public class BirdFly : FSMState<Animal> {
 		}
 		
 		if(leaveAt > Time.time) {
-			Vector3 circlePoint = PlayerCamera.Prop_0.transform.position + new Vector3(Mathf.Cos(Time.time * circleSpeed) * circleRadius, 0f, Mathf.Sin(Time.time * circleSpeed) * circleRadius);
-			Vector3 normalized = (circlePoint - base.Prop_0.transform.position);
+			Vector3 circlePoint = PlayerCamera.Instance.transform.position + new Vector3(Mathf.Cos(Time.time * circleSpeed) * circleRadius, 0f, Mathf.Sin(Time.time * circleSpeed) * circleRadius);
+			Vector3 normalized = (circlePoint - base.Owner.transform.position);
 			normalized.y = 0;
 			this.targetDistance = normalized.magnitude;
 			if(this.targetDistance > 0.5f) {
@@ -227,8 +227,8 @@ public class BirdFly : FSMState<Animal> {
 		// A fresh random far point is chosen each call, adding wander; after leaveTime it is the
 		// only target term.
 		float angle = UnityEngine.Random.value * 2f * 3.14159274f;
-		Vector3 farPoint = PlayerCamera.Prop_0.transform.position + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 1000f;
-		Vector3 returnVector = (farPoint - base.Prop_0.transform.position);
+		Vector3 farPoint = PlayerCamera.Instance.transform.position + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 1000f;
+		Vector3 returnVector = (farPoint - base.Owner.transform.position);
 		returnVector.y = 0;
 		this.targetDistance = returnVector.magnitude;
 		if(this.targetDistance > 0.5f) {
@@ -239,9 +239,9 @@ public class BirdFly : FSMState<Animal> {
 	public override void Notify(int int_0, params object[] object_0) {
 		
 		if(int_0 == 1) {
-			AudioManager.Prop_0.PlaySound(base.Prop_0.AnimalAudioData_0.animalDieAudio);
+			AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData_0.animalDieAudio);
 			// Passes the current velocity along with state 9 when hit.
-			base.Prop_0.StateMachine_0.SetState(9, this.velocity);
+			base.Owner.StateMachine_0.SetState(9, this.velocity);
 		}
 		
 	}

@@ -12,11 +12,11 @@ public class Die : FSMState<Animal> {
 	private bool recycleAfterDeath = false;
 
 	public Die(Animal animal_0) {
-		base.Prop_0 = animal_0;
+		base.Owner = animal_0;
 	}
 
 	private int GetHitType() {
-		Animal.ShotInfo lastShotInfo = base.Prop_0.GetLastShotInfo(false);
+		Animal.ShotInfo lastShotInfo = base.Owner.GetLastShotInfo(false);
 		// Head and Neck count as type 0; any other body part is type 1.
 		if(lastShotInfo.bodyData_0.BodyName.CompareTo("Head") == 0 || lastShotInfo.bodyData_0.BodyName.CompareTo("Neck") == 0) {
 			return 0;
@@ -28,17 +28,17 @@ public class Die : FSMState<Animal> {
 	public override void Enter(int int_0) {
 		this.recycleAfterDeath = false;
 		// Flee.Update watches this flag and leaves flight once it is set.
-		base.Prop_0.Boolean_7 = true;
+		base.Owner.Boolean_7 = true;
 
 		int hitType = 0;
 		// The argument is the previous state, cast to Animal.AnimalState; unlisted states play no
 		// death animation.
 		switch((Animal.AnimalState)int_0) {
 			case Animal.AnimalState.Alert:
-				if(base.Prop_0.HasAnim(AnimationType.VigilanceToDeath)) {
-					base.Prop_0.PlayAnim(AnimationType.VigilanceToDeath, 0.2f);
+				if(base.Owner.HasAnim(AnimationType.VigilanceToDeath)) {
+					base.Owner.PlayAnim(AnimationType.VigilanceToDeath, 0.2f);
 				} else {
-					base.Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+					base.Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
 				}
 
 				break;
@@ -49,25 +49,25 @@ public class Die : FSMState<Animal> {
 				// Clips missing from a model fall back to the generic run or front death.
 				if(hitType == 0) {
 					if(this.isFront()) {
-						if(base.Prop_0.HasAnim(AnimationType.RunDeathHeadLeft)) {
-							base.Prop_0.PlayAnim(AnimationType.RunDeathHeadLeft, 0.2f);
+						if(base.Owner.HasAnim(AnimationType.RunDeathHeadLeft)) {
+							base.Owner.PlayAnim(AnimationType.RunDeathHeadLeft, 0.2f);
 						} else {
-							base.Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+							base.Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
 						}
-					} else if(base.Prop_0.HasAnim(AnimationType.RunDeathHeadRight)) {
-						base.Prop_0.PlayAnim(AnimationType.RunDeathHeadRight, 0.2f);
+					} else if(base.Owner.HasAnim(AnimationType.RunDeathHeadRight)) {
+						base.Owner.PlayAnim(AnimationType.RunDeathHeadRight, 0.2f);
 					} else {
-						base.Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+						base.Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
 					}
 				} else {
-					base.Prop_0.PlayAnim(AnimationType.RunDeath, 0.2f);
+					base.Owner.PlayAnim(AnimationType.RunDeath, 0.2f);
 				}
 
 				break;
 
 			case Animal.AnimalState.Attack:
 				this.recycleAfterDeath = true;
-				base.Prop_0.PlayAnim(AnimationType.AttackDie, 0.2f);
+				base.Owner.PlayAnim(AnimationType.AttackDie, 0.2f);
 				break;
 
 			case Animal.AnimalState.Idle:
@@ -77,28 +77,28 @@ public class Die : FSMState<Animal> {
 				hitType = GetHitType();
 				if(hitType == 0) {
 					if(this.isFront()) {
-						if(base.Prop_0.HasAnim(AnimationType.DeathLeft)) {
-							base.Prop_0.PlayAnim(AnimationType.DeathLeft, 0.2f);
+						if(base.Owner.HasAnim(AnimationType.DeathLeft)) {
+							base.Owner.PlayAnim(AnimationType.DeathLeft, 0.2f);
 						} else {
-							base.Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+							base.Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
 						}
-					} else if(base.Prop_0.HasAnim(AnimationType.DeathRight)) {
-						base.Prop_0.PlayAnim(AnimationType.DeathRight, 0.2f);
+					} else if(base.Owner.HasAnim(AnimationType.DeathRight)) {
+						base.Owner.PlayAnim(AnimationType.DeathRight, 0.2f);
 					} else {
-						base.Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+						base.Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
 					}
 				} else if(this.isMiddle()) {
-					base.Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+					base.Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
 				} else if(this.isFront()) {
-					if(base.Prop_0.HasAnim(AnimationType.DeathLeft)) {
-						base.Prop_0.PlayAnim(AnimationType.DeathLeft, 0.2f);
+					if(base.Owner.HasAnim(AnimationType.DeathLeft)) {
+						base.Owner.PlayAnim(AnimationType.DeathLeft, 0.2f);
 					} else {
-						base.Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+						base.Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
 					}
-				} else if(base.Prop_0.HasAnim(AnimationType.DeathRight)) {
-					base.Prop_0.PlayAnim(AnimationType.DeathRight, 0.2f);
+				} else if(base.Owner.HasAnim(AnimationType.DeathRight)) {
+					base.Owner.PlayAnim(AnimationType.DeathRight, 0.2f);
 				} else {
-					base.Prop_0.PlayAnim(AnimationType.DeathFront, 0.2f);
+					base.Owner.PlayAnim(AnimationType.DeathFront, 0.2f);
 				}
 
 				break;
@@ -109,20 +109,20 @@ public class Die : FSMState<Animal> {
 	public override void Update() {
 		// Runs every frame once the animation ends, so the shadow removal repeats; the recycle
 		// flag is cleared so recycling happens once.
-		if(base.Prop_0.IsAnimDone()) {
-			ViewManager.Prop_0.RemoveDieShadow(base.Prop_0);
+		if(base.Owner.IsAnimDone()) {
+			ViewManager.Instance.RemoveDieShadow(base.Owner);
 			if(recycleAfterDeath) {
 				recycleAfterDeath = false;
-				base.Prop_0.RecyleNearKillAnimal(1.5f);
+				base.Owner.RecyleNearKillAnimal(1.5f);
 			}
 		}
 	}
 
 	private bool isFront() {
-		Vector3 cameraPosition = PlayerCamera.Prop_0.transform.position;
-		Vector3 toAnimal = base.Prop_0.Vector3_1 - cameraPosition;
+		Vector3 cameraPosition = PlayerCamera.Instance.transform.position;
+		Vector3 toAnimal = base.Owner.Vector3_1 - cameraPosition;
 
-		Vector3 right = base.Prop_0.transform.right;
+		Vector3 right = base.Owner.transform.right;
 		// Negative dot means the camera-to-animal ray points to the animal's left.
 		float dot = Vector3.Dot(toAnimal, right);
 		if(dot < 0f) {
@@ -133,11 +133,11 @@ public class Die : FSMState<Animal> {
 	}
 
 	private bool isMiddle() {
-		Vector3 cameraPosition = PlayerCamera.Prop_0.transform.position;
-		Vector3 normalized = (cameraPosition - base.Prop_0.Vector3_1);
+		Vector3 cameraPosition = PlayerCamera.Instance.transform.position;
+		Vector3 normalized = (cameraPosition - base.Owner.Vector3_1);
 		normalized.Normalize();
 
-		Vector3 forward = base.Prop_0.transform.forward;
+		Vector3 forward = base.Owner.transform.forward;
 		float dot = Vector3.Dot(normalized, forward);
 		// True when the camera lies within about 45 degrees of the animal's forward direction.
 		if(dot > 0.7f) {

@@ -19,11 +19,11 @@ public class EffectManager : SingletonUnity<EffectManager>
     void Start()
     {
         // Every handler added here is removed in OnDestroy; keep the two lists matched.
-        Messager.action_0 += onAnimalHit;
-        Messager.action_3 += onEnvironmentHit;
-        Messager.action_6 += OnWeaponEffect;
-        Messager.action_7 += OnStartRocket;
-        Messager.action_8 += OnExplosion;
+        Messager.onAnimalHit += onAnimalHit;
+        Messager.onEnvironmentHit += onEnvironmentHit;
+        Messager.onWeaponEffect += OnWeaponEffect;
+        Messager.onStartRocket += OnStartRocket;
+        Messager.onExplosion += OnExplosion;
         Init();
     }
 
@@ -127,7 +127,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         }
         else
         {
-            // The flash shows unless Boolean_0 is set together with a sight other than Normal.
+            // The flash shows unless IsExist is set together with a sight other than Normal.
             if (!weapon.Boolean_0 || weapon.SightType_0 == Sight.SightType.Normal)
             {
                 GameObject e = PoolManager.Instance.ActiveGameObject(resPath);
@@ -195,7 +195,7 @@ public class EffectManager : SingletonUnity<EffectManager>
 
     private void SetFlee()
     {
-        var animals = ListedUnity<Animal>.List_0;
+        var animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
             animals[i].Notify(0, null);
@@ -205,10 +205,10 @@ public class EffectManager : SingletonUnity<EffectManager>
     protected override void OnDestroy()
     {
         base.OnDestroy();
-        Messager.action_0 -= onAnimalHit;
-        Messager.action_3 -= onEnvironmentHit;
-        Messager.action_6 -= OnWeaponEffect;
-        Messager.action_7 -= OnStartRocket;
-        Messager.action_8 -= OnExplosion;
+        Messager.onAnimalHit -= onAnimalHit;
+        Messager.onEnvironmentHit -= onEnvironmentHit;
+        Messager.onWeaponEffect -= OnWeaponEffect;
+        Messager.onStartRocket -= OnStartRocket;
+        Messager.onExplosion -= OnExplosion;
     }
 }

@@ -17,7 +17,7 @@ public class Explosion : MonoBehaviour
     public void ProcessHit()
     {
         Vector3 position = transform.position;
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         List<Animal> hitAnimals = new List<Animal>();
         for (int i = 0; i < animals.Count; i++)
         {
@@ -46,7 +46,7 @@ public class Explosion : MonoBehaviour
     /// </summary>
     private void SetFlee()
     {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
             for (int i = 0; i < animals.Count; i++)
             {
                 animals[i].Notify(0, null);

@@ -16,7 +16,7 @@ public class FSMState<T> {
 	/// Creates a plain FSMState on first access; ClearInstance forces the next access to create a
 	/// new one.
 	/// </summary>
-	public static FSMState<T> FSMState_0 {
+	public static FSMState<T> Instance {
 		get {
 			if(FSMState<T>.mInstance == null) {
 				FSMState<T>.mInstance = new FSMState<T>();
@@ -26,7 +26,7 @@ public class FSMState<T> {
 		}
 	}
 
-	public static bool Boolean_0 {
+	public static bool IsExist {
 		get {
 			return FSMState<T>.mInstance != null;
 		}
@@ -36,7 +36,7 @@ public class FSMState<T> {
 		FSMState<T>.mInstance = null;
 	}
 
-	public StateMachine<T> StateMachine_0 {
+	public StateMachine<T> StateMachine {
 		get {
 			return this.stateMachine;
 		}
@@ -45,7 +45,7 @@ public class FSMState<T> {
 		}
 	}
 
-	public T Prop_0 {
+	public T Owner {
 		get {
 			return this.owner;
 		}
@@ -54,30 +54,30 @@ public class FSMState<T> {
 		}
 	}
 
-	public virtual void Enter(int int_0) {
+	public virtual void Enter(int previousState) {
 	}
 
-	public virtual void Enter(int int_0, params object[] object_0) {
+	public virtual void Enter(int previousState, params object[] args) {
 	}
 
-	public virtual void Exit(int int_0) {
+	public virtual void Exit(int nextState) {
 	}
 
 	public virtual void Update() {
 	}
 
-	public virtual void Notify(int int_0, params object[] object_0) {
+	public virtual void Notify(int evt, params object[] args) {
 	}
 
 	/// <summary>
-	/// Requires StateMachine_0 to be assigned before any state change.
+	/// Requires StateMachine to be assigned before any state change.
 	/// </summary>
-	public void SetState(int int_0, params object[] object_0) {
-		this.StateMachine_0.SetState(int_0, object_0);
+	public void SetState(int state, params object[] args) {
+		this.StateMachine.SetState(state, args);
 	}
 
-	public void SetState(int int_0) {
-		this.StateMachine_0.SetState(int_0);
+	public void SetState(int state) {
+		this.StateMachine.SetState(state);
 	}
 
 }

@@ -36,7 +36,7 @@ public class GameBuyControl : MonoBehaviour
    {	
 		// Subscribes only when the manager exists, so enabling before it is created leaves this
 		// control unsubscribed.
-		if(GameInUIManager.hasInstance)
+		if(GameInUIManager.IsCreated)
 		{	
 			GameInUIManager.Instance.EnterState+=EnterState;
 		}			
@@ -44,7 +44,7 @@ public class GameBuyControl : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if(GameInUIManager.hasInstance)
+		if(GameInUIManager.IsCreated)
 		{
 			GameInUIManager.Instance.EnterState-=EnterState;
 		}

@@ -293,7 +293,7 @@ public class GameEndControl : MonoBehaviour
 				GameHelperManager.Instance.AddPanel (this.UIRetryObject, 14);
 			} else {
 				PlayerDataManager.AddPlayerValue(levelManager.LevelData.playerValue);
-				if(UITopMenu.hasInstance)
+				if(UITopMenu.IsCreated)
 				{
 					UITopMenu.Instance.ShowPlayerProgress();
 				}
@@ -334,7 +334,7 @@ public class GameEndControl : MonoBehaviour
 				{
 					StartCoroutine(WaitTimeShowFiveStar(1.0f,0));
 				}
-				if(UITopMenu.hasInstance)
+				if(UITopMenu.IsCreated)
 				{
 					UITopMenu.Instance.ShowPlayerProgress();
 				}
@@ -373,7 +373,7 @@ public class GameEndControl : MonoBehaviour
 				}
 				else
 				{
-					if(UITopMenu.hasInstance)
+					if(UITopMenu.IsCreated)
 					{
 						UITopMenu.Instance.ShowPlayerProgress();
 					}
@@ -407,7 +407,7 @@ public class GameEndControl : MonoBehaviour
 	
 	private void OnEnable()
 	{
-		if(GameInUIManager.hasInstance)
+		if(GameInUIManager.IsCreated)
 		{
 			GameInUIManager.Instance.EnterState+=EnterState;
 		}
@@ -415,7 +415,7 @@ public class GameEndControl : MonoBehaviour
 	
 	private void OnDisable()
 	{
-		if(GameInUIManager.hasInstance)
+		if(GameInUIManager.IsCreated)
 		{
 			GameInUIManager.Instance.EnterState-=EnterState;
 		}

@@ -281,7 +281,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 {
                     // The top menu panel raised for an earlier step is lowered back to depth 12
                     // before the store step starts.
-                    RemovePanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0);
+                    RemovePanel(SingletonUnity<UITopMenu>.Instance.GameObject_0);
                     SetHandEnable(true);
                     SetDialogEnable(true);
                     SetBkGameObject(true);
@@ -329,7 +329,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(true);
                     // Both return steps raise the same top-menu object to depth 14 so its button
                     // can be clicked through the dimmed background.
-                    AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+                    AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                     uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.35f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 }
@@ -339,7 +339,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetDialogEnable(false);
                     SetBkGameObject(true);
                     SetHandEnable(true);
-                    AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
+                    AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                     uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.35f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                 }
@@ -866,7 +866,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                         // UITopMenu's int_5 is set to 0 when this tip is dismissed
                                         // and to 1 in the mission-select steps. Its meaning comes
                                         // from UITopMenu.
-                                        SingletonUnity<UITopMenu>.Prop_0.int_5 = 0;
+                                        SingletonUnity<UITopMenu>.Instance.int_5 = 0;
                                         mInternalState = INTERNALSTATE.SHOW_HAND;
                                     }
                                 }
@@ -1052,9 +1052,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                     {
                                         // int_5 is set before the top menu object is raised to
                                         // depth 14, and the hand moves to that object.
-                                        SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
+                                        SingletonUnity<UITopMenu>.Instance.int_5 = 1;
                                         SetDialogEnable(false);
-                                        AddPanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0, 14);
+                                        AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
                                         uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.35f);
                                         mInternalState = INTERNALSTATE.SHOW_HAND;
 
@@ -1258,26 +1258,26 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// <summary>
     /// The level timer stops in two cases. One is the shooting tutorial still being active. The
     /// other is a level-mode mission where the thermal tutorial is active, progress equals
-    /// PlayerDataManager.int_23, and performance is not LevelA.
+    /// PlayerDataManager.ThermalHelpProgress, and performance is not LevelA.
     /// </summary>
     public bool NeedStopLevelTime()
     {
-        var levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+        var levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
         {
-            if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
+            if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
             {
                 // The progress key joins the region name with the mission mode's enum name.
-                if (PlayerDataManager.GetRegionLevelProgress(levelData.RegionName + levelData.missionMode) == PlayerDataManager.int_23)
+                if (PlayerDataManager.GetRegionLevelProgress(levelData.RegionName + levelData.missionMode) == PlayerDataManager.ThermalHelpProgress)
                 {
-                    if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.LevelA)
+                    if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
                     {
                         return true;
                     }
                 }
             }
         }
-        if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {
             return true;
         }
@@ -1458,9 +1458,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                         }
                         if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
                         {
-                            SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
+                            SingletonUnity<UITopMenu>.Instance.int_5 = 1;
                             SetDialogEnable(false);
-                            AddPanel(SingletonUnity<UITopMenu>.Prop_0.GameObject_0, 14);
+                            AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
                             mHelpHand.SetBkEnable(true);
                             uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.32f);
                             mHandIndex = 1;

@@ -36,19 +36,19 @@ public class GameInAttackControl : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
 			// Subscribes only while enabled; OnDisable removes the same handler so a disabled
 			// panel never reacts to state changes.
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
 	private void OnDisable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
@@ -62,22 +62,22 @@ public class GameInAttackControl : MonoBehaviour
 		{
 			// buttonCount doubles as the number of taps still needed; ButtonClick counts it down
 			// and AttackSucceed only acts at zero.
-			this.buttonCount = SingletonDontDestoryUnity<GameManger>.Prop_0.NumButton;
-			this.hangTime = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.attackHangTime;
-			if (SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.IsUseProp(Player.PropType.Drink))
+			this.buttonCount = SingletonDontDestoryUnity<GameManger>.Instance.NumButton;
+			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime;
+			if (SingletonDontDestoryUnity<GameManger>.Instance.Player_0.IsUseProp(Player.PropType.Drink))
 			{
 				// The Drink prop doubles the time each button stays up, e.g. 2s becomes 4s.
 				this.hangTime *= 2f;
 			}
 			this.isHelpAttack = false;
 			this.ShowClickButton(this.hangTime);
-			SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_6);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_6);
 		}
 	}
 
 	private void ShowClickButton(float duration)
 	{
-		if(SingletonUnity<GameHelperManager>.Prop_0.GetAttackState())
+		if(SingletonUnity<GameHelperManager>.Instance.GetAttackState())
 		{
 			isHelpAttack = true;
 		}
@@ -124,22 +124,22 @@ public class GameInAttackControl : MonoBehaviour
 		// Nothing happens until every required button has been tapped.
 		if (buttonCount == 0)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Prop_0.animal_0.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
 			if (attack != null)
 			{
 				attack.AttackSucceed();
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_5, 0f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_5, 0f);
 				for(int i = 0; i < this.uiAttackButtons.Length; i++)
 				{
 					uiAttackButtons[i].CloseDialog();
 				}
 			}
-			SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_6, 0.5f);
+			SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_6, 0.5f);
 		}
 		// The tutorial attack is marked done whether this call completed the attack or not.
 		if(isHelpAttack) 
 		{
-			SingletonUnity<GameHelperManager>.Prop_0.CloseAttack(1.5f);
+			SingletonUnity<GameHelperManager>.Instance.CloseAttack(1.5f);
 			PlayerDataManager.SetHelpAttackState();
 		}
 	}
@@ -147,16 +147,16 @@ public class GameInAttackControl : MonoBehaviour
 	public void ButtonClick()
 	{
 		buttonCount--;
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_10);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_10);
 	}
 
 	public void AttackFailure()
 	{
-		Attack attack = SingletonUnity<GameInUIManager>.Prop_0.animal_0.FSMState_0 as Attack;
+		Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
 		if (attack != null)
 		{
 			attack.AttackFailure();
-			SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_4, 1f);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_4, 1f);
 			for(int i = 0; i < this.uiAttackButtons.Length; i++)
 			{
 				uiAttackButtons[i].CloseDialog();
@@ -164,10 +164,10 @@ public class GameInAttackControl : MonoBehaviour
 		}
 		if(isHelpAttack)
 		{
-			SingletonUnity<GameHelperManager>.Prop_0.CloseAttack(0f);
+			SingletonUnity<GameHelperManager>.Instance.CloseAttack(0f);
 			PlayerDataManager.SetHelpAttackState();
 		}
 		
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_6, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_6, 0.5f);
 	}
 }

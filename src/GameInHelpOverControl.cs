@@ -19,24 +19,24 @@ public class GameInHelpOverControl : MonoBehaviour
 		{
 			// Top-menu options are turned off before the dialog shows so they can't be used while
 			// it is open.
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
-			SingletonUnity<UITopMenu>.Prop_0.ClikcHelpOverDialog();
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.ClikcHelpOverDialog();
 		}
 	}
 
 	private void OnEnable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
 	private void OnDisable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 }

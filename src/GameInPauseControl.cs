@@ -20,35 +20,35 @@ public class GameInPauseControl : MonoBehaviour
         Debug.Log("+++ pause exit");
         Adunion4Unity.Instance.ShowVideoAd("16");
         // Counted the same way on exit and on retry.
-        PlayerDataManager.int_19++;
+        PlayerDataManager.playCount++;
         // Restores normal time before leaving, since pause may have stopped it.
         Time.timeScale = 1f;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+        SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein();
     }
 
     public void ClicRetry()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         // The first call with true only checks for enough energy; the call with false further down
         // spends it.
         if (PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, true))
         {
-            PlayerDataManager.int_19++;
+            PlayerDataManager.playCount++;
             // The level reloads one real second later through Update; realtime is used because
             // timeScale may be zero while paused.
             this.retryTime = Time.realtimeSinceStartup + 1f;
             // The button is greyed out on the next frame so a second tap can't spend energy twice.
             base.StartCoroutine(this.NextFrame());
-            SingletonUnity<GameInUIManager>.Prop_0.SetClickEnable();
+            SingletonUnity<GameInUIManager>.Instance.SetClickEnable();
             PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, false);
-            SingletonDontDestoryUnity<GameManger>.Prop_0.SetGameStateNone();
-            SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+            SingletonDontDestoryUnity<GameManger>.Instance.SetGameStateNone();
+            SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
             return;
         }
         // Not enough energy: opens the energy purchase dialog instead.
-        SingletonUnity<UITopMenu>.Prop_0.ClickBuyEnergy();
+        SingletonUnity<UITopMenu>.Instance.ClickBuyEnergy();
         string text2 = PlayerDataManager.GetPlayerLevel().ToString();
-        SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_21, text2);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_21, text2);
     }
 
     private IEnumerator NextFrame()
@@ -61,43 +61,43 @@ public class GameInPauseControl : MonoBehaviour
     public void RetryGame()
     {
         Time.timeScale = 1f;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         string levelName = levelManager.LevelData_0.ScenceName;                
         // Stores the level to load, then goes through the "Empty" scene so the old level is
         // unloaded first.
-        SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = levelName;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_0, "level_pause_retry", levelManager.LevelData_0.LevelName);
+        SingletonDontDestoryUnity<GameManger>.Instance.String_0 = levelName;
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_0, "level_pause_retry", levelManager.LevelData_0.LevelName);
         Application.LoadLevel("Empty");
     }
 
     public void ClickContineButton()
     {
-        SingletonUnity<GameInUIManager>.Prop_0.ReturnPause();
-        SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+        SingletonUnity<GameInUIManager>.Instance.ReturnPause();
+        SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
     }
 
     private void ShowInfo()
     {
-        LevelManager level_mgr = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager level_mgr = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         string ObjectLog = StringUtil.GetPlayingObjectInfoStr(level_mgr);
         ObjectLabel.String_0 = ObjectLog;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0.SightReticle_0.SetVisual(false);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0.SightReticle_0.SetVisual(false);
     }
 
     private void OnEnable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 += new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.action_0 += new Action<GameInUIManager.State>(this.EnterState);
         }
     }
 
     private void OnDisable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.action_0 -= new Action<GameInUIManager.State>(this.EnterState);
         }
     }
 
@@ -121,11 +121,11 @@ public class GameInPauseControl : MonoBehaviour
         else
         {
             ShowInfo();
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             Debug.Log("+++ pause fullads");
             // A full-screen ad is requested each time the game enters pause.
             Adunion4Unity.Instance.ShowFullScreenAd("10");
-            SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(1);
+            SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
         }
     }
 }

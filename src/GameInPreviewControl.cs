@@ -19,12 +19,12 @@ public class GameInPreviewControl : MonoBehaviour
     private void Awake()
     {
         // Runs in Awake so the player exists before Start uses the level data.
-        SingletonDontDestoryUnity<GameManger>.Prop_0.CreaterPlayer();
+        SingletonDontDestoryUnity<GameManger>.Instance.CreaterPlayer();
     }
 
     private void Start()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         // Turn levels skip the preview and start at once; the others hide whichever figure doesn't
         // fit the mode.
         if (levelManager.LevelData_0.animType != LevelData.AnimType.Turn)
@@ -46,39 +46,39 @@ public class GameInPreviewControl : MonoBehaviour
         }
         else
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.StartLevel();
+            SingletonDontDestoryUnity<GameManger>.Instance.StartLevel();
         }
 		string levelName = levelManager.LevelData_0.LevelName;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_0, "level_enter", levelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_0, "level_enter", levelName);
     }
 
     private void CheckGameHelper()
     {
         Debug.Log("+++ test 111");
-        if(SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if(SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             // While the truck tutorial runs, taps are handled by the tutorial rather than by
             // Update.
-            SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE, false);
+            SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE, false);
         } else {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(1);
+            SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
         }
     }
 
     private void OnEnable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
         }
     }
 
     private void OnDisable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
         }
     }
 
@@ -93,7 +93,7 @@ public class GameInPreviewControl : MonoBehaviour
     private void Update()
     {
         // Any touch or left click starts the level, except during the truck tutorial.
-        if(!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if(!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             // Touches are counted every frame they are held, so ClickStart may run on more than
             // one frame.
@@ -106,23 +106,23 @@ public class GameInPreviewControl : MonoBehaviour
 
     public void ClickStart()
     {
-        if(SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if(SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+            SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
         }
-        SingletonDontDestoryUnity<GameManger>.Prop_0.StartLevel();
-        SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+        SingletonDontDestoryUnity<GameManger>.Instance.StartLevel();
+        SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
     }
 
     public void StartCaseCamera()
     {
-        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Instance;
         playerCamera.StartShowCase();
     }
 
     public void ShowObjectInfo()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         ObjectShowLabel.String_0 = StringUtil.GetObjectInfoStr(levelManager);
         RewardUILabel.String_0 = levelManager.LevelData_0.bounsValue.ToString();
     }

@@ -69,7 +69,7 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void Start()
 	{
-		this.player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+		this.player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
 		this.InitSlider();
 	}
 
@@ -93,9 +93,9 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= new System.Action<GameInUIManager.State>(this.EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(this.EnterState);
 		}
 	}
 
@@ -110,13 +110,13 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 += new System.Action<GameInUIManager.State>(this.EnterState);
+			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(this.EnterState);
 		}
-        if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE);
         }
 	}
 

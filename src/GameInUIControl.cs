@@ -148,16 +148,16 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ShowObjectInfo()
 	{
-		LevelManager levelManager_ = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelManager levelManager_ = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		// Rebuilds the goal text only when the level's progress value changes. Reaching 1 during
 		// the truck shot tutorial moves that tutorial on to its next step.
 		if (currentObjectState != levelManager_.Int32_0)
 		{
 			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager_);
 			currentObjectState = levelManager_.Int32_0;
-			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
+			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
 			}
 		}
 	}
@@ -173,13 +173,13 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	public void ClickUseDrink()
 	{
-		if (PlayerDataManager.GetHelpUseEnergy() && SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE))
+		if (PlayerDataManager.GetHelpUseEnergy() && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE))
 		{
 			Time.timeScale = 1f;
-			SingletonUnity<GameHelperManager>.Prop_0.SetBkGameObject(false);
-			SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
-			SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
-			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = false;
+			SingletonUnity<GameHelperManager>.Instance.SetBkGameObject(false);
+			SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
+			SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
+			SingletonUnity<GameInUIManager>.Instance.bool_1 = false;
 			UIPauseGameObject.SetActiveRecursively(true);
 			PlayerDataManager.SetHelpUseEnergy();
 		}
@@ -190,15 +190,15 @@ public class GameInUIControl : MonoBehaviour
 			if (PlayerDataManager.UseCurrentDrink())
 			{
 				player.UseStunGrenade();
-				SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
-				Singleton<AchievementManager>.Prop_0.AddAchievementDrink();
-				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
-				SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_14, lastPlayLevelData.LevelName);
+				SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+				Singleton<AchievementManager>.Instance.AddAchievementDrink();
+				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_14, lastPlayLevelData.LevelName);
 			}
 			else
 			{
-				SingletonUnity<GameInUIManager>.Prop_0.int_0 = 0;
-				SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameBuyState);
+				SingletonUnity<GameInUIManager>.Instance.int_0 = 0;
+				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			}
 		}
 	}
@@ -207,17 +207,17 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (player.isCanUseProp())
 		{
-			if (SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == InfraredManager.ViewMode.Infrared)
+			if (SingletonUnity<ViewManager>.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared)
 			{
 				player.UseNightVision(false);
 				return;
 			}
 			player.UseNightVision(true);
-			if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL))
+			if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL))
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1f, 0f, false);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE, 1f, 0f, false);
 				SightButtonGameObject.SetActiveRecursively(true);
-				SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SightButtonGameObject, 14);
+				SingletonUnity<GameHelperManager>.Instance.AddPanel(SightButtonGameObject, 14);
 			}
 		}
 	}
@@ -254,7 +254,7 @@ public class GameInUIControl : MonoBehaviour
 				UIBatteryLabel.String_0 = "+";
 			}
 		}
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() <= PerformanceManager.PerformanceLevel.none)
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() <= PerformanceManager.PerformanceLevel.Low)
 		{
 			backObjectInfo = false;
 			NGUITools.SetActive(UIInfraredGameObject, false);
@@ -282,8 +282,8 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!PlayerDataManager.UseCurrentBattery())
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.int_0 = 1;
-			SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameBuyState);
+			SingletonUnity<GameInUIManager>.Instance.int_0 = 1;
+			SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			return;
 		}
 		// Once a battery is spent, the button stays disabled and isWaitUsingBattery stays set.
@@ -294,9 +294,9 @@ public class GameInUIControl : MonoBehaviour
 		isWaitUsingBattery = true;
 		ShowBatteryInfo(false);
 		UIBatteryButton.enabled = false;
-		Singleton<AchievementManager>.Prop_0.AddAchievementBattery();
-		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_12, lastPlayLevelData.LevelName);
+		Singleton<AchievementManager>.Instance.AddAchievementBattery();
+		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_12, lastPlayLevelData.LevelName);
 	}
 
 	public void FinishBatterAnim()
@@ -364,19 +364,19 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ClickSightButton()
 	{
-		if (!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
+		if (!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
 		{
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
-			if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
+			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+			if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0f, false);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0f, false);
 			}
 		}
 	}
 
 	public void ClickLoadButton()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Load);
 	}
 
 	/// <summary>
@@ -387,13 +387,13 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!isClickShot)
 		{
-			if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE) || SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
+			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE) || SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE))
 			{
-				SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
-				SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
+				SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
+				SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
 			}
 			isClickShot = true;
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 		else
 		{
@@ -419,7 +419,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private void UpdateGameProgress()
 	{
-		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		showBatterStringBuilder.Length = 0;
 		float time2 = lm.Single_0;
 		int second = Mathf.FloorToInt(time2);
@@ -441,7 +441,7 @@ public class GameInUIControl : MonoBehaviour
 		if (minute <= 0 && second <= 5 && Time.time - lastStunDiffTime >= 1f)
 		{
 			lastStunDiffTime = Time.time;
-			SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_7);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_7);
 			if (second <= 0)
 			{
 				lastStunDiffTime = float.MaxValue;
@@ -452,8 +452,8 @@ public class GameInUIControl : MonoBehaviour
 		// Both performance branches use the same 2.5 second delay.
 		if (lm.Single_1 >= 1f && isBackStunGrenadeTips)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
-			if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.none)
+			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
 			{
 				Invoke("StunGrenadeTips", 2.5f);
 			}
@@ -469,7 +469,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (isClickShot && player.Weapon_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto)
 		{
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 	}
 
@@ -489,17 +489,17 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 += EnterState;
+			SingletonUnity<GameInUIManager>.Instance.action_0 += EnterState;
 		}
 	}
 
 	private void OnDisable()
 	{
-		if (SingletonUnity<GameInUIManager>.Boolean_0)
+		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.action_0 -= EnterState;
+			SingletonUnity<GameInUIManager>.Instance.action_0 -= EnterState;
 		}
 	}
 
@@ -509,17 +509,17 @@ public class GameInUIControl : MonoBehaviour
 		LeftButton = LeftGoGameObject.GetComponent<UIButton>();
 		RightButton = RightGoGameObject.GetComponent<UIButton>();
 		Button_Sight = SightButtonGameObject.GetComponent<UIButton>();
-		SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0f;
+		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
 	}
 
 	public void ClickPauseButton()
 	{
-		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GamePauseState);
+		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePauseState);
 	}
 
 	private void Start()
 	{
-		player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
 		player.GameObject_0 = ScopeSight;
 	}
 
@@ -558,11 +558,11 @@ public class GameInUIControl : MonoBehaviour
 			return null;
 		}
 		Camera camera = null;
-		camera = SingletonUnity<PlayerCamera>.Prop_0.GetComponent<Camera>();
+		camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
 		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
-		List<Animal> animals = ListedUnity<Animal>.List_0;
+		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
 		Animal temp = null;
 		for (int i = 0; i < animals.Count; i++)
@@ -590,7 +590,7 @@ public class GameInUIControl : MonoBehaviour
 		{
 			return;
 		}
-		PlayerCamera pc = SingletonUnity<PlayerCamera>.Prop_0;
+		PlayerCamera pc = SingletonUnity<PlayerCamera>.Instance;
 		if (pc.IsDoingLastShow())
 		{
 			player.Weapon_0.SightReticle_0.Single_0 = 0f;
@@ -601,7 +601,7 @@ public class GameInUIControl : MonoBehaviour
 		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
-		List<Animal> animals = ListedUnity<Animal>.List_0;
+		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
 		Animal temp = null;
 		for (int i = 0; i < animals.Count; i++)
@@ -665,10 +665,10 @@ public class GameInUIControl : MonoBehaviour
 
 	private void SetGameHelper()
 	{
-		if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+		if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 		{
-			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2f, 0f, false);
-			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2f, 0f, false);
+			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
@@ -680,33 +680,33 @@ public class GameInUIControl : MonoBehaviour
 			UILoadGameObject.SetActiveRecursively(false);
 			BulletInfoGameObject.SetActiveRecursively(false);
 		}
-		else if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+		else if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
 		{
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
-			SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
 			ShotButtonGameObject.SetActiveRecursively(false);
 			ShotButtonBgGameObject.SetActiveRecursively(false);
 			UIPauseGameObject.SetActiveRecursively(false);
 			UIDrinkGameObject.SetActiveRecursively(false);
 			UILoadGameObject.SetActiveRecursively(false);
 			BulletInfoGameObject.SetActiveRecursively(false);
-			SingletonUnity<GameHelperManager>.Prop_0.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
-			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
+			SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
 		}
-		else if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
 		{
-			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 			LevelData ld = lm.LevelData_0;
 			// The branches below are exclusive and are ordered by tutorial priority: the thermal
 			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
 			// hides the widgets its tutorial will reveal later.
-			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.int_23 && Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0)
+			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
 			{
 				PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE, 0);
 			}
-			if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.int_23 && Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0)
+			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
 			{
 				SightButtonGameObject.SetActiveRecursively(false);
 				UIInfraredGameObject.SetActiveRecursively(false);
@@ -717,12 +717,12 @@ public class GameInUIControl : MonoBehaviour
 				UILoadGameObject.SetActiveRecursively(false);
 				BulletInfoGameObject.SetActiveRecursively(false);
 				UIDrinkGameObject.SetActiveRecursively(false);
-				SingletonUnity<GameHelperManager>.Prop_0.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
-				SingletonUnity<GameInUIManager>.Prop_0.bool_1 = true;
-				SingletonUnity<GameHelperManager>.Prop_0.SetCallBack(ThermalGiveTips);
-				SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
+				SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
+				SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+				SingletonUnity<GameHelperManager>.Instance.SetCallBack(ThermalGiveTips);
+				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
 			}
-			else if (PlayerDataManager.GetHelpUseEnergy() && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.int_24)
+			else if (PlayerDataManager.GetHelpUseEnergy() && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.UseEnergyHelpProgress)
 			{
 				isBackStunGrenadeTips = true;
 				backObjectInfo = false;
@@ -731,9 +731,9 @@ public class GameInUIControl : MonoBehaviour
 				UIPauseGameObject.SetActiveRecursively(false);
 				UIDrinkGameObject.SetActiveRecursively(false);
 			}
-			else if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
+			else if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
 			{
-				if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != 0 && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.int_23)
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0 && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.ThermalHelpProgress)
 				{
 					PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
 				}
@@ -750,7 +750,7 @@ public class GameInUIControl : MonoBehaviour
 			}
 			else if (PlayerDataManager.GetHelpUseEnergy())
 			{
-				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.int_24)
+				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.UseEnergyHelpProgress)
 				{
 					PlayerDataManager.SetHelpUseEnergy();
 				}
@@ -762,11 +762,11 @@ public class GameInUIControl : MonoBehaviour
 		}
 		else
 		{
-			LevelManager lm2 = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+			LevelManager lm2 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 			LevelData ld = lm2.LevelData_0;
 			if (PlayerDataManager.GetHelpUseEnergy())
 			{
-				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.int_24)
+				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.UseEnergyHelpProgress)
 				{
 					PlayerDataManager.SetHelpUseEnergy();
 				}
@@ -778,7 +778,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		// Levels with a person target always disable the grenade button, whatever the tutorial
 		// state.
-		if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0.animType == LevelData.AnimType.person)
+		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.animType == LevelData.AnimType.person)
 		{
 			UIDrinkButton.Boolean_0 = false;
 		}
@@ -789,8 +789,8 @@ public class GameInUIControl : MonoBehaviour
 		if (base.gameObject.active)
 		{
 			UIDrinkGameObject.SetActiveRecursively(true);
-			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE);
-			SingletonUnity<GameHelperManager>.Prop_0.AddPanel(UIDrinkGameObject, 14);
+			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE);
+			SingletonUnity<GameHelperManager>.Instance.AddPanel(UIDrinkGameObject, 14);
 			// Time stops so the player must respond to the tip. ClickUseDrink sets timeScale back
 			// to 1.
 			Time.timeScale = 0f;
@@ -804,8 +804,8 @@ public class GameInUIControl : MonoBehaviour
 		{
 			UIInfraredGameObject.SetActiveRecursively(true);
 			player.Weapon_0.Sight_0.Boolean_2 = true;
-			SingletonUnity<GameHelperManager>.Prop_0.AddPanel(UIInfraredGameObject, 14);
-			SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
+			SingletonUnity<GameHelperManager>.Instance.AddPanel(UIInfraredGameObject, 14);
+			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
 		}
 	}
 
@@ -846,12 +846,12 @@ public class GameInUIControl : MonoBehaviour
 						{
 							inputValue = Vector3.zero;
 						}
-						SingletonUnity<PlayerCamera>.Prop_0.OnTouchInput(inputValue);
+						SingletonUnity<PlayerCamera>.Instance.OnTouchInput(inputValue);
 						// The look tutorial moves on only after a real drag, with a movement over
 						// 10 px in one frame, because the squared magnitude must exceed 100.
-						if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
+						if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
 						{
-							SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+							SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
 							ShotButtonGameObject.SetActiveRecursively(true);
 							BulletInfoGameObject.SetActiveRecursively(true);
 							ShotButtonBgGameObject.SetActiveRecursively(true);
@@ -896,10 +896,10 @@ public class GameInUIControl : MonoBehaviour
 					{
 						inputValue = (Vector2)Input.mousePosition - mouseAxis;
 						mouseAxis = Input.mousePosition;
-						SingletonUnity<PlayerCamera>.Prop_0.OnTouchInput(inputValue);
-						if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
+						SingletonUnity<PlayerCamera>.Instance.OnTouchInput(inputValue);
+						if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE) && inputValue.sqrMagnitude > 100f)
 						{
-							SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
+							SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE);
 							ShotButtonGameObject.SetActiveRecursively(true);
 							BulletInfoGameObject.SetActiveRecursively(true);
 							ShotButtonBgGameObject.SetActiveRecursively(true);
@@ -934,7 +934,7 @@ public class GameInUIControl : MonoBehaviour
 					{
 						player.SightToIdle(-1f);
 					}
-					SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
+					SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
 					PlayerDataManager.SetHelpUseBattery();
 				}
 				SetBatteryState(sight.Single_4 > 0f);
@@ -952,11 +952,11 @@ public class GameInUIControl : MonoBehaviour
 
 	private void Update()
 	{
-		if (SingletonUnity<PlayerCamera>.Boolean_0)
+		if (SingletonUnity<PlayerCamera>.IsCreated)
 		{
 			player.Int32_0 = 0;
 			// Walking happens only when exactly one of the two buttons is held. Holding both, or
-			// neither, leaves Int32_0 at 0.
+			// neither, leaves CurrentId at 0.
 			if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 1f)
 			{
 				player.Int32_0 = 0;
@@ -981,7 +981,7 @@ public class GameInUIControl : MonoBehaviour
 		UpdateGameProgress();
 		ShowAnimaName();
 		InfraredUpdate();
-		// Walk buttons exist only while neither Weapon_0.Boolean_0 nor Boolean_6 is set. Hiding a
+		// Walk buttons exist only while neither Weapon_0.IsExist nor Boolean_6 is set. Hiding a
 		// button also clears its pressed flag, so the player cannot keep walking with the button
 		// gone.
 		if (!player.Weapon_0.Boolean_0 && !player.Boolean_6)
@@ -1053,7 +1053,7 @@ public class GameInUIControl : MonoBehaviour
 		// Shoot, scope and reload are enabled only when the weapon state is none of 2, 3, 6, 8, 9
 		// or 10, state 7 is allowed only while Boolean_6 is set, Boolean_3 is false and the camera
 		// reports Boolean_1.
-		if (player.Weapon_0.Int32_0 != 2 && player.Weapon_0.Int32_0 != 3 && player.Weapon_0.Int32_0 != 8 && player.Weapon_0.Int32_0 != 9 && player.Weapon_0.Int32_0 != 10 && player.Weapon_0.Int32_0 != 6 && (player.Weapon_0.Int32_0 != 7 || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Prop_0.Boolean_1)
+		if (player.Weapon_0.Int32_0 != 2 && player.Weapon_0.Int32_0 != 3 && player.Weapon_0.Int32_0 != 8 && player.Weapon_0.Int32_0 != 9 && player.Weapon_0.Int32_0 != 10 && player.Weapon_0.Int32_0 != 6 && (player.Weapon_0.Int32_0 != 7 || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
 		{
 			if (!Button_Short.Boolean_0)
 			{

@@ -132,8 +132,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     void Start()
     {
         // Picks the level's music track by name from the current level data.
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusicClock(levelData.audioName, 1f, 1f, 2f, 16f);
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusicClock(levelData.audioName, 1f, 1f, 2f, 16f);
     }
 
     /// <summary>
@@ -144,7 +144,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     {
         PlayerDataManager.GameOverCount++;
         Time.timeScale = 1;
-        SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+        SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein();
     }
 
     /// <summary>
@@ -230,12 +230,12 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         }
         else if (m_GameInUIState == State.GamePauseState)
         {
-            UITopMenu um = SingletonUnity<UITopMenu>.Prop_0;
+            UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             // When no dialog is open, resume play; otherwise the back press only closes the top
             // dialog.
             if (um.Boolean_1)
             {
-                SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+                SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
                 // Time must be restored because entering pause set it to 0.
                 Time.timeScale = 1;
                 SetState(State.GamePlayState);
@@ -254,11 +254,11 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
             {
                 return;
             }
-            UITopMenu um = SingletonUnity<UITopMenu>.Prop_0;
+            UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             if (um.Boolean_1)
             {
                 Time.timeScale = 1;
-                SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein();
+                SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein();
             }
             else
             {
@@ -267,7 +267,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         }
         else if (m_GameInUIState == State.GameBuyState)
         {
-            UITopMenu um = SingletonUnity<UITopMenu>.Prop_0;
+            UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             if (um.Boolean_1)
             {
                 Time.timeScale = 1;
@@ -280,7 +280,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         }
         else if (m_GameInUIState == State.GamePreOverState)
         {
-            UITopMenu um = SingletonUnity<UITopMenu>.Prop_0;
+            UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             // In the pre-over and help-over screens, back only closes a dialog and never leaves
             // the screen.
             if (um.Boolean_2)
@@ -290,7 +290,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         }
         else if (m_GameInUIState == State.GameHelpOverState)
         {
-            UITopMenu um = SingletonUnity<UITopMenu>.Prop_0;
+            UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             if (um.Boolean_2)
             {
                 um.CloseDialog();

@@ -58,15 +58,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         // Init platform first
         InitPlatform();
 
-        PerformanceManager.Prop_0.Init();
+        PerformanceManager.Instance.Init();
 
-        DataManager.Prop_0.InitData();
+        DataManager.Instance.InitData();
         PlayerDataManager.Init();
-        ImportUpdateManager.Prop_0.Read();
+        ImportUpdateManager.Instance.Read();
 
         gameState = GameState.NONE;
         levelManager = new LevelManager();
-        Messager.action_5 += OnLevelEnd;
+        Messager.evntLevelEnd += OnLevelEnd;
     }
     void Start()
     {
@@ -76,9 +76,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     protected override void OnDestroy()
     {
-        if (Messager.action_5 != null)
+        if (Messager.evntLevelEnd != null)
         {
-            Messager.action_5 -= OnLevelEnd;
+            Messager.evntLevelEnd -= OnLevelEnd;
         }
         if (levelManager != null)
         {
@@ -88,7 +88,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     }
     public void EndCaseCamera()
     {
-        PlayerCamera playerCamera = PlayerCamera.Prop_0;
+        PlayerCamera playerCamera = PlayerCamera.Instance;
         playerCamera.EndShowCase();
     }
 
@@ -145,7 +145,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void OnLevelEnd(LevelManager.LevelState levelState)
     {
-        if (PerformanceManager.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.LOW)
+        if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             UnloadResources();
             StartCoroutine(WaitShow(levelState));
@@ -166,28 +166,28 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         if (PlayerDataManager.GetGameHelper() > 2)
         {
-            PlayerDataManager.int_19 += 1;
+            PlayerDataManager.playCount += 1;
         }
-        AudioManager.Prop_0.Stop(AudioManager.string_15, 0.5f);
-        AudioManager.Prop_0.Stop(AudioManager.string_16, 0.5f);
-        AudioManager.Prop_0.Stop(AudioManager.string_14, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.string_15, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.string_16, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.string_14, 0.5f);
 
         gameState = GameState.NONE;
-        if (GameInUIManager.Boolean_0)
+        if (GameInUIManager.IsCreated)
         {
             if (levelState == LevelManager.LevelState.SUCCESS)
             {
-                GameInUIManager.Prop_0.SetState(GameInUIManager.State.GameOverState);
-                AudioManager.Prop_0.PlaySound(AudioManager.string_1, 0.5f, 0.0f);
+                GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
+                AudioManager.Instance.PlaySound(AudioManager.string_1, 0.5f, 0.0f);
 
                 PlayerDataManager.RemoveGameFaiure();
-                Prop_0.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.LevelName);
+                Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.LevelName);
                 if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
                 {
                     // Save next region.
                     PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
-                    AchievementManager.Prop_0.AddChievementRegionFinish(LevelManager_0.LevelData_0);
-                    if (GameManger.Prop_0.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+                    AchievementManager.Instance.AddChievementRegionFinish(LevelManager_0.LevelData_0);
+                    if (GameManger.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
                     {
                         List<RegionData> list = DataManager.GetRegionDataList();
                         string current = PlayerDataManager.GetCurrentRegionName();
@@ -213,7 +213,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                     LevelManager_0.LevelData_0.missionMode == default(LevelData.MissionMode))
                 {
                     // Save Challenge mission.
-                    if (PlayerDataManager.bool_6)
+                    if (PlayerDataManager.countChallengeProgress)
                     {
                         PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
                     }
@@ -226,41 +226,41 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
             else
             {
                 PlayerDataManager.AddGameFaiure();
-                if (PerformanceManager.Prop_0.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.LOW && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_45 ||
-                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_46 ||
-                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.string_47))
+                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.TruckHelpLevel ||
+                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.ShotHelpLevel ||
+                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.ThermalHelpLevel))
                 {
-                    GameInUIManager.Prop_0.SetState(GameInUIManager.State.GameHelpOverState);
+                    GameInUIManager.Instance.SetState(GameInUIManager.State.GameHelpOverState);
                 }
                 else
                 {
                     // Show
-                    if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.Int32_0 != 0 && !GameHelperManager.Prop_0.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+                    if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.Int32_0 != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
                     {
-                        AudioManager.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
-                        GameInUIManager.Prop_0.SetState(GameInUIManager.State.GamePreOverState);
+                        AudioManager.Instance.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
+                        GameInUIManager.Instance.SetState(GameInUIManager.State.GamePreOverState);
                     }
                     else
                     {
-                        AudioManager.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
-                        GameInUIManager.Prop_0.SetState(GameInUIManager.State.GameOverState);
+                        AudioManager.Instance.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
+                        GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
                     }
                 }
-                Prop_0.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.LevelName);
+                Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.LevelName);
                 
             }
 
             if (Player_0 != null)
                 Player_0.LevelEnd();
         }
-        PlayerCamera playerCamera = PlayerCamera.Prop_0;
+        PlayerCamera playerCamera = PlayerCamera.Instance;
         playerCamera.Single_5 = 0.0f;
         playerCamera.transform.parent = null;
         playerCamera.SetCameraState(PlayerCamera.State.Play);
-        ViewManager.Prop_0.SetDefaultMode();
-        if (SpecialLevelManager.Boolean_0)
+        ViewManager.Instance.SetDefaultMode();
+        if (SpecialLevelManager.IsCreated)
         {
-            Destroy(SpecialLevelManager.Prop_0.gameObject);
+            Destroy(SpecialLevelManager.Instance.gameObject);
         }
 
     }
@@ -268,7 +268,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void UnloadResources()
     {
         CancelInvoke("UnloadResources");
-        List<Animal> list = ListedUnity<Animal>.List_0;
+        List<Animal> list = ListedUnity<Animal>.List;
         for (int i = 0; i < list.Count; i++)
         {
             if (list[i] != null)
@@ -284,11 +284,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
             Destroy(player.gameObject);
             player = null;
         }
-        AnimalFactroy.Prop_0.Unload();
-        WeaponFactroy.Prop_0.UnloadCurrentUse();
-        if (PoolManager.Boolean_0)
+        AnimalFactroy.Instance.Unload();
+        WeaponFactroy.Instance.UnloadCurrentUse();
+        if (PoolManager.IsCreated)
         {
-            PoolManager.Prop_0.DestroyGameObject();
+            PoolManager.Instance.DestroyGameObject();
         }
         Resources.UnloadUnusedAssets();
         System.GC.Collect();
@@ -301,15 +301,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void SetLevel(LevelData levelData, float delay)
     {
-        Prop_0.DisableFeatureView();
+        Instance.DisableFeatureView();
         NeedState = MenuUIManager.UIState.MainMenuState;
         LevelManager_0.LevelData_0 = levelData;
         PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
         this.String_0 = LevelManager_0.LevelData_0.ScenceName;
         PlayerDataManager.string_42 = string.Empty;
-        if (MenuUIManager.Boolean_0)
+        if (MenuUIManager.IsCreated)
         {
-            MenuUIManager.Prop_0.SetEventDisEnable();
+            MenuUIManager.Instance.SetEventDisEnable();
         }
         else
         {
@@ -330,7 +330,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void SetNext()
     {
-        Prop_0.DisableFeatureView();
+        Instance.DisableFeatureView();
         LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
         NeedState = MenuUIManager.UIState.ShowMissionState;
         this.String_0 = "Main";
@@ -346,7 +346,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void ExitGamein()
     {
         gameState = GameState.NONE;
-        Prop_0.DisableFeatureView();
+        Instance.DisableFeatureView();
         if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
             LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
@@ -359,7 +359,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void ExitGamein(MenuUIManager.UIState uiState)
     {
         gameState = GameState.NONE;
-        Prop_0.DisableFeatureView();
+        Instance.DisableFeatureView();
         if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
             LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
@@ -372,14 +372,14 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void StartAttack(Animal animal)
     {
         NumButton = UnityEngine.Random.Range(2, 5);
-        GameInUIManager.Prop_0.animal_0 = animal;
-        GameInUIManager.Prop_0.SetState(GameInUIManager.State.GameAttackState);
+        GameInUIManager.Instance.animal_0 = animal;
+        GameInUIManager.Instance.SetState(GameInUIManager.State.GameAttackState);
     }
 
     public void StartLevel()
     {
         EndCaseCamera();
-        GameInUIManager.Prop_0.SetState(GameInUIManager.State.GamePlayState);
+        GameInUIManager.Instance.SetState(GameInUIManager.State.GamePlayState);
         LevelManager_0.StartLevel();
         gameState = GameState.PLAYING;
         player.SetWeaponIn();
@@ -612,7 +612,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void RegisterImportTimeNotification()
     {
         ImportUpdateManager.UpdateWeaponInfo uinfo;
-        long delay = ImportUpdateManager.Prop_0.AlramManagerRegister(out uinfo) * 1000L;
+        long delay = ImportUpdateManager.Instance.AlramManagerRegister(out uinfo) * 1000L;
         if (delay > 0)
         {
             SetNotification(notificationId++, delay, GameManger.string_38, "Your hunting gear upgrade is finished.");
@@ -741,10 +741,10 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                     }
 
 
-                    if (MenuUIManager.Boolean_0)
+                    if (MenuUIManager.IsCreated)
                     {
 
-                        MenuUIManager.Prop_0.PackageBuyOk(packageName);
+                        MenuUIManager.Instance.PackageBuyOk(packageName);
                     }
                     else
                     {
@@ -755,11 +755,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                 {
                     if (productId.Contains("money"))
                     {
-                        PlayerDataManager.AddCoinsOne(PlayerDataManager.int_26[i]);
+                        PlayerDataManager.AddCoinsOne(PlayerDataManager.CoinsOnePackCounts[i]);
                     }
                     else
                     {
-                        PlayerDataManager.AddConisTwo(PlayerDataManager.int_25[i - 6]);
+                        PlayerDataManager.AddConisTwo(PlayerDataManager.CoinsTwoPackCounts[i - 6]);
                     }
                     PlayerDataManager.Save();
 
@@ -815,11 +815,11 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     }
     public void VideoCallback()
     {
-        UITopMenu.Prop_0.GetVideoReward(1);
+        UITopMenu.Instance.GetVideoReward(1);
     }
     public void VideoCallback1()
     {
-        UITopMenu.Prop_0.GetVideoReward(0);
+        UITopMenu.Instance.GetVideoReward(0);
     }
     public void ShowVideoAds_Gold()
     {

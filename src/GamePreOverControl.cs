@@ -12,8 +12,8 @@ public class GamePreOverControl : MonoBehaviour
         switch (state)
         {
             case GameInUIManager.State.GamePreOverState:
-                SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
-                SingletonUnity<UITopMenu>.Prop_0.ClikcPreOverDialog();
+                SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
+                SingletonUnity<UITopMenu>.Instance.ClikcPreOverDialog();
                 break;
         }
     }
@@ -25,17 +25,17 @@ public class GamePreOverControl : MonoBehaviour
     void OnEnable()
     {
 
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.OnGameInUIManagerEnterState += EnterState;
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
         }
     }
 
     void OnDisable()
     {
-        if (SingletonUnity<GameInUIManager>.Boolean_0)
+        if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Prop_0.OnGameInUIManagerEnterState -= EnterState;
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
         }
     }
 

@@ -21,38 +21,38 @@ public class Hit : FSMState<Animal> {
 	private float waitTimer;
 
 	public Hit(Animal animal_0) {
-		base.Prop_0 = animal_0;
+		base.Owner = animal_0;
 	}
 
 	public override void Enter(int int_1) {
 		this.turnPhase = 0;
-		if(base.Prop_0.AttackPlayer) {
+		if(base.Owner.AttackPlayer) {
 			this.isTurning = true;
-			this.startRotation = base.Prop_0.transform.rotation;
-			Vector3 toPlayer = PlayerCamera.Prop_0.transform.position - base.Prop_0.Vector3_1;
+			this.startRotation = base.Owner.transform.rotation;
+			Vector3 toPlayer = PlayerCamera.Instance.transform.position - base.Owner.Vector3_1;
 			this.targetRotation = Quaternion.LookRotation(toPlayer, Vector3.up);
 
 			float angle = Quaternion.Angle(this.startRotation, this.targetRotation);
 			// Turn takes one second per 180 degrees, at least 0.5 s; e.g. 90 degrees gives 0.5 s,
 			// 135 gives 0.75 s.
 			float turnTime = Mathf.Max(angle / 180f, 0.5f);
-			if(Vector3.Cross(base.Prop_0.transform.forward, toPlayer).y < 0f) {
-				base.Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+			if(Vector3.Cross(base.Owner.transform.forward, toPlayer).y < 0f) {
+				base.Owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
 			} else {
-				base.Prop_0.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
+				base.Owner.PlayAnim(AnimationType.HitTurn, WrapMode.ClampForever, 0.2f);
 			}
 
-			float animLength = base.Prop_0.GetAnimLength();
+			float animLength = base.Owner.GetAnimLength();
 			// Scales the clip so it finishes exactly when the turn ends.
 			float animSpeed = animLength / turnTime;
-			base.Prop_0.SetPlayAnimSpeed(animSpeed);
+			base.Owner.SetPlayAnimSpeed(animSpeed);
 			this.turnTimer = 0;
 			this.turnDuration = turnTime;
 		} else {
-			if(base.Prop_0.Boolean_0) {
-				base.Prop_0.PlayAnim(AnimationType.HitToWound);
+			if(base.Owner.Boolean_0) {
+				base.Owner.PlayAnim(AnimationType.HitToWound);
 			} else {
-				base.Prop_0.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
+				base.Owner.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
 			}
 
 			this.isTurning = false;
@@ -63,7 +63,7 @@ public class Hit : FSMState<Animal> {
 	/// Only one animal attacks at a time; returns false while any listed animal has Boolean_3 set.
 	/// </summary>
 	public bool IsStartAttacking() {
-		List<Animal> list = ListedUnity<Animal>.List_0;
+		List<Animal> list = ListedUnity<Animal>.List;
 		for(int i = 0; i < list.Count; i++) {
 			if(list[i].Boolean_3) {
 				return false;
@@ -84,8 +84,8 @@ public class Hit : FSMState<Animal> {
 			if(this.turnPhase == 0) {
 				this.turnTimer += Time.deltaTime;
 				if(this.turnTimer >= this.turnDuration) {
-					base.Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
-					this.waitTimer = base.Prop_0.GetAnimLength() * 0.8f;
+					base.Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop);
+					this.waitTimer = base.Owner.GetAnimLength() * 0.8f;
 					this.turnPhase = 1;
 				}
 			} else if(this.turnPhase == 1) {
@@ -102,13 +102,13 @@ public class Hit : FSMState<Animal> {
 
 			// Turn timer stops at turnDuration, so this holds the target rotation during the wait
 			// phase.
-			base.Prop_0.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(this.turnTimer / this.turnDuration)));
-			base.Prop_0.UpdateGround();
+			base.Owner.transform.rotation = Quaternion.Slerp(this.startRotation, this.targetRotation, MathUtil.SmoothLerp(0, 1, Mathf.Clamp01(this.turnTimer / this.turnDuration)));
+			base.Owner.UpdateGround();
 			return;
 		}
 
 		// Non-turning animals move to state 3 at 80 percent of the hit clip.
-		if(base.Prop_0.AnimationState_0.normalizedTime > 0.8f) {
+		if(base.Owner.AnimationState_0.normalizedTime > 0.8f) {
 			SetState(3);
 		}
 	}

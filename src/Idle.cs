@@ -13,22 +13,22 @@ public class Idle : FSMState<Animal> {
 	private bool isPlayingVariant = false;
 
 	public Idle(Animal animal_0) {
-		base.Prop_0 = animal_0;
+		base.Owner = animal_0;
 	}
 
 	public override void Enter(int int_0, params object[] object_0) {
-		AnimationState animation = base.Prop_0.PlayAnim((AnimationType)(int)object_0[0], WrapMode.ClampForever);
+		AnimationState animation = base.Owner.PlayAnim((AnimationType)(int)object_0[0], WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Prop_0.Boolean_10 = false;
+		base.Owner.Boolean_10 = false;
 		this.isPlayingVariant = false;
 	}
 
 	public override void Enter(int int_0) {
-		AnimationState animation = base.Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.ClampForever);
+		AnimationState animation = base.Owner.PlayAnim(AnimationType.Idle1, WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Prop_0.Boolean_10 = false;
+		base.Owner.Boolean_10 = false;
 		this.isPlayingVariant = false;
         // Reseeds Unity's global random generator on every entry, which affects all other random
         // calls.
@@ -36,29 +36,29 @@ public class Idle : FSMState<Animal> {
 	}
 
 	private void PlayAnim(AnimationType animationType) {
-		AnimationState animation = base.Prop_0.PlayAnim(animationType, WrapMode.ClampForever);
+		AnimationState animation = base.Owner.PlayAnim(animationType, WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Prop_0.Boolean_10 = false;
+		base.Owner.Boolean_10 = false;
 	}
 
 	public override void Update() {
 		if(this.isNearWithOther()) {
 			// Overlapping with another animal forces walking so animals spread out.
-			this.SetState(1, new WalkNavigation(base.Prop_0));
+			this.SetState(1, new WalkNavigation(base.Owner));
 			return;
 		}
 
 		int range = 3;
 		// Walking is only possible when range is 4, i.e. for animals neither flagged Boolean_8 nor
 		// showcase.
-		if(!base.Prop_0.Boolean_8 && !base.Prop_0.isShowCaseAnimal) {
+		if(!base.Owner.Boolean_8 && !base.Owner.isShowCaseAnimal) {
 			range = 4;
 		}
 
 		// While a variant plays, wait for it and then go back to Idle1 before choosing again.
 		if(this.isPlayingVariant) {
-			if(base.Prop_0.IsAnimDone()) {
+			if(base.Owner.IsAnimDone()) {
 				this.PlayAnim(AnimationType.Idle1);
 				this.isPlayingVariant = false;
 			}
@@ -69,7 +69,7 @@ public class Idle : FSMState<Animal> {
 		// A new choice is rolled every frame but acted on only when the current clip has ended.
 		switch(UnityEngine.Random.Range(0, range)) {
 			case 0:
-				if(base.Prop_0.IsAnimDone()) {
+				if(base.Owner.IsAnimDone()) {
 					this.PlayAnim(AnimationType.Idle2);
 					this.isPlayingVariant = true;
 				}
@@ -77,7 +77,7 @@ public class Idle : FSMState<Animal> {
 				break;
 
 			case 1:
-				if(base.Prop_0.IsAnimDone()) {
+				if(base.Owner.IsAnimDone()) {
 					this.PlayAnim(AnimationType.Idle3);
 					this.isPlayingVariant = true;
 				}
@@ -85,15 +85,15 @@ public class Idle : FSMState<Animal> {
 				break;
 
 			case 2:
-				if(base.Prop_0.IsAnimDone()) {
+				if(base.Owner.IsAnimDone()) {
 					this.PlayAnim(AnimationType.Idle4);
 					this.isPlayingVariant = true;
 				}
 
 				break;
             case 3:
-				if(base.Prop_0.IsAnimDone()) {
-					this.SetState(1, new WalkNavigation(base.Prop_0));
+				if(base.Owner.IsAnimDone()) {
+					this.SetState(1, new WalkNavigation(base.Owner));
 				}
 
 				break;
@@ -124,19 +124,19 @@ public class Idle : FSMState<Animal> {
 		List<Animal> list;
 		// Checks only animals in the same group node when there is one, otherwise every listed
 		// animal.
-		if(base.Prop_0.Node_1 != null) {
-			list = base.Prop_0.Node_1.List_1;
+		if(base.Owner.Node_1 != null) {
+			list = base.Owner.Node_1.List_1;
 		} else {
-			list = ListedUnity<Animal>.List_0;
+			list = ListedUnity<Animal>.List;
 		}
 
 		List<Animal> animals = list;
 		for(i = 0; i < animals.Count; i++) {
-			if(animals[i] != base.Prop_0) {
-				float sqrDistance = (animals[i].Vector3_1 - base.Prop_0.Vector3_1).sqrMagnitude;
+			if(animals[i] != base.Owner) {
+				float sqrDistance = (animals[i].Vector3_1 - base.Owner.Vector3_1).sqrMagnitude;
 				// Too close means within 75 percent of the summed radii; compared squared to avoid
 				// a square root.
-				float minDistance = (animals[i].Single_8 + base.Prop_0.Single_8) * 0.75f;
+				float minDistance = (animals[i].Single_8 + base.Owner.Single_8) * 0.75f;
 				if(sqrDistance < minDistance * minDistance) {
 					return true;
 				}

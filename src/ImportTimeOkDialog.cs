@@ -14,7 +14,7 @@ public class ImportTimeOkDialog : UiDialog
     {
 		
 		// The effect is hidden on devices whose performance level is below Low.
-		if(Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < PerFormanceLevel.Low)
+		if(Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Low)
 		{
             EffectObject.SetActiveRecursively(false);
 		}
@@ -30,7 +30,7 @@ public class ImportTimeOkDialog : UiDialog
         // The title comes from the second parameter, so callers must pass at least two values and
         // the second must be a string.
         LabelTitlel.String_0 = ((string)p[1]);
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_1);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1);
 
     }
 

@@ -77,13 +77,13 @@ public class InfraredManager : MonoBehaviour
 
 	private void OnEnable()
 	{
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < NeedLevel)
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < NeedLevel)
 		{
 			base.enabled = false;
 		}
 		else
 		{
-			Messager.action_9 += SetInfrared;
+			Messager.onInfraredView += SetInfrared;
 			isDead = false;
 		}
 	}
@@ -99,12 +99,12 @@ public class InfraredManager : MonoBehaviour
 
 	private void OnDisable()
 	{
-		Messager.action_9 -= SetInfrared;
+		Messager.onInfraredView -= SetInfrared;
 	}
 
 	private void Start()
 	{
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < NeedLevel)
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < NeedLevel)
 		{
 			base.enabled = false;
 			return;
@@ -166,7 +166,7 @@ public class InfraredManager : MonoBehaviour
 		}
 		// If the view is already infrared when this object starts, its materials are switched at
 		// once.
-		if (SingletonUnity<ViewManager>.Boolean_0 && SingletonUnity<ViewManager>.Prop_0.ViewMode_0 == ViewMode.Infrared)
+		if (SingletonUnity<ViewManager>.IsCreated && SingletonUnity<ViewManager>.Instance.ViewMode_0 == ViewMode.Infrared)
 		{
 			SetInfrared(true);
 		}
@@ -279,7 +279,7 @@ public class InfraredManager : MonoBehaviour
 	/// </summary>
 	public void SetInfrared(bool enable)
 	{
-		if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() < NeedLevel)
+		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < NeedLevel)
 		{
 			base.enabled = false;
 			return;

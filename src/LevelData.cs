@@ -93,11 +93,6 @@ public class LevelData
     public float requireTypeThirdValue;
     public float requireTypeFourValue;
 
-    public string organName
-    {
-        get { return OrgameName; }
-    }
-
     /// <summary>
     /// The nodes named in specificNodes inside node region regionIndex, or null when none is
     /// named or found.

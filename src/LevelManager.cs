@@ -1008,7 +1008,7 @@ public class LevelManager {
             SetGameEnd();
             // The last-kill camera plays only for levels with an anim type and on better than
             // Level1 performance. Setting notifyLevelEnd then makes a later time-out get ignored.
-            if (levelData.animType != LevelData.AnimType.None && PerformanceManager.Instance.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Level1)
+            if (levelData.animType != LevelData.AnimType.None && PerformanceManager.Instance.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Medium)
             {
                 notifyLevelEnd = true;
                 return true;

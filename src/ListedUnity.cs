@@ -7,10 +7,7 @@ using UnityEngine;
 public class ListedUnity<T> : MonoBehaviour where T : ListedUnity<T>
 {
     private static List<T> mList = new List<T>();
-
-    public static List<T> List_0 { get { return mList; } }
     public static List<T> List { get { return mList; } }
-    public static List<T> Items { get { return mList; } }
 
     /// <summary>
     /// Empties the list at once, for objects whose Destroy is still pending.

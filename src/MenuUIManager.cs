@@ -162,7 +162,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         // The first arrival at the main menu goes on to the screen the last scene asked for.
         if (oldState == UIState.LoadingState && state == UIState.MainMenuState)
         {
-            UIState needState = SingletonDontDestoryUnity<GameManger>.Prop_0.NeedState;
+            UIState needState = SingletonDontDestoryUnity<GameManger>.Instance.NeedState;
             if (needState != UIState.LoadingState && needState != UIState.MainMenuState && needState != UIState.UnknowState)
             {
                 SetState1(needState);
@@ -206,7 +206,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             CloseDialog(m_Dialogs[m_Dialogs.Count - 1]);
             return;
         }
-        UITopMenu topMenu = SingletonUnity<UITopMenu>.Prop_0;
+        UITopMenu topMenu = SingletonUnity<UITopMenu>.Instance;
         if (topMenu != null && !topMenu.Boolean_1)
         {
             topMenu.CloseDialog();
@@ -338,7 +338,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
 
     public void Toast(string message)
     {
-        SingletonDontDestoryUnity<GameManger>.Prop_0.Toatast(message);
+        SingletonDontDestoryUnity<GameManger>.Instance.Toatast(message);
     }
 
     /// <summary>
@@ -356,7 +356,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             return;
         }
         m_WeaponId = weaponTableData.WeaponData_0.tableName;
-        GameObject prefab = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponTableData.WeaponData_1.weaponName);
+        GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponTableData.WeaponData_1.weaponName);
         if (prefab == null)
         {
             return;
@@ -391,7 +391,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             Debug.LogWarning("No Package item!!!!");
             return;
         }
-        SingletonDontDestoryUnity<GameManger>.Prop_0.AddBuyPackage(packageData);
+        SingletonDontDestoryUnity<GameManger>.Instance.AddBuyPackage(packageData);
         packageData.isHaveBuy = true;
         PlayerDataManager.SavePackageBuy(packageData.packageName ?? packageData.weaponName);
         PlayerDataManager.Save();
@@ -406,7 +406,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     public void SetBackButtonEnable(bool enable)
     {
         m_bBackEnable = enable;
-        UIButton button = SingletonUnity<UITopMenu>.Prop_0.gameObject_1.GetComponent<UIButton>();
+        UIButton button = SingletonUnity<UITopMenu>.Instance.gameObject_1.GetComponent<UIButton>();
         if (button != null)
         {
             button.isEnabled = enable;
@@ -438,13 +438,13 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         // top-menu dialog is open (the speed-up tips) that dialog finishes it.
         ImportUpdateManager.UpdateWeaponInfo info;
         GameObject upgrade = m_StatePanels != null && m_StatePanels.Length > (int)UIState.ShopWeaponUpgradeState ? m_StatePanels[(int)UIState.ShopWeaponUpgradeState] : null;
-        if (upgrade != null && SingletonUnity<UITopMenu>.Prop_0.Boolean_1 && Singleton<ImportUpdateManager>.Prop_0.UpdateWaitTimeOk(out info))
+        if (upgrade != null && SingletonUnity<UITopMenu>.Instance.Boolean_1 && Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info))
         {
             upgrade.GetComponent<UIWeaponUpgradeMenu>().FinishUpgrade(info);
         }
         // Escape is the Android back key; the exit dialog handles it itself, and a tutorial step
         // (int_5 of 2 or more) blocks it as it blocks the back button.
-        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUnity<UITopMenu>.Prop_0.int_5 < 2)
+        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUnity<UITopMenu>.Instance.int_5 < 2)
         {
             PurgeDialogs();
             if (m_Dialogs.Count > 0 && m_Dialogs[m_Dialogs.Count - 1].type == 6)

@@ -21,7 +21,7 @@ public class MissionRequireManager : MonoBehaviour
     public int UpdateShowMissionSpecial(LevelData level, Action<LevelData> onDirectChange)
     {
         LevelData = level;
-        mask = Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Prop_0.UpdateOtherState(level);
+        mask = Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Instance.UpdateOtherState(level);
         return mask;
     }
 }

@@ -20,7 +20,7 @@ public class MotionBullet : MonoBehaviour
         // bullet to the pool on the first frame.
         this.dist = travel.magnitude;
         this.direction = travel.normalized;
-        this.cameraVelocity = SingletonUnity<PlayerCamera>.Prop_0.Vector3_0;
+        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
         this.cameraVelocity.y = 0f;
     }
 
@@ -36,7 +36,7 @@ public class MotionBullet : MonoBehaviour
         // dist is larger.
         if ((Time.time > this.endTime) || (this.dist < 0f))
         {
-            SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponFire/InstantBullet", base.gameObject);
+            SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponFire/InstantBullet", base.gameObject);
         }
     }
 }

@@ -7,11 +7,11 @@ public class NearWeaponFailure : FSMState<NearWeapon>
 {
     public NearWeaponFailure(NearWeapon nearWeapon)
     {
-        base.Prop_0 = nearWeapon;
+        base.Owner = nearWeapon;
     }
 
     public override void Enter(int previousState)
     {
-        base.Prop_0.animation.Play("FailureCounter");
+        base.Owner.animation.Play("FailureCounter");
     }
 }

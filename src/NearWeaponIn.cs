@@ -7,11 +7,11 @@ public class NearWeaponIn : FSMState<NearWeapon>
 {
     public NearWeaponIn(NearWeapon nearWeapon)
     {
-        base.Prop_0 = nearWeapon;
+        base.Owner = nearWeapon;
     }
 
     public override void Enter(int previousState)
     {
-        base.Prop_0.animation.Play("StartCounter");
+        base.Owner.animation.Play("StartCounter");
     }
 }

@@ -11,27 +11,27 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
 
     public NearWeaponSuccess(NearWeapon nearWeapon)
     {
-        base.Prop_0 = nearWeapon;
+        base.Owner = nearWeapon;
     }
 
     public override void Enter(int previousState)
     {
         // Blood appears 0.15 s into the animation.
         this.bloodFxDelay = 0.15f;
-        this.animLength = base.Prop_0.animation["SuccessfulCounter"].length;
-        base.Prop_0.animation.Play("SuccessfulCounter");
+        this.animLength = base.Owner.animation["SuccessfulCounter"].length;
+        base.Owner.animation.Play("SuccessfulCounter");
     }
 
     public void PlayBloodFx()
     {
         // Blood is skipped entirely at the lowest performance level.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > PerformanceLevel.Low)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() > PerformanceManager.PerformanceLevel.Low)
         {
             string str = "FX/AnimalBloodEffect";
-            GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject(str);
+            GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(str);
             if (gameObject != null)
             {
-                gameObject.transform.position = base.Prop_0.BloodFXPointTransform.position;
+                gameObject.transform.position = base.Owner.BloodFXPointTransform.position;
                 gameObject.SetActiveRecursively(true);
                 // The pooled effect is returned after 1.5 s.
                 this.RecyleObject(1.5f, gameObject, str);
@@ -41,17 +41,17 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
 
     private void RecyleObject(float delay, GameObject target, string poolPath)
     {
-        SingletonUnity<PoolManager>.Prop_0.Destory(target, poolPath, delay);
+        SingletonUnity<PoolManager>.Instance.Destory(target, poolPath, delay);
     }
 
     public override void Update()
     {
-        if (!base.Prop_0.animation.isPlaying)
+        if (!base.Owner.animation.isPlaying)
         {
-            Player player = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
             player.FinishAttackState();
-            SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ShowNearWeapon(false);
-            SingletonUnity<PlayerCamera>.Prop_0.SetCameraState(PlayerCamera.State.Play);
+            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ShowNearWeapon(false);
+            SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
             base.SetState(3);
         }
         // After firing once the delay is set to float.MaxValue so the effect never repeats while

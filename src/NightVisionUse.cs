@@ -23,21 +23,21 @@ public class NightVisionUse : FSMState<Weapon>
 
     public NightVisionUse(Weapon weapon)
     {
-        base.Prop_0 = weapon;
+        base.Owner = weapon;
     }
 
     private void AttachNightVision()
     {
-        if (base.Prop_0.SightVisionObject == null)
+        if (base.Owner.SightVisionObject == null)
         {
-            base.Prop_0.InitSightUse();
+            base.Owner.InitSightUse();
         }
-        this.nightVisionObject = base.Prop_0.SightVisionObject;
+        this.nightVisionObject = base.Owner.SightVisionObject;
         if (this.nightVisionObject != null)
         {
             this.nightVisionObject.SetActiveRecursively(true);
             Transform transform = this.nightVisionObject.transform;
-            Transform nightVisionTransform = base.Prop_0.NightVisionTransform;
+            Transform nightVisionTransform = base.Owner.NightVisionTransform;
             transform.parent = nightVisionTransform;
             this.nightVisionObject.transform.localPosition = Vector3.zero;
             this.nightVisionObject.transform.localEulerAngles = Vector3.zero;
@@ -48,7 +48,7 @@ public class NightVisionUse : FSMState<Weapon>
     {
         this.backgroundShown = 0f;
         this.nightVisionObject = null;
-        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+        base.Owner.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
     }
 
     /// <summary>
@@ -63,32 +63,32 @@ public class NightVisionUse : FSMState<Weapon>
         float duration = (float) args[1];
         this.zoomAmount = (float) args[2];
         this.nightVisionObject = null;
-        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
-        float animLength = base.Prop_0.GetAnimLength();
+        base.Owner.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
+        float animLength = base.Owner.GetAnimLength();
         float speed = -1f;
         // The animation speed is scaled so it lasts exactly the given duration: a 1.2 s clip with
         // a 0.6 s duration plays at speed 2. A zero duration gives an infinite speed.
         speed = animLength / duration;
-        base.Prop_0.SetPlayAnimSpeed(speed);
+        base.Owner.SetPlayAnimSpeed(speed);
         this.ChangPosition();
     }
 
     public void ChangPosition()
     {
-        if (base.Prop_0.isHasChild)
+        if (base.Owner.isHasChild)
         {
-            Transform transform = SingletonUnity<PlayerCamera>.Prop_0.transform;
+            Transform transform = SingletonUnity<PlayerCamera>.Instance.transform;
             // Reparents the first child to the camera; Exit restores it, so Exit must run before
             // this weapon is reused.
-            this.childTransform = base.Prop_0.transform.GetChild(0);
+            this.childTransform = base.Owner.transform.GetChild(0);
             this.childTransform.parent = transform;
             this.childTransform.localPosition = this.sightPosition;
             this.childTransform.localEulerAngles = this.sightEulerAngles;
         }
         else
         {
-            base.Prop_0.transform.localPosition = this.sightPosition;
-            base.Prop_0.transform.localEulerAngles = this.sightEulerAngles;
+            base.Owner.transform.localPosition = this.sightPosition;
+            base.Owner.transform.localEulerAngles = this.sightEulerAngles;
         }
     }
 
@@ -96,11 +96,11 @@ public class NightVisionUse : FSMState<Weapon>
     {
         // After the animation, state 6 receives the same parameter and zoom, and the background
         // overlay shown midway is hidden again.
-        if (base.Prop_0.IsAnimDone())
+        if (base.Owner.IsAnimDone())
         {
             base.SetState(6, new object[] { this.stateParam, this.zoomAmount });
-            base.Prop_0.Sight_0.SightInfraredEnable(true);
-            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(false);
+            base.Owner.Sight_0.SightInfraredEnable(true);
+            SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(false);
             if (this.nightVisionObject != null)
             {
                 this.nightVisionObject.SetActiveRecursively(false);
@@ -110,22 +110,22 @@ public class NightVisionUse : FSMState<Weapon>
         {
             this.AttachNightVision();
         }
-        else if (((base.Prop_0.AnimationState_0 != null) && (base.Prop_0.AnimationState_0.normalizedTime > 0.6f)) && (this.backgroundShown == 0f))
+        else if (((base.Owner.AnimationState_0 != null) && (base.Owner.AnimationState_0.normalizedTime > 0.6f)) && (this.backgroundShown == 0f))
         {
             this.backgroundShown = 1f;
-            SingletonUnity<GameInUIManager>.Prop_0.SetBkGameObject(true);
+            SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(true);
         }
     }
 
     public override void Exit(int nextState)
     {
-        if (base.Prop_0.isHasChild)
+        if (base.Owner.isHasChild)
         {
             // Puts the child back under the weapon at its stored original pose.
-            this.childTransform.parent = base.Prop_0.transform;
-            this.childTransform.transform.localPosition = base.Prop_0.orginal1;
-            this.childTransform.transform.localEulerAngles = base.Prop_0.orgianl2;
-            base.Prop_0.SetWeaponOriginPositionIdle();
+            this.childTransform.parent = base.Owner.transform;
+            this.childTransform.transform.localPosition = base.Owner.orginal1;
+            this.childTransform.transform.localEulerAngles = base.Owner.orgianl2;
+            base.Owner.SetWeaponOriginPositionIdle();
         }
         if (this.nightVisionObject != null)
         {

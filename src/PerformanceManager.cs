@@ -1,5 +1,3 @@
-global using PerformanceLevel = PerformanceManager.PerformanceLevel;
-global using PerFormanceLevel = PerformanceManager.PerformanceLevel;
 using UnityEngine;
 
 /// <summary>
@@ -9,8 +7,7 @@ using UnityEngine;
 public class PerformanceManager : Singleton<PerformanceManager>
 {
     /// <summary>
-    /// Exactly four tiers; LevelManager uses the tier as a row index. The other names are the
-    /// spellings the callers use for the same tiers.
+    /// Exactly four tiers; LevelManager uses the tier as a row index.
     /// </summary>
     public enum PerformanceLevel
     {
@@ -18,11 +15,6 @@ public class PerformanceManager : Singleton<PerformanceManager>
         Medium = 1,
         High = 2,
         Highest = 3,
-        LOW = Low,
-        none = Low,
-        LevelA = Low,
-        EIGHTY = Low,
-        Level1 = Medium
     }
 
     private PerformanceLevel currentLevel = PerformanceLevel.Highest;

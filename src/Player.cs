@@ -191,12 +191,12 @@ public class Player : MonoBehaviour {
     void Awake()
     {
         m_state = (int)State.Undefine;
-        m_camera = SingletonUnity<PlayerCamera>.Prop_0;
+        m_camera = SingletonUnity<PlayerCamera>.Instance;
 
         string weaponName = PlayerDataManager.GetCurrentUseWeapon();
         mWeaponTableData = DataManager.GetWeaponTableData(weaponName);
 
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
         m_levelData = levelManager.LevelData_0;
 
         WeaponData weaponData = mWeaponTableData.WeaponData_1;
@@ -210,12 +210,12 @@ public class Player : MonoBehaviour {
         // CreateWeapon has already replaced WeaponLocalPosition1 and WeaponLocalEuler1 with the
         // values from weaponData, so the pose applied here comes from the table, not the inspector
         // defaults.
-        m_weapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        m_weapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
 
         m_weapon.transform.localPosition = WeaponLocalPosition1;
         m_weapon.transform.localEulerAngles = WeaponLocalEuler1;
 
-        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         m_hand.mHand.transform.position = m_weapon.transform.position;
         m_hand.AttachToWeapon(m_weapon.gameObject);
 
@@ -277,7 +277,7 @@ public class Player : MonoBehaviour {
                 InfraredTouchDown = true;
             }
             else
-                SingletonDontDestoryUnity<GameManger>.Prop_0.Toatast("Overheated. Wait for TVG cooling down. Try Efficient Coolant!");
+                SingletonDontDestoryUnity<GameManger>.Instance.Toatast("Overheated. Wait for TVG cooling down. Try Efficient Coolant!");
         }
         else
         {
@@ -364,7 +364,7 @@ public class Player : MonoBehaviour {
     private void CreateWeapon(WeaponData weaponData)
     {
         string weaponName = weaponData.weaponName;
-        GameObject weaponObj = Singleton<WeaponFactroy>.Prop_0.LoadAsset(weaponName);
+        GameObject weaponObj = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponName);
         GameObject weriapObj = Instantiate(weaponObj) as GameObject;
 
         if (weriapObj != null)
@@ -383,12 +383,12 @@ public class Player : MonoBehaviour {
 
         this.WeaponLocalPosition2 = new Vector3(weaponData.twoPosX, weaponData.twoPosY, weaponData.twoPosZ);
 
-        Singleton<WeaponFactroy>.Prop_0.Unload(weaponName);
+        Singleton<WeaponFactroy>.Instance.Unload(weaponName);
     }
 
     private void UseNearWeapon()
     {
-        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         m_hand.AttachToWeapon(m_nearWeapon.gameObject);
         m_hand.mHand.transform.position = m_nearWeapon.transform.position;
         m_nearWeapon.SetState(0);
@@ -412,7 +412,7 @@ public class Player : MonoBehaviour {
             if (clipObj!=null)
             {
                 AnimationClip clip = clipObj.animation.clip;
-                GameObject cameraObj = SingletonUnity<PlayerCamera>.Prop_0.gameObject;
+                GameObject cameraObj = SingletonUnity<PlayerCamera>.Instance.gameObject;
                 Animation ani = cameraObj.GetComponent<Animation>();
                 if (ani == null)
                 {
@@ -432,7 +432,7 @@ public class Player : MonoBehaviour {
     {
         AddClipToPlayerCamera(animalData);
 
-        GameObject cameraObj = SingletonUnity<PlayerCamera>.Prop_0.gameObject;
+        GameObject cameraObj = SingletonUnity<PlayerCamera>.Instance.gameObject;
         cameraObj.animation.Play("attackCamera_" + animalData.resName);
     }
 
@@ -446,13 +446,13 @@ public class Player : MonoBehaviour {
     /// </summary>
     private void CreateNearWeapon()
     {
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
         {
             Debug.Log("Test");
             return;
         }
         
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 
         if(levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
         {
@@ -464,7 +464,7 @@ public class Player : MonoBehaviour {
                 m_nearWeapon = nearGameObj.GetComponent<NearWeapon>();
             }
 
-            m_nearWeapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+            m_nearWeapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
 
             m_nearWeapon.transform.localPosition = localPosition;
 
@@ -633,11 +633,11 @@ public class Player : MonoBehaviour {
 
     public void InitPlayer()
     {
-        m_weapon.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        m_weapon.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         m_weapon.transform.localPosition = WeaponLocalPosition1;
         m_weapon.transform.localEulerAngles = WeaponLocalEuler1;
         
-        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Prop_0.transform;
+        m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         m_hand.mHand.transform.position = m_weapon.transform.position;
         m_hand.AttachToWeapon(m_weapon.gameObject);
         
@@ -682,19 +682,19 @@ public class Player : MonoBehaviour {
 
     public void ReturnToSight()
     {
-        if(SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
             IdleToSight(-1.0f);
     }
 
     public void ReturnToSight(float changeTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
             IdleToSight(changeTime);
     }
 
     /// <summary>
     /// A negative time means the weapon's animTime is used. The Drink prop halves it, so 0.4
-    /// becomes 0.2 seconds. Weapon.Boolean_0 is set here and cleared every frame by
+    /// becomes 0.2 seconds. Weapon.IsExist is set here and cleared every frame by
     /// UpdateSightToIdle.
     /// </summary>
     public void IdleToSight(float stateLastTime)
@@ -792,7 +792,7 @@ public class Player : MonoBehaviour {
             // With the Drink prop the camera gets no weapon shake while aiming.
             if (!IsUseProp(PropType.Drink))
             {
-                SingletonUnity<PlayerCamera>.Prop_0.Single_5 = m_weapon.WeaponData_0.Shake;
+                SingletonUnity<PlayerCamera>.Instance.Single_5 = m_weapon.WeaponData_0.Shake;
             }
 
             m_state = (int)State.Sight;
@@ -834,10 +834,10 @@ public class Player : MonoBehaviour {
         {
             GameObject_0.SetActiveRecursively(false);
             SetWeaponVisual(true);
-            SingletonUnity<PlayerCamera>.Prop_0.SetFovFromPower(1.0f);
+            SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1.0f);
         }
 
-        SingletonUnity<PlayerCamera>.Prop_0.Single_5 = 0.0f;
+        SingletonUnity<PlayerCamera>.Instance.Single_5 = 0.0f;
         m_state = (int)State.SightToIdle;
     }
 
@@ -876,7 +876,7 @@ public class Player : MonoBehaviour {
         if (m_curTime >= m_stateLastTime)
         {
             m_changeState = 0;
-            SingletonUnity<PlayerCamera>.Prop_0.SetFovFromPower(1.0f);
+            SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1.0f);
             m_state = (int)State.Idle;
         }
 
@@ -922,7 +922,7 @@ public class Player : MonoBehaviour {
                 }
                 if (m_isUseCamera && !Boolean_6)
                 {
-                    SingletonUnity<PlayerCamera>.Prop_0.Move(Int32_0);
+                    SingletonUnity<PlayerCamera>.Instance.Move(Int32_0);
                 }
 
                 break;

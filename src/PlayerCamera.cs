@@ -283,10 +283,10 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void InitShadke()
  {
-  float_15 = PlayerDataManager.float_4;
-  float_16 = PlayerDataManager.float_5;
-  float_10 = PlayerDataManager.float_2;
-  float_11 = PlayerDataManager.float_3;
+  float_15 = PlayerDataManager.ShakeAmplitudeX;
+  float_16 = PlayerDataManager.ShakeAmplitudeY;
+  float_10 = PlayerDataManager.ShakeFrequencyX;
+  float_11 = PlayerDataManager.ShakeFrequencyY;
  }
  protected override void Awake()
  {
@@ -296,9 +296,9 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   InitFovSetting(50F , 1.0F , 50F);
   InitShadke();
   mTouchVelo = Vector2.zero;
-  BulletMotionCurve = SingletonDontDestoryUnity<GameManger>.Prop_0.BulletMotionCurve;
-  CameraMotionCurve = SingletonDontDestoryUnity<GameManger>.Prop_0.CameraMotionCurve;
-  if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() > 0)
+  BulletMotionCurve = SingletonDontDestoryUnity<GameManger>.Instance.BulletMotionCurve;
+  CameraMotionCurve = SingletonDontDestoryUnity<GameManger>.Instance.CameraMotionCurve;
+  if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() > 0)
   {
    mMotionBlur = this.gameObject.AddComponent<MotionBlur>();
    this.mMotionBlur.blurAmount = 0F;
@@ -306,7 +306,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
   if (carTransform != null)
   {
-   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
    if (!levelData.isReserve)
    {
     // The car model is turned 180 degrees unless the level is a reserve level, which uses the
@@ -331,16 +331,16 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
 
  public void StartShowCase()
  {
-  if (!SingletonUnity<ShowCase>.Boolean_0)
+  if (!SingletonUnity<ShowCase>.IsCreated)
   {
    return;
   }
   SetCameraState(State.StartShow);
-  Transform lookPoint = SingletonUnity<ShowCase>.Prop_0.tran;
-  Vector3 vector = SingletonUnity<ShowCase>.Prop_0.anim.position;
-  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+  Transform lookPoint = SingletonUnity<ShowCase>.Instance.tran;
+  Vector3 vector = SingletonUnity<ShowCase>.Instance.anim.position;
+  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
   AnimalData animData = DataManager.GetAnimData(levelData.target);
-  Animal animal = Singleton<AnimalFactroy>.Prop_0.CreateAnim(animData);
+  Animal animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
   animal.SetAnimalData(animData);
   animal.isShowCaseAnimal = true;
   animal.Vector3_1 = lookPoint.position;
@@ -378,8 +378,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void EndShowCase()
  {
-  LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
-  Singleton<AnimalFactroy>.Prop_0.DestroyAllAnimal();
+  LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+  Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
   SetCameraState(State.Play);
   this.SetPathPosition(levelManager.LevelData_0.startPostion);
  }
@@ -661,7 +661,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  {
   currentCameraState = State.LastShow;
   Init(animal , animals , shotInfo);
-  SingletonUnity<ViewManager>.Prop_0.SetDefaultMode();
+  SingletonUnity<ViewManager>.Instance.SetDefaultMode();
  }
  public bool IsDoingLastShow()
  {
@@ -761,7 +761,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      }
      SetFlee();
      mLastShowStep = 1;
-     SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.LastShowFinish();
+     SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowFinish();
      mFinishStep = 0;
      mFinishDuration = 2.5f;
      mFinishTime = 0F;
@@ -770,7 +770,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      SetGameSpeed(0.1f);
      SetGameSpeed(1f, 1f ,1f);
      mLastShowFov = mTargetFov;
-     SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.SetWeaponVisual(false);
+     SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetWeaponVisual(false);
     }
     else if (mBulletPhase >= 0)
     {
@@ -830,7 +830,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      mCameraDistance = mBulletDistance = Vector3.Magnitude(mCameraToBullet);
      Quaternion quaternion3 = Quaternion.LookRotation(mBullet.transform.position - transform.position);
      transform.rotation = Quaternion.Slerp(transform.rotation , quaternion3 , mUnscaledDelta * 0.3f);
-     SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_23);
+     SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_23);
     }
     else
     {
@@ -872,8 +872,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
     if (mFinishTime > mFinishDuration)
     {
      SetGameSpeed(1f);
-     SingletonUnity<PlayerCamera>.Prop_0.EndLastShow();
-     SingletonUnity<ViewManager>.Prop_0.DisableShadows();
+     SingletonUnity<PlayerCamera>.Instance.EndLastShow();
+     SingletonUnity<ViewManager>.Instance.DisableShadows();
     }
     transform.position = mLastShowCameraPos;
     Quaternion lhs = Quaternion.LookRotation(mLookTarget - transform.position);
@@ -883,7 +883,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  private void SetFlee()
  {
-  List<Animal> animalList = ListedUnity<Animal>.List_0;
+  List<Animal> animalList = ListedUnity<Animal>.List;
   for (int i = 0; i < animalList.Count; i++)
   {
    animalList[i].Notify(0 , null);
@@ -968,7 +968,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mBulletSpeed = 0f;
   mBulletPhase = -1;
   mElapsedTime = 0F;
-  mWeapon = SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.Weapon_0;
+  mWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0;
   mMuzzleTransform = mWeapon.BulletTransform;
   // The shot direction is computed twice. The weapon is turned first, which can move the muzzle,
   // and the second pass measures from the muzzle's new position.
@@ -991,22 +991,22 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   switch (mWeapon.WeaponType_0)
   {
    case WeaponData.WeaponType.Shotgun:
-    mMuzzleFlash = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
-    mBullet = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet_ball");
+    mMuzzleFlash = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
+    mBullet = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet_ball");
     mBulletFrom = mMuzzleTransform.position;
     ShotGunBullets component = mBullet.GetComponent<ShotGunBullets>();
     component.InitBullets(mBulletFlightTime);
     mBulletSpin = 300f;
     break;
    default:
-    mMuzzleFlash = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Rifle");
-    mBullet = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet");
+    mMuzzleFlash = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Rifle");
+    mBullet = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet");
     mBulletFrom = mMuzzleTransform.position - mShotDirection * 0.03f;
     mBulletSpin = 500f;
     break;
    case WeaponData.WeaponType.Pistol:
-    mMuzzleFlash = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Gunshoot_Pistol");
-    mBullet = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/Bullet_pistol");
+    mMuzzleFlash = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Pistol");
+    mBullet = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet_pistol");
     mBulletFrom = mMuzzleTransform.position - mShotDirection * 0.03f;
     mBulletSpin = 500f;
     break;
@@ -1058,7 +1058,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   this.mMuzzleParticles = mMuzzleFlash.GetComponentsInChildren<ParticleSystem>();
   StartCoroutine(WaitForPlay(this.mMuzzleParticles));
   UpdateCamera(mShotDirection , muzzlePosition);
-  SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_22);
+  SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_22);
   mLastShowStep = 0;
  }
  /// <summary>
@@ -1092,7 +1092,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void NotifyAnimalStartLastShow()
  {
-  List<Animal> animalList = ListedUnity<Animal>.List_0;
+  List<Animal> animalList = ListedUnity<Animal>.List;
   for (int i = 0; i < animalList.Count; i++)
   {
    animalList[i].StartLastShow();
@@ -1100,7 +1100,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void NotifyAnimalEndLastShow()
  {
-  List<Animal> animalList = ListedUnity<Animal>.List_0;
+  List<Animal> animalList = ListedUnity<Animal>.List;
   for (int i = 0; i < animalList.Count; i++)
   {
    animalList[i].EndLastShow();
@@ -1116,13 +1116,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mHitAnimals = animals;
   mShotInfo = shotInfo;
   NotifyAnimalStartLastShow();
-  SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.LastShowStart();
+  SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowStart();
   // Time is slowed to 0.05 at once. The bullet path is computed from the chosen hit point.
   SetGameSpeed(0.05f);
   mShotHitPoint = Animal.GetShowBloodHitPoint(shotInfo.list_0);
   this.InitBullet(mShotHitPoint);
   mLastShowFov = this.Single_0;
-  SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameLastShowState);
+  SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);
   this.StartBlur();
  }
  public enum State

@@ -12,8 +12,8 @@ public static class PlayerDataManager
     /// <summary>
     /// Cash and diamond amounts of the six coin packs, in shop order.
     /// </summary>
-    public static int[] int_26 = { 10000, 26000, 60000, 130000, 341000, 703000 };
-    public static int[] int_25 = { 10, 26, 60, 130, 341, 703 };
+    public static int[] CoinsOnePackCounts = { 10000, 26000, 60000, 130000, 341000, 703000 };
+    public static int[] CoinsTwoPackCounts = { 10, 26, 60, 130, 341, 703 };
     /// <summary>
     /// Store product ids: six cash packs, six diamond packs, the newbie pack and the hunter pack.
     /// </summary>
@@ -27,45 +27,40 @@ public static class PlayerDataManager
     /// <summary>
     /// Maximum energy.
     /// </summary>
-    public static int int_9 = 5;
+    public static int MaxEnergy = 5;
     /// <summary>
     /// Story progress at which the thermal and the stun grenade tutorials run.
     /// </summary>
-    public static int int_23 = 4;
-    public static int int_24 = 2;
+    public static int ThermalHelpProgress = 4;
+    public static int UseEnergyHelpProgress = 2;
     /// <summary>
     /// Camera sway frequency and amplitude, horizontal and vertical, and the base stun time.
     /// </summary>
-    public static float float_2 = 2f;
-    public static float float_3 = 2f;
-    public static float float_4 = 1f;
-    public static float float_5 = 1f;
-    public static float float_6 = 2f;
+    public static float ShakeFrequencyX = 2f;
+    public static float ShakeFrequencyY = 2f;
+    public static float ShakeAmplitudeX = 1f;
+    public static float ShakeAmplitudeY = 1f;
+    public static float StunTime = 2f;
     /// <summary>
     /// Weapon bundles kept loaded before all are unloaded.
     /// </summary>
-    public static int Int32_0 = 2;
+    public static int MaxLoadedWeaponBundles = 2;
 
     // Session values, not saved.
-    public static int int_19;
+    public static int playCount;
     public static int gameOverPlayCount;
     public static int GameOverCount;
     public static string string_42;
     /// <summary>
     /// The truck, shot and thermal tutorial missions; losing one shows the help screen.
     /// </summary>
-    public static string string_45 = "A_Level_1";
-    public static string string_46 = "A_Level_2";
-    public static string string_47 = "B_Level_5";
-    public static string string_48;
+    public static string TruckHelpLevel = "A_Level_1";
+    public static string ShotHelpLevel = "A_Level_2";
+    public static string ThermalHelpLevel = "B_Level_5";
+    public static string summonerAdLevelName;
     public static bool testMode;
-    public static bool bool_6;
+    public static bool countChallengeProgress;
     public static bool instanceTips;
-    public static bool bool_1
-    {
-        get { return instanceTips; }
-        set { instanceTips = value; }
-    }
 
     public const string DefaultWeapon = "rifle_bolt";
     public const string DefaultVision = "tvg_1";
@@ -113,7 +108,7 @@ public static class PlayerDataManager
         PlayerPrefs.SetString(FIRST_START, DateTime.UtcNow.Ticks.ToString());
         PlayerPrefs.SetInt(COINS_ONE, 1000);
         PlayerPrefs.SetInt(COINS_TWO, 10);
-        PlayerPrefs.SetInt(ENERGY, int_9);
+        PlayerPrefs.SetInt(ENERGY, MaxEnergy);
         PlayerPrefs.SetInt(LEVEL, 1);
         PlayerPrefs.SetInt("Drink", 1);
         PlayerPrefs.SetInt("Battery", 1);
@@ -228,12 +223,12 @@ public static class PlayerDataManager
     #region energy
     public static int GetPlayerEnergy()
     {
-        return GetInt(ENERGY, int_9);
+        return GetInt(ENERGY, MaxEnergy);
     }
 
     public static bool isFullEnergy()
     {
-        return GetPlayerEnergy() >= int_9;
+        return GetPlayerEnergy() >= MaxEnergy;
     }
 
     /// <summary>
@@ -248,7 +243,7 @@ public static class PlayerDataManager
             return false;
         if (!checkOnly)
         {
-            if (energy >= int_9)
+            if (energy >= MaxEnergy)
                 SetTime(ENERGY_TIME, DateTime.UtcNow);
             SetInt(ENERGY, energy - cost);
         }
@@ -257,7 +252,7 @@ public static class PlayerDataManager
 
     public static void AddFullEnergy()
     {
-        SetInt(ENERGY, int_9);
+        SetInt(ENERGY, MaxEnergy);
     }
 
     /// <summary>
@@ -266,13 +261,13 @@ public static class PlayerDataManager
     public static void UpdatePlayerEnergy()
     {
         int energy = GetPlayerEnergy();
-        if (energy >= int_9)
+        if (energy >= MaxEnergy)
             return;
         DateTime time = GetTime(ENERGY_TIME);
         long count = (DateTime.UtcNow - time).Ticks / EnergyInterval.Ticks;
         if (count <= 0)
             return;
-        SetInt(ENERGY, (int)Math.Min(int_9, energy + count));
+        SetInt(ENERGY, (int)Math.Min(MaxEnergy, energy + count));
         SetTime(ENERGY_TIME, time.AddTicks(count * EnergyInterval.Ticks));
     }
 
@@ -295,7 +290,7 @@ public static class PlayerDataManager
         long next = GetNexRecordTimeOk();
         if (next <= 0)
             return 0;
-        long ticks = (int_9 - GetPlayerEnergy() - 1) * EnergyInterval.Ticks + next;
+        long ticks = (MaxEnergy - GetPlayerEnergy() - 1) * EnergyInterval.Ticks + next;
         return ticks / TimeSpan.TicksPerSecond;
     }
 

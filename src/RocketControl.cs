@@ -23,7 +23,7 @@ public class RocketControl : MonoBehaviour
     {
         // The camera's horizontal velocity is added to the rocket each frame, so it carries the
         // player's movement.
-        this.cameraVelocity = SingletonUnity<PlayerCamera>.Prop_0.Vector3_0;
+        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
         this.cameraVelocity.y = 0f;
         this.cachedTransform = base.transform;
         this.cachedTransform.parent = null;
@@ -58,7 +58,7 @@ public class RocketControl : MonoBehaviour
             if (!this.exploded)
             {
                 Messager.OnExplosion(this.targetPosition, "WeaponFire/Explosion");
-                SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponBullets/rocket", base.gameObject);
+                SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponBullets/rocket", base.gameObject);
                 this.exploded = true;
             }
         }
@@ -72,7 +72,7 @@ public class RocketControl : MonoBehaviour
             {
                 this.targetPosition = this.cachedTransform.transform.position;
                 Messager.OnExplosion(this.targetPosition, "WeaponFire/Explosion");
-                SingletonUnity<PoolManager>.Prop_0.DeactiveGameObject("WeaponBullets/rocket", base.gameObject);
+                SingletonUnity<PoolManager>.Instance.DeactiveGameObject("WeaponBullets/rocket", base.gameObject);
                 this.exploded = true;
             }
         }

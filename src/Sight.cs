@@ -87,7 +87,7 @@ public class Sight
             if (this.charging)
             {
                 this.batteryDepleted = false;
-                SingletonUnity<ViewManager>.Prop_0.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
                 Shader.SetGlobalFloat("_ThermalLuminance", 1f);
             }
         }
@@ -174,16 +174,16 @@ public class Sight
     {
         if (!enable)
         {
-            SingletonUnity<ViewManager>.Prop_0.SetDefaultMode();
+            SingletonUnity<ViewManager>.Instance.SetDefaultMode();
             this.Boolean_3 = false;
         }
         else
         {
-            SingletonUnity<ViewManager>.Prop_0.SetInfrareMode();
+            SingletonUnity<ViewManager>.Instance.SetInfrareMode();
             this.Boolean_3 = true;
             if (this.Single_4 > 0f)
             {
-                SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_9);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_9);
             }
         }
     }
@@ -201,7 +201,7 @@ public class Sight
                 {
                     this.battery = 0f;
                 }
-                SingletonUnity<ViewManager>.Prop_0.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
             }
             else if (this.flickerTime > 0f)
             {
@@ -210,14 +210,14 @@ public class Sight
                 {
                     this.flickerTime = 0f;
                 }
-                SingletonUnity<ViewManager>.Prop_0.Boolean_1 = true;
+                SingletonUnity<ViewManager>.Instance.Boolean_1 = true;
             }
             else
             {
                 this.batteryDepleted = true;
-                SingletonUnity<ViewManager>.Prop_0.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
                 this.Boolean_3 = false;
-                SingletonUnity<ViewManager>.Prop_0.SetDefaultMode();
+                SingletonUnity<ViewManager>.Instance.SetDefaultMode();
             }
         }
         else if (this.charging)
@@ -248,9 +248,9 @@ public class Sight
         // Power runs linearly from min to max: min 1, max 20 and zoom 0.5 give 10.5. The initial
         // zoom of -1 gives a value below min.
         this.power = this.minPower + (num * this.zoomAmount);
-        if (SingletonUnity<PlayerCamera>.Boolean_0)
+        if (SingletonUnity<PlayerCamera>.IsCreated)
         {
-            SingletonUnity<PlayerCamera>.Prop_0.SetFovFromPower(this.power);
+            SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(this.power);
         }
     }
 

@@ -27,7 +27,7 @@ public class SightReticle : MonoBehaviour
 
     public void CaluAngel()
     {
-        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Instance;
         // The angle of the minimum spread is measured between the screen centre ray and a ray
         // offset by half the spread in pixels, e.g. 0.02 on a 1000 px screen gives a 10 px offset.
         float num = this.minSpread * Screen.height;

@@ -23,7 +23,4 @@ public class Singleton<T> where T : class, new()
         }
     }
     public static void ClearInstance() { mInstance = null; }
-    public static T Prop_0 { get { return Instance; } }
-    public static T Prop { get { return Instance; } }
-    public static T GetInstance() { return Instance; }
 }

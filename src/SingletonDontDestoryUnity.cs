@@ -16,11 +16,6 @@ public class SingletonDontDestoryUnity<T> : MonoBehaviour where T : SingletonDon
             mCreated = value;
         }
     }
-
-    public static T Prop_0 { get { return Instance; } }
-    public static T Prop { get { return Instance; } }
-    public static T GetInstance() { return Instance; }
-    public static bool Boolean_0 { get { return IsCreated; } }
     /// <summary>
     /// The first instance stays and survives scene loads. Any later copy destroys its own
     /// GameObject at once.

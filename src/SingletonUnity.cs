@@ -20,12 +20,6 @@ public class SingletonUnity<T> : MonoBehaviour where T : SingletonUnity<T>
             mCreated=value;
         }
     }
-
-    public static T Prop_0 { get { return Instance; } }
-    public static T Prop { get { return Instance; } }
-    public static T GetInstance() { return Instance; }
-    public static bool Boolean_0 { get { return IsCreated; } }
-    public static bool hasInstance { get { return IsCreated; } }
     protected virtual void Awake()
     {
         if (mInstance == null)

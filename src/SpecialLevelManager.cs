@@ -39,7 +39,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         this.levelManager = levelManager;
         waveIndex = this.levelManager.LevelData.regionIndex;
         
-        player = SingletonDontDestoryUnity<GameManger>.Prop.Player;
+        player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
 
         triggerSetTime = Time.time + 1;
 
@@ -49,7 +49,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 {
                     isStart = false;
                     StartCoroutine(WaveGenerate());
-                    SingletonDontDestoryUnity<AudioManager>.Prop.PlayMusic(AudioManager.string_16, true, 1,0,1);
+                    SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1,0,1);
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
@@ -58,7 +58,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 // frames, frequency 0 gives 400 frames, and 0.5 gives 250.
                 motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
-                ViewManager.Prop.DisableShadowsBeforeRegister();
+                ViewManager.Instance.DisableShadowsBeforeRegister();
 
                 
                 StartCoroutine(levelManager.WaveSpwanAnim(waveIndex));
@@ -67,7 +67,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 // waveCount-1 for that reason.
                 waveCount = waveIndex + this.levelManager.LevelData.regionCount;
 
-                SingletonDontDestoryUnity<AudioManager>.Prop.PlayMusic(AudioManager.string_14, true, 1,0,1);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1,0,1);
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
@@ -75,13 +75,13 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
 
-                ViewManager.Prop.DisableShadowsBeforeRegister();
+                ViewManager.Instance.DisableShadowsBeforeRegister();
 
                 levelManager.MotionSpwanAnim(levelManager.LevelData.regionIndex);
                 isStart = true;
 
                 waveCount = waveIndex + this.levelManager.LevelData.regionCount;
-                SingletonDontDestoryUnity<AudioManager>.Prop.PlayMusic(AudioManager.string_14, true, 1, 0, 1);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1, 0, 1);
                 break;
         }
     }
@@ -138,7 +138,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 motionWarTime = Time.time;
 
                 Node node = nodes[UnityEngine.Random.Range(0, nodes.Length)];
-                var anim = Singleton<AnimalFactroy>.Prop.CreateAnim(animalData, node, levelManager.LevelData.regionIndex, fillCount);
+                var anim = Singleton<AnimalFactroy>.Instance.CreateAnim(animalData, node, levelManager.LevelData.regionIndex, fillCount);
                 // A null animal ends the wave early and retries after a 1 second pause instead of
                 // the usual camera delay.
                 if (anim == null)
@@ -192,7 +192,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     IEnumerator StartAttackWait(Animal animal, float real)
     {
         yield return new WaitForSeconds(real);
-        List<Animal> list = ListedUnity<Animal>.Items;
+        List<Animal> list = ListedUnity<Animal>.List;
         bool can = true;
         for (int i = 0; i < list.Count; i++)
         {
@@ -210,7 +210,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     private Node[] GetNodesLand(int nodeAmount)
     {
         List<Node> nodeList = new List<Node>();
-        Node[] nodes = Singleton<NodeManager>.Prop.GetRegionIndexNodes(levelManager.LevelData.regionIndex);
+        Node[] nodes = Singleton<NodeManager>.Instance.GetRegionIndexNodes(levelManager.LevelData.regionIndex);
         List<Node> nodesTemp = new List<Node>();
 
         for (int i = 0; i < nodes.Length; i++)
@@ -260,7 +260,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     {
         if (levelManager.LevelData.gameMode == LevelData.GameMode.Motion_Hunt_Mode)
         {
-            List<Animal> lista = ListedUnity<Animal>.Items;
+            List<Animal> lista = ListedUnity<Animal>.List;
 
             for (int i = 0; i < lista.Count; i++)
             {
@@ -276,7 +276,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
             // The node is looked up in the current waveIndex region. The name must equal the
             // trigger's name with "Tip" removed. If nothing matches, node stays null and the list
             // stays empty, so SetFlee does nothing.
-            Node[] nodes = Singleton<NodeManager>.Prop.GetRegionIndexNodes(waveIndex);
+            Node[] nodes = Singleton<NodeManager>.Instance.GetRegionIndexNodes(waveIndex);
             Node node = null;
             for (int i = 0; i < nodes.Length; i++)
             {
@@ -338,16 +338,16 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     /// </summary>
     void UpdateJolt()
     {
-        if (Time.timeScale > 0.2f && !SingletonUnity<GameHelperManager>.Prop.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if (Time.timeScale > 0.2f && !SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             joltCount++;
             if (joltCount > this.motionSoundCount)
             {
                 if(joltCount==motionSoundCount+1)
-                    SingletonUnity<PlayerCamera>.Prop.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.85f,1.05f)));
+                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.85f,1.05f)));
                  else if (joltCount == motionSoundCount + 16)
                     {
-                    SingletonUnity<PlayerCamera>.Prop.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.3f, 0.5f)));
+                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.3f, 0.5f)));
                     joltCount =  0;
                 }
             }
@@ -366,12 +366,12 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         motionTime += Time.deltaTime/levelManager.LevelData.levelTime;
         motionTime = Mathf.Clamp01(motionTime);
         float num = this.SpeedCurve.Evaluate(this.motionTime);
-        SingletonUnity<PlayerCamera>.Prop.MoveSpeed(num);
+        SingletonUnity<PlayerCamera>.Instance.MoveSpeed(num);
         UpdateJolt();
         if (motionTime >= 1)
         {
             // When the camera's last show is running, the level-end message is not sent here.
-            if(!SingletonUnity<PlayerCamera>.Prop.IsDoingLastShow())
+            if(!SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow())
                Messager.OnLevelTimeEnd(null);
             isStart = false;
         }

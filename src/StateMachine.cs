@@ -17,20 +17,20 @@ public class StateMachine<T> {
 		this.states = new FSMState<T>[capacity];
 	}
 
-	public int Int32_0 {
+	public int CurrentId {
 		get {
 			return this.mCurrentId;
 		}
 	}
 
-	public FSMState<T> FSMState_0 {
+	public FSMState<T> CurrentState {
 		get {
 			return this.currentState;
 		}
 	}
 
 	public void AddState(FSMState<T> state, int id) {
-		state.StateMachine_0 = this;
+		state.StateMachine = this;
 		this.states[id] = state;
 	}
 

@@ -14,28 +14,28 @@ public class Stun : FSMState<Animal>
 
     public Stun(Animal animal0)
     {
-        Prop_0 = animal0;
+        Owner = animal0;
     }
     
     public override void Enter(int iLastState, params object[] obj)
     {  
-        Prop_0.Boolean_7 = true;
+        Owner.Boolean_7 = true;
         mShowTime = 0;
         // Boolean_1 is cleared while stunned; Exit restores the value saved here.
-        boolTmp = Prop_0.Boolean_1;
-        Prop_0.Boolean_1 = false;
+        boolTmp = Owner.Boolean_1;
+        Owner.Boolean_1 = false;
         mLastAnimalState = (Animal.AnimalState)iLastState;
         m_iState = 1;
-        if (Prop_0.HasAnim(AnimationType.Stun))
+        if (Owner.HasAnim(AnimationType.Stun))
         {
-            Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+            Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
         }
         else
         {
-            Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+            Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
         }
-        // Duration is float_6 scaled by 0.9–1.2; a float_6 of 2 gives 1.8 to 2.4 s.
-        mMaxShowTime = PlayerDataManager.float_6 * UnityEngine.Random.Range(0.9f, 1.2f);
+        // Duration is StunTime scaled by 0.9–1.2; a StunTime of 2 gives 1.8 to 2.4 s.
+        mMaxShowTime = PlayerDataManager.StunTime * UnityEngine.Random.Range(0.9f, 1.2f);
     }
 
     public override void Enter(int iLastState)
@@ -43,20 +43,20 @@ public class Stun : FSMState<Animal>
         mShowTime = 0;
         mLastAnimalState = (Animal.AnimalState)iLastState;
         m_iState = 1;
-        Prop_0.Boolean_10 = true;
-        boolTmp = Prop_0.Boolean_1;
-        Prop_0.Boolean_1 = false;
-        if (Prop_0.HasAnim(AnimationType.Stun))
+        Owner.Boolean_10 = true;
+        boolTmp = Owner.Boolean_1;
+        Owner.Boolean_1 = false;
+        if (Owner.HasAnim(AnimationType.Stun))
         {
-            Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+            Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
         }
         else
         {
-            Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+            Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
         }
 
-        Prop_0.SetPlayAnimSpeed(UnityEngine.Random.Range(0.85f, 1.15f));
-        mMaxShowTime = PlayerDataManager.float_6 * UnityEngine.Random.Range(0.9f, 1.2f);
+        Owner.SetPlayAnimSpeed(UnityEngine.Random.Range(0.85f, 1.15f));
+        mMaxShowTime = PlayerDataManager.StunTime * UnityEngine.Random.Range(0.9f, 1.2f);
     }
 
    
@@ -65,15 +65,15 @@ public class Stun : FSMState<Animal>
         switch (m_iState)
         {
             case 0:
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {                    
-                    if ( Prop_0.HasAnim(AnimationType.Stun))
+                    if ( Owner.HasAnim(AnimationType.Stun))
                     {
-                        Prop_0.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
+                        Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
                     }
                     else
                     {
-                        Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
+                        Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.33f);
                     }
                     m_iState = 1;
                 }
@@ -81,7 +81,7 @@ public class Stun : FSMState<Animal>
             case 1:        
                 mShowTime += Time.deltaTime;
                 // Even after the time is up, the state is held while isStartLastShow is set.
-                if (mShowTime >= mMaxShowTime && !Prop_0.isStartLastShow)
+                if (mShowTime >= mMaxShowTime && !Owner.isStartLastShow)
                 {
                     // Flee and AttackRun go to their own states with argument 1; everything else
                     // goes to state 2.
@@ -104,8 +104,8 @@ public class Stun : FSMState<Animal>
 
     public override void Exit(int iNextState)
     {
-        Prop_0.Boolean_10 = false;
-        Prop_0.Boolean_1 = boolTmp;
+        Owner.Boolean_10 = false;
+        Owner.Boolean_1 = boolTmp;
     }
 
     public override void Notify(int iEvent, params object[] obj)
@@ -113,9 +113,9 @@ public class Stun : FSMState<Animal>
         switch (iEvent)
         {
             case 2:
-                // Event 2 adds another randomised float_6 to the current stun without resetting
+                // Event 2 adds another randomised StunTime to the current stun without resetting
                 // mShowTime, so stuns stack.
-                mMaxShowTime += PlayerDataManager.float_6 * UnityEngine.Random.Range(0.9f, 1.2f);
+                mMaxShowTime += PlayerDataManager.StunTime * UnityEngine.Random.Range(0.9f, 1.2f);
                 break;
         }
     }    
@@ -136,7 +136,7 @@ public class TargetNavigation : Navigation
     VectorXZ targetDirection;
     int indexGetDirection;
     int m_iStartObstacleIdx;
-    VectorXZ mDir = VectorXZ.VectorXZ_1;
+    VectorXZ mDir = VectorXZ.zero;
     /// <summary>
     /// Bit mask 1024 selects layer 10 only.
     /// </summary>
@@ -152,7 +152,7 @@ public class TargetNavigation : Navigation
     }
     public Vector3 Vector3_0 {
         get {
-            return SingletonUnity<PlayerCamera>.Prop_0.transform.position;
+            return SingletonUnity<PlayerCamera>.Instance.transform.position;
         }
     }
 
@@ -170,7 +170,7 @@ public class TargetNavigation : Navigation
 
     public VectorXZ CalculateDirection(Animal animal)
     {       
-        VectorXZ result =VectorXZ.VectorXZ_1;
+        VectorXZ result =VectorXZ.zero;
         if (canTarget)
         {
             result = new VectorXZ(Vector3_0 - animal.Vector3_1);
@@ -181,9 +181,9 @@ public class TargetNavigation : Navigation
         }
         UpdateNav(animal);
       
-        if (result.Single_1>1)
+        if (result.sqrMagnitude>1)
         {
-            return result.VectorXZ_0;
+            return result.normalized;
         }
         return result;
     }
@@ -233,7 +233,7 @@ public class TargetNavigation : Navigation
         int index = -1;
         for (int i = 0; i < 4; ++i)
         {
-            float tmpSqrMdistance = (v-vs[i]).Single_1;
+            float tmpSqrMdistance = (v-vs[i]).sqrMagnitude;
             if (tmpSqrMdistance < minValue)
             {
                 index = i;
@@ -268,8 +268,8 @@ public class TargetNavigation : Navigation
         }
         // Picks the candidate with the shorter path animal→corner→mTargetPos, where mTargetPos is
         // the camera position at construction.
-        float dis00 = (v0 - (VectorXZ)animal0.Vector3_1).Single_0 + (v0 - (VectorXZ)mTargetPos).Single_0;
-        float dis11 = (v1 - (VectorXZ)animal0.Vector3_1).Single_0 + (v1 - (VectorXZ)mTargetPos).Single_0;
+        float dis00 = (v0 - (VectorXZ)animal0.Vector3_1).magnitude + (v0 - (VectorXZ)mTargetPos).magnitude;
+        float dis11 = (v1 - (VectorXZ)animal0.Vector3_1).magnitude + (v1 - (VectorXZ)mTargetPos).magnitude;
         VectorXZ vaaa1 = dis00 < dis11 ? v0 : v1;
         VectorXZ vaaa2 = vaaa1;
         // If the pick equals the current target, the other candidate is used, so the animal moves
@@ -298,10 +298,10 @@ public class TargetNavigation : Navigation
         Vector3 vd1 = bt.TransformDirection(vd0);
         vd0.x = -vd0.x;
         Vector3 vd2 = bt.TransformDirection(vd0);
-        return new VectorXZ[] { new VectorXZ(c.float_1 + vd1.x, c.float_2 + vd1.z),
-            new VectorXZ(c.float_1 + vd2.x, c.float_2 + vd2.z), 
-            new VectorXZ(c.float_1 - vd1.x, c.float_2 - vd1.z), 
-            new VectorXZ(c.float_1 - vd2.x, c.float_2 - vd2.z)};
+        return new VectorXZ[] { new VectorXZ(c.x + vd1.x, c.z + vd1.z),
+            new VectorXZ(c.x + vd2.x, c.z + vd2.z), 
+            new VectorXZ(c.x - vd1.x, c.z - vd1.z), 
+            new VectorXZ(c.x - vd2.x, c.z - vd2.z)};
     }
 
     void UpdateNav(Animal animal0)

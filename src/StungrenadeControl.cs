@@ -48,7 +48,7 @@ public class StungrenadeControl : MonoBehaviour
             GameInUIManager.Instance.SetFlashObject();
         }
         Vector3 position = transform.position;
-        List<Animal> animals = ListedUnity<Animal>.List_0;
+        List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
             float range = XZRange + animals[i].Single_8;

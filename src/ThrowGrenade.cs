@@ -15,39 +15,39 @@ public class ThrowGrenade : FSMState<Weapon>
 
     public ThrowGrenade(Weapon weapon)
     {
-        base.Prop_0 = weapon;
+        base.Owner = weapon;
     }
 
     private void AttachGrenade()
     {
-        GameObject gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/stungrenade_body");
+        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_body");
         if (gameObject != null)
         {
             gameObject.SetActiveRecursively(true);
             this.grenadeBody = gameObject;
             Transform transform = gameObject.transform;
-            Transform bodyTransform = base.Prop_0.StungrenadeBodyTransform;
+            Transform bodyTransform = base.Owner.StungrenadeBodyTransform;
             transform.parent = bodyTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
         }
-        gameObject = SingletonUnity<PoolManager>.Prop_0.ActiveGameObject("WeaponBullets/stungrenade_ring");
+        gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_ring");
         if (gameObject != null)
         {
             Transform transform = gameObject.transform;
-            Transform stungrenadeRingTransform = base.Prop_0.StungrenadeRingTransform;
+            Transform stungrenadeRingTransform = base.Owner.StungrenadeRingTransform;
             transform.parent = stungrenadeRingTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
             gameObject.SetActiveRecursively(true);
             // The ring is returned to the pool after 1 s.
-            SingletonUnity<PoolManager>.Prop_0.Destory(gameObject, "WeaponBullets/stungrenade_ring", 1f);
+            SingletonUnity<PoolManager>.Instance.Destory(gameObject, "WeaponBullets/stungrenade_ring", 1f);
         }
     }
 
     public override void Enter(int previousState)
     {
-        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+        base.Owner.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
         this.throwTimer = 0f;
         this.grenadeBody = null;
     }
@@ -55,7 +55,7 @@ public class ThrowGrenade : FSMState<Weapon>
     public override void Enter(int previousState, params object[] args)
     {
         this.stateParam = (int) args[0];
-        base.Prop_0.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
+        base.Owner.PlayAnim(Weapon.WeaponAnimType.Stungrenade, 0f);
         this.throwTimer = 0f;
         this.grenadeBody = null;
     }
@@ -70,13 +70,13 @@ public class ThrowGrenade : FSMState<Weapon>
             UnityEngine.Object.Destroy(component);
             Collider collider = this.grenadeBody.GetComponent<BoxCollider>();
             UnityEngine.Object.Destroy(collider);
-            SingletonUnity<PoolManager>.Prop_0.Destory(this.grenadeBody, "WeaponBullets/stungrenade_body", -1f);
+            SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, "WeaponBullets/stungrenade_body", -1f);
         }
     }
 
     public override void Update()
     {
-        if (base.Prop_0.IsAnimDone())
+        if (base.Owner.IsAnimDone())
         {
             // This runs before the attach and throw logic, so the rest of this frame still
             // executes after the state change.
@@ -96,7 +96,7 @@ public class ThrowGrenade : FSMState<Weapon>
                 Rigidbody component = this.grenadeBody.AddComponent<Rigidbody>();
                 Collider collider = this.grenadeBody.AddComponent<BoxCollider>();
                 collider.isTrigger = true;
-                Transform cameraTransform = SingletonUnity<PlayerCamera>.Prop_0.transform;
+                Transform cameraTransform = SingletonUnity<PlayerCamera>.Instance.transform;
                 // The impulse is forward plus a slight lift: (2·forward + 0.6·up) × 5.
                 component.AddForce(((cameraTransform.forward * 2f) + (cameraTransform.up * 0.6f)) * 5f, ForceMode.Impulse);
                 component.AddRelativeTorque(((cameraTransform.forward * 2f) + (cameraTransform.up * 0.6f)) * 100f, ForceMode.Impulse);

@@ -1,4 +1,3 @@
-global using TranformUtil = TransformUtil;
 using UnityEngine;
 
 public class TransformUtil

@@ -24,11 +24,11 @@ public class TrigerTips : MonoBehaviour
     {
         if (this.gameObject.tag == "TrigerNew")
         {
-            SingletonUnity<SpecialLevelManager>.Prop.TrigerNew();
+            SingletonUnity<SpecialLevelManager>.Instance.TrigerNew();
         }
         else
         {
-            SingletonUnity<SpecialLevelManager>.Prop.TrigerTips(this.gameObject.name);
+            SingletonUnity<SpecialLevelManager>.Instance.TrigerTips(this.gameObject.name);
         }
     }
 }

@@ -16,8 +16,8 @@ public class UIAchievementMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -28,12 +28,12 @@ public class UIAchievementMenu : MonoBehaviour
     {
         if (state == MenuUIManager.UIState.AchievementState)
         {
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             List<AchievementData> list = DataManager.GetAchievementDataList();
             this.index = 0;
             for (int i = list.Count - 1; i >= 0; i--)
             {
-                if (Singleton<AchievementManager>.Prop_0.GetState(list[i]) == 1)
+                if (Singleton<AchievementManager>.Instance.GetState(list[i]) == 1)
                 {
                     this.index = i;
                 }
@@ -48,7 +48,7 @@ public class UIAchievementMenu : MonoBehaviour
         StringBuilder text = new StringBuilder();
         for (int i = 0; i < list.Count; i++)
         {
-            text.AppendLine(list[i].title + "  " + Mathf.Min(Singleton<AchievementManager>.Prop_0.GetProgress(list[i]), list[i].count) + "/" + list[i].count);
+            text.AppendLine(list[i].title + "  " + Mathf.Min(Singleton<AchievementManager>.Instance.GetProgress(list[i]), list[i].count) + "/" + list[i].count);
         }
         this.ListLabel.String_0 = text.ToString();
         if (list.Count == 0)
@@ -58,7 +58,7 @@ public class UIAchievementMenu : MonoBehaviour
         this.index = Mathf.Clamp(this.index, 0, list.Count - 1);
         AchievementData achievement = list[this.index];
         string[] states = { "", "CLAIM", "CLAIMED" };
-        this.TitleLabel.String_0 = achievement.title + ": " + achievement.desc + "  " + states[Singleton<AchievementManager>.Prop_0.GetState(achievement)];
+        this.TitleLabel.String_0 = achievement.title + ": " + achievement.desc + "  " + states[Singleton<AchievementManager>.Instance.GetState(achievement)];
         this.RewardLabel.String_0 = (achievement.rewardCoins > 0 ? achievement.rewardCoins + " cash " : string.Empty) + (achievement.rewardDiamonds > 0 ? achievement.rewardDiamonds + " diamonds" : string.Empty);
     }
 
@@ -76,7 +76,7 @@ public class UIAchievementMenu : MonoBehaviour
 
     public void ClickClaim()
     {
-        if (Singleton<AchievementManager>.Prop_0.ClaimAchievement(DataManager.GetAchievementDataList()[this.index]))
+        if (Singleton<AchievementManager>.Instance.ClaimAchievement(DataManager.GetAchievementDataList()[this.index]))
         {
             this.Show();
         }
@@ -84,10 +84,10 @@ public class UIAchievementMenu : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.IsCreated)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 }

@@ -72,7 +72,7 @@ public class UIAttackButton : MonoBehaviour
 		// next Update in state 1 breaks the ring.
 		if (state != 1 && state != 5)
 		{
-			if (state == 0 && !SingletonUnity<GameHelperManager>.Prop_0.GetAttackState())
+			if (state == 0 && !SingletonUnity<GameHelperManager>.Instance.GetAttackState())
 			{
 				waitDuration = 0f;
 				state = 1;
@@ -80,9 +80,9 @@ public class UIAttackButton : MonoBehaviour
 			return;
 		}
 		// In helper mode the attack animation was slowed, so a hit restores its speed.
-		if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState() && immediate)
+		if (SingletonUnity<GameHelperManager>.Instance.GetAttackState() && immediate)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Prop_0.animal_0.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
 			if (attack != null)
 			{
 				attack.ReturnAnimaSpeed();
@@ -102,7 +102,7 @@ public class UIAttackButton : MonoBehaviour
 	{
 		// While the helper attack runs, only immediate buttons animate, and the others freeze in
 		// their current state.
-		if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState() && !immediate)
+		if (SingletonUnity<GameHelperManager>.Instance.GetAttackState() && !immediate)
 		{
 			return;
 		}
@@ -133,7 +133,7 @@ public class UIAttackButton : MonoBehaviour
 				// Linear rate from middleScale to endScale over the wait window. A zero
 				// waitDuration makes this infinite, so state 1 fails on its first frame.
 				shrinkSpeed = (middleScale - endScale) / waitDuration;
-				if (SingletonUnity<GameHelperManager>.Prop_0.GetAttackState() && immediate)
+				if (SingletonUnity<GameHelperManager>.Instance.GetAttackState() && immediate)
 				{
 					state = 5;
 				}
@@ -185,7 +185,7 @@ public class UIAttackButton : MonoBehaviour
 			Container[0].Single_2 = currentAlpha - timer * 0.6f;
 			break;
 		case 5:
-			SingletonUnity<GameHelperManager>.Prop_0.ShowAttack(transform.localPosition);
+			SingletonUnity<GameHelperManager>.Instance.ShowAttack(transform.localPosition);
 			break;
 		}
 	}

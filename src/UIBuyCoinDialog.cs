@@ -45,7 +45,7 @@ public class UIBuyCoinDialog : MonoBehaviour
 
 	public void CloseDialog()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(videoAdsWasShown);
+		SingletonUnity<UITopMenu>.Instance.ShowVideAds(videoAdsWasShown);
 		NGUITools.SetActive(gameObject, false);
 	}
 
@@ -53,11 +53,11 @@ public class UIBuyCoinDialog : MonoBehaviour
 	{
 		NGUITools.SetActive(gameObject, true);
 		videoAdsWasShown = false;
-		if (SingletonUnity<UITopMenu>.Prop_0.gameObject_2 != null)
+		if (SingletonUnity<UITopMenu>.Instance.gameObject_2 != null)
 		{
 			// Remembers whether the video-ad offer was visible so that CloseDialog can restore it.
-			videoAdsWasShown = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.active;
-			SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(true);
+			videoAdsWasShown = SingletonUnity<UITopMenu>.Instance.gameObject_2.active;
+			SingletonUnity<UITopMenu>.Instance.ShowVideAds(true);
 		}
 		currencyType = type;
 		// Defaults to the largest pack (index 5) when no pack exceeds the amount.
@@ -67,7 +67,7 @@ public class UIBuyCoinDialog : MonoBehaviour
 		{
 			for (int i = 0; i < 6; i++)
 			{
-				if (PlayerDataManager.int_26[i] > amount)
+				if (PlayerDataManager.CoinsOnePackCounts[i] > amount)
 				{
 					selectedIndex = i;
 					break;
@@ -77,14 +77,14 @@ public class UIBuyCoinDialog : MonoBehaviour
 			UISpriteData atlasSprite = enoughIconSprite.GetAtlasSprite();
 			enoughIconSprite.Int32_0 = atlasSprite.width;
 			enoughIconSprite.Int32_1 = atlasSprite.height;
-			enoughCountLabel.String_0 = PlayerDataManager.int_26[selectedIndex].ToString();
+			enoughCountLabel.String_0 = PlayerDataManager.CoinsOnePackCounts[selectedIndex].ToString();
 			enoughDollarlabel.String_0 = priceTexts[selectedIndex];
 			buyNameLabel.String_0 = "You need more CASH";
 			return;
 		}
 		for (int j = 0; j < 6; j++)
 		{
-			if (PlayerDataManager.int_25[j] > amount)
+			if (PlayerDataManager.CoinsTwoPackCounts[j] > amount)
 			{
 				selectedIndex = j;
 				break;
@@ -95,7 +95,7 @@ public class UIBuyCoinDialog : MonoBehaviour
 		enoughIconSprite.Int32_0 = atlasSprite2.width;
 		enoughIconSprite.Int32_1 = atlasSprite2.height;
 		buyNameLabel.String_0 = "You need more DIAMOND";
-		enoughCountLabel.String_0 = PlayerDataManager.int_25[selectedIndex].ToString();
+		enoughCountLabel.String_0 = PlayerDataManager.CoinsTwoPackCounts[selectedIndex].ToString();
 		enoughDollarlabel.String_0 = priceTexts[selectedIndex];
 	}
 
@@ -103,11 +103,11 @@ public class UIBuyCoinDialog : MonoBehaviour
 	{
 		if (currencyType == 0)
 		{
-			SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(selectedIndex);
+			SingletonDontDestoryUnity<GameManger>.Instance.Purchase(selectedIndex);
 			return;
 		}
 		// Diamond packs occupy product indices 6 to 11, after the six cash packs.
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(selectedIndex + 6);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(selectedIndex + 6);
 	}
 
 	public void ClickBiggerDiscount()

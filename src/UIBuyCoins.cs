@@ -36,16 +36,16 @@ public class UIBuyCoins : MonoBehaviour
 
 	public void OpenDialog(int type, int enoughIndex)
 	{
-		if (SingletonUnity<UITopMenu>.Prop_0.gameObject_2 != null)
+		if (SingletonUnity<UITopMenu>.Instance.gameObject_2 != null)
 		{
 			// Only captures the ad visibility on the first open, so that reopening while already
 			// shown does not record the forced true state.
 			if (!base.gameObject.active)
 			{
-				videoAdsWasShown = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.active;
+				videoAdsWasShown = SingletonUnity<UITopMenu>.Instance.gameObject_2.active;
 			}
-			SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(true);
-			videoAdsMoneyControl = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.GetComponent<VideoAdsMoneyControl>();
+			SingletonUnity<UITopMenu>.Instance.ShowVideAds(true);
+			videoAdsMoneyControl = SingletonUnity<UITopMenu>.Instance.gameObject_2.GetComponent<VideoAdsMoneyControl>();
 			if (videoAdsMoneyControl != null)
 			{
 				if (type == 1)
@@ -78,20 +78,20 @@ public class UIBuyCoins : MonoBehaviour
 				// and larger ones show their bonus.
 				if (i < enoughIndex)
 				{
-					NumLable[i].String_0 = PlayerDataManager.int_25[i - 6].ToString();
+					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
 				}
 				else if (i == enoughIndex)
 				{
-					NumLable[i].String_0 = PlayerDataManager.int_25[i - 6].ToString() + " [65ea37][ENOUGH][-]";
+					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + " [65ea37][ENOUGH][-]";
 				}
 				else
 				{
-					NumLable[i].String_0 = PlayerDataManager.int_25[i - 6].ToString() + bonusTexts[i];
+					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + bonusTexts[i];
 				}
 			}
 			for (int j = 0; j < 6; j++)
 			{
-				NumLable[j].String_0 = PlayerDataManager.int_26[j].ToString();
+				NumLable[j].String_0 = PlayerDataManager.CoinsOnePackCounts[j].ToString();
 			}
 		}
 		else
@@ -100,34 +100,34 @@ public class UIBuyCoins : MonoBehaviour
 			{
 				if (k < enoughIndex)
 				{
-					NumLable[k].String_0 = PlayerDataManager.int_26[k].ToString();
+					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString();
 				}
 				else if (k == enoughIndex)
 				{
-					NumLable[k].String_0 = PlayerDataManager.int_26[k].ToString() + " [65ea37][ENOUGH][-]";
+					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString() + " [65ea37][ENOUGH][-]";
 				}
 				else
 				{
-					NumLable[k].String_0 = PlayerDataManager.int_26[k].ToString() + bonusTexts[k];
+					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString() + bonusTexts[k];
 				}
 			}
 			for (int l = 6; l < 12; l++)
 			{
-				NumLable[l].String_0 = PlayerDataManager.int_25[l - 6].ToString();
+				NumLable[l].String_0 = PlayerDataManager.CoinsTwoPackCounts[l - 6].ToString();
 			}
 		}
 	}
 
 	public void OpenDialog(int type)
 	{
-		if (SingletonUnity<UITopMenu>.Prop_0.gameObject_2 != null)
+		if (SingletonUnity<UITopMenu>.Instance.gameObject_2 != null)
 		{
 			if (!base.gameObject.active)
 			{
-				videoAdsWasShown = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.active;
+				videoAdsWasShown = SingletonUnity<UITopMenu>.Instance.gameObject_2.active;
 			}
-			SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(true);
-			videoAdsMoneyControl = SingletonUnity<UITopMenu>.Prop_0.gameObject_2.GetComponent<VideoAdsMoneyControl>();
+			SingletonUnity<UITopMenu>.Instance.ShowVideAds(true);
+			videoAdsMoneyControl = SingletonUnity<UITopMenu>.Instance.gameObject_2.GetComponent<VideoAdsMoneyControl>();
 			if (videoAdsMoneyControl != null)
 			{
 				if (type == 1)
@@ -153,11 +153,11 @@ public class UIBuyCoins : MonoBehaviour
 		{
 			if (i < 6)
 			{
-				NumLable[i].String_0 = PlayerDataManager.int_26[i].ToString();
+				NumLable[i].String_0 = PlayerDataManager.CoinsOnePackCounts[i].ToString();
 			}
 			else
 			{
-				NumLable[i].String_0 = PlayerDataManager.int_25[i - 6].ToString();
+				NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
 			}
 		}
 	}
@@ -168,7 +168,7 @@ public class UIBuyCoins : MonoBehaviour
 		{
 			videoAdsMoneyControl.SetCurrentType(0);
 		}
-		SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(videoAdsWasShown);
+		SingletonUnity<UITopMenu>.Instance.ShowVideAds(videoAdsWasShown);
 		NGUITools.SetActive(gameObject, false);
 	}
 
@@ -194,62 +194,62 @@ public class UIBuyCoins : MonoBehaviour
 
 	public void ClickMoneyOne()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(0);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(0);
 	}
 
 	public void ClickMoneyTwo()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(1);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(1);
 	}
 
 	public void ClickMoneyThird()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(2);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(2);
 	}
 
 	public void ClickMoneyFour()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(3);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(3);
 	}
 
 	public void ClickMoneyFive()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(4);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(4);
 	}
 
 	public void ClickMoneySix()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(5);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(5);
 	}
 
 	public void ClickDiamondOne()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(6);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(6);
 	}
 
 	public void ClickDiamondTwo()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(7);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(7);
 	}
 
 	public void ClickDiamondThird()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(8);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(8);
 	}
 
 	public void ClickDiamondFour()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(9);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(9);
 	}
 
 	public void ClickDiamondFive()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(10);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(10);
 	}
 
 	public void ClickDiamondSix()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(11);
+		SingletonDontDestoryUnity<GameManger>.Instance.Purchase(11);
 	}
 
 	private void UpdateAds()

@@ -43,28 +43,28 @@ public class UIBuyEnergy : MonoBehaviour
 
 	public void ClickBuyEnergy()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_23, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_23, PlayerDataManager.GetPlayerLevel().ToString());
 		// A negative result is the shortfall, which then opens the diamond shortfall dialog (type
 		// 1).
 		int num = PlayerDataManager.UseCoinsTwo(15);
 		if (num < 0)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
-			SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_22, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_22, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
 		}
 		PlayerDataManager.AddFullEnergy();
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_24, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_24, PlayerDataManager.GetPlayerLevel().ToString());
 	}
 
 	public void ClickCancel()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		// Warns when fewer than 2 passes are left after cancelling.
 		if (PlayerDataManager.GetPlayerEnergy() < 2)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.ShowNotifyTips(0);
+			SingletonUnity<UITopMenu>.Instance.ShowNotifyTips(0);
 		}
 	}
 

@@ -42,18 +42,18 @@ public class UIBuyPackageOk : MonoBehaviour
 		gameObject.transform.parent = ChildTrans;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;
-		SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_26);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_26);
 	}
 
 	public void ClickView()
 	{
-		SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(8);
+		SingletonUnity<MenuUIManager>.Instance.RemoveDialog(8);
 		Object.Destroy(base.gameObject);
 		// "View" jumps to the weapon's shop page, and plain packages just close.
 		if (!string.IsNullOrEmpty(packageData.weaponName))
 		{
 			int weaponClass = packageData.weaponClass;
-			SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, packageData);
+			SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, packageData);
 		}
 	}
 

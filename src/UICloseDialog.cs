@@ -22,14 +22,14 @@ public class UICloseDialog : MonoBehaviour
 	/// </summary>
 	private void ShowExitScreen()
 	{
-		adShown = SingletonDontDestoryUnity<GameManger>.Prop_0.IsFulScreenSmallReady();
+		adShown = SingletonDontDestoryUnity<GameManger>.Instance.IsFulScreenSmallReady();
 		if (adShown)
 		{
 			NameLabelAnchor.relativeOffset = new Vector2(0f, 0.35f);
 			YesAnchor.relativeOffset = new Vector2(-0.2225f, -0.38f);
 			NoAnchor.relativeOffset = new Vector2(0.2225f, -0.38f);
 			MoreGameAnchor.relativeOffset = new Vector2(0f, -0.38f);
-			SingletonDontDestoryUnity<GameManger>.Prop_0.ShowFullScreenExit();
+			SingletonDontDestoryUnity<GameManger>.Instance.ShowFullScreenExit();
 		}
 		else
 		{
@@ -83,16 +83,16 @@ public class UICloseDialog : MonoBehaviour
 
 	public void ClickMoreGame()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFullScreenExit();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFullScreenExit();
 		Object.Destroy(base.gameObject);
-		SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(6);
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DirectToMoreGame();
+		SingletonUnity<MenuUIManager>.Instance.RemoveDialog(6);
+		SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
 	}
 
 	public void ClickYes()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.RegisterLocalNotification();
-		SingletonDontDestoryUnity<DownLoadManager>.Prop_0.CancelAllDownload();
+		SingletonDontDestoryUnity<GameManger>.Instance.RegisterLocalNotification();
+		SingletonDontDestoryUnity<DownLoadManager>.Instance.CancelAllDownload();
 		PlayerDataManager.Save();
 		// The notification, download cancel and save all happen before quitting.
 		Application.Quit();
@@ -100,8 +100,8 @@ public class UICloseDialog : MonoBehaviour
 
 	public void ClickNo()
 	{
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFullScreenExit();
+		SingletonDontDestoryUnity<GameManger>.Instance.DisableFullScreenExit();
 		Object.Destroy(base.gameObject);
-		SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(6);
+		SingletonUnity<MenuUIManager>.Instance.RemoveDialog(6);
 	}
 }

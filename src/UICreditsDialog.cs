@@ -8,6 +8,6 @@ public class UICreditsDialog : MonoBehaviour
 	public void ClickClose()
 	{
 		Object.Destroy(base.gameObject);
-		SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(10);
+		SingletonUnity<MenuUIManager>.Instance.RemoveDialog(10);
 	}
 }

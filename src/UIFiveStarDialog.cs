@@ -9,15 +9,15 @@ public class UIFiveStarDialog : MonoBehaviour
 
 	public void ClickoK()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		// Records the rating choice before opening the store page.
 		PlayerDataManager.SetShowFiveStarState(1);
-		SingletonDontDestoryUnity<GameManger>.Prop_0.DirectToMarket();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_35);
+		SingletonDontDestoryUnity<GameManger>.Instance.DirectToMarket();
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_35);
 	}
 
 	public void ClickNo()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 	}
 }

@@ -53,25 +53,25 @@ public class UIGameInBuy : MonoBehaviour
         int _result = PlayerDataManager.UseCoinsOne(needMoney);
         if (_result < 0)
         {
-            SingletonUnity<UITopMenu>.GetInstance().OpenBuyCoinDialog(0, -_result);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(0, -_result);
         }
         else
         {
-            LevelData currentLevelData = SingletonDontDestoryUnity<GameManger>.GetInstance().LevelManager.LevelData;
+            LevelData currentLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
             // The dialog is closed before the purchase is handed on, so the use message below
             // reaches the game UI once the dialog is gone.
-            SingletonUnity<UITopMenu>.GetInstance().CloseDialog();
+            SingletonUnity<UITopMenu>.Instance.CloseDialog();
             if (curType == 0)
             {
                 PlayerDataManager.AddDrink(1);
-                SingletonUnity<GameInUIManager>.GetInstance().SendGameInUIMessage("ClickUseDrink");
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_11, GameManger.string_15, currentLevelData.LevelName);
+                SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseDrink");
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_15, currentLevelData.LevelName);
             }
             else
             {
                 PlayerDataManager.AddBattery(1);
-                SingletonUnity<GameInUIManager>.GetInstance().SendGameInUIMessage("ClickUseBattery");
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_11, GameManger.string_13, currentLevelData.LevelName);
+                SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseBattery");
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_13, currentLevelData.LevelName);
             }
         }
         return;
@@ -79,7 +79,7 @@ public class UIGameInBuy : MonoBehaviour
 
     public void ClickNo()
     {
-        SingletonUnity<UITopMenu>.GetInstance().CloseDialog();
+        SingletonUnity<UITopMenu>.Instance.CloseDialog();
     }
 
 	void Start()

@@ -14,7 +14,7 @@ public class UILoadControl : MonoBehaviour {
     {
         // The UI root is only built when no GameInUIManager exists yet, so a scene loaded with its
         // UI already present does not get a second one.
-        if (!SingletonUnity<GameInUIManager>.GetInstance())
+        if (!SingletonUnity<GameInUIManager>.Instance)
         {
             uiRoot = Instantiate(Resources.Load("UI Root")) as GameObject;
         }

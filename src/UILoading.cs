@@ -20,7 +20,7 @@ public class UILoading : MonoBehaviour
 
     void Start()
     {
-        waitTime = SingletonDontDestoryUnity<GameManger>.GetInstance().WaitTime();
+        waitTime = SingletonDontDestoryUnity<GameManger>.Instance.WaitTime();
 
         // Zero or negative wait times are raised to half a second, so the else branch below is
         // never taken.
@@ -40,7 +40,7 @@ public class UILoading : MonoBehaviour
 
     void EnterMainMenu()
     {
-        SingletonDontDestoryUnity<AudioManager>.GetInstance().PlayMusic(AudioManager.string_0);
-        SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.MainMenuState);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.MainMenuState);
     }
 }

@@ -41,15 +41,15 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         // Subscribed in Awake and removed in OnDestroy; OnDestroy checks the manager still exists,
         // because it may already be gone at teardown.
-        SingletonUnity<MenuUIManager>.GetInstance().ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.GetInstance().EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
     protected override void OnDestroy()
     {
         if (SingletonUnity<MenuUIManager>.Instance != null)
         {
-            SingletonUnity<MenuUIManager>.GetInstance().ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.GetInstance().EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 
@@ -60,7 +60,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     private void showMoreGameTips()
     {
         bool isShow = false;
-        if (PlayerDataManager.GetGameTimes() > (1) && PlayerDataManager.GetMoreGameTips() == true && SingletonDontDestoryUnity<GameManger>.GetInstance().GetServerTime() > 0)
+        if (PlayerDataManager.GetGameTimes() > (1) && PlayerDataManager.GetMoreGameTips() == true && SingletonDontDestoryUnity<GameManger>.Instance.GetServerTime() > 0)
         {
             isShow = true;
         }
@@ -81,8 +81,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             curIndexTouch = -1;
 
             //enable right menu
-            SingletonUnity<UITopMenu>.GetInstance().SetEnableOptions(true);
-            SingletonUnity<UITopMenu>.GetInstance().ShowVideAds(true);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(true);
+            SingletonUnity<UITopMenu>.Instance.ShowVideAds(true);
 
 
             // Asset check and full-screen ad happen only when arriving from the loading screen,
@@ -90,7 +90,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             if (state == MenuUIManager.UIState.LoadingState)
             {
                 CheckNecessaryData();
-                SingletonDontDestoryUnity<GameManger>.GetInstance().ShowFullScreen();
+                SingletonDontDestoryUnity<GameManger>.Instance.ShowFullScreen();
             }
            
 
@@ -106,7 +106,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             InitAchievement();
             showMoreGameTips();
             InitSpecialWeapon();
-            if (Singleton<PerformanceManager>.GetInstance().GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
+            if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
             {
                 newTag.SetActiveRecursively(false);
             }
@@ -115,7 +115,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     private void InitAchievement()
     {
-        int count = Singleton<AchievementManager>.GetInstance().GetAchievementState();
+        int count = Singleton<AchievementManager>.Instance.GetAchievementState();
         if (count <= 0)
         {
             achievementNewTag.SetActiveRecursively(false);
@@ -180,12 +180,12 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     //进入主界面，判定 是否 桌面小游戏助手， 并 初始化 桌面小游戏
     private bool CheckHelper()
     {
-        if (SingletonUnity<GameHelperManager>.GetInstance().GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             // Type 2 and helper panel 13 go with the truck tutorial step.
-            SingletonUnity<UITopMenu>.GetInstance().int_5 = 2;
-            SingletonUnity<GameHelperManager>.GetInstance().ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_START_SHOW_STATE, true);
-            SingletonUnity<GameHelperManager>.GetInstance().AddPanel(HelperContainer, 13);
+            SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_START_SHOW_STATE, true);
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(HelperContainer, 13);
             return true;
         }
         return false;
@@ -194,7 +194,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         string curWeapon = PlayerDataManager.GetCurrentUseWeapon();
         WeaponTableData _weaponTable = DataManager.GetWeaponTableData(curWeapon);
-        SingletonUnity<MenuUIManager>.GetInstance().CreateWeapon(_weaponTable, camerapos, camerarotation, 1);
+        SingletonUnity<MenuUIManager>.Instance.CreateWeapon(_weaponTable, camerapos, camerarotation, 1);
     }
 
     //准备小游戏所需的必要数据，除特殊武器外所有的bundle
@@ -207,10 +207,10 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         curWeapon = PlayerDataManager.GetCurrentUseVision();
         _weaponTable = DataManager.GetWeaponTableData(curWeapon);
         string curWeaponName1 = _weaponTable.WeaponData_1.weaponName;  
-        if (!SingletonDontDestoryUnity<AssetManager>.GetInstance().IsCanLoadAsset(curWeaponName) 
-            || !SingletonDontDestoryUnity<AssetManager>.GetInstance().IsCanLoadAsset(curWeaponName1))
+        if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curWeaponName) 
+            || !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curWeaponName1))
         {
-            SingletonUnity<MenuUIManager>.GetInstance().OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.CheckingAssets);
+            SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.CheckingAssets);
         }
         else
         {
@@ -227,8 +227,8 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             GetSevenDayState = true;
             if (sevenDayState > -1)
             {
-                SingletonUnity<MenuUIManager>.GetInstance().OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, sevenDayState);
-                SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_8, "ShowSevenDayBouns", "YES");
+                SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, sevenDayState);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "ShowSevenDayBouns", "YES");
                 return true;
             }
         }
@@ -239,7 +239,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         if (PlayerDataManager.GetSpecialOfferTips())
         {
-            SingletonUnity<MenuUIManager>.GetInstance().OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SpecialOffer);
+            SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SpecialOffer);
             PlayerDataManager.SaveSpecialOfferTips();
         }
     }
@@ -247,7 +247,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 	void Start ()
     {
         //切换 主菜单开启选项
-        SingletonUnity<UITopMenu>.GetInstance().SetEnableOptions(true);
+        SingletonUnity<UITopMenu>.Instance.SetEnableOptions(true);
         curvePath.InitCurve();
         // Converts path length into a fraction per unit, so swing speed does not depend on curve
         // length: a path 20 long gives 0.05.
@@ -426,14 +426,14 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
         // While the truck tutorial is active, Play jumps straight into the region's level mission
         // instead of the mission screen.
-        if (SingletonUnity<GameHelperManager>.GetInstance().GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+        if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
-            LevelData lev = SingletonDontDestoryUnity<GameManger>.GetInstance().LevelManager.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(),LevelData.MissionMode.LevelMode);
-            SingletonDontDestoryUnity<GameManger>.GetInstance().SetLevel(lev, 0.001f);
+            LevelData lev = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.GetCurrentMissionByMode(PlayerDataManager.GetCurrentRegionName(),LevelData.MissionMode.LevelMode);
+            SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(lev, 0.001f);
         }
         else
         {
-            SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShowMissionState);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
 
             Adunion4Unity.Instance.ShowFullScreenAd("12");
 
@@ -446,15 +446,15 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         // Special offer weapon IDs start at 11 and advance by one each week since first start.
         int curWeapon = 11 + PlayerDataManager.GetWeeksFromFirstStartGame();
         PlayerDataManager.SaveCurrentSpecialOfferState(PlayerDataManager.GetWeeksFromFirstStartGame());
-        SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, curWeapon);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, curWeapon);
     }
 
     public void ClickMoreGame()
     {
         PlayerDataManager.SetMoreGameTips();
         showMoreGameTips();
-        SingletonDontDestoryUnity<GameManger>.GetInstance().DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_37);
+        SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_37);
 	}
 
     public void ClickRate()
@@ -464,20 +464,20 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     public void ClickAchievement()
     {
-        SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.AchievementState);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.AchievementState);
     }
     public void ClickBouns()
     {
         int _sevenDayStata = PlayerDataManager.GetSevenDayReward();
         // Logs whether the bonus was reachable; values below -1 mean offline.
-        SingletonDontDestoryUnity<GameManger>.GetInstance().FlurrySend(GameManger.string_8, "ClickBouns", (_sevenDayStata >= -1).ToString());
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "ClickBouns", (_sevenDayStata >= -1).ToString());
         if (_sevenDayStata < -1)
         {
-            SingletonUnity<MenuUIManager>.GetInstance().Toast("You're currently offline.Please check your connection to claim your bonus.");
+            SingletonUnity<MenuUIManager>.Instance.Toast("You're currently offline.Please check your connection to claim your bonus.");
         }
         else
         {
-            SingletonUnity<MenuUIManager>.GetInstance().OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, _sevenDayStata);
+            SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, _sevenDayStata);
         }
     }
 

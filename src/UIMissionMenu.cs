@@ -10,8 +10,8 @@ public class UIMissionMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -22,7 +22,7 @@ public class UIMissionMenu : MonoBehaviour
     {
         if (state == MenuUIManager.UIState.ShowMissionState)
         {
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             string regionName = PlayerDataManager.GetCurrentRegionName();
             this.missionInfo.InitMission(regionName);
             this.missionInfo.ShowMissionInfo(PlayerDataManager.GetCurrentSelectMission(regionName));
@@ -31,10 +31,10 @@ public class UIMissionMenu : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.IsCreated)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 }

@@ -91,7 +91,7 @@ public class UIMissionTips : MonoBehaviour{
             UpdateShowMissionSpecial(level);
 
 
-            SingletonDontDestoryUnity<GameManger>.GetInstance().DisableFeatureView();
+            SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 
         this.panel = panel;
         // The panel passed in is hidden while the tips are shown.
@@ -112,7 +112,7 @@ public class UIMissionTips : MonoBehaviour{
         }
          int showIndexWeapon = 0;
          int quipmentShowIndex = 0;
-        currentUseWeapons = Singleton<LevelRequireManager>.GetInstance().UpdateLevelGunState(level); ;
+        currentUseWeapons = Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(level); ;
         this.damgeSpecLabel.text = string.Empty;
         // Bitmask from LevelRequireManager: bit 5 means change weapon rather than upgrade; bits 1,
         // 2, 3 and 6 add damage, stability, zoom and magazine rows.
@@ -175,7 +175,7 @@ public class UIMissionTips : MonoBehaviour{
                 quipmentShowIndex++;
             }
         }
-        int currentSpecial = Singleton<LevelRequireManager>.GetInstance().UpdateOtherState(level);
+        int currentSpecial = Singleton<LevelRequireManager>.Instance.UpdateOtherState(level);
         ;
         {
 
@@ -242,17 +242,17 @@ public class UIMissionTips : MonoBehaviour{
     {
         NGUITools.SetActive(this.gameObject, false);
         this.gameObject.SetActiveRecursively(false);
-        SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShowWeaponState);
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowWeaponState);
     }
     public void CancleClick()
     {
-        SingletonUnity<UITopMenu>.GetInstance().CloseDialog();
-        SingletonDontDestoryUnity<GameManger>.GetInstance().showFeatureView(1);
+        SingletonUnity<UITopMenu>.Instance.CloseDialog();
+        SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
     }
 
     public void ClickGunButton()
     {
-        SingletonUnity<UITopMenu>.GetInstance().CloseDialog();
+        SingletonUnity<UITopMenu>.Instance.CloseDialog();
         // Weapon change goes to the shop to show a recommended weapon or part when one is needed;
         // otherwise it goes to the weapon upgrade page.
         if ((currentUseWeapons & (0x00001 << 5)) != 0)
@@ -260,34 +260,34 @@ public class UIMissionTips : MonoBehaviour{
             
             string curWeapon = PlayerDataManager.GetCurrentUseWeapon();
             WeaponTableData _weaponTable =DataManager.GetWeaponTableData(curWeapon);
-            if (Singleton<WeaponIntelligenceCheckManager>.GetInstance().CheckNeedChangeWeapon(level, _weaponTable))
+            if (Singleton<WeaponIntelligenceCheckManager>.Instance.CheckNeedChangeWeapon(level, _weaponTable))
             {
-                int recommendID = Singleton<WeaponIntelligenceCheckManager>.GetInstance().RecommendWeaponID;
-                int recommendPartID = Singleton<WeaponIntelligenceCheckManager>.GetInstance().RecommendWeaponPartID;
-                SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShopShowWeaponState, recommendID, recommendPartID);
+                int recommendID = Singleton<WeaponIntelligenceCheckManager>.Instance.RecommendWeaponID;
+                int recommendPartID = Singleton<WeaponIntelligenceCheckManager>.Instance.RecommendWeaponPartID;
+                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, recommendID, recommendPartID);
             } 
             else
             {
-                SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
+                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
             }
         }
         else
         {
-            SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
         }
     }
 
     public void ClickOtherButton()
     {
-        SingletonUnity<UITopMenu>.GetInstance().CloseDialog();
-        SingletonUnity<MenuUIManager>.GetInstance().SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[1] + 1);
+        SingletonUnity<UITopMenu>.Instance.CloseDialog();
+        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[1] + 1);
     }
 
     public void AcceptClick()
     {
-        SingletonUnity<MenuUIManager>.GetInstance().SetBackButtonEnable(false);
-        SingletonUnity<MenuUIManager>.GetInstance().AddDialog((int)UIUpdateAssets.UIDialogType.LoadLevel);
-        SingletonDontDestoryUnity<GameManger>.GetInstance().SetLevel(level);
+        SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(false);
+        SingletonUnity<MenuUIManager>.Instance.AddDialog((int)UIUpdateAssets.UIDialogType.LoadLevel);
+        SingletonDontDestoryUnity<GameManger>.Instance.SetLevel(level);
         // Accept is disabled one frame later, after the load dialog and level set-up calls have
         // been made.
         StopAllCoroutines();

@@ -25,7 +25,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       string currentWeapon = PlayerDataManager.GetCurrentUseWeapon();
       WeaponTableData weaponTableData = DataManager.GetWeaponTableData(currentWeapon);
 
-      SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(weaponTableData, weaponPosition, weaponRotation, 1f);
+      SingletonUnity<MenuUIManager>.Instance.CreateWeapon(weaponTableData, weaponPosition, weaponRotation, 1f);
    }
    #endregion
 
@@ -39,15 +39,15 @@ public class UINecessaryDataDownload : MonoBehaviour {
          downloadFinished = true;
          ButtonLabel.String_0 = "OK";
       } else if (downLoadState != AssetManager.PackDownLoadState.CANCEL) {
-         SingletonUnity<MenuUIManager>.Prop_0.OpenDialog(Yes, No, 0);
+         SingletonUnity<MenuUIManager>.Instance.OpenDialog(Yes, No, 0);
       }
    }
 
    private void UpdateDownLoadProgress() {
       this.progressBuilder.Length = 0;
       // Sizes are in bytes; dividing by 1048576 gives MB, so 5242880 bytes shows as 5.0MB.
-      float num = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetToTalSize(this.assetList) / 1048576f;
-      float num2 = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetToTalProgress(this.assetList) / 1048576f;
+      float num = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalSize(this.assetList) / 1048576f;
+      float num2 = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalProgress(this.assetList) / 1048576f;
       this.progressBuilder.AppendFormat("{0:F1}MB / {1:F1}MB", num2, num);
       this.DownloadLabel.String_0 = this.progressBuilder.ToString();
       // Fill ratio is downloaded over total; with an empty list the total is zero and the ratio is
@@ -64,7 +64,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       } else {
           // The download is cancelled first, then weapon and scope fall back to defaults so the
           // reloaded weapon has usable assets.
-          SingletonDontDestoryUnity<AssetManager>.Prop_0.CancelDownLoad(assetList);
+          SingletonDontDestoryUnity<AssetManager>.Instance.CancelDownLoad(assetList);
          Destroy(gameObject);
          PlayerDataManager.SetDefaultUseWeapon();
          PlayerDataManager.SetDefaultUseVision();
@@ -73,7 +73,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       }
       // Runs on both paths, so the dialog is removed from the menu manager whichever way it
       // closes.
-      SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(2);
+      SingletonUnity<MenuUIManager>.Instance.RemoveDialog(2);
    }
 
 
@@ -95,8 +95,8 @@ public class UINecessaryDataDownload : MonoBehaviour {
       WeaponTableData weaponTableData1 = DataManager.GetWeaponTableData(currentWeapon);
       string nameGame1 = weaponTableData1.WeaponData_1.weaponName;
 
-      if (!SingletonDontDestoryUnity<AssetManager>.Prop_0.IsCanLoadAsset(nameGame1)) {
-         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(nameGame1);
+      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(nameGame1)) {
+         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(nameGame1);
          this.assetList.Add(this.currentAsset);
       }
       #endregion
@@ -105,12 +105,12 @@ public class UINecessaryDataDownload : MonoBehaviour {
       currentWeapon = PlayerDataManager.GetCurrentUseVision();
       weaponTableData1 = DataManager.GetWeaponTableData(currentWeapon);
       nameGame1 = weaponTableData1.WeaponData_1.weaponName;
-      if (!SingletonDontDestoryUnity<AssetManager>.Prop_0.IsCanLoadAsset(nameGame1)) {
-         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(nameGame1);
+      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(nameGame1)) {
+         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(nameGame1);
          this.assetList.Add(this.currentAsset);
       }
 
-      SingletonDontDestoryUnity<AssetManager>.Prop_0.DownLoadLoseFiles(this.assetList, DownLoadFinish);
+      SingletonDontDestoryUnity<AssetManager>.Instance.DownLoadLoseFiles(this.assetList, DownLoadFinish);
       // Cleared after the request is made, so a retry always begins as unfinished.
       this.downloadFinished = false;
    }

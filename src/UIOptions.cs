@@ -69,9 +69,9 @@ public class UIOptions : MonoBehaviour {
       PlayerDataManager.SaveMusic(!PlayerDataManager.ReadMusic());
       this.UpdateState();
       if (!PlayerDataManager.ReadMusic()) {
-         SingletonDontDestoryUnity<AudioManager>.Prop_0.Stop(AudioManager.string_0);
+         SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_0);
       } else {
-         SingletonDontDestoryUnity<AudioManager>.Prop_0.PlayMusic(AudioManager.string_0, true, 1f);
+         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f);
       }
    }
 
@@ -101,7 +101,7 @@ public class UIOptions : MonoBehaviour {
    #endregion
    #region  Credits
    public void ClickCredits() {
-      SingletonUnity<MenuUIManager>.Prop_0.OpenDialog(null, null, 10);
+      SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, 10);
    }
    #endregion
 

@@ -14,7 +14,7 @@ public class UIOrganTipsDialog : MonoBehaviour {
 
    public void OpenDialog() {
       NGUITools.SetActive(gameObject, true);
-      this.levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+      this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
       // An empty or unknown name hides nothing, so all organs stay visible.
       if (!string.IsNullOrEmpty(this.levelData.OrgameName)) {
          if (this.levelData.OrgameName == "Lung") {
@@ -31,14 +31,14 @@ public class UIOrganTipsDialog : MonoBehaviour {
    }
 
    public void CloseDialog() {
-      SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_2, 0.5f, 0f);
+      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
       Destroy(gameObject);
       // Closing moves the in-game UI to the game-over state.
-      SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+      SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
    }
 
    public void ClickCloseDialog() {
-      SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+      SingletonUnity<UITopMenu>.Instance.CloseDialog();
    }
 
     void Start() {

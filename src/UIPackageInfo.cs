@@ -36,14 +36,14 @@ public class UIPackageInfo : MonoBehaviour {
 
    private void Awake() {
       // These handlers are removed in OnDestroy, only while the manager still exists.
-      SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-      SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+      SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
    }
 
    private void OnDestroy() {
-      if (SingletonUnity<MenuUIManager>.Boolean_0) {
-         SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-         SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+      if (SingletonUnity<MenuUIManager>.IsCreated) {
+         SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
       }
    }
 
@@ -76,8 +76,8 @@ public class UIPackageInfo : MonoBehaviour {
          if (param1 != null) {
             this.packageData = (PackageData)param1;
          }
-         SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
-         SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(true);
+         SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
+         SingletonUnity<UITopMenu>.Instance.ShowVideAds(true);
          this.InitInfo();
          this.InitItem();
       }
@@ -129,18 +129,18 @@ public class UIPackageInfo : MonoBehaviour {
       if (this.packageData.isHaveBuy) {
           int weaponClass = this.packageData.weaponClass;
 
-          SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, (object)weaponClass, (object)this.packageData);
+          SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, (object)weaponClass, (object)this.packageData);
          
       } else if (packageData.dollarCost >-1) {
 
           // Names containing Newbie use purchase 12, all other dollar bundles 13.
           if (this.packageData.packageName.Contains("Newbie"))
           {
-              SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(12);
+              SingletonDontDestoryUnity<GameManger>.Instance.Purchase(12);
           }
           else 
           {
-              SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(13);
+              SingletonDontDestoryUnity<GameManger>.Instance.Purchase(13);
           }
                
       } else 
@@ -148,14 +148,14 @@ public class UIPackageInfo : MonoBehaviour {
          int num = this.UseTwoCoins(this.packageData.diamondCost);
          if (num < 0) {
             // The shortfall is passed as a positive amount to the buy-coins dialog.
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
             return;
          }
          // Bundles without a name are reported by their weapon name.
          if (!string.IsNullOrEmpty(this.packageData.packageName)) {
-            SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.packageData.packageName);
+            SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(this.packageData.packageName);
          } else {
-            SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.packageData.weaponName);
+            SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(this.packageData.weaponName);
          }
       }
    }

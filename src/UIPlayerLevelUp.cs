@@ -12,7 +12,7 @@ public class UIPlayerLevelUp : MonoBehaviour {
       this.gameObject.animation.Play();
       ShowInfo.String_0 = PlayerDataManager.GetPlayerLevel().ToString();
       this.ShowRewardInfo.String_0 = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
-      SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(AudioManager.string_25);
+      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_25);
       // Closes through the top menu, the same path as pressing OK.
       base.Invoke("ClickoK", 2.5f);
                     
@@ -23,6 +23,6 @@ public class UIPlayerLevelUp : MonoBehaviour {
    }
 
    public void ClickoK() {
-      SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+      SingletonUnity<UITopMenu>.Instance.CloseDialog();
    }
 }

@@ -54,10 +54,10 @@ public class UISevenDayBouns : MonoBehaviour {
             // The claim is saved before the reward is added.
             PlayerDataManager.SaveSevenDayReward();
             this.AddSevenReward(dayIndex);
-            SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_8, "Reward Day", dayIndex.ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "Reward Day", dayIndex.ToString());
       } else {
          Destroy(gameObject);
-         SingletonUnity<MenuUIManager>.Prop_0.RemoveDialog(5);
+         SingletonUnity<MenuUIManager>.Instance.RemoveDialog(5);
       }
    }
 

@@ -11,8 +11,8 @@ public class UIShopMenu : MonoBehaviour {
    private bool stateFlag = false;
 
    private void Awake() {
-      SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-      SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+      SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
    }
 
    private void ExitState(MenuUIManager.UIState state, int value) {
@@ -20,8 +20,8 @@ public class UIShopMenu : MonoBehaviour {
 
    private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2) {
       if (state == MenuUIManager.UIState.ShopMenuState) {
-         SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
-         SingletonUnity<UITopMenu>.Prop_0.ShowVideAds(false);
+         SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
+         SingletonUnity<UITopMenu>.Instance.ShowVideAds(false);
 
          this.CheckGameHelper(previousState);
       }
@@ -32,56 +32,56 @@ public class UIShopMenu : MonoBehaviour {
    /// otherwise at the rifle button.
    /// </summary>
    private void CheckGameHelper(MenuUIManager.UIState previousState) {
-      if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)) {
+      if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE)) {
          if (previousState == MenuUIManager.UIState.ShopShowWeaponState) {
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(SingletonUnity<UITopMenu>.Prop_0.gameObject_1, 14);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE);
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 1;
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE);
+            SingletonUnity<UITopMenu>.Instance.int_5 = 1;
 
          } else {
-            SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.RifleButtonGameObject, 14);
-            SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE);
-            SingletonUnity<UITopMenu>.Prop_0.int_5 = 2;
+            SingletonUnity<GameHelperManager>.Instance.AddPanel(this.RifleButtonGameObject, 14);
+            SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE);
+            SingletonUnity<UITopMenu>.Instance.int_5 = 2;
          }
-      } else if (PlayerDataManager.bool_1) {
+      } else if (PlayerDataManager.instanceTips) {
          // The one-off flag is cleared so the thermal hint shows only once.
-         PlayerDataManager.bool_1 = false;
-         SingletonUnity<UITopMenu>.Prop_0.int_5 = 2;
-         SingletonUnity<GameHelperManager>.Prop_0.AddPanel(this.TvGButtonGameObject, 14);
-         SingletonUnity<GameHelperManager>.Prop_0.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);
+         PlayerDataManager.instanceTips = false;
+         SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+         SingletonUnity<GameHelperManager>.Instance.AddPanel(this.TvGButtonGameObject, 14);
+         SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);
 
       }
 
       // The thermal button is hidden while the thermal tutorial state is set.
-      if (SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE)) {
+      if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE)) {
          NGUITools.SetActive(this.TvGButtonGameObject, false);
       }
    }
 
    private void OnDestroy() {
-      if (SingletonUnity<MenuUIManager>.Boolean_0) {
-         SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-         SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+      if (SingletonUnity<MenuUIManager>.IsCreated) {
+         SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
       }
    }
    #region 更换排序
    public void ClickWeaponClassA() {
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)0, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)0, (object)0);
    }
 
    public void ClickWeaponClassB() {
 
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)1, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)1, (object)0);
    }
 
    public void ClickWeaponClassC() {
 
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)2, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)2, (object)0);
 
    }
 
    public void ClickWeaponClassD() {
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)3, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)3, (object)0);
    }
 
    /// <summary>
@@ -89,28 +89,28 @@ public class UIShopMenu : MonoBehaviour {
    /// </summary>
    public void ClickWeaponClassE()
    {
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)6, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)6, (object)0);
    }
 
    public void ClickWeaponClassF()
    {
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)4, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)4, (object)0);
 
        // Opening this class during the thermal tutorial step removes its highlight, background,
        // dialog and hand.
-       if (SingletonUnity<GameHelperManager>.Prop_0.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
+       if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
        {
-           SingletonUnity<UITopMenu>.Prop_0.int_5 = 0;
-           SingletonUnity<GameHelperManager>.Prop_0.RemovePanel(this.TvGButtonGameObject, 10);
-           SingletonUnity<GameHelperManager>.Prop_0.SetBkGameObject(false);
-           SingletonUnity<GameHelperManager>.Prop_0.SetDialogEnable(false);
-           SingletonUnity<GameHelperManager>.Prop_0.SetHandEnable(false);
+           SingletonUnity<UITopMenu>.Instance.int_5 = 0;
+           SingletonUnity<GameHelperManager>.Instance.RemovePanel(this.TvGButtonGameObject, 10);
+           SingletonUnity<GameHelperManager>.Instance.SetBkGameObject(false);
+           SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
+           SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
        }
    }
 
    public void ClickWeaponClassG()
    {
-       SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)5, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)5, (object)0);
    }
    #endregion
 }

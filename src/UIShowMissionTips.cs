@@ -10,7 +10,7 @@ public class UIShowMissionTips : MonoBehaviour
 
     public void UpdateShow(LevelData level)
     {
-        int mask = Singleton<LevelRequireManager>.Prop_0.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Prop_0.UpdateOtherState(level);
+        int mask = Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Instance.UpdateOtherState(level);
         if (mask == 0)
         {
             TipsLabel.String_0 = string.Empty;

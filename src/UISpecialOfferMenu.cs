@@ -20,8 +20,8 @@ public class UISpecialOfferMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -40,7 +40,7 @@ public class UISpecialOfferMenu : MonoBehaviour
     {
         if (state == MenuUIManager.UIState.SpecialOfferWeaponState)
         {
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             GameObject original = Resources.Load("ItemClick") as GameObject;
             List<PackageData> list = DataManager.GetPackageDataList();
             for (int i = 0; i < list.Count; i++)
@@ -89,30 +89,30 @@ public class UISpecialOfferMenu : MonoBehaviour
         }
         if (this.offer.isHaveBuy)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, this.offer.weaponClass, this.offer);
+            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, this.offer.weaponClass, this.offer);
             return;
         }
         if (this.offer.dollarCost > -1)
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.Purchase(13);
+            SingletonDontDestoryUnity<GameManger>.Instance.Purchase(13);
             return;
         }
         int num = PlayerDataManager.UseCoinsTwo(this.offer.diamondCost);
         if (num < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
             return;
         }
-        SingletonUnity<MenuUIManager>.Prop_0.PackageBuyOk(this.offer.packageName ?? this.offer.weaponName);
+        SingletonUnity<MenuUIManager>.Instance.PackageBuyOk(this.offer.packageName ?? this.offer.weaponName);
         this.ShowOffer();
     }
 
     private void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.IsCreated)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 }

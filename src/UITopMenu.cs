@@ -170,10 +170,10 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			PlayerDataManager.SaveNotificationTips(tipType);
 			if (tipType == 0)
 			{
-				SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_19, PlayerDataManager.GetPlayerLevel().ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_19, PlayerDataManager.GetPlayerLevel().ToString());
 				return;
 			}
-			SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_2, GameManger.string_3, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_2, GameManger.string_3, PlayerDataManager.GetPlayerLevel().ToString());
 		}
 	}
 	public void ShowNotifyTipsDialog(int tipType)
@@ -214,10 +214,10 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		this.notifyDialog = null;
 		if (num == 0)
 		{
-			SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_18, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
 		}
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_2, GameManger.string_4, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_2, GameManger.string_4, PlayerDataManager.GetPlayerLevel().ToString());
 	}
 	public void CancelNotify(object state)
 	{
@@ -285,7 +285,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			this.optionsWereShown = this.gameObject_0.active;
 			this.SetEnableOptions(false);
 			this.openDialogs.Add(2);
-			SingletonDontDestoryUnity<GameManger>.Prop_0.DisableFeatureView();
+			SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
 		}
 	}
 	public void ShowSpeedUpTips(Action<object> onConfirm, Action<object> onCancel, params object[] args)
@@ -341,8 +341,8 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		}
 	}
 	/// <summary>
-	/// Picks the first of six packs worth more than the shortfall, using int_26 for currency 0 and
-	/// int_25 otherwise. If no pack is large enough, -1 is passed on.
+	/// Picks the first of six packs worth more than the shortfall, using CoinsOnePackCounts for currency 0 and
+	/// CoinsTwoPackCounts otherwise. If no pack is large enough, -1 is passed on.
 	/// </summary>
 	public void OpenBuyCoinDialog(int currencyType, int shortfall)
 	{
@@ -356,7 +356,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		{
 			for (int i = 0; i < 6; i++)
 			{
-				if (PlayerDataManager.int_26[i] > shortfall)
+				if (PlayerDataManager.CoinsOnePackCounts[i] > shortfall)
 				{
 					index = i;
 					break;
@@ -367,7 +367,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		{
 			for (int j = 0; j < 6; j++)
 			{
-				if (PlayerDataManager.int_25[j] > shortfall)
+				if (PlayerDataManager.CoinsTwoPackCounts[j] > shortfall)
 				{
 					index = j;
 					break;
@@ -413,7 +413,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	/// </summary>
 	public void OpenLevelUpDialog()
 	{
-		if (this.openDialogs.Count == 0 && SingletonUnity<GameInUIManager>.Boolean_0)
+		if (this.openDialogs.Count == 0 && SingletonUnity<GameInUIManager>.IsCreated)
 		{
 			this.uiplayerLevelUp_0.OpenDialog();
 			this.optionsWereShown = false;
@@ -528,7 +528,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			this.uibuyCoins_0.CloseDialog();
 			// While the game is in its revive or help-over state, the background and options stay
 			// hidden after a coin shop closes.
-			if (SingletonUnity<GameInUIManager>.Boolean_0 && (SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GameHelpOverState))
+			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameHelpOverState))
 			{
 				this.SetBkAndOptionEnable(false);
 			}
@@ -536,7 +536,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		case 1:
 			this.openDialogs.RemoveAt(count - 1);
 			this.uibuyCoinDialog_0.CloseDialog();
-			if (SingletonUnity<GameInUIManager>.Boolean_0 && (SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GameHelpOverState))
+			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameHelpOverState))
 			{
 				this.SetBkAndOptionEnable(false);
 			}
@@ -551,7 +551,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			// The game stays paused until the last stacked dialog is gone.
 			if (this.openDialogs.Count == 0)
 			{
-				SingletonUnity<GameInUIManager>.Prop_0.ReturnPause();
+				SingletonUnity<GameInUIManager>.Instance.ReturnPause();
 			}
 			break;
 		case 4:
@@ -613,15 +613,15 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		{
 			// The options are hidden first, and only the main menu turns them back on.
 			this.SetEnableOptions(false);
-			if (SingletonUnity<MenuUIManager>.Boolean_0)
+			if (SingletonUnity<MenuUIManager>.IsCreated)
 			{
-				SingletonUnity<MenuUIManager>.Prop_0.SetBackButtonEnable(true);
-				MenuUIManager.UIState uiState = SingletonUnity<MenuUIManager>.Prop_0.UIState_0;
+				SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
+				MenuUIManager.UIState uiState = SingletonUnity<MenuUIManager>.Instance.UIState_0;
 				if (uiState == MenuUIManager.UIState.ShowMissionState || uiState == MenuUIManager.UIState.ShowWeaponState)
 				{
-					if (SingletonUnity<UITopMenu>.Prop_0.Boolean_1)
+					if (SingletonUnity<UITopMenu>.Instance.Boolean_1)
 					{
-						SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(0);
+						SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
 					}
 				}
 				else if (uiState == MenuUIManager.UIState.MainMenuState)
@@ -629,22 +629,22 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 					this.SetEnableOptions(true);
 				}
 			}
-			if (SingletonUnity<GameInUIManager>.Boolean_0 && SingletonUnity<GameInUIManager>.Prop_0.State_0 == GameInUIManager.State.GamePauseState)
+			if (SingletonUnity<GameInUIManager>.IsCreated && SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePauseState)
 			{
-				SingletonDontDestoryUnity<GameManger>.Prop_0.showFeatureView(1);
+				SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
 			}
 		}
 	}
 	public void ClickBackButton()
 	{
 		// An int_5 of 2 or more blocks going back.
-		if (SingletonUnity<MenuUIManager>.Boolean_0 && this.int_5 < 2)
+		if (SingletonUnity<MenuUIManager>.IsCreated && this.int_5 < 2)
 		{
-			SingletonUnity<MenuUIManager>.Prop_0.BackPreState();
+			SingletonUnity<MenuUIManager>.Instance.BackPreState();
 		}
-		if (SingletonUnity<GameInUIManager>.Boolean_0 && this.int_5 < 2)
+		if (SingletonUnity<GameInUIManager>.IsCreated && this.int_5 < 2)
 		{
-			SingletonUnity<GameInUIManager>.Prop_0.BackState(true);
+			SingletonUnity<GameInUIManager>.Instance.BackState(true);
 		}
 	}
 	/// <summary>
@@ -656,7 +656,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		this.ShowConisOne();
 		this.ShowConisTwo();
 		this.ShowPlayerLevel();
-		this.energySlider_0.CreateSlider(PlayerDataManager.int_9, PlayerDataManager.GetPlayerEnergy());
+		this.energySlider_0.CreateSlider(PlayerDataManager.MaxEnergy, PlayerDataManager.GetPlayerEnergy());
 		this.shownEnergy = PlayerDataManager.GetPlayerEnergy();
 		this.infoInitialized = true;
 	}

@@ -12,11 +12,11 @@ public class UIUpgradeTipsDialog : MonoBehaviour
 	public void ClickoK()
 	{
 		// The dialog is popped from the stack before the game is left for the upgrade shop.
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.ExitGamein(MenuUIManager.UIState.ShopWeaponUpgradeState);
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
+		SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein(MenuUIManager.UIState.ShopWeaponUpgradeState);
 	}
 	public void ClickNo()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 	}
 }

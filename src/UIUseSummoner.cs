@@ -9,21 +9,21 @@ public class UIUseSummoner : MonoBehaviour
 	public GameObject AdsObject;
 	/// <summary>
 	/// With no summoners left, the ads option is hidden when the same level is revived again;
-	/// string_48 stores the last level where it was offered.
+	/// summonerAdLevelName stores the last level where it was offered.
 	/// </summary>
 	private void ShowInfo()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		this.LevelInfo.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
 		// Matches the 10 of the second currency spent in ClickBuyUse.
 		this.showPriceLable.String_0 = 10.ToString();
 		if (PlayerDataManager.GetSummoner() <= 0)
 		{
-			if (PlayerDataManager.string_48 == levelManager.LevelData_0.LevelName && this.AdsObject != null)
+			if (PlayerDataManager.summonerAdLevelName == levelManager.LevelData_0.LevelName && this.AdsObject != null)
 			{
 				NGUITools.SetActive(this.AdsObject, false);
 			}
-			PlayerDataManager.string_48 = levelManager.LevelData_0.LevelName;
+			PlayerDataManager.summonerAdLevelName = levelManager.LevelData_0.LevelName;
 		}
 	}
 	public void OpenDialog()
@@ -46,8 +46,8 @@ public class UIUseSummoner : MonoBehaviour
 	}
 	public void ClickCancel()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
-		SingletonUnity<GameInUIManager>.Prop_0.SetState(GameInUIManager.State.GameOverState);
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
+		SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);
 	}
 	/// <summary>
 	/// UseCoinsTwo returning a negative number means the balance was short by that amount, and the
@@ -59,35 +59,35 @@ public class UIUseSummoner : MonoBehaviour
 		int num = PlayerDataManager.UseCoinsTwo(10);
 		if (num < 0)
 		{
-			SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(1, -num);
+			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
 			// The options the coin shop may have turned back on are hidden again, because the
 			// revive dialog stays open under it.
-			SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
 			return;
 		}
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
-		Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
+		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_17, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_17, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 	public void ClickUse()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		PlayerDataManager.UseSummoner();
-		Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 	/// <summary>
@@ -103,14 +103,14 @@ public class UIUseSummoner : MonoBehaviour
 	/// </summary>
 	public void AdsUse()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0;
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Prop_0.String_0 = text;
-		SingletonDontDestoryUnity<GameManger>.Prop_0.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Prop_0.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 }

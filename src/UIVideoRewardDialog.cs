@@ -35,7 +35,7 @@ public class UIVideoRewardDialog : MonoBehaviour
 	}
 	public void ClickCloseDialog()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 	}
 	private void Start()
 	{

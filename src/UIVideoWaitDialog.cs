@@ -20,7 +20,7 @@ public class UIVideoWaitDialog : MonoBehaviour
 	}
 	public void ClickCloseDialog()
 	{
-		SingletonUnity<UITopMenu>.Prop_0.CloseDialog();
+		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 	}
 	private void Start()
 	{
@@ -33,10 +33,10 @@ public class UIVideoWaitDialog : MonoBehaviour
 			if (this.lastCheckTime + 0.5f <= Time.realtimeSinceStartup)
 			{
 				this.lastCheckTime = Time.realtimeSinceStartup;
-				if (SingletonDontDestoryUnity<GameManger>.Prop_0.CanShowUnityAds())
+				if (SingletonDontDestoryUnity<GameManger>.Instance.CanShowUnityAds())
 				{
 					this.ClickCloseDialog();
-					SingletonDontDestoryUnity<GameManger>.Prop_0.ShowUnityAds();
+					SingletonDontDestoryUnity<GameManger>.Instance.ShowUnityAds();
 				}
 			}
 		}

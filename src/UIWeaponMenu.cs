@@ -17,8 +17,8 @@ public class UIWeaponMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -29,7 +29,7 @@ public class UIWeaponMenu : MonoBehaviour
     {
         if (state == MenuUIManager.UIState.ShowWeaponState || state == MenuUIManager.UIState.ShopShowWeaponState)
         {
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             string current = PlayerDataManager.GetCurrentUseWeapon();
             this.weaponClass = param1 != null ? (int)param1 : (int)DataManager.GetWeaponTableData(current).WeaponData_0.weaponType;
             this.weapons = DataManager.GetWeaponTypeList((WeaponData.WeaponType)this.weaponClass);
@@ -50,7 +50,7 @@ public class UIWeaponMenu : MonoBehaviour
             // An empty class shows no weapon.
             this.NameLabel.String_0 = string.Empty;
             this.CostLabel.String_0 = string.Empty;
-            SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(null, Vector3.zero, Vector3.zero, 1f);
+            SingletonUnity<MenuUIManager>.Instance.CreateWeapon(null, Vector3.zero, Vector3.zero, 1f);
             return;
         }
         this.index = Mathf.Clamp(this.index, 0, this.weapons.Count - 1);
@@ -64,7 +64,7 @@ public class UIWeaponMenu : MonoBehaviour
         {
             this.CostLabel.String_0 = IsInUse(table.WeaponData_0) ? "EQUIPPED" : "OWNED";
         }
-        SingletonUnity<MenuUIManager>.Prop_0.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
+        SingletonUnity<MenuUIManager>.Instance.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
     }
 
     /// <summary>
@@ -123,7 +123,7 @@ public class UIWeaponMenu : MonoBehaviour
         int num = costType == 1 ? PlayerDataManager.UseCoinsTwo(GetCost(table)) : PlayerDataManager.UseCoinsOne(GetCost(table));
         if (num < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(costType, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(costType, -num);
             return false;
         }
         PlayerDataManager.SaveWeaponState(tableName, 1L);
@@ -178,15 +178,15 @@ public class UIWeaponMenu : MonoBehaviour
         {
             return;
         }
-        SingletonUnity<UITopMenu>.Prop_0.ChangWeaponDialog(this.weaponClass, this.index);
+        SingletonUnity<UITopMenu>.Instance.ChangWeaponDialog(this.weaponClass, this.index);
     }
 
     private void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.IsCreated)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 }

@@ -25,8 +25,8 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
 
     private void Awake()
     {
-        SingletonUnity<MenuUIManager>.Prop_0.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -37,7 +37,7 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
     {
         if (state == MenuUIManager.UIState.ShopWeaponUpgradeState)
         {
-            SingletonUnity<UITopMenu>.Prop_0.SetEnableOptions(false);
+            SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             int part = param2 is int ? (int)param2 : 1;
             this.tableName = part == 2 ? PlayerDataManager.GetCurrentUseVision() : (part == 3 ? PlayerDataManager.GetCurrentUseTruck() : PlayerDataManager.GetCurrentUseWeapon());
             WeaponTableData table = DataManager.GetWeaponTableData(this.tableName);
@@ -73,7 +73,7 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
         this.SlotLabel.String_0 = (WeaponData.WeaponDataType)(slot + 1) + " " + level + "/" + max;
         ImportUpdateManager.UpdateWeaponInfo info;
         WeaponData next = table.GetUpdateWeaponData(slot, level + 1);
-        if (Singleton<ImportUpdateManager>.Prop_0.isHaveWait(this.tableName, slot, out info))
+        if (Singleton<ImportUpdateManager>.Instance.isHaveWait(this.tableName, slot, out info))
         {
             this.CostLabel.String_0 = "UPGRADING";
         }
@@ -111,10 +111,10 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
         }
         int slot = this.slots[this.index];
         ImportUpdateManager.UpdateWeaponInfo info;
-        if (Singleton<ImportUpdateManager>.Prop_0.isHaveWait(this.tableName, slot, out info))
+        if (Singleton<ImportUpdateManager>.Instance.isHaveWait(this.tableName, slot, out info))
         {
             int seconds = Mathf.Max(0, (int)(info.dateTime - DateTime.UtcNow).TotalSeconds);
-            SingletonUnity<UITopMenu>.Prop_0.ShowSpeedUpTips(delegate(object result)
+            SingletonUnity<UITopMenu>.Instance.ShowSpeedUpTips(delegate(object result)
             {
                 this.FinishUpgrade(info);
             }, null, info.btnName, (seconds + 60) / 60, seconds);
@@ -129,10 +129,10 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
         int num = next.costType == 1 ? PlayerDataManager.UseCoinsTwo(next.cost) : PlayerDataManager.UseCoinsOne(next.cost);
         if (num < 0)
         {
-            SingletonUnity<UITopMenu>.Prop_0.OpenBuyCoinDialog(next.costType, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(next.costType, -num);
             return;
         }
-        Singleton<ImportUpdateManager>.Prop_0.AddWeaponInfo(this.tableName, ((WeaponData.WeaponDataType)(slot + 1)).ToString(), slot, UPGRADE_SECONDS * (level + 1));
+        Singleton<ImportUpdateManager>.Instance.AddWeaponInfo(this.tableName, ((WeaponData.WeaponDataType)(slot + 1)).ToString(), slot, UPGRADE_SECONDS * (level + 1));
         PlayerDataManager.Save();
         this.Show();
     }
@@ -144,11 +144,11 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
     public void FinishUpgrade(ImportUpdateManager.UpdateWeaponInfo info)
     {
         ImportUpdateManager.UpdateWeaponInfo waiting;
-        if (!Singleton<ImportUpdateManager>.Prop_0.isHaveWait(info.skinName, info.weaponIndex, out waiting) || waiting != info)
+        if (!Singleton<ImportUpdateManager>.Instance.isHaveWait(info.skinName, info.weaponIndex, out waiting) || waiting != info)
         {
             return;
         }
-        Singleton<ImportUpdateManager>.Prop_0.DeletaWeaponInfo(info);
+        Singleton<ImportUpdateManager>.Instance.DeletaWeaponInfo(info);
         PlayerDataManager.SaveWeaponState(info.skinName, PlayerDataManager.GetWeaponState(info.skinName) + (1L << (1 + 4 * info.weaponIndex)));
         PlayerDataManager.Save();
         if (base.gameObject.active && this.tableName != null)
@@ -159,10 +159,10 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
 
     private void OnDestroy()
     {
-        if (SingletonUnity<MenuUIManager>.Boolean_0)
+        if (SingletonUnity<MenuUIManager>.IsCreated)
         {
-            SingletonUnity<MenuUIManager>.Prop_0.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Prop_0.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
         }
     }
 }

@@ -22,21 +22,14 @@ namespace UnityEngine
         }
 
         public static VectorXZ zero { get { return new VectorXZ(0f, 0f); } }
-        public static VectorXZ VectorXZ_1 { get { return zero; } }
-
-        public float float_1 { get { return x; } set { x = value; } }
-        public float float_2 { get { return z; } set { z = value; } }
 
         public float sqrMagnitude { get { return x * x + z * z; } }
-        public float Single_1 { get { return sqrMagnitude; } }
         public float magnitude { get { return Mathf.Sqrt(sqrMagnitude); } }
-        public float Single_0 { get { return magnitude; } }
 
         /// <summary>
         /// A zero vector stays zero.
         /// </summary>
         public VectorXZ normalized { get { VectorXZ v = this; v.Normalize(); return v; } }
-        public VectorXZ VectorXZ_0 { get { return normalized; } }
 
         public void Normalize()
         {

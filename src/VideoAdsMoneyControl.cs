@@ -17,11 +17,11 @@ public class VideoAdsMoneyControl : MonoBehaviour
     {
         if (currentType == 1)
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.ShowVideoAds_Cash();
+            SingletonDontDestoryUnity<GameManger>.Instance.ShowVideoAds_Cash();
         }
         else
         {
-            SingletonDontDestoryUnity<GameManger>.Prop_0.ShowVideoAds_Gold();
+            SingletonDontDestoryUnity<GameManger>.Instance.ShowVideoAds_Gold();
         }
     }
 }

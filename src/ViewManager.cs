@@ -50,7 +50,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     }
 
     /// <summary>
-    /// Every InfraredManager listens on Messager.action_9 and swaps its materials.
+    /// Every InfraredManager listens on Messager.onInfraredView and swaps its materials.
     /// </summary>
     private void SetViewMode(InfraredManager.ViewMode mode)
     {
@@ -59,7 +59,7 @@ public class ViewManager : SingletonUnity<ViewManager>
             return;
         }
         viewMode = mode;
-        Messager.action_9(mode == InfraredManager.ViewMode.Infrared);
+        Messager.onInfraredView(mode == InfraredManager.ViewMode.Infrared);
     }
 
     private void Update()

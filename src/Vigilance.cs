@@ -19,15 +19,15 @@ public class Vigilance : FSMState<Animal>
 
     public Vigilance(Animal animal0)
     {
-        Prop_0 = animal0;
+        Owner = animal0;
     }
 
     public override void Enter(int iPreState)
     {
         mActivelyMaxTime = 0;
-        if (Prop_0.AnimationState_0 != null)
+        if (Owner.AnimationState_0 != null)
         {
-            Prop_0.AnimationState_0.wrapMode = WrapMode.Once;
+            Owner.AnimationState_0.wrapMode = WrapMode.Once;
         }
         // Random.Range with ints excludes the maximum, so the index is 0, 2 or 4.
         int index = UnityEngine.Random.Range(0, 3) * 2;
@@ -37,7 +37,7 @@ public class Vigilance : FSMState<Animal>
 		// Coming from Stun skips the idle wait and starts the vigilance pose at once.
 		if (at == Animal.AnimalState.Stun) {
 			mWeakTime = 0f;
-			Prop_0.PlayAnim (AnimationType.Vigilance, WrapMode.ClampForever);
+			Owner.PlayAnim (AnimationType.Vigilance, WrapMode.ClampForever);
 			mState = 1;
 		}
     }
@@ -61,31 +61,31 @@ public class Vigilance : FSMState<Animal>
         {
             case 0:
                 mWeakTime -= Time.deltaTime;
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {
                     if (mWeakTime <= 0)
                     {
-                            Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
+                            Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
                             // Speed 0.01 holds the pose nearly still for the short
                             // ArrayActivelyTime delay; case 1 then resumes at a random 0.7–1.8.
-                            Prop_0.SetPlayAnimSpeed(0.01f);
+                            Owner.SetPlayAnimSpeed(0.01f);
                             mState = 1;
                             int index = UnityEngine.Random.Range(0, 3) * 2;
                             mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
                     }
                     else
 					{
-                        Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                        Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
                     }
                 }
                 else
                 {
                     if (mWeakTime <= 0)
                     {
-                        Prop_0.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
-                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
+                        Owner.SetPlayAnimSpeed(0.01f);
                         mState = 1;
-                        Prop_0.SetPlayAnimSpeed(0.01f);
+                        Owner.SetPlayAnimSpeed(0.01f);
                         int index = UnityEngine.Random.Range(0, 3) * 2;
                         mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
                     }
@@ -95,18 +95,18 @@ public class Vigilance : FSMState<Animal>
                 mWeakTime-=Time.deltaTime;
                 if (mWeakTime<=0)
                 {
-                    Prop_0.SetPlayAnimSpeed(UnityEngine.Random.Range(0.7f, 1.8f));
+                    Owner.SetPlayAnimSpeed(UnityEngine.Random.Range(0.7f, 1.8f));
                     mState = 2;
                 }
                 break;
             case 2:            
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {
                     // An animal with AttackPlayer turns to face the camera; otherwise case 3
                     // switches to state 3.
-                    if (Prop_0.AttackPlayer)
+                    if (Owner.AttackPlayer)
                     {
-                        Prop_0.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
+                        Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.2f);
                         mState = 4;
                     }
                     else
@@ -119,8 +119,8 @@ public class Vigilance : FSMState<Animal>
 				SetState(3);
 			break;
             case 4:
-                qBefore = Prop_0.transform.rotation;
-                Vector3 diff = SingletonUnity<PlayerCamera>.Prop_0.transform.position - Prop_0.Vector3_1;
+                qBefore = Owner.transform.rotation;
+                Vector3 diff = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Vector3_1;
                 qAfter = Quaternion.LookRotation(diff, Vector3.up);
                 float angle = Quaternion.Angle(qBefore, qAfter);
                 float fRote = 0;
@@ -130,13 +130,13 @@ public class Vigilance : FSMState<Animal>
                     // stays 0 and case 5 ends on its first frame.
                     fRote = Mathf.Clamp(angle / 90, 2, 3);
                     // The sign of the cross product's y tells which side the player is on.
-                    if (Vector3.Cross(Prop_0.transform.forward, diff).y < 0)
+                    if (Vector3.Cross(Owner.transform.forward, diff).y < 0)
                     {
-                        Prop_0.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
+                        Owner.PlayAnim(AnimationType.TurnLeft, WrapMode.Loop, 0.3f);
                     }
                     else
                     {
-                        Prop_0.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
+                        Owner.PlayAnim(AnimationType.TurnRight, WrapMode.Loop, 0.3f);
                     }
                 }
                 mTurnTime = 0;
@@ -148,7 +148,7 @@ public class Vigilance : FSMState<Animal>
                 float kkk = 0f;
                 if (mTurnTime > mMaxTurnTime)
                 {
-                    Prop_0.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);                    
+                    Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);                    
                     mWeakTime = UnityEngine.Random.Range(0.3f, 1f);             
                     mActivelyMaxTime = 0;
                     mState = 6;
@@ -158,8 +158,8 @@ public class Vigilance : FSMState<Animal>
                 {
                     kkk = mTurnTime / mMaxTurnTime;
                 }
-                Prop_0.transform.rotation = Quaternion.Slerp(qBefore, qAfter, MathUtil.SmoothLerpTo(0f, 1f, kkk));
-                Prop_0.UpdateGround();
+                Owner.transform.rotation = Quaternion.Slerp(qBefore, qAfter, MathUtil.SmoothLerpTo(0f, 1f, kkk));
+                Owner.UpdateGround();
                 break;
             case 6:
                 mWeakTime -= Time.deltaTime;
@@ -168,7 +168,7 @@ public class Vigilance : FSMState<Animal>
                 {
                     // After the wait, the attack check is retried every 0.1–0.25 s.
                     mActivelyMaxTime = UnityEngine.Random.Range(0.1f, 0.25f);
-                    if (Animal.isCanStartAttack(Prop_0) )
+                    if (Animal.isCanStartAttack(Owner) )
                     {
                         SetState(6);
                     }

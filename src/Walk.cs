@@ -9,40 +9,40 @@ public class Walk :FSMState<Animal>
     float mStop1;
     public Walk(Animal animal0)
     {
-        Prop_0 = animal0;
+        Owner = animal0;
     }
 
     public override void Enter(int iLastState, params object[] obj)
     {
         mStop0 = false;
-        Prop_0.Boolean_8 = true;
+        Owner.Boolean_8 = true;
         Navigation nav = (Navigation)obj[0];
-        Prop_0.SettingMovePar(1, nav);
+        Owner.SettingMovePar(1, nav);
 
         // Always three slots: slot 0 stays null, and slot 2 is set only when Node_1 exists.
         Adjustor[] adjs = new Adjustor[3];
         adjs[0] = null;
-        ObjectAdjustor oa = new ObjectAdjustor(Prop_0.Single_6 * 2, ListedUnity<Animal>.List_0);
+        ObjectAdjustor oa = new ObjectAdjustor(Owner.Single_6 * 2, ListedUnity<Animal>.List);
         oa.SetOnCollision(CollisionEvent);
         adjs[1] = oa;
-        if (Prop_0.Node_1 != null)
+        if (Owner.Node_1 != null)
         {
-            adjs[2] = new NodeEdgeReturn(Prop_0.Node_1, 0.2f);
+            adjs[2] = new NodeEdgeReturn(Owner.Node_1, 0.2f);
         }
-        Prop_0.SetAdjustor(adjs);
-        Prop_0.Boolean_1 = false;
-        if (Prop_0.HasAnim(AnimationType.IdleToWalk))
+        Owner.SetAdjustor(adjs);
+        Owner.Boolean_1 = false;
+        if (Owner.HasAnim(AnimationType.IdleToWalk))
         {
-            Prop_0.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
+            Owner.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
             iPlayAnimState = 0;
         }
         else
         {
-            Prop_0.PlayAnim(AnimationType.Walk, WrapMode.Loop, 0.333f);
+            Owner.PlayAnim(AnimationType.Walk, WrapMode.Loop, 0.333f);
             iPlayAnimState = 1;
         }
         mStop = 0;
-        directionLast = new VectorXZ(Prop_0.Navigation_0.Vector3_0 - Prop_0.Vector3_1);
+        directionLast = new VectorXZ(Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
         mStop1 = UnityEngine.Random.Range(3f, 5f);
     }
 
@@ -51,15 +51,15 @@ public class Walk :FSMState<Animal>
         switch (iPlayAnimState)
         {
             case 0:
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {
-                    Prop_0.PlayAnim(AnimationType.Walk, WrapMode.Loop);
+                    Owner.PlayAnim(AnimationType.Walk, WrapMode.Loop);
                     iPlayAnimState = 1;
                 }
                 break;
             case 1:
                 mStop1 -= Time.deltaTime;
-                VectorXZ direction = new VectorXZ(Prop_0.Navigation_0.Vector3_0 - Prop_0.Vector3_1);
+                VectorXZ direction = new VectorXZ(Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
                 if (!mStop0)
                 {
                     // Stops once the direction to the target flips, meaning it has been passed, or
@@ -69,29 +69,29 @@ public class Walk :FSMState<Animal>
                         mStop0 = true;
                         // Stores whole loops played, so the walk ends after the current loop
                         // completes: at 2.4 it stops at 3.
-                        mStop = Mathf.FloorToInt(Prop_0.AnimationState_0.normalizedTime);
+                        mStop = Mathf.FloorToInt(Owner.AnimationState_0.normalizedTime);
                     }
                 }
-                if (mStop0 && Prop_0.AnimationState_0.normalizedTime - mStop >= 1)
+                if (mStop0 && Owner.AnimationState_0.normalizedTime - mStop >= 1)
                 {
-                    if (Prop_0.HasAnim(AnimationType.WalkToIdle))
+                    if (Owner.HasAnim(AnimationType.WalkToIdle))
                     {
-                        Prop_0.PlayAnim(AnimationType.WalkToIdle);
+                        Owner.PlayAnim(AnimationType.WalkToIdle);
                         iPlayAnimState = 2;
-                        Prop_0.Boolean_10 = true;
+                        Owner.Boolean_10 = true;
                     }
                     else
                     {
                         SetState(0);
-                        Prop_0.Boolean_7 = true;
+                        Owner.Boolean_7 = true;
                     }
                 }
                 break;
             case 2:
-                if (Prop_0.IsAnimDone())
+                if (Owner.IsAnimDone())
                 {
                     SetState(0);
-                    Prop_0.Boolean_7 = true;
+                    Owner.Boolean_7 = true;
                 }
                 break;
         }
@@ -103,8 +103,8 @@ public class Walk :FSMState<Animal>
 
     public override void Exit(int iNextState)
     {
-        Prop_0.Boolean_7 = true;
-        Prop_0.Boolean_10 = false;
+        Owner.Boolean_7 = true;
+        Owner.Boolean_10 = false;
     }
 
     public override void Notify(int iEvent,params object[] obj)
@@ -129,8 +129,8 @@ public class Walk :FSMState<Animal>
         // for state 0 once WalkToIdle finishes.
         if (VectorXZ.Dot(other.VectorXZ_0, sa) > 0)
         {
-            Prop_0.PlayAnim(AnimationType.WalkToIdle);
-            Prop_0.Boolean_10 = true;
+            Owner.PlayAnim(AnimationType.WalkToIdle);
+            Owner.Boolean_10 = true;
             iPlayAnimState = 2;
         }
     }

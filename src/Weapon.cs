@@ -142,7 +142,7 @@ public class Weapon : MonoBehaviour
         get
         {
             if (stateMachine != null)
-                return stateMachine.Int32_0;
+                return stateMachine.CurrentId;
             return -1;
         }
     }
@@ -572,12 +572,12 @@ public class Weapon : MonoBehaviour
     //夜视仪激活
     public void InitSightUse()
     {
-        // Skipped entirely at the EIGHTY performance level, leaving SightVisionObject unset.
-        if (Singleton<PerformanceManager>.Prop_0.GetCurrentPerFormanceLevel() != PerformanceLevel.EIGHTY)
+        // Skipped entirely at the Low performance level, leaving SightVisionObject unset.
+        if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
         {
             string visionId = PlayerDataManager.GetCurrentUseVision();
             string weaponName = DataManager.GetWeaponTableData(visionId).WeaponData_0.weaponName;
-            AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(weaponName);
+            AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(weaponName);
             if (asset.Boolean_5 && !asset.Boolean_4)
             {
                 asset.Load();              
@@ -643,7 +643,7 @@ public class Weapon : MonoBehaviour
     {
         weaponData = weaponData_3;
         // Level data is captured once here and read later by SetFlee.
-        levelData = SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0;
+        levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
         WeaponAudioData_0 = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
         string uuid = PlayerDataManager.GetCurrentUseVision();
 
@@ -661,12 +661,12 @@ public class Weapon : MonoBehaviour
         sightReticle.SetDeccSpeed(0.25F);
         //武器子弹装满
         AddBulletFull();
-        CartridgePlaceTransform = TranformUtil.FindChildTransform(gameObject, "cartridgePlace");
-        StungrenadeBodyTransform = TranformUtil.FindChildTransform(gameObject, "stungrenade_body");
+        CartridgePlaceTransform = TransformUtil.FindChildTransform(gameObject, "cartridgePlace");
+        StungrenadeBodyTransform = TransformUtil.FindChildTransform(gameObject, "stungrenade_body");
         // The ring is searched only under the body, and only when the body exists.
         if (StungrenadeBodyTransform !=null)
-            StungrenadeRingTransform = TranformUtil.FindChildTransform(StungrenadeBodyTransform.gameObject, "stungrenade_ring");
-        NightVisionTransform = TranformUtil.FindChildTransform(gameObject, "telescopeParent");
+            StungrenadeRingTransform = TransformUtil.FindChildTransform(StungrenadeBodyTransform.gameObject, "stungrenade_ring");
+        NightVisionTransform = TransformUtil.FindChildTransform(gameObject, "telescopeParent");
 
         shotEulerAngles = new Vector3(weaponData_3.oneEulerX, weaponData_3.oneEulerY, weaponData_3.oneEulerZ);
 
@@ -697,7 +697,7 @@ public class Weapon : MonoBehaviour
         // Animal bounds are switched on only for the ray casts and off again afterwards.
         Animal.SettingBoundEnable(true);
         int layerMask = 3584;//只将火箭筒能射击到怪物和地面
-        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Instance;
         Vector3 direction = playerCamera.transform.forward;
         Vector3 origin = playerCamera.transform.position;
         // Damage is split evenly across the pellets, e.g. 90 over 3 shots gives 30 each.
@@ -739,12 +739,12 @@ public class Weapon : MonoBehaviour
         Animal.SettingBoundEnable(false);
         // Recoil scales with the camera ratio clamped to 0.1 to 1, so it is never zero and never
         // more than maxRecoil.
-        float needTime = SingletonUnity<PlayerCamera>.Prop_0.Single_3 / (SingletonUnity<PlayerCamera>.Prop_0).Single_0;
+        float needTime = SingletonUnity<PlayerCamera>.Instance.Single_3 / (SingletonUnity<PlayerCamera>.Instance).Single_0;
         needTime = Mathf.Clamp(needTime, 0.1f, 1);
-        SingletonUnity<PlayerCamera>.Prop_0.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
 
-        SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(WeaponAudioData_0.shotAudio);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(WeaponAudioData_0.shotAudio);
       
     }
 
@@ -758,7 +758,7 @@ public class Weapon : MonoBehaviour
         bool stopShot = false;
         Animal.SettingBoundEnable(true);
         int layerMask = 2099728;//获取特定的层
-        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Prop_0;
+        PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Instance;
         Vector3 direction = playerCamera.transform.forward;
         Vector3 origin = playerCamera.transform.position;
         List<Animal> hitAnimals = new List<Animal>();
@@ -848,7 +848,7 @@ public class Weapon : MonoBehaviour
         // are all skipped and isNeedStopShot is raised.
         if (!stopShot)
         {
-            SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(WeaponAudioData_0.shotAudio);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(WeaponAudioData_0.shotAudio);
             for (int j = 0; j < hitAnimals.Count; j++)
             {
                 hitAnimals[j].ProcessingHit(false);
@@ -861,17 +861,17 @@ public class Weapon : MonoBehaviour
             isNeedStopShot = true;
         }
         Animal.SettingBoundEnable(false);
-        float needTime = SingletonUnity<PlayerCamera>.Prop_0.Single_3 / (SingletonUnity<PlayerCamera>.Prop_0).Single_0;
+        float needTime = SingletonUnity<PlayerCamera>.Instance.Single_3 / (SingletonUnity<PlayerCamera>.Instance).Single_0;
         needTime = Mathf.Clamp(needTime, 0.1f, 1);
-        SingletonUnity<PlayerCamera>.Prop_0.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
     }
 
     //让周围的动物逃跑
     private void SetFlee()
     {
-        List<Animal> animals = ListedUnity<Animal>.List_0;
-        if (!SingletonUnity<GameHelperManager>.Prop_0.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
+        List<Animal> animals = ListedUnity<Animal>.List;
+        if (!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {            
             // In the motion hunt and wave modes animals are never scared off; elsewhere every
             // listed animal flees unless the helper's shot state is active.

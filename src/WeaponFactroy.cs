@@ -10,14 +10,14 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
 
     public GameObject LoadAsset(string string_0)
     {
-        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset(string_0);
+        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(string_0);
         if (asset != null)
         {
             if (!loadedAssets.Contains(asset))
             {
                 // Once more bundles are held than the player setting allows, all of them are
                 // unloaded before adding the new one.
-                if (loadedAssets.Count > PlayerDataManager.Int32_0)
+                if (loadedAssets.Count > PlayerDataManager.MaxLoadedWeaponBundles)
                 {
                     while (loadedAssets.Count > 0)
                     {

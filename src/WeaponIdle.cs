@@ -12,13 +12,13 @@ public class WeaponIdle : FSMState<Weapon>
 
     public WeaponIdle(Weapon weapon_0)
     {
-        this.Prop_0 = weapon_0;
+        this.Owner = weapon_0;
     }
 
     public override void Enter(int int_0)
     {
         isIdlePlaying = true;
-        idleSpeed = Prop_0.GetIdleSpeed();
+        idleSpeed = Owner.GetIdleSpeed();
         // A non-positive speed from the data falls back to 1 so the idle loop still plays.
         if (idleSpeed <= 0)
             idleSpeed = 1;
@@ -27,35 +27,35 @@ public class WeaponIdle : FSMState<Weapon>
         if (int_0 == (int)WeaponState.WALK)
         {
             isIdlePlaying = false;
-            if (Prop_0.IsAnimDone())                //检测动画是否播放完成
+            if (Owner.IsAnimDone())                //检测动画是否播放完成
             {
-                if (!Prop_0.Boolean_0)
+                if (!Owner.Boolean_0)
                 {
-                    Prop_0.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0);
-                    Prop_0.SetAnimSpeed(idleSpeed);
+                    Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0);
+                    Owner.SetAnimSpeed(idleSpeed);
                 }
                 isIdlePlaying = true;
             }
         }
         else
         {
-            if (!Prop_0.Boolean_0)
+            if (!Owner.Boolean_0)
             {
-                Prop_0.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
-                Prop_0.SetAnimSpeed(idleSpeed);
+                Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
+                Owner.SetAnimSpeed(idleSpeed);
             }
         }
         isPending = false;
     }
     public override void Update()
     {
-        switch (Prop_0.EventState_0)
+        switch (Owner.EventState_0)
         {
             //如果发射射击的情况下
             case Weapon.EventState.Shoot:
                 // Automatic and Burst weapons go to the repeating-shot state; the others fire a
                 // single shot.
-                if (Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto || Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
+                if (Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto || Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
                 {
                     SetState((int)WeaponState.TIME_SHOT);
                 }
@@ -67,11 +67,11 @@ public class WeaponIdle : FSMState<Weapon>
             //如果热键为装弹
             case Weapon.EventState.Load:
                 //如果子弹没有装满，这根据是否瞄准，来播放不同的动画
-                if (!Prop_0.Boolean_4)
+                if (!Owner.Boolean_4)
                 {
-                    if (Prop_0.Boolean_0)      //瞄准装弹
+                    if (Owner.Boolean_0)      //瞄准装弹
                     {
-                        SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ChangeSightTurnState();
+                        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
                         SetState((int)WeaponState.LOAD, 1);
                     }
                     else                      //非瞄准装弹
@@ -91,18 +91,18 @@ public class WeaponIdle : FSMState<Weapon>
         if (!isIdlePlaying)
         {
             //如果初始化没有播放动画，这继续播放
-            if (Prop_0.IsAnimDone() && !Prop_0.Boolean_0)      
+            if (Owner.IsAnimDone() && !Owner.Boolean_0)      
             {
-                Prop_0.PlayAnim(Weapon.WeaponAnimType.Idle);
-                Prop_0.SetAnimSpeed(idleSpeed);
+                Owner.PlayAnim(Weapon.WeaponAnimType.Idle);
+                Owner.SetAnimSpeed(idleSpeed);
             }
         }
         // Restarts the idle loop whenever nothing plays, e.g. after a one-shot clip ends, unless
         // the player is aiming.
-        if (!Prop_0.isAnimPlaying() && !Prop_0.Boolean_0)
+        if (!Owner.isAnimPlaying() && !Owner.Boolean_0)
         {
-            Prop_0.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
-            Prop_0.SetAnimSpeed(idleSpeed);
+            Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
+            Owner.SetAnimSpeed(idleSpeed);
         }
     }
 }

@@ -10,14 +10,14 @@ public class WeaponIn : FSMState<Weapon>
     private int lastState = -1;
     public WeaponIn(Weapon weapon_0)
     {
-        this.Prop_0 = weapon_0;
+        this.Owner = weapon_0;
     }
     public override void Enter(int int_2)
     {
         lastState = int_2;
         sightFlag = 0;
-        Prop_0.ReturnShotPosition();    //射击位置回到原始位置
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);
+        Owner.ReturnShotPosition();    //射击位置回到原始位置
+        Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);
     }
 
     //双参数播放武器动画
@@ -25,8 +25,8 @@ public class WeaponIn : FSMState<Weapon>
     public override void Enter(int int_2, params object[] object_0)
     {
         lastState = int_2;
-        Prop_0.ReturnShotPosition();    //射击位置回到原始位置
-        Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);//播放取出动画
+        Owner.ReturnShotPosition();    //射击位置回到原始位置
+        Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);//播放取出动画
         // The first argument must be an int, 1 meaning return to the sight afterwards; a missing
         // argument throws.
         sightFlag = (int)object_0[0];
@@ -34,7 +34,7 @@ public class WeaponIn : FSMState<Weapon>
         if (object_0.Length > 1)
         {
             playTime = (float)object_0[1];   //播放时间
-            float animLength = Prop_0.GetAnimLength();
+            float animLength = Owner.GetAnimLength();
             float speed = 1;
             if (animLength > 0 && playTime > 0)
             {
@@ -42,23 +42,23 @@ public class WeaponIn : FSMState<Weapon>
                 // at speed 2.
                 speed = animLength / playTime;   //动画播放速度
             }
-            Prop_0.SetAnimSpeed(speed);
+            Owner.SetAnimSpeed(speed);
             
         }
     }
 
     public override void Update()
     {
-        if (Prop_0.IsAnimDone())
+        if (Owner.IsAnimDone())
         {
             // An empty magazine goes straight to loading instead of idle, passing the sight flag
             // along.
-            if (!Prop_0.Boolean_3)
+            if (!Owner.Boolean_3)
             {
                 SetState((int)WeaponState.IDLE);
                 if (sightFlag == 1)
                 {                    
-                    float _distance = Prop_0.WeaponData_0.animTime;
+                    float _distance = Owner.WeaponData_0.animTime;
                     if(lastState == (int)WeaponState.SPECIAL || lastState == (int)WeaponState.NIGHT_VISION)
                     {
                         // After a grenade throw or night vision the return to the sight takes half
@@ -66,7 +66,7 @@ public class WeaponIn : FSMState<Weapon>
                         _distance = Mathf.Max(_distance *0.5f,0.1F);
                     }
               
-                    SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ReturnToSight(_distance);
+                    SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ReturnToSight(_distance);
 
                 }
             }

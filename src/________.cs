@@ -15,7 +15,7 @@ using UnityEngine;
 		
 		public WeaponMoreShot(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		/// <summary>
@@ -24,23 +24,23 @@ using UnityEngine;
 		/// </summary>
 		public override void Enter(int int_3)
 		{
-			if (!this.Prop_0.Boolean_0)
+			if (!this.Owner.Boolean_0)
 			{
-				this.Prop_0.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
+				this.Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
 				this.int_0 = 0;
 			}
 			else
 			{
-				this.Prop_0.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
+				this.Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
 				this.int_0 = 1;
 			}
-			if (this.Prop_0.WeaponType_0 == WeaponData.WeaponType.Rocket)
+			if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
 			{
-				this.Prop_0.SpecialShoot();
+				this.Owner.SpecialShoot();
 			}
 			else
 			{
-				this.Prop_0.Shoot();
+				this.Owner.Shoot();
 			}
 			// The first shot was fired above, so the count starts at 1 and a burst allows two
 			// more.
@@ -54,13 +54,13 @@ using UnityEngine;
 		/// </summary>
 		public bool isContinue()
 		{
-			if (!this.Prop_0.Boolean_3 && !this.Prop_0.Boolean_2)
+			if (!this.Owner.Boolean_3 && !this.Owner.Boolean_2)
 			{
-				if (this.Prop_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
+				if (this.Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
 				{
 					// The pre-increment counts the shot about to be fired, so a call that returns
 					// false still advances int_2.
-					if (++this.int_2 <= 3 && !this.Prop_0.isNeedStopShot)
+					if (++this.int_2 <= 3 && !this.Owner.isNeedStopShot)
 					{
 						return true;
 					}
@@ -68,7 +68,7 @@ using UnityEngine;
 				}
 				else
 				{
-					if (this.Prop_0.EventState_0 == Weapon.EventState.Shoot)
+					if (this.Owner.EventState_0 == Weapon.EventState.Shoot)
 					{
 						return true;
 					}
@@ -80,7 +80,7 @@ using UnityEngine;
 		
 		public override void Update()
 		{
-			bool flag = this.Prop_0.IsAnimDone();
+			bool flag = this.Owner.IsAnimDone();
 			switch (this.int_1)
 			{
 			case 1:
@@ -88,11 +88,11 @@ using UnityEngine;
 				// mid-animation.
 				if (flag)
 				{
-					if (this.Prop_0.Boolean_3)
+					if (this.Owner.Boolean_3)
 					{
-						if (this.Prop_0.Boolean_0)
+						if (this.Owner.Boolean_0)
 						{
-							SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ChangeSightTurnState();
+							SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
 						}
 						// This branch comes before the Boolean_2 check, so when both are set,
 						// state 2 wins.
@@ -102,11 +102,11 @@ using UnityEngine;
 						});
 						return;
 					}
-					if (this.Prop_0.Boolean_2)
+					if (this.Owner.Boolean_2)
 					{
-						if (this.Prop_0.Boolean_0)
+						if (this.Owner.Boolean_0)
 						{
-							SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ChangeSightTurnState();
+							SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
 						}
 						this.SetState(3, new object[]
 						{
@@ -117,7 +117,7 @@ using UnityEngine;
 					{
 						// The clamped Dartle loop has to be stopped explicitly before returning to
 						// state 1.
-						this.Prop_0.RealStopAnim();
+						this.Owner.RealStopAnim();
 						this.SetState(1, new object[0]);
 					}
 				}
@@ -129,20 +129,20 @@ using UnityEngine;
 					{
 						// ClampForever holds the last frame, so IsAnimDone is what paces each
 						// following shot.
-						this.Prop_0.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever);
-						if (this.Prop_0.WeaponType_0 == WeaponData.WeaponType.Rocket)
+						this.Owner.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever);
+						if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
 						{
-							this.Prop_0.SpecialShoot();
+							this.Owner.SpecialShoot();
 						}
 						else
 						{
-							this.Prop_0.Shoot();
+							this.Owner.Shoot();
 						}
 					}
 					else
 					{
 						this.int_1 = 1;
-						this.Prop_0.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
+						this.Owner.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
 					}
 				}
 				break;
@@ -157,19 +157,19 @@ using UnityEngine;
 	{
 		public WeaponNone(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		public override void Enter(int int_0)
 		{
-			this.Prop_0.PlayAnim(Weapon.WeaponAnimType.TakeOut);
+			this.Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut);
 			// A speed of zero leaves TakeOut posed without playing it.
-			this.Prop_0.SetPlayAnimSpeed(0f);
+			this.Owner.SetPlayAnimSpeed(0f);
 		}
 		
 		public override void Update()
 		{
-			if (this.Prop_0.EventState_0 == Weapon.EventState.WeaponIn)
+			if (this.Owner.EventState_0 == Weapon.EventState.WeaponIn)
 			{
 				this.SetState(6, new object[0]);
 			}
@@ -184,7 +184,7 @@ using UnityEngine;
 		
 		public WeaponOneShot(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		/// <summary>
@@ -194,35 +194,35 @@ using UnityEngine;
 		public override void Enter(int int_1)
 		{
 			this.float_0 = Time.time;
-			if (!this.Prop_0.Boolean_0)
+			if (!this.Owner.Boolean_0)
 			{
-				this.Prop_0.PlayAnim(Weapon.WeaponAnimType.Shoot);
+				this.Owner.PlayAnim(Weapon.WeaponAnimType.Shoot);
 				this.int_0 = 0;
 			}
 			else
 			{
-				this.Prop_0.PlayAnim(Weapon.WeaponAnimType.Shoot);
+				this.Owner.PlayAnim(Weapon.WeaponAnimType.Shoot);
 				this.int_0 = 1;
 			}
-			if (this.Prop_0.WeaponType_0 == WeaponData.WeaponType.Rocket)
+			if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
 			{
-				this.Prop_0.SpecialShoot();
+				this.Owner.SpecialShoot();
 			}
 			else
 			{
-				this.Prop_0.Shoot();
+				this.Owner.Shoot();
 			}
 		}
 		
 		public override void Update()
 		{
-			if (this.Prop_0.IsAnimDone())
+			if (this.Owner.IsAnimDone())
 			{
-				if (this.Prop_0.Boolean_3)
+				if (this.Owner.Boolean_3)
 				{
-					if (this.Prop_0.Boolean_0)
+					if (this.Owner.Boolean_0)
 					{
-						SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ChangeSightTurnState();
+						SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
 					}
 					this.SetState(2, new object[]
 					{
@@ -230,11 +230,11 @@ using UnityEngine;
 					});
 					return;
 				}
-				if (this.Prop_0.Boolean_2)
+				if (this.Owner.Boolean_2)
 				{
-					if (this.Prop_0.Boolean_0)
+					if (this.Owner.Boolean_0)
 					{
-						SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ChangeSightTurnState();
+						SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
 					}
 					this.SetState(3, new object[]
 					{
@@ -270,12 +270,12 @@ using UnityEngine;
 		
 		public WeaponOut(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		public override void Enter(int int_2)
 		{
-			this.Prop_0.RewindAnim(Weapon.WeaponAnimType.TakeOut);
+			this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
 		}
 		
 		/// <summary>
@@ -294,12 +294,12 @@ using UnityEngine;
 			this.float_1 = 0f;
 			if (this.int_0 == 2)
 			{
-				float num = this.Prop_0.WeaponData_1.PutOnTime;
-				float animLength = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.TakeOut);
-				float animLength2 = this.Prop_0.GetAnimLength(Weapon.WeaponAnimType.Telescope);
+				float num = this.Owner.WeaponData_1.PutOnTime;
+				float animLength = this.Owner.GetAnimLength(Weapon.WeaponAnimType.TakeOut);
+				float animLength2 = this.Owner.GetAnimLength(Weapon.WeaponAnimType.Telescope);
 				// For mode 2, PutOnTime is split between two TakeOut passes and one Telescope pass
 				// by their lengths. With TakeOut 1, Telescope 2 and PutOnTime 8, float_0 is 1/4*8
-				// = 2 and float_2 is 8 - 4 = 4.
+				// = 2 and ShakeFrequencyX is 8 - 4 = 4.
 				this.float_0 = animLength / (2f * animLength + animLength2);
 				this.float_0 *= num;
 				this.float_2 = num - 2f * this.float_0;
@@ -308,11 +308,11 @@ using UnityEngine;
 			{
 				// With the sight up, the rewind is delayed by half the action's animTime, and
 				// never by less than 0.1 s.
-				this.float_1 = Mathf.Max(this.Prop_0.WeaponData_0.animTime * 0.5f, 0.1f);
+				this.float_1 = Mathf.Max(this.Owner.WeaponData_0.animTime * 0.5f, 0.1f);
 				return;
 			}
-			this.Prop_0.RewindAnim(Weapon.WeaponAnimType.TakeOut);
-			float animLength3 = this.Prop_0.GetAnimLength();
+			this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
+			float animLength3 = this.Owner.GetAnimLength();
 			float num2 = -1f;
 			if (this.float_0 > 0f && animLength3 > 0f)
 			{
@@ -322,7 +322,7 @@ using UnityEngine;
 			}
 			// The factor 1.1 shortens the holster slightly, but the delayed path in Update leaves
 			// it out.
-			this.Prop_0.SetPlayAnimSpeed(num2 * 1.1f);
+			this.Owner.SetPlayAnimSpeed(num2 * 1.1f);
 		}
 		
 		public override void Update()
@@ -332,18 +332,18 @@ using UnityEngine;
 				this.float_1 -= Time.deltaTime;
 				if (this.float_1 < 0f)
 				{
-					this.Prop_0.RewindAnim(Weapon.WeaponAnimType.TakeOut);
-					float animLength = this.Prop_0.GetAnimLength();
+					this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
+					float animLength = this.Owner.GetAnimLength();
 					float num = -1f;
 					if (this.float_0 > 0f && animLength > 0f)
 					{
 						num = -animLength / this.float_0;
 					}
-					this.Prop_0.SetPlayAnimSpeed(num);
+					this.Owner.SetPlayAnimSpeed(num);
 				}
 				return;
 			}
-			if (this.Prop_0.IsReWindAnimDone())
+			if (this.Owner.IsReWindAnimDone())
 			{
 				switch (this.int_0)
 				{
@@ -375,55 +375,55 @@ using UnityEngine;
 		
 		public WeaponRechamber(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		public override void Enter(int int_1)
 		{
-			float num = this.Prop_0.GetRechamberSpeed();
+			float num = this.Owner.GetRechamberSpeed();
 			if (num <= 0f)
 			{
 				num = 1f;
 			}
 			// Bolt pull time scaled by the rechamber speed. A speed of zero or less becomes 1 so
 			// the division stays defined.
-			float num2 = this.Prop_0.Single_0 / num;
-			AnimationState animationState = this.Prop_0.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
-			this.Prop_0.SetAnimSpeed(num);
+			float num2 = this.Owner.Single_0 / num;
+			AnimationState animationState = this.Owner.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
+			this.Owner.SetAnimSpeed(num);
 			if (animationState != null)
 			{
 				// The sound is only played if the animation actually started.
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(this.Prop_0.WeaponAudioData_0.rechamber, num2 / 3f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.WeaponAudioData_0.rechamber, num2 / 3f);
 			}
 			this.int_0 = 0;
 		}
 		
 		public override void Enter(int int_1, params object[] object_0)
 		{
-			float num = this.Prop_0.GetRechamberSpeed();
+			float num = this.Owner.GetRechamberSpeed();
 			if (num <= 0f)
 			{
 				num = 1f;
 			}
-			float num2 = this.Prop_0.Single_0 / num;
-			AnimationState animationState = this.Prop_0.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
-			this.Prop_0.SetAnimSpeed(num);
+			float num2 = this.Owner.Single_0 / num;
+			AnimationState animationState = this.Owner.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
+			this.Owner.SetAnimSpeed(num);
 			// object_0[0] must be an int. A value of 1 returns to the sight once the animation
 			// finishes.
 			this.int_0 = (int)object_0[0];
 			if (animationState != null)
 			{
-				SingletonDontDestoryUnity<AudioManager>.Prop_0.PlaySound(this.Prop_0.WeaponAudioData_0.rechamber, num2 / 3f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.WeaponAudioData_0.rechamber, num2 / 3f);
 			}
 		}
 		
 		public override void Update()
 		{
-			if (this.Prop_0.IsAnimDone())
+			if (this.Owner.IsAnimDone())
 			{
 				if (this.int_0 == 1)
 				{
-					SingletonDontDestoryUnity<GameManger>.Prop_0.Player_0.ReturnToSight();
+					SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ReturnToSight();
 				}
 				this.SetState(1, new object[0]);
 			}
@@ -439,7 +439,7 @@ using UnityEngine;
 		
 		public WeaponWalk(Weapon weapon_0)
 		{
-			this.Prop_0 = weapon_0;
+			this.Owner = weapon_0;
 		}
 		
 		public override void Enter(int int_1, params object[] object_0)
@@ -449,7 +449,7 @@ using UnityEngine;
 			if (int_1 != 2 && int_1 != 3)
 			{
 				this.int_0 = 1;
-				this.Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart);
+				this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart);
 			}
 			else
 			{
@@ -465,8 +465,8 @@ using UnityEngine;
 		
 		public override void Update()
 		{
-			bool flag = this.Prop_0.EventState_0 == Weapon.EventState.WalkOne || this.Prop_0.EventState_0 == Weapon.EventState.WalkTwo;
-			bool flag2 = this.Prop_0.IsAnimDone();
+			bool flag = this.Owner.EventState_0 == Weapon.EventState.WalkOne || this.Owner.EventState_0 == Weapon.EventState.WalkTwo;
+			bool flag2 = this.Owner.IsAnimDone();
 			switch (this.int_0)
 			{
 			case 0:
@@ -480,19 +480,19 @@ using UnityEngine;
 				else if (flag2)
 				{
 					this.int_0 = 1;
-					this.Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
+					this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
 				}
 				break;
 			case 1:
 				if (!flag)
 				{
-					this.Prop_0.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
+					this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
 					this.SetState(1, new object[0]);
 					this.int_0 = 3;
 				}
 				else if (flag2)
 				{
-					this.Prop_0.PlayAnim(Weapon.WeaponAnimType.Move);
+					this.Owner.PlayAnim(Weapon.WeaponAnimType.Move);
 				}
 				break;
 			case 2:

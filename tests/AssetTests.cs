@@ -93,7 +93,7 @@ public class AssetTests : IDisposable
         ShowsFetchedWeapon();
         Assert.True(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d")));
         Assert.False(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d_zip")));
-        Assert.NotNull(Singleton<WeaponFactroy>.Prop_0.LoadAsset("rifle_auto").transform.FindChild("muzzleParent"));
+        Assert.NotNull(Singleton<WeaponFactroy>.Instance.LoadAsset("rifle_auto").transform.FindChild("muzzleParent"));
     }
 
     /// <summary>A server that ends the body by closing, with no Content-Length, as HTTP/1.0 allows.</summary>
@@ -152,7 +152,7 @@ public class AssetTests : IDisposable
         Serve();
         PlayerPrefs.SetString("UseWeapon", "rifle_auto");
         Menu();
-        SingletonDontDestoryUnity<AssetManager>.Prop_0.GetAsset("rifle_auto").String_2 = "0";
+        SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset("rifle_auto").String_2 = "0";
         Assert.True(RunUntil(() => Find<UiDialog>() != null));
         Assert.False(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d")));
         Find<UiDialog>().ClickNo();
@@ -169,13 +169,13 @@ public class AssetTests : IDisposable
         Serve();
         PlayerDataManager.SetCurrentRegionState("Advanced");
         Menu();
-        RunUntil(() => MenuUIManager.Prop_0.CurrentUIState == MenuUIManager.UIState.MainMenuState);
-        MenuUIManager.Prop_0.SetState1(MenuUIManager.UIState.ShowMissionState);
+        RunUntil(() => MenuUIManager.Instance.CurrentUIState == MenuUIManager.UIState.MainMenuState);
+        MenuUIManager.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
         EngineHost.Step();
         Find<UIShowMissionInfo>().ClickPlayButton();
-        Assert.Null(GameManger.Prop_0.LevelManager_0.LevelData_0);
-        Assert.True(RunUntil(() => GameManger.Prop_0.LevelManager_0.LevelData_0 != null));
-        Assert.Equal("Advanced", GameManger.Prop_0.LevelManager_0.LevelData_0.RegionName);
+        Assert.Null(GameManger.Instance.LevelManager_0.LevelData_0);
+        Assert.True(RunUntil(() => GameManger.Instance.LevelManager_0.LevelData_0 != null));
+        Assert.Equal("Advanced", GameManger.Instance.LevelManager_0.LevelData_0.RegionName);
         Assert.True(File.Exists(Path.Combine(packRoot, "0001", "Scene", "advanced_scene.unity3d")));
     }
 

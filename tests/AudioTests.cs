@@ -29,7 +29,7 @@ public class AudioTests
     {
         BundleAsset pack = new BundleAsset { String_0 = name, AssetsType_0 = AssetsType.AssetBundles, String_3 = Path.Combine(folder, name) };
         File.WriteAllText(pack.String_3, "{ \"" + name + "\": { \"$type\": \"AudioClip\", \"length\": " + length + " } }");
-        AssetManager.Prop_0.GetAssetByName(AssetsType.AssetBundles).Add(name, pack);
+        AssetManager.Instance.GetAssetByName(AssetsType.AssetBundles).Add(name, pack);
         return pack;
     }
 

@@ -23,7 +23,7 @@ public class FightTests : StartedGame
     static void RunUntil(Func<bool> done, float seconds)
     {
         for (float end = Time.time + seconds; !done() && Time.time < end;) EngineHost.Step();
-        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.Int32_0 + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.State_0 + " t" + Time.time);
+        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.CurrentId + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.State_0 + " t" + Time.time);
     }
 
     /// <summary>The story mission after <paramref name="done"/> finished ones (1: A_Level_2, 2: A_Level_3 with its
@@ -105,12 +105,12 @@ public class FightTests : StartedGame
         Click("GameInUIControl.InfraredOnClick");
 
         Click("GameInUIControl.ClickShotButton");
-        Predicate<Animal> charging = a => a.StateMachine_0.Int32_0 == (int)Animal.AnimalState.AttackRun
+        Predicate<Animal> charging = a => a.StateMachine_0.CurrentId == (int)Animal.AnimalState.AttackRun
             && Vector3.Distance(a.transform.position, PlayerCamera.Instance.transform.position) < 26f;
         RunUntil(() => ListedUnity<Animal>.List.Exists(charging), 30f);
         Animal boar = ListedUnity<Animal>.List.Find(charging);
         Click("GameInUIControl.ClickUseDrink");
-        RunUntil(() => boar.StateMachine_0.Int32_0 == (int)Animal.AnimalState.Stun, 3f);
+        RunUntil(() => boar.StateMachine_0.CurrentId == (int)Animal.AnimalState.Stun, 3f);
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         Click("GameInUIControl.ClickUseDrink");
         Assert.True(In(State.GameBuyState));

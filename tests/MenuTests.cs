@@ -125,7 +125,7 @@ public class MenuTests : IDisposable
         Boot(release: true);
         int cash = PlayerDataManager.GetCurrentCoinsOne();
         Click("UITopMenu.ClickOpenMoney");
-        foreach (int n in PlayerDataManager.int_26.Concat(PlayerDataManager.int_25)) Assert.Contains($"\"{n}\"", UIRoot.ScreenText());
+        foreach (int n in PlayerDataManager.CoinsOnePackCounts.Concat(PlayerDataManager.CoinsTwoPackCounts)) Assert.Contains($"\"{n}\"", UIRoot.ScreenText());
         Click("UIBuyCoins.ClickMoneyTwo");
         EngineHost.Run(1f);
         Assert.Equal(new[] { 1 }, Activity.Purchases);

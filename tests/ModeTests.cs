@@ -103,7 +103,7 @@ public class ModeTests : StartedGame
         Assert.Contains("Tap to active thermal vision", UIRoot.ScreenText());
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(1.5f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Prop_0.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1.5f);
         Assert.Contains("Aim at the [65ea37]Lung", UIRoot.ScreenText());

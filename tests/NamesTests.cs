@@ -30,7 +30,7 @@ public class NamesTests
         foreach (string clip in Clips)
             animation.AddClip(new AnimationClip { length = 1f }, clip);
         Animal animal = go.AddComponent<Animal>();
-        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Prop_0.LevelManager_0.LevelData.target));
+        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager_0.LevelData.target));
         animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
         return animal;
     }
@@ -44,7 +44,7 @@ public class NamesTests
         EffectManager effects = new GameObject("Effects").AddComponent<EffectManager>();
         Animal animal = MakeAnimal();
         effects.OnExplosion(Vector3.zero, "Effect/explosion");
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
     }
 
     [Fact]

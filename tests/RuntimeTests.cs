@@ -77,7 +77,7 @@ public class RuntimeTests
         foreach (string clip in new[] { "Idle1", "Vigilance", "Walk", "Run", "Stun" })
             animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
         Animal animal = go.AddComponent<Animal>();
-        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Prop_0.LevelManager_0.LevelData.target));
+        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager_0.LevelData.target));
         return animal;
     }
 
@@ -88,10 +88,10 @@ public class RuntimeTests
         Assert.Equal(-1, animal.StateMachine_0.mCurrentId);
         animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
         animal.StateMachine_0.Notify(0);
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
         Assert.IsType<Vigilance>(animal.FSMState_0);
         animal.StateMachine_0.Notify(2);
-        Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine_0.Int32_0);
+        Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine_0.CurrentId);
     }
 
     /// <summary>Issue 20: a stun entered with arguments wears off as one entered without.</summary>
@@ -103,8 +103,8 @@ public class RuntimeTests
         Animal animal = MakeAnimal();
         animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
         animal.StateMachine_0.SetState((int)Animal.AnimalState.Stun, 1);
-        for (int i = 0; i < 90 && animal.StateMachine_0.Int32_0 == (int)Animal.AnimalState.Stun; i++) EngineHost.Step();
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+        for (int i = 0; i < 90 && animal.StateMachine_0.CurrentId == (int)Animal.AnimalState.Stun; i++) EngineHost.Step();
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -161,7 +161,7 @@ public class RuntimeTests
         {
             EngineHost.Step();
             animal.Notify(0);
-            Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.Int32_0);
+            Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
             for (int i = 0; i < 300 && !animal.Boolean_4; i++) EngineHost.Step();
             Assert.True(animal.Boolean_4);
             Assert.Same(exit, animal.Node_0);

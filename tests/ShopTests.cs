@@ -68,7 +68,7 @@ public class ShopTests
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("UIShowMissionInfo.ClickPlayButton");
         Assert.Equal(energy - level.energyCost, PlayerDataManager.GetPlayerEnergy());
-        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Prop_0.LevelManager_0.LevelData_0);
+        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0);
     }
 
     [Fact]
@@ -175,7 +175,7 @@ public class ShopTests
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         PlayerDataManager.UseCoinsTwo(10);
         ImportUpdateManager.UpdateWeaponInfo info;
-        Singleton<ImportUpdateManager>.Prop_0.isHaveWait("rifle_bolt", 0, out info);
+        Singleton<ImportUpdateManager>.Instance.isHaveWait("rifle_bolt", 0, out info);
         info.dateTime = DateTime.UtcNow.AddSeconds(-1);
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         EngineHost.Step();
@@ -265,13 +265,13 @@ public class ShopTests
     [Fact]
     public void DoneAchievementIsClaimedOnce()
     {
-        Singleton<AchievementManager>.Prop_0.AddAchievementSummoner();
+        Singleton<AchievementManager>.Instance.AddAchievementSummoner();
         Click("UIMainMenu.ClickAchievement");
         Assert.Contains("Second Chance  1/1", UIRoot.ScreenText());
         Click("UIAchievementMenu.ClickClaim");
         Click("UIAchievementMenu.ClickClaim");
         Assert.Equal(12, PlayerDataManager.GetCurrentCoinsTwo());
-        Assert.Equal(0, Singleton<AchievementManager>.Prop_0.GetAchievementState());
+        Assert.Equal(0, Singleton<AchievementManager>.Instance.GetAchievementState());
         Assert.Contains("CLAIMED", UIRoot.ScreenText());
     }
 }
