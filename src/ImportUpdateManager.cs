@@ -120,9 +120,8 @@ public class ImportUpdateManager : Singleton<ImportUpdateManager> {
         }
         if (i > -1)
         {
-            TimeSpan tempTimeSpan = mList[i].dateTime - DateTime.UtcNow;
             updateWeaponInfo = mList[i];
-            waitTimeInSeconds = (long)(tempTimeSpan.TotalSeconds);
+            waitTimeInSeconds = (long)(mList[i].dateTime - DateTime.UtcNow).TotalSeconds;
         }
         return waitTimeInSeconds;
     }

@@ -34,8 +34,8 @@ public static void init()
     {
         vec2.x = Mathf.Clamp(Screen.width /SCREEN_X, 0.6f, 1.8f);
         vec2.y = Mathf.Clamp(Screen.height /SCREEN_Y, 0.6f, 1.8f);
-        vec2rec.y =Mathf.Clamp( SCREEN_Y / (float)Screen.height, 0.6f, 1.8f);
-        vec2rec.x = Mathf.Clamp(SCREEN_X/ (float)Screen.width, 0.6f, 1.8f);
+        vec2rec.y =Mathf.Clamp( SCREEN_Y / Screen.height, 0.6f, 1.8f);
+        vec2rec.x = Mathf.Clamp(SCREEN_X/ Screen.width, 0.6f, 1.8f);
         bInit = true;
 
     }
