@@ -252,7 +252,7 @@ public class Animal : ListedUnity<Animal> {
     }
     public void UpdateDisplayPosition() {
         Vector3 vector31 = this.Vector3_1;
-        // The anchor is raised to twice ShakeAmplitudeX above the feet, so it sits over the body.
+        // The anchor is raised to twice float_4 above the feet, so it sits over the body.
         vector31.y = vector31.y + this.float_4 * 2f;
         Camera camera = SingletonUnity<PlayerCamera>.Instance.camera;
         Vector3 vector32 = camera.WorldToScreenPoint(vector31);

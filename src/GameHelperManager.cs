@@ -1258,7 +1258,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// <summary>
     /// The level timer stops in two cases. One is the shooting tutorial still being active. The
     /// other is a level-mode mission where the thermal tutorial is active, progress equals
-    /// PlayerDataManager.ThermalHelpProgress, and performance is not LevelA.
+    /// PlayerDataManager.ThermalHelpProgress, and performance is not Low.
     /// </summary>
     public bool NeedStopLevelTime()
     {

@@ -694,7 +694,7 @@ public class Player : MonoBehaviour {
 
     /// <summary>
     /// A negative time means the weapon's animTime is used. The Drink prop halves it, so 0.4
-    /// becomes 0.2 seconds. Weapon.IsExist is set here and cleared every frame by
+    /// becomes 0.2 seconds. Weapon.Boolean_0 is set here and cleared every frame by
     /// UpdateSightToIdle.
     /// </summary>
     public void IdleToSight(float stateLastTime)

@@ -299,7 +299,7 @@ using UnityEngine;
 				float animLength2 = this.Owner.GetAnimLength(Weapon.WeaponAnimType.Telescope);
 				// For mode 2, PutOnTime is split between two TakeOut passes and one Telescope pass
 				// by their lengths. With TakeOut 1, Telescope 2 and PutOnTime 8, float_0 is 1/4*8
-				// = 2 and ShakeFrequencyX is 8 - 4 = 4.
+				// = 2 and float_2 is 8 - 4 = 4.
 				this.float_0 = animLength / (2f * animLength + animLength2);
 				this.float_0 *= num;
 				this.float_2 = num - 2f * this.float_0;
