@@ -378,7 +378,7 @@ public class Animal : ListedUnity<Animal> {
             if (levelManager_0.Single_1 != 1f) {
                 if (levelManager_0.LevelData_0.gameMode == LevelData.GameMode.Hunt_Mode) {
                     if (!SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow()) {
-                        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_15, true, 1f, 0f, 0f);
+                        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Bgm_Animal_Run1, true, 1f, 0f, 0f);
                     }
                     levelManager_0.Single_1 = 1f;
                 }
@@ -1255,7 +1255,7 @@ public class Animal : ListedUnity<Animal> {
         }
         // The hit sound plays for every processed hit while the animal was still alive when this
         // call began.
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_24);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Bullet_Hit);
     }
 
     public void SetAnimalInfraredMode()

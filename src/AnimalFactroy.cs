@@ -82,7 +82,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
             if (!loadedAssets.Contains(asset)) {
                 loadedAssets.Add(asset);
             } 
-            if (!asset.Boolean_4) {
+            if (!asset.IsLoaded) {
                 asset.Load();
             }
             GameObject newObj = asset.LoadAsset(name) as GameObject;
@@ -145,7 +145,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
                 if (!loadedTextures.Contains(asset)) {
                     loadedTextures.Add(asset);
                 }
-                if (!asset.Boolean_4) {
+                if (!asset.IsLoaded) {
                     asset.Load();
                 }
                 Texture bitMap = asset.LoadAsset(animalData.texture) as Texture;
@@ -230,7 +230,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
                         {
                             loadedAssets.Add(asset);
                         }
-                        if (!asset.Boolean_4)
+                        if (!asset.IsLoaded)
                         {
                             asset.Load();
                         }

@@ -10,13 +10,13 @@ using System.Security.Cryptography;
 /// </summary>
 public class AssetBase
 {
-    protected StringBuilder stringBuilder_0 = new StringBuilder(512);
-    public Action<AssetBase> action_0;
+    protected StringBuilder stringBuilder = new StringBuilder(512);
+    public Action<AssetBase> startCallback;
 
-    public Action<AssetBase> action_1;
+    public Action<AssetBase> finishCallback;
 
     private FileDecompress fileDecompress;
-    public const string string_0 = "_zip";
+    public const string ZipSuffix = "_zip";
     private string name;
 
     private string relativePath;
@@ -54,7 +54,7 @@ public class AssetBase
 
     }
 
-    public bool Boolean_0
+    public bool IsDecompressed
     {
         get
         {
@@ -67,7 +67,7 @@ public class AssetBase
         }
     }
 
-    public string String_0
+    public string Name
     {
         get
         {
@@ -80,7 +80,7 @@ public class AssetBase
         }
     }
 
-    public string String_1
+    public string RelativePath
     {
         get
         {
@@ -93,7 +93,7 @@ public class AssetBase
         }
     }
 
-    public bool Boolean_1
+    public bool KeepLocalFile
     {
         get
         {
@@ -106,7 +106,7 @@ public class AssetBase
         }
     }
 
-    public int Int32_0
+    public int Version
     {
         get
         {
@@ -119,7 +119,7 @@ public class AssetBase
         }
     }
 
-    public int Int32_1
+    public int Size
     {
         get
         {
@@ -132,7 +132,7 @@ public class AssetBase
         }
     }
 
-    public string String_2
+    public string Md5
     {
         get
         {
@@ -145,7 +145,7 @@ public class AssetBase
         }
     }
 
-    public virtual string String_3
+    public virtual string LocalPath
     {
         get
         {
@@ -158,7 +158,7 @@ public class AssetBase
         }
     }
 
-    public virtual string String_4
+    public virtual string DownloadPath
     {
         get
         {
@@ -171,7 +171,7 @@ public class AssetBase
         }
     }
 
-    public virtual string String_5
+    public virtual string Url
     {
         get
         {
@@ -184,7 +184,7 @@ public class AssetBase
         }
     }
 
-    public virtual Uri Uri_0
+    public virtual Uri Uri
     {
         get
         {
@@ -196,7 +196,7 @@ public class AssetBase
         }
     }
 
-    public object Object_0
+    public object LoadedObject
     {
         get
         {
@@ -208,7 +208,7 @@ public class AssetBase
         }
     }
 
-    public AssetsType AssetsType_0
+    public AssetsType AssetsType
     {
         get
         {
@@ -221,7 +221,7 @@ public class AssetBase
         }
     }
 
-    public DownLoadManager.ErrorCode ErrorCode_0
+    public DownLoadManager.ErrorCode ErrorCode
     {
         get
         {
@@ -237,11 +237,11 @@ public class AssetBase
     /// <summary>
     /// A pack counts as loaded whenever an object is held, whatever its type.
     /// </summary>
-    public virtual bool Boolean_4
+    public virtual bool IsLoaded
     {
         get
         {
-            if (this.Object_0 == null)
+            if (this.LoadedObject == null)
             {
                 return false;
             }
@@ -249,7 +249,7 @@ public class AssetBase
         }
     }
 
-    public virtual bool Boolean_5
+    public virtual bool IsDownloaded
     {
         get
         {
@@ -262,11 +262,11 @@ public class AssetBase
         }
     }
 
-    public virtual bool Boolean_6
+    public virtual bool IsDownloading
     {
         get
         {
-            if (this.FileDownLoad_0 == null)
+            if (this.FileDownLoad == null)
             {
                 return false;
             }
@@ -278,17 +278,17 @@ public class AssetBase
     /// Download progress is scaled to at most 0.9 while the transfer runs, and jumps to 1 only when
     /// the file counts as downloaded. For example, a transfer at 0.5 reports 0.45.
     /// </summary>
-    public float Single_0
+    public float Progress
     {
         get
         {
-            if (this.Boolean_5)
+            if (this.IsDownloaded)
             {
                 return 1f;
             }
-            else if (this.Boolean_6)
+            else if (this.IsDownloading)
             {
-                return this.FileDownLoad_0.Single_0 * 0.9f;
+                return this.FileDownLoad.Progress * 0.9f;
             }
             return 0f;
         }
@@ -298,24 +298,24 @@ public class AssetBase
     /// Bytes done, in the same 0.9 scale as the progress value. For example, a 2000-byte pack at
     /// 0.5 transfer reports 900.
     /// </summary>
-    public float Single_1
+    public float DownloadedSize
     {
         get
         {
-            if (this.Boolean_5)
+            if (this.IsDownloaded)
             {
-                return (float)this.Int32_1;
+                return (float)this.Size;
             }
-            else if (this.Boolean_6)
+            else if (this.IsDownloading)
             {
-                return (float)this.FileDownLoad_0.Single_0 * (float)this.Int32_1 * 0.9f;
+                return (float)this.FileDownLoad.Progress * (float)this.Size * 0.9f;
             }
             return 0f;
         }
 
     }
 
-    public bool Boolean_2
+    public bool IsPaused
     {
         get
         {
@@ -328,7 +328,7 @@ public class AssetBase
         }
     }
 
-    public bool Boolean_3
+    public bool IsCanceled
     {
         get
         {
@@ -341,7 +341,7 @@ public class AssetBase
         }
     }
 
-    public FileDownLoad FileDownLoad_0
+    public FileDownLoad FileDownLoad
     {
         get
         {
@@ -353,19 +353,16 @@ public class AssetBase
             this.fileDownLoad = value;
         }
     }
-    public FileDownLoad dFileDownLoad { get { return FileDownLoad_0; } set { FileDownLoad_0 = value; } }
-    public string dName { get { return String_0; } }
-    public bool IsCancel { get { return Boolean_3; } }
 
     /// <summary>
     /// The callbacks are stored on the asset, so a second call replaces the callbacks of any
     /// download still running.
     /// </summary>
-    public virtual void DownLoad(Action<AssetBase> startCallback, Action<AssetBase> finishCallback, bool flag)
+    public virtual void DownLoad(Action<AssetBase> startCallback, Action<AssetBase> finishCallback, bool isAddFront)
     {
-        this.action_0 = startCallback;
-        this.action_1 = finishCallback;
-        SingletonDontDestoryUnity<DownLoadManager>.Instance.DownLoad(this, OnStartDownLoad, OnFinishDownLoad, flag);
+        this.startCallback = startCallback;
+        this.finishCallback = finishCallback;
+        SingletonDontDestoryUnity<DownLoadManager>.Instance.DownLoad(this, OnStartDownLoad, OnFinishDownLoad, isAddFront);
     }
 
     /// <summary>
@@ -373,13 +370,13 @@ public class AssetBase
     /// </summary>
     public void Cancel()
     {
-        if (!Boolean_3)
+        if (!IsCanceled)
         {
-            Boolean_3 = true;
-            if (FileDownLoad_0 != null)
+            IsCanceled = true;
+            if (FileDownLoad != null)
             {
-                FileDownLoad_0.CancelDownLoad();
-                FileDownLoad_0 = null;
+                FileDownLoad.CancelDownLoad();
+                FileDownLoad = null;
             }
             if (fileDecompress != null)
             {
@@ -390,19 +387,19 @@ public class AssetBase
     }
 
     /// <summary>
-    /// Like Cancel, but it also sets the paused flag, so the manager's batch callbacks ignore this
+    /// Like Cancel, but it also sets the paused isAddFront, so the manager's batch callbacks ignore this
     /// asset's finish and do not count it.
     /// </summary>
     public void PauseCancel()
     {
-        if (!Boolean_3)
+        if (!IsCanceled)
         {
-            Boolean_2 = true;
-            Boolean_3 = true;
-            if (FileDownLoad_0 != null)
+            IsPaused = true;
+            IsCanceled = true;
+            if (FileDownLoad != null)
             {
-                FileDownLoad_0.CancelDownLoad();
-                FileDownLoad_0 = null;
+                FileDownLoad.CancelDownLoad();
+                FileDownLoad = null;
             }
             if (fileDecompress != null)
             {
@@ -417,9 +414,9 @@ public class AssetBase
     /// </summary>
     public void OnStartDownLoad()
     {
-        if (this.action_0 != null)
+        if (this.startCallback != null)
         {
-            this.action_0(this);
+            this.startCallback(this);
         }
     }
 
@@ -428,9 +425,9 @@ public class AssetBase
     /// </summary>
     public void OnStartDownLoad(AssetBase asset)
     {
-        if (this.action_0 != null)
+        if (this.startCallback != null)
         {
-            this.action_0(asset);
+            this.startCallback(asset);
         }
     }
 
@@ -443,7 +440,7 @@ public class AssetBase
         string strReturn = "";
         try
         {
-            FileStream file = new FileStream(String_3, FileMode.Open, FileAccess.Read);
+            FileStream file = new FileStream(LocalPath, FileMode.Open, FileAccess.Read);
             MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
             byte[] retVal;
             try
@@ -476,7 +473,7 @@ public class AssetBase
     /// </summary>
     public bool ConparisonMd5()
     {
-        if (string.IsNullOrEmpty(String_2))
+        if (string.IsNullOrEmpty(Md5))
         {
             return true;
         }
@@ -485,7 +482,7 @@ public class AssetBase
         {
             return false;
         }
-        return md5.CompareTo(String_2) == 0;
+        return md5.CompareTo(Md5) == 0;
     }
 
     /// <summary>
@@ -498,26 +495,26 @@ public class AssetBase
         // the MD5 error code.
         if (!ConparisonMd5())
         {
-            asset.ErrorCode_0 = DownLoadManager.ErrorCode.MD5Erro;
+            asset.ErrorCode = DownLoadManager.ErrorCode.MD5Erro;
         }
-        if (FileDownLoad_0 != null)
+        if (FileDownLoad != null)
         {
-            FileDownLoad_0.Destory();
-            FileDownLoad_0 = null;
+            FileDownLoad.Destory();
+            FileDownLoad = null;
         }
-        if (this.action_1 != null)
+        if (this.finishCallback != null)
         {
-            action_1(asset);
+            finishCallback(asset);
         }
         // The local file is deleted after the callback, so the callback can still look at it.
         // Cancel and error state are then reset, so the next download starts clean and the
         // callback is the only place the error can be seen.
-        if (ErrorCode_0 != DownLoadManager.ErrorCode.OK)
+        if (ErrorCode != DownLoadManager.ErrorCode.OK)
         {
             DeleteLocalFile();
         }
-        Boolean_3 = false;
-        ErrorCode_0 = DownLoadManager.ErrorCode.OK;
+        IsCanceled = false;
+        ErrorCode = DownLoadManager.ErrorCode.OK;
     }
 
     /// <summary>
@@ -534,21 +531,21 @@ public class AssetBase
     public void DeleteLocalFile()
     {
         // Assets marked to keep their local file are never deleted here.
-        if (this.Boolean_1)
+        if (this.KeepLocalFile)
         {
             return;
         }
-        if (File.Exists(this.String_3))
+        if (File.Exists(this.LocalPath))
         {
-            FileAttributes fileAttributes = File.GetAttributes(this.String_3);
+            FileAttributes fileAttributes = File.GetAttributes(this.LocalPath);
             // A read-only attribute is cleared first, because File.Delete throws on read-only
             // files.
             if ((fileAttributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
                 fileAttributes &= (~FileAttributes.ReadOnly);
-                File.SetAttributes(this.String_3, fileAttributes);
+                File.SetAttributes(this.LocalPath, fileAttributes);
             }
-            File.Delete(this.String_3);
+            File.Delete(this.LocalPath);
         }
     }
 
@@ -558,7 +555,7 @@ public class AssetBase
     public bool IsZipFile()
     {
         // Matches when the download path's extension contains "_zip", for example "x.unity3d_zip".
-        return Path.GetExtension(this.String_4).Contains(AssetBase.string_0);
+        return Path.GetExtension(this.DownloadPath).Contains(AssetBase.ZipSuffix);
     }
 
     /// <summary>
@@ -566,14 +563,14 @@ public class AssetBase
     /// </summary>
     public void DecompressFinish(bool succeeded)
     {
-        // The decompressed flag is set even on failure, so it only means unpacking has ended. The
+        // The decompressed isAddFront is set even on failure, so it only means unpacking has ended. The
         // archive is always removed.
         if (!succeeded)
         {
-            ErrorCode_0 = DownLoadManager.ErrorCode.Decompress;
+            ErrorCode = DownLoadManager.ErrorCode.Decompress;
         }
-        Boolean_0 = true;
-        File.Delete(this.String_4);
+        IsDecompressed = true;
+        File.Delete(this.DownloadPath);
         fileDecompress = null;
         GC.Collect();
     }
@@ -585,8 +582,8 @@ public class AssetBase
     {
         // The archive at the download path is unpacked to the local path; DecompressFinish runs
         // when it ends.
-        Boolean_0 = false;
-        fileDecompress = new FileDecompress(this.String_4, this.String_3, DecompressFinish);
+        IsDecompressed = false;
+        fileDecompress = new FileDecompress(this.DownloadPath, this.LocalPath, DecompressFinish);
         fileDecompress.Decompress();
     }
 
@@ -603,7 +600,7 @@ public class AssetBase
     /// </summary>
     public virtual bool Load()
     {
-        return Boolean_4;
+        return IsLoaded;
     }
 
     /// <summary>

@@ -5,12 +5,12 @@ using System.IO;
 using UnityEngine;
 public class AssetManager : SingletonDontDestoryUnity<AssetManager>
 {
-    public static bool bool_0 = false;
+    public static bool DebugMode = false;
 
     private static string mainFileName = "MainFile";
     private static string mainFileDebugName = "MainFileDebug";
-    public static string string_2 = "V001";
-    public static string string_3 = "WildHunter";
+    public static string VersionFolder = "V001";
+    public static string RootFolder = "WildHunter";
     private static string rootPath;
 
     /// <summary>
@@ -44,10 +44,10 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
 
     private void AddAsset(AssetBase asset)
     {
-        Dictionary<string, AssetBase> dict = GetAssetByName(asset.AssetsType_0);
-        if (!dict.ContainsKey(asset.String_0))
+        Dictionary<string, AssetBase> dict = GetAssetByName(asset.AssetsType);
+        if (!dict.ContainsKey(asset.Name))
         {
-            dict.Add(asset.String_0, asset);
+            dict.Add(asset.Name, asset);
         }
     }
 
@@ -97,9 +97,9 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         {
             return;
         }
-        rootPath = Path.Combine(Application.persistentDataPath, AssetManager.string_3);
+        rootPath = Path.Combine(Application.persistentDataPath, AssetManager.RootFolder);
         this.InitAssetFileDict();
-        if (AssetManager.bool_0)
+        if (AssetManager.DebugMode)
         {
             ProcessAssetFile(mainFileDebugName);
         }
@@ -122,7 +122,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
     public bool RegionFileCheck(string regionName, out List<AssetBase> assets)
     {
         assets = null;
-        bool flag = true;
+        bool canLoadAll = true;
         if (!checkedRegions.ContainsKey(regionName))
         {
             List<string> stringList = DataManager.GetRegionList(regionName);
@@ -132,7 +132,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
                 {
                     if (!IsCanLoadAsset(stringList[i]))
                     {
-                        flag = false;
+                        canLoadAll = false;
                     }
                     if (assets == null)
                     {
@@ -141,12 +141,12 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
                     assets.Add(GetAsset(stringList[i]));
                 }
             }
-            if (flag)
+            if (canLoadAll)
             {
                 checkedRegions.Add(regionName, 1);
             }
         }
-        return flag;
+        return canLoadAll;
     }
 
     public enum PackDownLoadState
@@ -161,7 +161,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
     /// entries never report, so a list with nulls never completes, and an empty list never calls
     /// back. Any cancel makes the whole result CANCEL instead of FAIL.
     /// </summary>
-    public void DownLoadRegionFiles(List<AssetBase> assets, Action<PackDownLoadState, string> callback, bool flag, string regionName)
+    public void DownLoadRegionFiles(List<AssetBase> assets, Action<PackDownLoadState, string> callback, bool isAddFront, string regionName)
     {
         string curRegionName = regionName;
         int totalCount = assets.Count;
@@ -171,14 +171,14 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         System.Action<AssetBase> finsihFun = delegate(AssetBase asset)
         {
             // Paused assets do not count toward completion.
-            if (asset.Boolean_2)
+            if (asset.IsPaused)
             {
                 return;
             }
             finishCount++;
-            if (!asset.Boolean_5)
+            if (!asset.IsDownloaded)
             {
-                if (asset.ErrorCode_0 == DownLoadManager.ErrorCode.Canceled)
+                if (asset.ErrorCode == DownLoadManager.ErrorCode.Canceled)
                 {
                     isFailByCancel = true;
                 }
@@ -212,13 +212,13 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             {
                 // Already downloaded assets are counted at once, so a batch with nothing to fetch
                 // calls back on the spot.
-                if (cell.Boolean_5)
+                if (cell.IsDownloaded)
                 {
                     finsihFun(cell);
                     continue;
                 }
     
-                cell.DownLoad(null, finsihFun, flag);
+                cell.DownLoad(null, finsihFun, isAddFront);
             }
         }
     }
@@ -226,7 +226,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
     /// <summary>
     /// Same counting as the region download, but without a region name in the callback.
     /// </summary>
-    public void DownLoadLoseFiles(List<AssetBase> assets, Action<PackDownLoadState> callback, bool flag)
+    public void DownLoadLoseFiles(List<AssetBase> assets, Action<PackDownLoadState> callback, bool isAddFront)
     {
         int totalCount = assets.Count;
         int failCount = 0;
@@ -234,14 +234,14 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         DownLoadManager.ErrorCode errorCode = DownLoadManager.ErrorCode.OK;
         System.Action<AssetBase> finsihFun = delegate(AssetBase asset)
         {
-            if (asset.Boolean_2)
+            if (asset.IsPaused)
             {
                 return;
             }
             finishCount++;
-            if (!asset.Boolean_5)
+            if (!asset.IsDownloaded)
             {
-                if (asset.ErrorCode_0 == DownLoadManager.ErrorCode.Canceled)
+                if (asset.ErrorCode == DownLoadManager.ErrorCode.Canceled)
                 {
                     errorCode = DownLoadManager.ErrorCode.Canceled;
                 }
@@ -272,12 +272,12 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             AssetBase cell = assets[i];        
             if (cell != null)
             {
-                if (cell.Boolean_5)
+                if (cell.IsDownloaded)
                 {
                     finsihFun(cell);
                     continue;
                 }
-                cell.DownLoad(null, finsihFun, flag);
+                cell.DownLoad(null, finsihFun, isAddFront);
             }
         }
     }
@@ -294,7 +294,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             AssetBase cell = assets[i];
             if (cell != null)
             {
-                SingletonDontDestoryUnity<DownLoadManager>.Instance.CancelDownload(cell.String_0);
+                SingletonDontDestoryUnity<DownLoadManager>.Instance.CancelDownload(cell.Name);
             }
         }
     }
@@ -310,7 +310,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             AssetBase cell = assets[i];
             if (cell != null)
             {
-                totalSize += cell.Int32_1;
+                totalSize += cell.Size;
             }
         }
         return totalSize;
@@ -328,7 +328,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             AssetBase cell = assets[i];
             if (cell != null)
             {
-                progress += cell.Int32_1 * cell.Single_0;
+                progress += cell.Size * cell.Progress;
             }
         }
         return progress;
@@ -397,7 +397,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         {
             DeleteLocalFile(fileInfo.FullName);
         }
-        else if (asset.String_3.CompareTo(fileInfo.FullName) != 0)
+        else if (asset.LocalPath.CompareTo(fileInfo.FullName) != 0)
         {
             DeleteLocalFile(fileInfo.FullName);
         }
@@ -453,7 +453,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             return false;
         }
         // A pack counts as usable if it is either loaded or downloaded.
-        if (!asset.Boolean_4 && !asset.Boolean_5)
+        if (!asset.IsLoaded && !asset.IsDownloaded)
         {
             return false;
         }
@@ -481,7 +481,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             if (asset != null)
             {
                 asset.UnLoad(true);
-                Debug.Log(asset.String_1);
+                Debug.Log(asset.RelativePath);
             }
             yield return null;
         }
@@ -493,14 +493,14 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         object result = null;
         if (asset != null)
         {
-            if (asset.AssetsType_0 == AssetsType.AssetBundles)
+            if (asset.AssetsType == AssetsType.AssetBundles)
             {
                 BundleAsset bundle = asset as BundleAsset;
                 if (bundle != null)
                 {
                     // Bundles load on demand. For other types, the held object itself is returned
                     // and the name is ignored.
-                    if (!bundle.Boolean_4)
+                    if (!bundle.IsLoaded)
                     {
                         bundle.Load();
                     }
@@ -508,16 +508,16 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
                 }
                 else
                 {
-                    Debug.LogError("Load bundle erro" + asset.String_0);
+                    Debug.LogError("Load bundle erro" + asset.Name);
                 }
             }
             else
             {
-                if (!asset.Boolean_4)
+                if (!asset.IsLoaded)
                 {
                     asset.Load();
                 }
-                result = asset.Object_0;
+                result = asset.LoadedObject;
             }
         }
         return result;

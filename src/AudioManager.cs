@@ -10,27 +10,27 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 	private const int Max_AudioSources = 10;
 	private const int Max_AudioClips = 10;
 
-    public static string string_0 = "animalMenu";
+    public static string Menu_Music = "animalMenu";
 
-    public static string string_1 = "UI_success";
+    public static string UI_Success = "UI_success";
 
-    public static string string_2 = "UI_fail";
+    public static string UI_Fail = "UI_fail";
 
     public static string Anim_Shoot = "player_fs_catwalk_3";
 
-    public static string string_4 = "Animal_bite";
+    public static string Animal_Bite = "Animal_bite";
 
-    public static string string_5 = "Melee_use";
+    public static string Melee_Use = "Melee_use";
 
-    public static string string_6 = "Animal_attack";
+    public static string Animal_Attack = "Animal_attack";
 
-    public static string string_7 = "UI_timeup";
+    public static string UI_Time_Up = "UI_timeup";
 
     public static string Animal_Scope_Open = "Sight_use";
 
-    public static string string_9 = "UI_weapon_IR";
+    public static string UI_Weapon_IR = "UI_weapon_IR";
 
-    public static string string_10 = "Animal_attack_button";
+    public static string Animal_Attack_Button = "Animal_attack_button";
 
     public static string Player_Drink = "Player_drink";
 
@@ -39,31 +39,31 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 
     public static string strRocketLaunchGunSound = "Rocket_shot_loop";
 
-    public static string string_14 = "bgm_drivehunt";
+    public static string Bgm_Drive_Hunt = "bgm_drivehunt";
     
-    public static string string_15 = "bgm_animal_run1";
+    public static string Bgm_Animal_Run1 = "bgm_animal_run1";
 
-    public static string string_16 = "bgm_animal_run2";
+    public static string Bgm_Animal_Run2 = "bgm_animal_run2";
 
-    public static string GunBto_Timmer = "bgm_gethigh";
+    public static string Bgm_Get_High = "bgm_gethigh";
 
-    public static string GunBto_War_Crie = "UI_weapon_equip";
+    public static string UI_Weapon_Equip = "UI_weapon_equip";
 
-    public static string GunBto_Bgm_Fule = "UI_weapon_select";
+    public static string UI_Weapon_Select = "UI_weapon_select";
 
-    public static string GunBto_Bgm_Comass = "UI_weapon_upgrade";
+    public static string UI_Weapon_Upgrade = "UI_weapon_upgrade";
 
-    public static string GunBto_Whistle = "UI_weapon_purchase";
+    public static string UI_Weapon_Purchase = "UI_weapon_purchase";
 	
-    public static string string_22 = "bullet_time";
+    public static string Bullet_Time = "bullet_time";
 
-    public static string string_23 = "bullet_fly";
+    public static string Bullet_Fly = "bullet_fly";
 
-    public static string string_24 = "Bullet_hit";
+    public static string Bullet_Hit = "Bullet_hit";
 
-    public static string string_25 = "UI_levelup";
+    public static string UI_Level_Up = "UI_levelup";
 
-    public static string string_26 = "UI_pack_dpen";
+    public static string UI_Pack_Open = "UI_pack_dpen";
 
     public AudioClip[] AudioSourceArray;
 	
@@ -235,7 +235,7 @@ public class AudioManager : SingletonDontDestoryUnity<AudioManager>
 				return null;
 			}
 			
-			if(!assetBase.Boolean_4)
+			if(!assetBase.IsLoaded)
 			{
 				assetBase.Load();
 			}

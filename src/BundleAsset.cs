@@ -3,10 +3,10 @@ using System.IO;
 using UnityEngine;
 public class BundleAsset : AssetBase
 {
-    public AssetBundle AssetBundle_0
+    public AssetBundle Bundle
     {
-        get { return Object_0 as AssetBundle; }
-        set { Object_0 = value; }
+        get { return LoadedObject as AssetBundle; }
+        set { LoadedObject = value; }
     }
 
     /// <summary>
@@ -14,11 +14,11 @@ public class BundleAsset : AssetBase
     /// last one did not fail (an MD5 or unpack error), so a partial or bad file does not count.
     /// Setting this property does nothing, because only the getter is overridden.
     /// </summary>
-    public override bool Boolean_5
+    public override bool IsDownloaded
     {
         get
         {
-            return File.Exists(String_3) && !Boolean_6 && ErrorCode_0 == DownLoadManager.ErrorCode.OK;
+            return File.Exists(LocalPath) && !IsDownloading && ErrorCode == DownLoadManager.ErrorCode.OK;
         }
     }
 
@@ -30,34 +30,34 @@ public class BundleAsset : AssetBase
     /// </summary>
     public void GetPathName()
     {
-        String_1 = String_1.Replace('\\', '/');
-        stringBuilder_0.Length = 0;
-        stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, AssetManager.string_2, String_1);
-        String_5 = (Environment.GetEnvironmentVariable("ASSET_URL_HEAD") ?? DownLoadManager.rUrlHead) + stringBuilder_0.ToString();
-        String_5 = String_5.Replace(Path.DirectorySeparatorChar, '/');
+        RelativePath = RelativePath.Replace('\\', '/');
+        stringBuilder.Length = 0;
+        stringBuilder.AppendFormat("{0}/{1}/{2}", AssetManager.RootFolder, AssetManager.VersionFolder, RelativePath);
+        Url = (Environment.GetEnvironmentVariable("ASSET_URL_HEAD") ?? DownLoadManager.rUrlHead) + stringBuilder.ToString();
+        Url = Url.Replace(Path.DirectorySeparatorChar, '/');
 
-        stringBuilder_0.Length = 0;
-        stringBuilder_0.AppendFormat("{0}/{1}/{2}", AssetManager.string_3, Int32_0.ToString("D4"), String_1);
-        String_4 = Path.Combine(Application.persistentDataPath, stringBuilder_0.ToString());
+        stringBuilder.Length = 0;
+        stringBuilder.AppendFormat("{0}/{1}/{2}", AssetManager.RootFolder, Version.ToString("D4"), RelativePath);
+        DownloadPath = Path.Combine(Application.persistentDataPath, stringBuilder.ToString());
 
         // Replace changes the shared builder in place; here it rewrites the download path's text
         // to give the local path.
-        stringBuilder_0 = stringBuilder_0.Replace(string_0, string.Empty);
-        String_3 = Path.Combine(Application.persistentDataPath, stringBuilder_0.ToString());
-        String_3 = String_3.Replace('/', Path.DirectorySeparatorChar);
-        if (AssetManager.bool_0)
+        stringBuilder = stringBuilder.Replace(ZipSuffix, string.Empty);
+        LocalPath = Path.Combine(Application.persistentDataPath, stringBuilder.ToString());
+        LocalPath = LocalPath.Replace('/', Path.DirectorySeparatorChar);
+        if (AssetManager.DebugMode)
         {
-            string text = String_1;
-            text = text.Replace(string_0, string.Empty);
+            string text = RelativePath;
+            text = text.Replace(ZipSuffix, string.Empty);
             text = text.Replace("Assets", string.Empty);
-            String_3 = Application.dataPath + text;
+            LocalPath = Application.dataPath + text;
         }
-        this.Uri_0 = new Uri(String_3);
+        this.Uri = new Uri(LocalPath);
     }
 
     public override object LoadAsset()
     {
-        return this.AssetBundle_0.Load(String_0);
+        return this.Bundle.Load(Name);
     }
 
     public override object LoadAsset(string assetName)
@@ -65,7 +65,7 @@ public class BundleAsset : AssetBase
         object obj = null;
         try
         {
-            obj = this.AssetBundle_0.Load(assetName);
+            obj = this.Bundle.Load(assetName);
         }
         catch (NullReferenceException)
         {
@@ -80,57 +80,57 @@ public class BundleAsset : AssetBase
 
     public override bool Load()
     {
-        if (this.Boolean_4)
+        if (this.IsLoaded)
         {
             return true;
         }
 
         try
         {
-            this.AssetBundle_0 =AssetBundle.CreateFromFile(String_3);
+            this.Bundle =AssetBundle.CreateFromFile(LocalPath);
         }
         catch (Exception)
         {
-           Debug.Log(String_0 + "asset May be some erro,need delete file");
+           Debug.Log(Name + "asset May be some erro,need delete file");
             DeleteLocalFile();
             return false;
         }
 
         // Fails when the bundle could not be created from the file.
-        return this.AssetBundle_0 != null;
+        return this.Bundle != null;
     }
 
     public override void UnLoad(bool unloadAllLoadedObjects)
     {
-        AssetBundle assetBundle = this.AssetBundle_0;
+        AssetBundle assetBundle = this.Bundle;
         if (assetBundle != null)
         {
             assetBundle.Unload(unloadAllLoadedObjects);
             UnityEngine.Object.Destroy(assetBundle);
 
-            this.AssetBundle_0 = null;
-            Object_0 = null;
+            this.Bundle = null;
+            LoadedObject = null;
             Resources.UnloadUnusedAssets();
         }
     }
 
     public void GetName()
     {
-        if (string.IsNullOrEmpty(String_1))
+        if (string.IsNullOrEmpty(RelativePath))
         {
-            String_0 = string.Empty;
+            Name = string.Empty;
             Debug.LogError("Name is Erro!!!!!");
             return;
         }
-        String_0 = Path.GetFileNameWithoutExtension(String_1);
-        int num = String_0.LastIndexOf('\\');
+        Name = Path.GetFileNameWithoutExtension(RelativePath);
+        int num = Name.LastIndexOf('\\');
         if (num != -1)
         {
-            String_0 =String_0.Substring(num + 1);
+            Name =Name.Substring(num + 1);
         }
-        if (String_0.Contains(string_0))
+        if (Name.Contains(ZipSuffix))
         {
-            String_0 = String_0.Replace(string_0, string.Empty);
+            Name = Name.Replace(ZipSuffix, string.Empty);
         }  
     }
 

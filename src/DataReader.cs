@@ -34,12 +34,12 @@ public static class DataReader
         {
             AssetsType type = (AssetsType)Enum.Parse(typeof(AssetsType), row["type"]);
             AssetBase asset = type == AssetsType.AssetBundles ? (AssetBase)new BundleAsset() : new LocalAsset();
-            asset.String_0 = row["name"];
-            asset.AssetsType_0 = type;
-            asset.String_1 = row["relativePath"];
-            asset.Int32_0 = int.Parse(row["version"], CultureInfo.InvariantCulture);
-            asset.Int32_1 = int.Parse(row["size"], CultureInfo.InvariantCulture);
-            asset.String_2 = row["md5"];
+            asset.Name = row["name"];
+            asset.AssetsType = type;
+            asset.RelativePath = row["relativePath"];
+            asset.Version = int.Parse(row["version"], CultureInfo.InvariantCulture);
+            asset.Size = int.Parse(row["size"], CultureInfo.InvariantCulture);
+            asset.Md5 = row["md5"];
             if (asset is BundleAsset)
                 ((BundleAsset)asset).GetPathName();
             else

@@ -69,22 +69,22 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     /// 列入下载队列
     /// </summary>
     /// <param name="assetBase">Asset base.</param>
-    /// <param name="finishDownLoad">Finish down load.</param>
-    /// <param name="progressDownLoad">Progress down load.</param>
+    /// <param name="startDownLoad">Finish down load.</param>
+    /// <param name="finishDownLoad">Progress down load.</param>
     /// <param name="isAddFront">If set to <c>true</c> insert the front, else insert the last</param>
-    public void DownLoad(AssetBase assetBase, Action<AssetBase> finishDownLoad, Action<AssetBase> progressDownLoad, bool isAddFront)
+    public void DownLoad(AssetBase assetBase, Action<AssetBase> startDownLoad, Action<AssetBase> finishDownLoad, bool isAddFront)
     {
         AssetBase tAssetBase = null;        
         
         //是否存在正在下载的队列中
-        if (dDownLoadingContainer.TryGetValue(assetBase.dName, out tAssetBase))
+        if (dDownLoadingContainer.TryGetValue(assetBase.Name, out tAssetBase))
         {
             
             return;
         }
 
         //是否存在未下载的队列中
-        if (dNotDownLoadContainer.TryGetValue(assetBase.dName, out tAssetBase))
+        if (dNotDownLoadContainer.TryGetValue(assetBase.Name, out tAssetBase))
         {
             if (isAddFront == true)
             {
@@ -107,7 +107,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             {
                 dNotDownLoadList.Add(assetBase);
             }
-            dNotDownLoadContainer.Add(assetBase.dName, assetBase);
+            dNotDownLoadContainer.Add(assetBase.Name, assetBase);
         }
     }
 
@@ -117,21 +117,21 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     /// <returns>The start down load.</returns>
     private IEnumerator StartDownLoad(AssetBase assetBase)
     {
-        assetBase.dFileDownLoad = new FileDownLoad();
-        assetBase.dFileDownLoad.DownLoadFile(assetBase.String_5, assetBase.String_4);
+        assetBase.FileDownLoad = new FileDownLoad();
+        assetBase.FileDownLoad.DownLoadFile(assetBase.Url, assetBase.DownloadPath);
         assetBase.OnStartDownLoad();
-        assetBase.Boolean_2 = false;
+        assetBase.IsPaused = false;
         dReadyToDownLoad = true;
 
 
         //等待下载完成
-        while (assetBase.dFileDownLoad != null && assetBase.dFileDownLoad.IsDownLoading)
+        while (assetBase.FileDownLoad != null && assetBase.FileDownLoad.IsDownLoading)
         {
             yield return null;
         }
 
         //取消下载,如果发生错误，则返回
-        if (assetBase.IsCancel == false && string.IsNullOrEmpty(assetBase.dFileDownLoad.dErrorString))
+        if (assetBase.IsCanceled == false && string.IsNullOrEmpty(assetBase.FileDownLoad.dErrorString))
         {
             if (assetBase.IsZipFile())
             {
@@ -158,7 +158,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     private IEnumerator StartDecompress(AssetBase assetBase)
     {
         assetBase.StartDecompress();
-        while (assetBase.Boolean_0 == false)
+        while (assetBase.IsDecompressed == false)
         {
             yield return null;
         }
@@ -186,12 +186,12 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
         {
             assetBase.errorCode = ErrorCode.OK;
 
-            if (assetBase.IsCancel)
+            if (assetBase.IsCanceled)
             {
                 assetBase.errorCode = ErrorCode.Canceled;
             }
 
-            else if (!string.IsNullOrEmpty(assetBase.dFileDownLoad.dErrorString))
+            else if (!string.IsNullOrEmpty(assetBase.FileDownLoad.dErrorString))
             {
                 assetBase.errorCode = ErrorCode.Other;
             }
@@ -201,7 +201,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
         lock (dDownLoadingContainerLock)
         {
-            dDownLoadingContainer.Remove(assetBase.dName);
+            dDownLoadingContainer.Remove(assetBase.Name);
         }
 
         assetBase.OnFinishDownLoad();
@@ -218,7 +218,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
         {
             lock (dDownLoadingContainerLock)
             {
-                dDownLoadingContainer.Remove(assetBase.dName);
+                dDownLoadingContainer.Remove(assetBase.Name);
             }
             assetBase.Cancel();
         }
@@ -227,7 +227,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
             lock (dNotDownLoadContainerLock)
             {
                 dNotDownLoadList.Remove(assetBase);
-                dNotDownLoadContainer.Remove(assetBase.dName);
+                dNotDownLoadContainer.Remove(assetBase.Name);
             }
         }
 
@@ -268,7 +268,7 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
                 {
                     item.Value.PauseCancel();
                     dNotDownLoadList.Insert(0, item.Value);
-                    dNotDownLoadContainer.Add(item.Value.dName, item.Value);
+                    dNotDownLoadContainer.Add(item.Value.Name, item.Value);
 
                 }
                 dDownLoadingContainer.Clear();
@@ -287,14 +287,14 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
                 {
                     assetBase = dNotDownLoadList[0];
                     dNotDownLoadList.RemoveAt(0);
-                    dNotDownLoadContainer.Remove(assetBase.dName);
+                    dNotDownLoadContainer.Remove(assetBase.Name);
                 }
 
-                if (assetBase != null && !assetBase.IsCancel)
+                if (assetBase != null && !assetBase.IsCanceled)
                 {
                     lock (dDownLoadingContainerLock)
                     {
-                        dDownLoadingContainer.Add(assetBase.dName, assetBase);
+                        dDownLoadingContainer.Add(assetBase.Name, assetBase);
                     }
                     StartCoroutine(StartDownLoad(assetBase));
                 }

@@ -53,7 +53,6 @@ public class FileDownLoad
             dProgress = value;
         }
     }
-    public float Single_0 { get { return Progress; } }
 
     public long TotalLength
     {
@@ -191,12 +190,12 @@ public class FileDownLoad
                         }
                         tFileStream.Write(dDataBuffer, 0, length);
                         dReceive += (long)(length);
-                        int Progress = 0;
+                        int percent = 0;
                         if (TotalLength > 0)
                         {
-                            Progress = (int)(((float)dReceive / (float)TotalLength) * 100);
+                            percent = (int)(((float)dReceive / (float)TotalLength) * 100);
                         }
-                        bgWorker.ReportProgress(Progress);
+                        bgWorker.ReportProgress(percent);
                     }
                 }
                 finally

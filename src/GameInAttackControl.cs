@@ -71,7 +71,7 @@ public class GameInAttackControl : MonoBehaviour
 			}
 			this.isHelpAttack = false;
 			this.ShowClickButton(this.hangTime);
-			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_6);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Animal_Attack);
 		}
 	}
 
@@ -128,13 +128,13 @@ public class GameInAttackControl : MonoBehaviour
 			if (attack != null)
 			{
 				attack.AttackSucceed();
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_5, 0f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Melee_Use, 0f);
 				for(int i = 0; i < this.uiAttackButtons.Length; i++)
 				{
 					uiAttackButtons[i].CloseDialog();
 				}
 			}
-			SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_6, 0.5f);
+			SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.Animal_Attack, 0.5f);
 		}
 		// The tutorial attack is marked done whether this call completed the attack or not.
 		if(isHelpAttack) 
@@ -147,7 +147,7 @@ public class GameInAttackControl : MonoBehaviour
 	public void ButtonClick()
 	{
 		buttonCount--;
-		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_10);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Animal_Attack_Button);
 	}
 
 	public void AttackFailure()
@@ -156,7 +156,7 @@ public class GameInAttackControl : MonoBehaviour
 		if (attack != null)
 		{
 			attack.AttackFailure();
-			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_4, 1f);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Animal_Bite, 1f);
 			for(int i = 0; i < this.uiAttackButtons.Length; i++)
 			{
 				uiAttackButtons[i].CloseDialog();
@@ -168,6 +168,6 @@ public class GameInAttackControl : MonoBehaviour
 			PlayerDataManager.SetHelpAttackState();
 		}
 		
-		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_6, 0.5f);
+		SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.Animal_Attack, 0.5f);
 	}
 }

@@ -441,7 +441,7 @@ public class GameInUIControl : MonoBehaviour
 		if (minute <= 0 && second <= 5 && Time.time - lastStunDiffTime >= 1f)
 		{
 			lastStunDiffTime = Time.time;
-			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_7);
+			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Time_Up);
 			if (second <= 0)
 			{
 				lastStunDiffTime = float.MaxValue;

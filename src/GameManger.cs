@@ -168,9 +168,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         {
             PlayerDataManager.playCount += 1;
         }
-        AudioManager.Instance.Stop(AudioManager.string_15, 0.5f);
-        AudioManager.Instance.Stop(AudioManager.string_16, 0.5f);
-        AudioManager.Instance.Stop(AudioManager.string_14, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.Bgm_Animal_Run1, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.Bgm_Animal_Run2, 0.5f);
+        AudioManager.Instance.Stop(AudioManager.Bgm_Drive_Hunt, 0.5f);
 
         gameState = GameState.NONE;
         if (GameInUIManager.IsCreated)
@@ -178,7 +178,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
             if (levelState == LevelManager.LevelState.SUCCESS)
             {
                 GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
-                AudioManager.Instance.PlaySound(AudioManager.string_1, 0.5f, 0.0f);
+                AudioManager.Instance.PlaySound(AudioManager.UI_Success, 0.5f, 0.0f);
 
                 PlayerDataManager.RemoveGameFaiure();
                 Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.LevelName);
@@ -237,12 +237,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                     // Show
                     if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.Int32_0 != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
                     {
-                        AudioManager.Instance.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
+                        AudioManager.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0.0f);
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GamePreOverState);
                     }
                     else
                     {
-                        AudioManager.Instance.PlaySound(AudioManager.string_2, 0.5f, 0.0f);
+                        AudioManager.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0.0f);
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
                     }
                 }

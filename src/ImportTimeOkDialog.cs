@@ -30,7 +30,7 @@ public class ImportTimeOkDialog : UiDialog
         // The title comes from the second parameter, so callers must pass at least two values and
         // the second must be a string.
         LabelTitlel.String_0 = ((string)p[1]);
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_1);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Success);
 
     }
 

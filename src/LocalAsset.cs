@@ -9,18 +9,13 @@ public class LocalAsset : AssetBase
     {
         get
         {
-            return mObject as UnityEngine.Object;
+            return LoadedObject as UnityEngine.Object;
         }
         set
         {
-            mObject = value;
+            LoadedObject = value;
         }
     }
-    private object mObject { get { return Object_0; } set { Object_0 = value; } }
-    private string dFileName { get { return String_1; } }
-    private string mAssetName { get { return String_0; } set { String_0 = value; } }
-    private string dResourcePath { get { return String_3; } set { String_3 = value; } }
-    private const string rLocalExtendName = string_0;
 
     public LocalAsset() : base()
     {
@@ -28,7 +23,7 @@ public class LocalAsset : AssetBase
     }
 
     // A local pack ships with the game, so it is always there to load.
-    public override bool Boolean_5 { get { return true; } }
+    public override bool IsDownloaded { get { return true; } }
 
     public bool CanRemove
     {
@@ -43,9 +38,9 @@ public class LocalAsset : AssetBase
     /// </summary>
     public void GetPathName()
     {
-        int index = dFileName.IndexOf('.');
-        dResourcePath = index == -1 ? dFileName : dFileName.Substring(0, index);
-        dResourcePath = dResourcePath.Replace('\\', '/');
+        int index = RelativePath.IndexOf('.');
+        LocalPath = index == -1 ? RelativePath : RelativePath.Substring(0, index);
+        LocalPath = LocalPath.Replace('\\', '/');
     }
 
     /// <summary>
@@ -57,7 +52,7 @@ public class LocalAsset : AssetBase
         
         if (dObj == null)
         {
-            dObj = Resources.Load(dResourcePath);
+            dObj = Resources.Load(LocalPath);
         }
         
         return dObj != null;
@@ -88,21 +83,21 @@ public class LocalAsset : AssetBase
     /// </summary>
     public void GetName()
     {
-        if (string.IsNullOrEmpty(dFileName))
+        if (string.IsNullOrEmpty(RelativePath))
         {
-            mAssetName = string.Empty;
+            Name = string.Empty;
             Debug.LogError("Name is Erro!!!!!");
             return;
         }
-        mAssetName = Path.GetFileNameWithoutExtension(dFileName);
-        int index = mAssetName.LastIndexOf('\\');
+        Name = Path.GetFileNameWithoutExtension(RelativePath);
+        int index = Name.LastIndexOf('\\');
         if (index != -1)
         {
-            mAssetName = mAssetName.Substring(index + 1);
+            Name = Name.Substring(index + 1);
         }
-        if (mAssetName.Contains(rLocalExtendName))
+        if (Name.Contains(ZipSuffix))
         {
-            mAssetName = mAssetName.Replace(rLocalExtendName, string.Empty);
+            Name = Name.Replace(ZipSuffix, string.Empty);
         }
     }
 

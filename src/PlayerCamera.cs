@@ -830,7 +830,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      mCameraDistance = mBulletDistance = Vector3.Magnitude(mCameraToBullet);
      Quaternion quaternion3 = Quaternion.LookRotation(mBullet.transform.position - transform.position);
      transform.rotation = Quaternion.Slerp(transform.rotation , quaternion3 , mUnscaledDelta * 0.3f);
-     SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_23);
+     SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Bullet_Fly);
     }
     else
     {
@@ -1058,7 +1058,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   this.mMuzzleParticles = mMuzzleFlash.GetComponentsInChildren<ParticleSystem>();
   StartCoroutine(WaitForPlay(this.mMuzzleParticles));
   UpdateCamera(mShotDirection , muzzlePosition);
-  SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_22);
+  SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Bullet_Time);
   mLastShowStep = 0;
  }
  /// <summary>

@@ -183,7 +183,7 @@ public class Sight
             this.Boolean_3 = true;
             if (this.Single_4 > 0f)
             {
-                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_9);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Weapon_IR);
             }
         }
     }

@@ -49,7 +49,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 {
                     isStart = false;
                     StartCoroutine(WaveGenerate());
-                    SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_16, true, 1,0,1);
+                    SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Bgm_Animal_Run2, true, 1,0,1);
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
@@ -67,7 +67,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 // waveCount-1 for that reason.
                 waveCount = waveIndex + this.levelManager.LevelData.regionCount;
 
-                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1,0,1);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Bgm_Drive_Hunt, true, 1,0,1);
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
@@ -81,7 +81,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 isStart = true;
 
                 waveCount = waveIndex + this.levelManager.LevelData.regionCount;
-                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_14, true, 1, 0, 1);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Bgm_Drive_Hunt, true, 1, 0, 1);
                 break;
         }
     }

@@ -42,7 +42,7 @@ public class UIBuyPackageOk : MonoBehaviour
 		gameObject.transform.parent = ChildTrans;
 		gameObject.transform.localScale = Vector3.one;
 		gameObject.transform.localPosition = Vector3.zero;
-		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_26);
+		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Pack_Open);
 	}
 
 	public void ClickView()

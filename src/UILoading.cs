@@ -40,7 +40,7 @@ public class UILoading : MonoBehaviour
 
     void EnterMainMenu()
     {
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Menu_Music);
         SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.MainMenuState);
     }
 }

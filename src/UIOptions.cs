@@ -69,9 +69,9 @@ public class UIOptions : MonoBehaviour {
       PlayerDataManager.SaveMusic(!PlayerDataManager.ReadMusic());
       this.UpdateState();
       if (!PlayerDataManager.ReadMusic()) {
-         SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.string_0);
+         SingletonDontDestoryUnity<AudioManager>.Instance.Stop(AudioManager.Menu_Music);
       } else {
-         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.string_0, true, 1f);
+         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Menu_Music, true, 1f);
       }
    }
 

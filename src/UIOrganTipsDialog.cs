@@ -31,7 +31,7 @@ public class UIOrganTipsDialog : MonoBehaviour {
    }
 
    public void CloseDialog() {
-      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_2, 0.5f, 0f);
+      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0f);
       Destroy(gameObject);
       // Closing moves the in-game UI to the game-over state.
       SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameOverState);

@@ -12,7 +12,7 @@ public class UIPlayerLevelUp : MonoBehaviour {
       this.gameObject.animation.Play();
       ShowInfo.String_0 = PlayerDataManager.GetPlayerLevel().ToString();
       this.ShowRewardInfo.String_0 = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
-      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.string_25);
+      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Level_Up);
       // Closes through the top menu, the same path as pressing OK.
       base.Invoke("ClickoK", 2.5f);
                     

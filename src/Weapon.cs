@@ -578,7 +578,7 @@ public class Weapon : MonoBehaviour
             string visionId = PlayerDataManager.GetCurrentUseVision();
             string weaponName = DataManager.GetWeaponTableData(visionId).WeaponData_0.weaponName;
             AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(weaponName);
-            if (asset.Boolean_5 && !asset.Boolean_4)
+            if (asset.IsDownloaded && !asset.IsLoaded)
             {
                 asset.Load();              
             }

@@ -27,7 +27,7 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
                     }
                 }
                 loadedAssets.Add(asset);
-                if (!asset.Boolean_4)
+                if (!asset.IsLoaded)
                 {
                     asset.Load();
                 }
@@ -45,7 +45,7 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
             {
                 // Every bundle except the named one is fully unloaded; the named one keeps its
                 // instances alive and is remembered for UnloadCurrentUse.
-                if (loadedAssets[i].String_0 != string_0)
+                if (loadedAssets[i].Name != string_0)
                 {
                     loadedAssets[i].UnLoad(true);
                 }

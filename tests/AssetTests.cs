@@ -25,7 +25,7 @@ public class AssetTests : IDisposable
         string tmp = Directory.CreateTempSubdirectory("asset-tests-").FullName;
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(tmp, "prefs"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(tmp, "data"));
-        packRoot = Path.Combine(tmp, "data", AssetManager.string_3);
+        packRoot = Path.Combine(tmp, "data", AssetManager.RootFolder);
         EngineHost.Reset();
         GameManger.androidJavaObject_0 = AndroidJavaObject.Activity;
         Singleton<DataManager>.ClearInstance();
@@ -122,7 +122,7 @@ public class AssetTests : IDisposable
     [Fact]
     public void ReusedDownloaderFetchesItsSecondPackWhole()
     {
-        string head = "http://127.0.0.1:" + Serve() + "/" + AssetManager.string_3 + "/" + AssetManager.string_2 + "/";
+        string head = "http://127.0.0.1:" + Serve() + "/" + AssetManager.RootFolder + "/" + AssetManager.VersionFolder + "/";
         FileDownLoad download = new FileDownLoad();
         foreach (string pack in new[] { "Weapon/rifle_auto.unity3d_zip", "Scene/advanced_scene.unity3d_zip" })
         {
@@ -152,7 +152,7 @@ public class AssetTests : IDisposable
         Serve();
         PlayerPrefs.SetString("UseWeapon", "rifle_auto");
         Menu();
-        SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset("rifle_auto").String_2 = "0";
+        SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset("rifle_auto").Md5 = "0";
         Assert.True(RunUntil(() => Find<UiDialog>() != null));
         Assert.False(File.Exists(Path.Combine(packRoot, "0001", "Weapon", "rifle_auto.unity3d")));
         Find<UiDialog>().ClickNo();

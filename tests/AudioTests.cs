@@ -27,8 +27,8 @@ public class AudioTests
 
     AssetBase Pack(string name, int length)
     {
-        BundleAsset pack = new BundleAsset { String_0 = name, AssetsType_0 = AssetsType.AssetBundles, String_3 = Path.Combine(folder, name) };
-        File.WriteAllText(pack.String_3, "{ \"" + name + "\": { \"$type\": \"AudioClip\", \"length\": " + length + " } }");
+        BundleAsset pack = new BundleAsset { Name = name, AssetsType = AssetsType.AssetBundles, LocalPath = Path.Combine(folder, name) };
+        File.WriteAllText(pack.LocalPath, "{ \"" + name + "\": { \"$type\": \"AudioClip\", \"length\": " + length + " } }");
         AssetManager.Instance.GetAssetByName(AssetsType.AssetBundles).Add(name, pack);
         return pack;
     }
@@ -103,6 +103,6 @@ public class AudioTests
             audio.GetClips("clip" + i);
             if (i == 5) audio.GetClips("clip0");
         }
-        Assert.True(first.Boolean_4);
+        Assert.True(first.IsLoaded);
     }
 }
