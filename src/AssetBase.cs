@@ -387,7 +387,7 @@ public class AssetBase
     }
 
     /// <summary>
-    /// Like Cancel, but it also sets the paused isAddFront, so the manager's batch callbacks ignore this
+    /// Like Cancel, but it also sets the paused flag, so the manager's batch callbacks ignore this
     /// asset's finish and do not count it.
     /// </summary>
     public void PauseCancel()
@@ -563,7 +563,7 @@ public class AssetBase
     /// </summary>
     public void DecompressFinish(bool succeeded)
     {
-        // The decompressed isAddFront is set even on failure, so it only means unpacking has ended. The
+        // The decompressed flag is set even on failure, so it only means unpacking has ended. The
         // archive is always removed.
         if (!succeeded)
         {

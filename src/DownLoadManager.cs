@@ -69,8 +69,8 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
     /// 列入下载队列
     /// </summary>
     /// <param name="assetBase">Asset base.</param>
-    /// <param name="startDownLoad">Finish down load.</param>
-    /// <param name="finishDownLoad">Progress down load.</param>
+    /// <param name="startDownLoad">Start down load.</param>
+    /// <param name="finishDownLoad">Finish down load.</param>
     /// <param name="isAddFront">If set to <c>true</c> insert the front, else insert the last</param>
     public void DownLoad(AssetBase assetBase, Action<AssetBase> startDownLoad, Action<AssetBase> finishDownLoad, bool isAddFront)
     {
