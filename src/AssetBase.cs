@@ -304,11 +304,11 @@ public class AssetBase
         {
             if (this.IsDownloaded)
             {
-                return (float)this.Size;
+                return this.Size;
             }
             else if (this.IsDownloading)
             {
-                return (float)this.FileDownLoad.Progress * (float)this.Size * 0.9f;
+                return this.FileDownLoad.Progress * this.Size * 0.9f;
             }
             return 0f;
         }

@@ -189,11 +189,11 @@ public class FileDownLoad
                             break;
                         }
                         tFileStream.Write(dDataBuffer, 0, length);
-                        dReceive += (long)(length);
+                        dReceive += length;
                         int percent = 0;
                         if (TotalLength > 0)
                         {
-                            percent = (int)(((float)dReceive / (float)TotalLength) * 100);
+                            percent = (int)(((float)dReceive / TotalLength) * 100);
                         }
                         bgWorker.ReportProgress(percent);
                     }
@@ -215,7 +215,7 @@ public class FileDownLoad
 
     public void DownLoadProgressChanged(object sender, ProgressChangedEventArgs e)
     {
-        Progress = (float)e.ProgressPercentage*0.01f;
+        Progress = e.ProgressPercentage*0.01f;
     }
 
     public void DownLoadFinish(object sender, RunWorkerCompletedEventArgs e)
