@@ -28,7 +28,7 @@ public class FileDownLoad
     long dTotalLength;
     string dErrorMessage;
 
-    int dTimeOut = 30000;
+    int dTimeOut = dOutTime;
 
     public bool IsDownLoading
     {
