@@ -163,7 +163,6 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
     /// </summary>
     public void DownLoadRegionFiles(List<AssetBase> assets, Action<PackDownLoadState, string> callback, bool isAddFront, string regionName)
     {
-        string curRegionName = regionName;
         int totalCount = assets.Count;
         int failCount = 0;
         int finishCount = 0;
@@ -188,17 +187,17 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
             {
                 if (failCount <= 0)
                 {
-                    callback(PackDownLoadState.SUCCEED, curRegionName);
+                    callback(PackDownLoadState.SUCCEED, regionName);
                 }
                 else
                 {
                     if (isFailByCancel)
                     {
-                        callback(PackDownLoadState.CANCEL, curRegionName);
+                        callback(PackDownLoadState.CANCEL, regionName);
                     }
                     else
                     {
-                        callback(PackDownLoadState.FAIL, curRegionName);
+                        callback(PackDownLoadState.FAIL, regionName);
                     }
                 }
             }
