@@ -28,7 +28,7 @@ public class AssetBase
     private bool canceled;
     private object loadedObject;
     private AssetsType assetsType;
-    public DownLoadManager.ErrorCode errorCode;
+    private DownLoadManager.ErrorCode errorCode;
     private FileDownLoad fileDownLoad;
 
     private int version;

@@ -182,18 +182,18 @@ public class DownLoadManager : SingletonDontDestoryUnity<DownLoadManager>
 
     public void OnFinishDownload(AssetBase assetBase)
     {
-        if (assetBase.errorCode != ErrorCode.Decompress)
+        if (assetBase.ErrorCode != ErrorCode.Decompress)
         {
-            assetBase.errorCode = ErrorCode.OK;
+            assetBase.ErrorCode = ErrorCode.OK;
 
             if (assetBase.IsCanceled)
             {
-                assetBase.errorCode = ErrorCode.Canceled;
+                assetBase.ErrorCode = ErrorCode.Canceled;
             }
 
             else if (!string.IsNullOrEmpty(assetBase.FileDownLoad.dErrorString))
             {
-                assetBase.errorCode = ErrorCode.Other;
+                assetBase.ErrorCode = ErrorCode.Other;
             }
 
         }
