@@ -28,7 +28,7 @@ public class FileDownLoad
     long dTotalLength;
     string dErrorMessage;
 
-    int dTimeOut = 30000;
+    int dTimeOut = dOutTime;
 
     public bool IsDownLoading
     {
@@ -53,7 +53,6 @@ public class FileDownLoad
             dProgress = value;
         }
     }
-    public float Single_0 { get { return Progress; } }
 
     public long TotalLength
     {
@@ -190,13 +189,13 @@ public class FileDownLoad
                             break;
                         }
                         tFileStream.Write(dDataBuffer, 0, length);
-                        dReceive += (long)(length);
-                        int Progress = 0;
+                        dReceive += length;
+                        int percent = 0;
                         if (TotalLength > 0)
                         {
-                            Progress = (int)(((float)dReceive / (float)TotalLength) * 100);
+                            percent = (int)(((float)dReceive / TotalLength) * 100);
                         }
-                        bgWorker.ReportProgress(Progress);
+                        bgWorker.ReportProgress(percent);
                     }
                 }
                 finally
@@ -216,7 +215,7 @@ public class FileDownLoad
 
     public void DownLoadProgressChanged(object sender, ProgressChangedEventArgs e)
     {
-        Progress = (float)e.ProgressPercentage*0.01f;
+        Progress = e.ProgressPercentage*0.01f;
     }
 
     public void DownLoadFinish(object sender, RunWorkerCompletedEventArgs e)
