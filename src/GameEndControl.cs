@@ -228,7 +228,7 @@ public class GameEndControl : MonoBehaviour
 		// is_showLevelUp blocks every exit, retry and continue button until the dialog has
 		// finished.
 		is_showLevelUp = true;
-		UITopMenu.Instance.int_openLevel=2;
+		UITopMenu.Instance.lockLevel=2;
 		yield return new WaitForSeconds(waitTime);
 		UITopMenu.Instance.OpenLevelUpDialog();
 		// Energy and the level-up reward are granted 0.8 s after the dialog opens.
@@ -237,29 +237,29 @@ public class GameEndControl : MonoBehaviour
 		PlayerDataManager.AddPlayerLevelupReward();
 		UITopMenu.Instance.ShowPlayerLevel();
 		is_showLevelUp = false;
-		UITopMenu.Instance.int_openLevel=0;
+		UITopMenu.Instance.lockLevel=0;
 	}
 	
 	IEnumerator WaitTimeShowFiveStar(float waitTime,int _index)
 	{
 		is_showLevelUp = true;
-		UITopMenu.Instance.int_openLevel=2;
+		UITopMenu.Instance.lockLevel=2;
 		yield return new WaitForSeconds(waitTime);
 		UITopMenu.Instance.OpenFiveStarTips();
 		PlayerDataManager.SetShowFiveStarState(_index);
 		is_showLevelUp = false;
-		UITopMenu.Instance.int_openLevel=0;
+		UITopMenu.Instance.lockLevel=0;
 	}
 	
 	IEnumerator WaitTimeShowUpgrade(float waitTime)
 	{
 		is_showLevelUp = true;
-		UITopMenu.Instance.int_openLevel=2;
+		UITopMenu.Instance.lockLevel=2;
 		yield return new WaitForSeconds(waitTime);
 		UITopMenu.Instance.OpenUpgradeTips();
 		PlayerDataManager.RemoveGameFaiure();
 		is_showLevelUp = false;
-		UITopMenu.Instance.int_openLevel=0;	
+		UITopMenu.Instance.lockLevel=0;	
 	}
 	
 	
@@ -315,7 +315,7 @@ public class GameEndControl : MonoBehaviour
 					PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.TRUCK_STATE);
 				}
 			}
-			UITopMenu.Instance.int_openLevel=2;
+			UITopMenu.Instance.lockLevel=2;
 			GameInUIManager.Instance.isTwinkle=true;
 		} else if (GameHelperManager.Instance.GetHelperState (GameHelperManager.HelpState.SHOT_STATE)) {
 			PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.SHOT_STATE);
@@ -339,13 +339,13 @@ public class GameEndControl : MonoBehaviour
 					UITopMenu.Instance.ShowPlayerProgress();
 				}
 			}
-			UITopMenu.Instance.int_openLevel=0;
+			UITopMenu.Instance.lockLevel=0;
 			GameInUIManager.Instance.isTwinkle=false;
 		} else if (GameHelperManager.Instance.IsHelpIndexState (GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE)) {
 			// 热成像 弹出
 			if (PlayerDataManager.ReadThremalTips ()) {
 				is_ThremalTips = true;
-				UITopMenu.Instance.int_openLevel=2;
+				UITopMenu.Instance.lockLevel=2;
 				GameInUIManager.Instance.isTwinkle=is_ThremalTips;
 				GameHelperManager.Instance.AddPanel (this.UIWeaponStoreObject, 14);
 				GameHelperManager.Instance.ShowHelpState (GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE);	
@@ -355,7 +355,7 @@ public class GameEndControl : MonoBehaviour
 				PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.THERMAL_STATE);
 			} else {
 				PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.THERMAL_STATE);
-				UITopMenu.Instance.int_openLevel=0;
+				UITopMenu.Instance.lockLevel=0;
 				is_ThremalTips = false;
 				GameInUIManager.Instance.isTwinkle=is_ThremalTips;
 			}

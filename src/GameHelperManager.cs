@@ -281,7 +281,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 {
                     // The top menu panel raised for an earlier step is lowered back to depth 12
                     // before the store step starts.
-                    RemovePanel(SingletonUnity<UITopMenu>.Instance.GameObject_0);
+                    RemovePanel(SingletonUnity<UITopMenu>.Instance.gameObject_1);
                     SetHandEnable(true);
                     SetDialogEnable(true);
                     SetBkGameObject(true);
@@ -863,10 +863,10 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                         SetDialogEnable(false);
                                         SetHandEnable(false);
                                         SetBkGameObject(false);
-                                        // UITopMenu's int_5 is set to 0 when this tip is dismissed
+                                        // UITopMenu's lockLevel is set to 0 when this tip is dismissed
                                         // and to 1 in the mission-select steps. Its meaning comes
                                         // from UITopMenu.
-                                        SingletonUnity<UITopMenu>.Instance.int_5 = 0;
+                                        SingletonUnity<UITopMenu>.Instance.lockLevel = 0;
                                         mInternalState = INTERNALSTATE.SHOW_HAND;
                                     }
                                 }
@@ -1050,11 +1050,11 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                                 {
                                     if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
                                     {
-                                        // int_5 is set before the top menu object is raised to
+                                        // lockLevel is set before the top menu object is raised to
                                         // depth 14, and the hand moves to that object.
-                                        SingletonUnity<UITopMenu>.Instance.int_5 = 1;
+                                        SingletonUnity<UITopMenu>.Instance.lockLevel = 1;
                                         SetDialogEnable(false);
-                                        AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
+                                        AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                                         uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.35f);
                                         mInternalState = INTERNALSTATE.SHOW_HAND;
 
@@ -1458,9 +1458,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                         }
                         if (Input.touchCount > 0 || Input.GetMouseButtonDown(0))
                         {
-                            SingletonUnity<UITopMenu>.Instance.int_5 = 1;
+                            SingletonUnity<UITopMenu>.Instance.lockLevel = 1;
                             SetDialogEnable(false);
-                            AddPanel(SingletonUnity<UITopMenu>.Instance.GameObject_0, 14);
+                            AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
                             mHelpHand.SetBkEnable(true);
                             uiHandsAnchor.relativeOffset = new Vector2(-0.4f, 0.32f);
                             mHandIndex = 1;

@@ -233,7 +233,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
             UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             // When no dialog is open, resume play; otherwise the back press only closes the top
             // dialog.
-            if (um.Boolean_1)
+            if (um.NoDialogOpen)
             {
                 SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
                 // Time must be restored because entering pause set it to 0.
@@ -255,7 +255,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
                 return;
             }
             UITopMenu um = SingletonUnity<UITopMenu>.Instance;
-            if (um.Boolean_1)
+            if (um.NoDialogOpen)
             {
                 Time.timeScale = 1;
                 SingletonDontDestoryUnity<GameManger>.Instance.ExitGamein();
@@ -268,7 +268,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         else if (m_GameInUIState == State.GameBuyState)
         {
             UITopMenu um = SingletonUnity<UITopMenu>.Instance;
-            if (um.Boolean_1)
+            if (um.NoDialogOpen)
             {
                 Time.timeScale = 1;
                 SetState(State.GamePlayState);
@@ -283,7 +283,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
             UITopMenu um = SingletonUnity<UITopMenu>.Instance;
             // In the pre-over and help-over screens, back only closes a dialog and never leaves
             // the screen.
-            if (um.Boolean_2)
+            if (um.CoinShopOnTop)
             {
                 um.CloseDialog();
             }
@@ -291,7 +291,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         else if (m_GameInUIState == State.GameHelpOverState)
         {
             UITopMenu um = SingletonUnity<UITopMenu>.Instance;
-            if (um.Boolean_2)
+            if (um.CoinShopOnTop)
             {
                 um.CloseDialog();
             }

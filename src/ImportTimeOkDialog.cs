@@ -24,9 +24,9 @@ public class ImportTimeOkDialog : UiDialog
 		}
 	}
 
-    public override void InitDialog(System.Action<object> action, System.Action<object> action1, params object[] p)
+    public override void InitDialog(System.Action<object> yes, System.Action<object> no, params object[] p)
     {
-        base.InitDialog(action, action1, p);
+        base.InitDialog(yes, no, p);
         // The title comes from the second parameter, so callers must pass at least two values and
         // the second must be a string.
         LabelTitlel.String_0 = ((string)p[1]);

@@ -139,7 +139,7 @@ public class ImportTipsDialog : MonoBehaviour
 			}
 		}
         
-		if (UITopMenu.Instance.Boolean_2)
+		if (UITopMenu.Instance.CoinShopOnTop)
 		{
 			if (UISHowPart.active)
 				UISHowPart.SetActiveRecursively(false);

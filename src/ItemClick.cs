@@ -36,12 +36,12 @@ public class ItemClick : MonoBehaviour {
             finishTime = PlayerDataManager.GetFirstStartGameTime(currentPackage.limitTime);
         }
 
-        string ReName = currentPackage.packageName;
+        string iconName = currentPackage.packageName;
         // Without a package name the offer is a single weapon, and the weapon name picks both the
         // label and the icon.
         if (string.IsNullOrEmpty(currentPackage.packageName))
         {
-            ReName = currentPackage.weaponName;
+            iconName = currentPackage.weaponName;
             Namelabel.text = DataManager.GetWeaponTableData(currentPackage.weaponName).WeaponData_0.weaponDisplayName;
         }
         else {
@@ -55,7 +55,7 @@ public class ItemClick : MonoBehaviour {
         }
         // The icon prefab must exist under Resources at this path; it is parented to this item and
         // reset to its origin and scale.
-        string path = "PackageIcon/"+ReName+"_Package";
+        string path = "PackageIcon/"+iconName+"_Package";
         GameObject obj = Instantiate(Resources.Load(path)) as GameObject;
         obj.transform.parent = this.transform;
         obj.transform.localScale = Vector3.one;
@@ -88,10 +88,10 @@ public class ItemClick : MonoBehaviour {
         if (currentPackage.packageCount == 1 && !string.IsNullOrEmpty(currentPackage.weaponName))
         {
             int weaponClass = currentPackage.weaponClass;
-            MenuUIManager.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, currentPackage);
+            MenuUIManager.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, currentPackage);
         }
         else {
-			MenuUIManager.Instance.SetState1(MenuUIManager.UIState.SpecilaPackageInfoState, currentPackage);
+			MenuUIManager.Instance.SetState(MenuUIManager.UIState.SpecilaPackageInfoState, currentPackage);
 
         }
 	}

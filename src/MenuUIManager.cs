@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Singleton that owns the menu screens and the menu's own dialogs. SetState1 is the only place
+/// Singleton that owns the menu screens and the menu's own dialogs. SetState is the only place
 /// that switches panels; it keeps a history of states so BackPreState can walk back more than one
 /// step. The scene starts in LoadingState; UILoading moves on to the main menu.
 /// </summary>
@@ -76,15 +76,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         get { return m_UIState; }
     }
 
-    public UIState UIState_0
-    {
-        get { return m_UIState; }
-    }
-
     /// <summary>
     /// Table id of the weapon shown in the menu.
     /// </summary>
-    public string String_0
+    public string WeaponId
     {
         get { return m_WeaponId; }
     }
@@ -92,7 +87,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// <summary>
     /// The weapon model shown in the menu.
     /// </summary>
-    public GameObject GameObject_0
+    public GameObject WeaponObject
     {
         get { return m_WeaponObject; }
     }
@@ -108,22 +103,22 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         ShowPanel(UIState.LoadingState);
     }
 
-    public void SetState1(UIState state)
+    public void SetState(UIState state)
     {
         ChangeState(state, m_UIState, null, null, true);
     }
 
-    public void SetState1(UIState state, object param1)
+    public void SetState(UIState state, object param1)
     {
         ChangeState(state, m_UIState, param1, null, true);
     }
 
-    public void SetState1(UIState state, object param1, object param2)
+    public void SetState(UIState state, object param1, object param2)
     {
         ChangeState(state, m_UIState, param1, param2, true);
     }
 
-    public void SetState1(UIState state, UIState previousState, object param1, object param2)
+    public void SetState(UIState state, UIState previousState, object param1, object param2)
     {
         ChangeState(state, previousState, param1, param2, true);
     }
@@ -165,7 +160,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             UIState needState = SingletonDontDestoryUnity<GameManger>.Instance.NeedState;
             if (needState != UIState.LoadingState && needState != UIState.MainMenuState && needState != UIState.UnknowState)
             {
-                SetState1(needState);
+                SetState(needState);
             }
         }
     }
@@ -207,7 +202,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             return;
         }
         UITopMenu topMenu = SingletonUnity<UITopMenu>.Instance;
-        if (topMenu != null && !topMenu.Boolean_1)
+        if (topMenu != null && !topMenu.NoDialogOpen)
         {
             topMenu.CloseDialog();
             return;
@@ -438,13 +433,13 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         // top-menu dialog is open (the speed-up tips) that dialog finishes it.
         ImportUpdateManager.UpdateWeaponInfo info;
         GameObject upgrade = m_StatePanels != null && m_StatePanels.Length > (int)UIState.ShopWeaponUpgradeState ? m_StatePanels[(int)UIState.ShopWeaponUpgradeState] : null;
-        if (upgrade != null && SingletonUnity<UITopMenu>.Instance.Boolean_1 && Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info))
+        if (upgrade != null && SingletonUnity<UITopMenu>.Instance.NoDialogOpen && Singleton<ImportUpdateManager>.Instance.UpdateWaitTimeOk(out info))
         {
             upgrade.GetComponent<UIWeaponUpgradeMenu>().FinishUpgrade(info);
         }
         // Escape is the Android back key; the exit dialog handles it itself, and a tutorial step
-        // (int_5 of 2 or more) blocks it as it blocks the back button.
-        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUnity<UITopMenu>.Instance.int_5 < 2)
+        // (lockLevel of 2 or more) blocks it as it blocks the back button.
+        if (Input.GetKeyDown(KeyCode.Escape) && SingletonUnity<UITopMenu>.Instance.lockLevel < 2)
         {
             PurgeDialogs();
             if (m_Dialogs.Count > 0 && m_Dialogs[m_Dialogs.Count - 1].type == 6)

@@ -102,16 +102,16 @@ public class OutLine : MonoBehaviour
 
 	public void InitOtherLight()
 	{
-		long weaponState = PlayerDataManager.GetWeaponState(SingletonUnity<MenuUIManager>.Instance.String_0);
+		long weaponState = PlayerDataManager.GetWeaponState(SingletonUnity<MenuUIManager>.Instance.WeaponId);
 		// The material list is rebuilt when the selected weapon changes, or when the same weapon's
 		// state changes.
-		bool flag = SingletonUnity<MenuUIManager>.Instance.String_0 == currentWeaponId && weaponState != currentWeaponState;
-		if (SingletonUnity<MenuUIManager>.Instance.String_0 != currentWeaponId || flag)
+		bool flag = SingletonUnity<MenuUIManager>.Instance.WeaponId == currentWeaponId && weaponState != currentWeaponState;
+		if (SingletonUnity<MenuUIManager>.Instance.WeaponId != currentWeaponId || flag)
 		{
-			currentWeaponId = SingletonUnity<MenuUIManager>.Instance.String_0;
+			currentWeaponId = SingletonUnity<MenuUIManager>.Instance.WeaponId;
 			currentWeaponState = PlayerDataManager.GetWeaponState(currentWeaponId);
 			lightMaterials.Clear();
-			Renderer[] componentsInChildren = SingletonUnity<MenuUIManager>.Instance.GameObject_0.GetComponentsInChildren<Renderer>(true);
+			Renderer[] componentsInChildren = SingletonUnity<MenuUIManager>.Instance.WeaponObject.GetComponentsInChildren<Renderer>(true);
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
 				// These are shared materials, so the shader swap reaches every renderer that uses

@@ -17,14 +17,14 @@ public class UIAchievementMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
     {
     }
 
-    private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (state == MenuUIManager.UIState.AchievementState)
         {
@@ -87,7 +87,7 @@ public class UIAchievementMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.IsCreated)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
         }
     }
 }

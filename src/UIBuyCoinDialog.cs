@@ -74,9 +74,9 @@ public class UIBuyCoinDialog : MonoBehaviour
 				}
 			}
 			enoughIconSprite.String_0 = cashIcons[selectedIndex];
-			UISpriteData atlasSprite = enoughIconSprite.GetAtlasSprite();
-			enoughIconSprite.Int32_0 = atlasSprite.width;
-			enoughIconSprite.Int32_1 = atlasSprite.height;
+			UISpriteData cashSprite = enoughIconSprite.GetAtlasSprite();
+			enoughIconSprite.Int32_0 = cashSprite.width;
+			enoughIconSprite.Int32_1 = cashSprite.height;
 			enoughCountLabel.String_0 = PlayerDataManager.CoinsOnePackCounts[selectedIndex].ToString();
 			enoughDollarlabel.String_0 = priceTexts[selectedIndex];
 			buyNameLabel.String_0 = "You need more CASH";
@@ -91,9 +91,9 @@ public class UIBuyCoinDialog : MonoBehaviour
 			}
 		}
 		enoughIconSprite.String_0 = diamondIcons[selectedIndex];
-		UISpriteData atlasSprite2 = enoughIconSprite.GetAtlasSprite();
-		enoughIconSprite.Int32_0 = atlasSprite2.width;
-		enoughIconSprite.Int32_1 = atlasSprite2.height;
+		UISpriteData diamondSprite = enoughIconSprite.GetAtlasSprite();
+		enoughIconSprite.Int32_0 = diamondSprite.width;
+		enoughIconSprite.Int32_1 = diamondSprite.height;
 		buyNameLabel.String_0 = "You need more DIAMOND";
 		enoughCountLabel.String_0 = PlayerDataManager.CoinsTwoPackCounts[selectedIndex].ToString();
 		enoughDollarlabel.String_0 = priceTexts[selectedIndex];

@@ -46,10 +46,10 @@ public class UIBuyEnergy : MonoBehaviour
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_23, PlayerDataManager.GetPlayerLevel().ToString());
 		// A negative result is the shortfall, which then opens the diamond shortfall dialog (type
 		// 1).
-		int num = PlayerDataManager.UseCoinsTwo(15);
-		if (num < 0)
+		int left = PlayerDataManager.UseCoinsTwo(15);
+		if (left < 0)
 		{
-			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
+			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -left);
 			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_22, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
 		}

@@ -17,11 +17,11 @@ public class UIBuyPackageOk : MonoBehaviour
 	public void InitPackInfo(PackageData data)
 	{
 		packageData = data;
-		string text = data.packageName;
-		if (string.IsNullOrEmpty(text))
+		string iconName = data.packageName;
+		if (string.IsNullOrEmpty(iconName))
 		{
-			text = data.weaponName;
-			WeaponData weaponData = DataManager.GetWeaponTableData(text).WeaponData_1;
+			iconName = data.weaponName;
+			WeaponData weaponData = DataManager.GetWeaponTableData(iconName).WeaponData_1;
 			NameLabel.String_0 = weaponData.weaponDisplayName;
 		}
 		else
@@ -37,11 +37,11 @@ public class UIBuyPackageOk : MonoBehaviour
 			buttonLabel.String_0 = "View";
 		}
 		// The prefab is loaded from Resources under the package or weapon name.
-		string text2 = "PackageIcon/" + text + "_Package";
-		GameObject gameObject = Object.Instantiate(Resources.Load(text2)) as GameObject;
-		gameObject.transform.parent = ChildTrans;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.transform.localPosition = Vector3.zero;
+		string path = "PackageIcon/" + iconName + "_Package";
+		GameObject icon = Object.Instantiate(Resources.Load(path)) as GameObject;
+		icon.transform.parent = ChildTrans;
+		icon.transform.localScale = Vector3.one;
+		icon.transform.localPosition = Vector3.zero;
 		SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Pack_Open);
 	}
 
@@ -53,7 +53,7 @@ public class UIBuyPackageOk : MonoBehaviour
 		if (!string.IsNullOrEmpty(packageData.weaponName))
 		{
 			int weaponClass = packageData.weaponClass;
-			SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, packageData);
+			SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, packageData);
 		}
 	}
 

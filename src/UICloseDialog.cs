@@ -68,12 +68,12 @@ public class UICloseDialog : MonoBehaviour
 				// Clearing adShown re-enables the Escape key as "No".
 				adShown = false;
 			}
-			float num = Mathf.Lerp(0.35f, 0.1f, animProgress);
-			NameLabelAnchor.relativeOffset = new Vector2(0f, num);
-			num = Mathf.Lerp(-0.38f, -0.1f, animProgress);
-			YesAnchor.relativeOffset = new Vector2(-0.2225f, num);
-			NoAnchor.relativeOffset = new Vector2(0.2225f, num);
-			MoreGameAnchor.relativeOffset = new Vector2(0f, num);
+			float offsetY = Mathf.Lerp(0.35f, 0.1f, animProgress);
+			NameLabelAnchor.relativeOffset = new Vector2(0f, offsetY);
+			offsetY = Mathf.Lerp(-0.38f, -0.1f, animProgress);
+			YesAnchor.relativeOffset = new Vector2(-0.2225f, offsetY);
+			NoAnchor.relativeOffset = new Vector2(0.2225f, offsetY);
+			MoreGameAnchor.relativeOffset = new Vector2(0f, offsetY);
 		}
 		else if (!adShown && Input.GetKeyDown(KeyCode.Escape))
 		{

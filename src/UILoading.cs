@@ -41,6 +41,6 @@ public class UILoading : MonoBehaviour
     void EnterMainMenu()
     {
         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Menu_Music);
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.MainMenuState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.MainMenuState);
     }
 }

@@ -42,18 +42,18 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         // Subscribed in Awake and removed in OnDestroy; OnDestroy checks the manager still exists,
         // because it may already be gone at teardown.
         SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
     }
     protected override void OnDestroy()
     {
         if (SingletonUnity<MenuUIManager>.Instance != null)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
         }
     }
 
-    void ExitState(MenuUIManager.UIState uiState, System.Int32 state1)
+    void ExitState(MenuUIManager.UIState uiState, System.Int32 newState)
     {
     }
 
@@ -67,7 +67,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         moreGameEffect.SetActiveRecursively(isShow);
     }
 
-    private void EnterState1(MenuUIManager.UIState uiState, MenuUIManager.UIState state, System.Object param1, System.Object param2)
+    private void EnterState(MenuUIManager.UIState uiState, MenuUIManager.UIState previousState, System.Object param1, System.Object param2)
     {
         MenuUIManager.UIState oldUIState = (MenuUIManager.UIState)uiState;
         if (oldUIState == MenuUIManager.UIState.MainMenuState)
@@ -87,7 +87,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
             // Asset check and full-screen ad happen only when arriving from the loading screen,
             // not when returning from other menus.
-            if (state == MenuUIManager.UIState.LoadingState)
+            if (previousState == MenuUIManager.UIState.LoadingState)
             {
                 CheckNecessaryData();
                 SingletonDontDestoryUnity<GameManger>.Instance.ShowFullScreen();
@@ -183,7 +183,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
         {
             // Type 2 and helper panel 13 go with the truck tutorial step.
-            SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+            SingletonUnity<UITopMenu>.Instance.lockLevel = 2;
             SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_START_SHOW_STATE, true);
             SingletonUnity<GameHelperManager>.Instance.AddPanel(HelperContainer, 13);
             return true;
@@ -206,9 +206,9 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
         curWeapon = PlayerDataManager.GetCurrentUseVision();
         _weaponTable = DataManager.GetWeaponTableData(curWeapon);
-        string curWeaponName1 = _weaponTable.WeaponData_1.weaponName;  
+        string curVisionName = _weaponTable.WeaponData_1.weaponName;  
         if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curWeaponName) 
-            || !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curWeaponName1))
+            || !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curVisionName))
         {
             SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.CheckingAssets);
         }
@@ -218,13 +218,13 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
     }
     //显示 七天奖励
-  public static bool GetSevenDayState = false;
+  public static bool sevenDayChecked = false;
     private bool ShowSevenDayBouns()
     {
-        if (!GetSevenDayState)
+        if (!sevenDayChecked)
         {
             int sevenDayState = PlayerDataManager.GetSevenDayReward();
-            GetSevenDayState = true;
+            sevenDayChecked = true;
             if (sevenDayState > -1)
             {
                 SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, sevenDayState);
@@ -260,11 +260,11 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         {
             return;
         }
-        Vector3 tempold = Vector3.zero;
-        Quaternion temprotation = Quaternion.identity;
-        curvePath.Evaluate(curTime, ref tempold, ref temprotation);
-        transformPath.transform.position = tempold;
-        transformPath.transform.rotation = temprotation;
+        Vector3 position = Vector3.zero;
+        Quaternion rotation = Quaternion.identity;
+        curvePath.Evaluate(curTime, ref position, ref rotation);
+        transformPath.transform.position = position;
+        transformPath.transform.rotation = rotation;
     }
 
     int curIndexTouch = -1;
@@ -433,7 +433,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShowMissionState);
 
             Adunion4Unity.Instance.ShowFullScreenAd("12");
 
@@ -446,7 +446,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         // Special offer weapon IDs start at 11 and advance by one each week since first start.
         int curWeapon = 11 + PlayerDataManager.GetWeeksFromFirstStartGame();
         PlayerDataManager.SaveCurrentSpecialOfferState(PlayerDataManager.GetWeeksFromFirstStartGame());
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.SpecialOfferWeaponState, curWeapon);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, curWeapon);
     }
 
     public void ClickMoreGame()
@@ -464,7 +464,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     public void ClickAchievement()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.AchievementState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.AchievementState);
     }
     public void ClickBouns()
     {

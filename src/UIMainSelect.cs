@@ -8,7 +8,7 @@ public class UIMainSelect : MonoBehaviour
 
     public void ClickAchivement()
     {
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopMenuState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopMenuState);
     }
 
     public void ClickWeaponShop()

@@ -242,7 +242,7 @@ public class UIMissionTips : MonoBehaviour{
     {
         NGUITools.SetActive(this.gameObject, false);
         this.gameObject.SetActiveRecursively(false);
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShowWeaponState);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShowWeaponState);
     }
     public void CancleClick()
     {
@@ -264,23 +264,23 @@ public class UIMissionTips : MonoBehaviour{
             {
                 int recommendID = Singleton<WeaponIntelligenceCheckManager>.Instance.RecommendWeaponID;
                 int recommendPartID = Singleton<WeaponIntelligenceCheckManager>.Instance.RecommendWeaponPartID;
-                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, recommendID, recommendPartID);
+                SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, recommendID, recommendPartID);
             } 
             else
             {
-                SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
+                SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
             }
         }
         else
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[0] + 1);
         }
     }
 
     public void ClickOtherButton()
     {
         SingletonUnity<UITopMenu>.Instance.CloseDialog();
-        SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[1] + 1);
+        SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopWeaponUpgradeState, level, indexUIRequire[1] + 1);
     }
 
     public void AcceptClick()

@@ -46,13 +46,13 @@ public class UINecessaryDataDownload : MonoBehaviour {
    private void UpdateDownLoadProgress() {
       this.progressBuilder.Length = 0;
       // Sizes are in bytes; dividing by 1048576 gives MB, so 5242880 bytes shows as 5.0MB.
-      float num = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalSize(this.assetList) / 1048576f;
-      float num2 = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalProgress(this.assetList) / 1048576f;
-      this.progressBuilder.AppendFormat("{0:F1}MB / {1:F1}MB", num2, num);
+      float totalMB = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalSize(this.assetList) / 1048576f;
+      float loadedMB = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalProgress(this.assetList) / 1048576f;
+      this.progressBuilder.AppendFormat("{0:F1}MB / {1:F1}MB", loadedMB, totalMB);
       this.DownloadLabel.String_0 = this.progressBuilder.ToString();
       // Fill ratio is downloaded over total; with an empty list the total is zero and the ratio is
       // not a number.
-      this.SpritefgPreogress.Single_0 = num2 / num;
+      this.SpritefgPreogress.Single_0 = loadedMB / totalMB;
    }
 
    #region 取消
@@ -92,21 +92,21 @@ public class UINecessaryDataDownload : MonoBehaviour {
       this.assetList.Clear();
       #region 武器的参数下载
       string currentWeapon = PlayerDataManager.GetCurrentUseWeapon();
-      WeaponTableData weaponTableData1 = DataManager.GetWeaponTableData(currentWeapon);
-      string nameGame1 = weaponTableData1.WeaponData_1.weaponName;
+      WeaponTableData weaponTableData = DataManager.GetWeaponTableData(currentWeapon);
+      string assetName = weaponTableData.WeaponData_1.weaponName;
 
-      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(nameGame1)) {
-         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(nameGame1);
+      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetName)) {
+         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(assetName);
          this.assetList.Add(this.currentAsset);
       }
       #endregion
 
       // The scope is looked up in the weapon table too, by the same name field as the weapon.
       currentWeapon = PlayerDataManager.GetCurrentUseVision();
-      weaponTableData1 = DataManager.GetWeaponTableData(currentWeapon);
-      nameGame1 = weaponTableData1.WeaponData_1.weaponName;
-      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(nameGame1)) {
-         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(nameGame1);
+      weaponTableData = DataManager.GetWeaponTableData(currentWeapon);
+      assetName = weaponTableData.WeaponData_1.weaponName;
+      if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetName)) {
+         this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(assetName);
          this.assetList.Add(this.currentAsset);
       }
 

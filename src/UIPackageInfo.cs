@@ -37,13 +37,13 @@ public class UIPackageInfo : MonoBehaviour {
    private void Awake() {
       // These handlers are removed in OnDestroy, only while the manager still exists.
       SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
    }
 
    private void OnDestroy() {
       if (SingletonUnity<MenuUIManager>.IsCreated) {
          SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
       }
    }
 
@@ -70,7 +70,7 @@ public class UIPackageInfo : MonoBehaviour {
       }
    }
 
-   private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2) {
+   private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2) {
       if (state == MenuUIManager.UIState.SpecilaPackageInfoState) {
          // A null parameter keeps the bundle shown last.
          if (param1 != null) {
@@ -129,7 +129,7 @@ public class UIPackageInfo : MonoBehaviour {
       if (this.packageData.isHaveBuy) {
           int weaponClass = this.packageData.weaponClass;
 
-          SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, (object)weaponClass, (object)this.packageData);
+          SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, (object)weaponClass, (object)this.packageData);
          
       } else if (packageData.dollarCost >-1) {
 
@@ -199,51 +199,51 @@ public class UIPackageInfo : MonoBehaviour {
    private void InitItem() {
       this.itemList.Clear();
       GameObject original = Resources.Load("PackageInfoItem") as GameObject;
-      int num = 0;
+      int itemIndex = 0;
       if (!string.IsNullOrEmpty(this.packageData.weaponName)) {
-         GameObject gameObject = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
          // Rows are named Item0, Item1 and on in the order they are added.
-         gameObject.name = "Item" + num++;
-         this.itemList.Add(gameObject);
-         PackageInfoItem component = gameObject.GetComponent<PackageInfoItem>();
-         component.Init(this.packageData, 0);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 0);
       }
 
       if (this.packageData.drinkCount > 0) {
-         GameObject gameObject2 = NGUITools.AddChild(this.uiGrid.gameObject, original);
-         gameObject2.name = "Item" + num++;
-         this.itemList.Add(gameObject2);
-         PackageInfoItem component2 = gameObject2.GetComponent<PackageInfoItem>();
-         component2.Init(this.packageData, 1);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 1);
       }
 
       if (this.packageData.batteryCount > 0) {
-         GameObject gameObject3 = NGUITools.AddChild(this.uiGrid.gameObject, original);
-         gameObject3.name = "Item" + num++;
-         this.itemList.Add(gameObject3);
-         PackageInfoItem component3 = gameObject3.GetComponent<PackageInfoItem>();
-         component3.Init(this.packageData, 2);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 2);
       }
       if (this.packageData.summonerCount > 0) {
-         GameObject gameObject4 = NGUITools.AddChild(this.uiGrid.gameObject, original);
-         gameObject4.name = "Item" + num++;
-         this.itemList.Add(gameObject4);
-         PackageInfoItem component4 = gameObject4.GetComponent<PackageInfoItem>();
-         component4.Init(this.packageData, 3);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 3);
       }
       if (this.packageData.diamondCount > 0) {
-         GameObject gameObject5 = NGUITools.AddChild(this.uiGrid.gameObject, original);
-         gameObject5.name = "Item" + num++;
-         this.itemList.Add(gameObject5);
-         PackageInfoItem component5 = gameObject5.GetComponent<PackageInfoItem>();
-         component5.Init(this.packageData, 4);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 4);
       }
       if (this.packageData.CoinCount > 0) {
-         GameObject gameObject6 = NGUITools.AddChild(this.uiGrid.gameObject, original);
-         gameObject6.name = "Item" + num++;
-         this.itemList.Add(gameObject6);
-         PackageInfoItem component6 = gameObject6.GetComponent<PackageInfoItem>();
-         component6.Init(this.packageData, 5);
+         GameObject row = NGUITools.AddChild(this.uiGrid.gameObject, original);
+         row.name = "Item" + itemIndex++;
+         this.itemList.Add(row);
+         PackageInfoItem item = row.GetComponent<PackageInfoItem>();
+         item.Init(this.packageData, 5);
       }
       // The grid is repositioned after all rows exist, then scrolling resets to the start.
       this.uiGrid.Reposition();

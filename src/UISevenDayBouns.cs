@@ -135,12 +135,12 @@ public class UISevenDayBouns : MonoBehaviour {
         float atlasSpaceTime = atlasSizeTimes / 800f;
         UISpriteData spriteData = this.currentGetSpriteIcon.GetAtlasSprite();
 
-        int latlasWight = Mathf.CeilToInt(spriteData.width * atlasSpaceTime);
+        int iconWidth = Mathf.CeilToInt(spriteData.width * atlasSpaceTime);
         // Height is not scaled.
-        int latlasHeight = Mathf.CeilToInt(spriteData.height);
+        int iconHeight = Mathf.CeilToInt(spriteData.height);
 
-        this.currentGetSpriteIcon.Int32_0 = latlasWight;
-        this.currentGetSpriteIcon.Int32_1 = latlasHeight;
+        this.currentGetSpriteIcon.Int32_0 = iconWidth;
+        this.currentGetSpriteIcon.Int32_1 = iconHeight;
 
    }
 

@@ -12,13 +12,13 @@ public class UIShopMenu : MonoBehaviour {
 
    private void Awake() {
       SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+      SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
    }
 
    private void ExitState(MenuUIManager.UIState state, int value) {
    }
 
-   private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2) {
+   private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2) {
       if (state == MenuUIManager.UIState.ShopMenuState) {
          SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
          SingletonUnity<UITopMenu>.Instance.ShowVideAds(false);
@@ -36,17 +36,17 @@ public class UIShopMenu : MonoBehaviour {
          if (previousState == MenuUIManager.UIState.ShopShowWeaponState) {
             SingletonUnity<GameHelperManager>.Instance.AddPanel(SingletonUnity<UITopMenu>.Instance.gameObject_1, 14);
             SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_2_STATE);
-            SingletonUnity<UITopMenu>.Instance.int_5 = 1;
+            SingletonUnity<UITopMenu>.Instance.lockLevel = 1;
 
          } else {
             SingletonUnity<GameHelperManager>.Instance.AddPanel(this.RifleButtonGameObject, 14);
             SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE);
-            SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+            SingletonUnity<UITopMenu>.Instance.lockLevel = 2;
          }
       } else if (PlayerDataManager.instanceTips) {
          // The one-off flag is cleared so the thermal hint shows only once.
          PlayerDataManager.instanceTips = false;
-         SingletonUnity<UITopMenu>.Instance.int_5 = 2;
+         SingletonUnity<UITopMenu>.Instance.lockLevel = 2;
          SingletonUnity<GameHelperManager>.Instance.AddPanel(this.TvGButtonGameObject, 14);
          SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE);
 
@@ -61,27 +61,27 @@ public class UIShopMenu : MonoBehaviour {
    private void OnDestroy() {
       if (SingletonUnity<MenuUIManager>.IsCreated) {
          SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+         SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
       }
    }
    #region 更换排序
    public void ClickWeaponClassA() {
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)0, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)0, (object)0);
    }
 
    public void ClickWeaponClassB() {
 
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)1, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)1, (object)0);
    }
 
    public void ClickWeaponClassC() {
 
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)2, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)2, (object)0);
 
    }
 
    public void ClickWeaponClassD() {
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)3, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)3, (object)0);
    }
 
    /// <summary>
@@ -89,18 +89,18 @@ public class UIShopMenu : MonoBehaviour {
    /// </summary>
    public void ClickWeaponClassE()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)6, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)6, (object)0);
    }
 
    public void ClickWeaponClassF()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)4, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)4, (object)0);
 
        // Opening this class during the thermal tutorial step removes its highlight, background,
        // dialog and hand.
        if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_TVG_STATE))
        {
-           SingletonUnity<UITopMenu>.Instance.int_5 = 0;
+           SingletonUnity<UITopMenu>.Instance.lockLevel = 0;
            SingletonUnity<GameHelperManager>.Instance.RemovePanel(this.TvGButtonGameObject, 10);
            SingletonUnity<GameHelperManager>.Instance.SetBkGameObject(false);
            SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
@@ -110,7 +110,7 @@ public class UIShopMenu : MonoBehaviour {
 
    public void ClickWeaponClassG()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, (object)5, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)5, (object)0);
    }
    #endregion
 }

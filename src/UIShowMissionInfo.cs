@@ -155,7 +155,7 @@ public class UIShowMissionInfo : MonoBehaviour
     {
         if (MenuUIManager.Instance.CurrentUIState == MenuUIManager.UIState.ShowWeaponState)
         {
-            MenuUIManager.Instance.SetState1(MenuUIManager.UIState.ShowWeaponState);
+            MenuUIManager.Instance.SetState(MenuUIManager.UIState.ShowWeaponState);
         }
         else
         {
@@ -203,7 +203,7 @@ public class UIShowMissionInfo : MonoBehaviour
         if (!SingletonDontDestoryUnity<AssetManager>.Instance.RegionFileCheck(regionName, out missNames))
         {
             SingletonDontDestoryUnity<AssetManager>.Instance.DownLoadRegionFiles(missNames, (state, name) => { if (state == AssetManager.PackDownLoadState.SUCCEED) ClickPlayButton(); }, true, regionName);
-            MenuUIManager.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
+            MenuUIManager.Instance.SetState(MenuUIManager.UIState.ShowMissionState);
             return;
         }
         else

@@ -21,7 +21,7 @@ public class UISpecialOfferMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
@@ -36,7 +36,7 @@ public class UISpecialOfferMenu : MonoBehaviour
         }
     }
 
-    private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (state == MenuUIManager.UIState.SpecialOfferWeaponState)
         {
@@ -89,7 +89,7 @@ public class UISpecialOfferMenu : MonoBehaviour
         }
         if (this.offer.isHaveBuy)
         {
-            SingletonUnity<MenuUIManager>.Instance.SetState1(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, this.offer.weaponClass, this.offer);
+            SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, this.offer.weaponClass, this.offer);
             return;
         }
         if (this.offer.dollarCost > -1)
@@ -112,7 +112,7 @@ public class UISpecialOfferMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.IsCreated)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
         }
     }
 }

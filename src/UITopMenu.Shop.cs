@@ -17,7 +17,7 @@ public partial class UITopMenu
 
 	public void ClickOpenMoney()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.uibuyCoins_0.OpenDialog(0);
 			this.OpenTopShop();
@@ -26,7 +26,7 @@ public partial class UITopMenu
 
 	public void ClickOpenDiamond()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.uibuyCoins_0.OpenDialog(1);
 			this.OpenTopShop();

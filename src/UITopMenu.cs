@@ -38,30 +38,22 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	private bool infoInitialized;
 	private List<int> openDialogs;
 	public GameObject gameObject_2;
-	public int int_5;
-	public int int_openLevel { get { return int_5; } set { int_5 = value; } }
+	public int lockLevel;
 	private GameObject achievementToast;
-	public GameObject GameObject_0
-	{
-		get
-		{
-			return this.gameObject_1;
-		}
-	}
-	public bool Boolean_1
+	public bool NoDialogOpen
 	{
 		get
 		{
 			return this.openDialogs.Count == 0;
 		}
 	}
-	public bool Boolean_2
+	public bool CoinShopOnTop
 	{
 		get
 		{
 			// True when the topmost open dialog is a coin shop dialog (id 0 or 1); false when
 			// nothing is open.
-			return !this.Boolean_1 && (this.openDialogs[this.openDialogs.Count - 1] == 1 || this.openDialogs[this.openDialogs.Count - 1] == 0);
+			return !this.NoDialogOpen && (this.openDialogs[this.openDialogs.Count - 1] == 1 || this.openDialogs[this.openDialogs.Count - 1] == 0);
 		}
 	}
 	/// <summary>
@@ -149,12 +141,12 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		}
 	}
 	/// <summary>
-	/// Opens only when no dialog is open and int_5 is 0. The options button state is remembered
+	/// Opens only when no dialog is open and lockLevel is 0. The options button state is remembered
 	/// before it gets hidden, and id 4 is pushed onto the dialog stack.
 	/// </summary>
 	public void ClickOptions()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.uioptions_0.OpenDialog();
 			this.optionsWereShown = this.gameObject_0.active;
@@ -201,8 +193,8 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void YesNotify(object state)
 	{
-		int num = (int)state - 11;
-		PlayerDataManager.SaveNotification(num, true);
+		int tipType = (int)state - 11;
+		PlayerDataManager.SaveNotification(tipType, true);
 		// List.Remove takes out the first 11 only. Any copies left after it sit on the stack until
 		// more answers come in.
 		if (this.openDialogs.Contains(11))
@@ -212,7 +204,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		// Once id 11 is gone, this closes whatever dialog is now on top.
 		this.CloseDialog();
 		this.notifyDialog = null;
-		if (num == 0)
+		if (tipType == 0)
 		{
 			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
@@ -221,8 +213,8 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void CancelNotify(object state)
 	{
-		int num = (int)state - 11;
-		PlayerDataManager.SaveNotification(num, false);
+		int tipType = (int)state - 11;
+		PlayerDataManager.SaveNotification(tipType, false);
 		if (this.openDialogs.Contains(11))
 		{
 			this.openDialogs.Remove(11);
@@ -236,7 +228,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	/// </summary>
 	public void ClikcPreOverDialog()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.uiuseSummoner_0.OpenDialog();
 			this.optionsWereShown = false;
@@ -247,7 +239,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void ClikcHelpOverDialog()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			if (this.uiorganTipsDialog_0 == null)
 			{
@@ -279,7 +271,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void ClickBuyEnergy()
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.uibuyEnergy_0.OpenDialog();
 			this.optionsWereShown = this.gameObject_0.active;
@@ -290,7 +282,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void ShowSpeedUpTips(Action<object> onConfirm, Action<object> onCancel, params object[] args)
 	{
-		if (this.openDialogs.Count == 0 && this.int_5 == 0)
+		if (this.openDialogs.Count == 0 && this.lockLevel == 0)
 		{
 			this.importTipsDialog_0.OpenDialog(onConfirm, onCancel, args);
 			this.optionsWereShown = this.gameObject_0.active;
@@ -395,7 +387,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		this.OpenTopShop();
 	}
 	/// <summary>
-	/// Unlike the other openers, this one ignores int_5.
+	/// Unlike the other openers, this one ignores lockLevel.
 	/// </summary>
 	public void ChangWeaponDialog(int weaponType, int weaponIndex)
 	{
@@ -520,8 +512,8 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		{
 			return;
 		}
-		int num = this.openDialogs[count - 1];
-		switch (num)
+		int topDialog = this.openDialogs[count - 1];
+		switch (topDialog)
 		{
 		case 0:
 			this.openDialogs.RemoveAt(count - 1);
@@ -593,7 +585,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			this.uiorganTipsDialog_0.CloseDialog();
 			break;
 		default:
-			switch (num)
+			switch (topDialog)
 			{
 			case 15:
 				this.openDialogs.RemoveAt(count - 1);
@@ -616,10 +608,10 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			if (SingletonUnity<MenuUIManager>.IsCreated)
 			{
 				SingletonUnity<MenuUIManager>.Instance.SetBackButtonEnable(true);
-				MenuUIManager.UIState uiState = SingletonUnity<MenuUIManager>.Instance.UIState_0;
+				MenuUIManager.UIState uiState = SingletonUnity<MenuUIManager>.Instance.CurrentUIState;
 				if (uiState == MenuUIManager.UIState.ShowMissionState || uiState == MenuUIManager.UIState.ShowWeaponState)
 				{
-					if (SingletonUnity<UITopMenu>.Instance.Boolean_1)
+					if (SingletonUnity<UITopMenu>.Instance.NoDialogOpen)
 					{
 						SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(0);
 					}
@@ -637,12 +629,12 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void ClickBackButton()
 	{
-		// An int_5 of 2 or more blocks going back.
-		if (SingletonUnity<MenuUIManager>.IsCreated && this.int_5 < 2)
+		// An lockLevel of 2 or more blocks going back.
+		if (SingletonUnity<MenuUIManager>.IsCreated && this.lockLevel < 2)
 		{
 			SingletonUnity<MenuUIManager>.Instance.BackPreState();
 		}
-		if (SingletonUnity<GameInUIManager>.IsCreated && this.int_5 < 2)
+		if (SingletonUnity<GameInUIManager>.IsCreated && this.lockLevel < 2)
 		{
 			SingletonUnity<GameInUIManager>.Instance.BackState(true);
 		}

@@ -18,14 +18,14 @@ public class UIWeaponMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
     {
     }
 
-    private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (state == MenuUIManager.UIState.ShowWeaponState || state == MenuUIManager.UIState.ShopShowWeaponState)
         {
@@ -120,10 +120,10 @@ public class UIWeaponMenu : MonoBehaviour
         }
         WeaponTableData table = DataManager.GetWeaponTableData(tableName);
         int costType = table.WeaponData_0.costType;
-        int num = costType == 1 ? PlayerDataManager.UseCoinsTwo(GetCost(table)) : PlayerDataManager.UseCoinsOne(GetCost(table));
-        if (num < 0)
+        int left = costType == 1 ? PlayerDataManager.UseCoinsTwo(GetCost(table)) : PlayerDataManager.UseCoinsOne(GetCost(table));
+        if (left < 0)
         {
-            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(costType, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(costType, -left);
             return false;
         }
         PlayerDataManager.SaveWeaponState(tableName, 1L);
@@ -186,7 +186,7 @@ public class UIWeaponMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.IsCreated)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
         }
     }
 }

@@ -26,14 +26,14 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
     private void Awake()
     {
         SingletonUnity<MenuUIManager>.Instance.ExitState += this.ExitState;
-        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState1;
+        SingletonUnity<MenuUIManager>.Instance.EnterFourParmState += this.EnterState;
     }
 
     private void ExitState(MenuUIManager.UIState state, int value)
     {
     }
 
-    private void EnterState1(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
+    private void EnterState(MenuUIManager.UIState state, MenuUIManager.UIState previousState, object param1, object param2)
     {
         if (state == MenuUIManager.UIState.ShopWeaponUpgradeState)
         {
@@ -126,10 +126,10 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
         {
             return;
         }
-        int num = next.costType == 1 ? PlayerDataManager.UseCoinsTwo(next.cost) : PlayerDataManager.UseCoinsOne(next.cost);
-        if (num < 0)
+        int left = next.costType == 1 ? PlayerDataManager.UseCoinsTwo(next.cost) : PlayerDataManager.UseCoinsOne(next.cost);
+        if (left < 0)
         {
-            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(next.costType, -num);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(next.costType, -left);
             return;
         }
         Singleton<ImportUpdateManager>.Instance.AddWeaponInfo(this.tableName, ((WeaponData.WeaponDataType)(slot + 1)).ToString(), slot, UPGRADE_SECONDS * (level + 1));
@@ -162,7 +162,7 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
         if (SingletonUnity<MenuUIManager>.IsCreated)
         {
             SingletonUnity<MenuUIManager>.Instance.ExitState -= this.ExitState;
-            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState1;
+            SingletonUnity<MenuUIManager>.Instance.EnterFourParmState -= this.EnterState;
         }
     }
 }

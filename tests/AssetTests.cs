@@ -170,7 +170,7 @@ public class AssetTests : IDisposable
         PlayerDataManager.SetCurrentRegionState("Advanced");
         Menu();
         RunUntil(() => MenuUIManager.Instance.CurrentUIState == MenuUIManager.UIState.MainMenuState);
-        MenuUIManager.Instance.SetState1(MenuUIManager.UIState.ShowMissionState);
+        MenuUIManager.Instance.SetState(MenuUIManager.UIState.ShowMissionState);
         EngineHost.Step();
         Find<UIShowMissionInfo>().ClickPlayButton();
         Assert.Null(GameManger.Instance.LevelManager_0.LevelData_0);

@@ -16,7 +16,7 @@ public class MenuTests : IDisposable
     {
         if (!keepSave) Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "menu-tests-" + Guid.NewGuid().ToString("N")));
         EngineHost.DebugBuild = !release;
-        UIMainMenu.GetSevenDayState = false;
+        UIMainMenu.sevenDayChecked = false;
         EngineHost.Reset();
         Adunion4Unity.Instance.Requests.Clear();
         if (!keepSave) PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.TRUCK_STATE); // a player past the truck tutorial

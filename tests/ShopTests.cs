@@ -119,7 +119,7 @@ public class ShopTests
         Click("UIWeaponMenu.ClickBuy");
         Click("UIWeaponMenu.ClickEquip");
         Assert.DoesNotContain("Bolt Rifle", UIRoot.ScreenText());
-        Assert.Null(MenuUIManager.Instance.GameObject_0);
+        Assert.Null(MenuUIManager.Instance.WeaponObject);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -129,7 +129,7 @@ public class ShopTests
         Click("UIMainSelect.ClickAchivement");
         Click("UIShopMenu.ClickWeaponClassA");
         // The menu camera's OutLine puts the weapon on show in the rim shader.
-        Assert.Equal("Custom/LightShader1", MenuUIManager.Instance.GameObject_0.GetComponent<Renderer>().sharedMaterial.shader.name);
+        Assert.Equal("Custom/LightShader1", MenuUIManager.Instance.WeaponObject.GetComponent<Renderer>().sharedMaterial.shader.name);
         Click("UIWeaponMenu.ClickRight");
         Click("UIWeaponMenu.ClickEquip");
         Assert.Equal("rifle_bolt", PlayerDataManager.GetCurrentUseWeapon());
@@ -180,7 +180,7 @@ public class ShopTests
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         EngineHost.Step();
         Assert.False(Open(UITopMenu.Instance.uibuyCoins_0));
-        Assert.True(UITopMenu.Instance.Boolean_1);
+        Assert.True(UITopMenu.Instance.NoDialogOpen);
         Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
     }
 
