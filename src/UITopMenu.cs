@@ -629,7 +629,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	}
 	public void ClickBackButton()
 	{
-		// An lockLevel of 2 or more blocks going back.
+		// A lockLevel of 2 or more blocks going back.
 		if (SingletonUnity<MenuUIManager>.IsCreated && this.lockLevel < 2)
 		{
 			SingletonUnity<MenuUIManager>.Instance.BackPreState();
