@@ -95,7 +95,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.shownCoinsOne != PlayerDataManager.GetCurrentCoinsOne())
 		{
 			// Integer division rounds the gap down before the minimum step is applied.
-			this.coinsOneStep = Mathf.Clamp(Mathf.Abs(this.shownCoinsOne - PlayerDataManager.GetCurrentCoinsOne()) / 20, 50, 2147483647);
+			this.coinsOneStep = Mathf.Clamp(Mathf.Abs(this.shownCoinsOne - PlayerDataManager.GetCurrentCoinsOne()) / 20, 50, int.MaxValue);
 			if (this.shownCoinsOne > PlayerDataManager.GetCurrentCoinsOne())
 			{
 				this.shownCoinsOne -= this.coinsOneStep;
@@ -118,7 +118,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		}
 		if (this.shownCoinsTwo != PlayerDataManager.GetCurrentCoinsTwo())
 		{
-			this.coinsTwoStep = Mathf.Clamp(Mathf.Abs(this.shownCoinsTwo - PlayerDataManager.GetCurrentCoinsTwo()) / 20, 3, 2147483647);
+			this.coinsTwoStep = Mathf.Clamp(Mathf.Abs(this.shownCoinsTwo - PlayerDataManager.GetCurrentCoinsTwo()) / 20, 3, int.MaxValue);
 			if (this.shownCoinsTwo > PlayerDataManager.GetCurrentCoinsTwo())
 			{
 				this.shownCoinsTwo -= this.coinsTwoStep;
