@@ -235,7 +235,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             case 0:
                 record.dialog.GetComponent<UiDialog>().ClickNo();
                 break;
-            case 2:
+            case (int)UIUpdateAssets.UIDialogType.CheckingAssets:
                 record.dialog.GetComponent<UINecessaryDataDownload>().ClickCancel();
                 break;
             case 6:
@@ -272,8 +272,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         switch (type)
         {
             case 0: path = "UIDialog"; break;
-            case 2: path = "UINecessaryDataDownload"; break;
-            case 5: path = "UISevenDayBouns"; break;
+            case (int)UIUpdateAssets.UIDialogType.CheckingAssets: path = "UINecessaryDataDownload"; break;
+            case (int)UIUpdateAssets.UIDialogType.SevenDayBouns: path = "UISevenDayBouns"; break;
             case 6: path = "UICloseDialog"; break;
             case 8: path = "UIBuyPackageOk"; break;
             case 10: path = "UICreditsDialog"; break;
@@ -294,10 +294,10 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             case 0:
                 gameObject.GetComponent<UiDialog>().InitDialog(yes, no, args);
                 break;
-            case 2:
+            case (int)UIUpdateAssets.UIDialogType.CheckingAssets:
                 gameObject.GetComponent<UINecessaryDataDownload>().InitDialog();
                 break;
-            case 5:
+            case (int)UIUpdateAssets.UIDialogType.SevenDayBouns:
                 gameObject.GetComponent<UISevenDayBouns>().InitDialog((int)args[0]);
                 break;
             case 8:

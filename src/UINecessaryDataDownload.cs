@@ -73,7 +73,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       }
       // Runs on both paths, so the dialog is removed from the menu manager whichever way it
       // closes.
-      SingletonUnity<MenuUIManager>.Instance.RemoveDialog(2);
+      SingletonUnity<MenuUIManager>.Instance.RemoveDialog((int)UIUpdateAssets.UIDialogType.CheckingAssets);
    }
 
 

@@ -57,7 +57,7 @@ public class UISevenDayBouns : MonoBehaviour {
             SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "Reward Day", dayIndex.ToString());
       } else {
          Destroy(gameObject);
-         SingletonUnity<MenuUIManager>.Instance.RemoveDialog(5);
+         SingletonUnity<MenuUIManager>.Instance.RemoveDialog((int)UIUpdateAssets.UIDialogType.SevenDayBouns);
       }
    }
 
