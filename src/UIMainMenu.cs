@@ -69,8 +69,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
     private void EnterState(MenuUIManager.UIState uiState, MenuUIManager.UIState previousState, System.Object param1, System.Object param2)
     {
-        MenuUIManager.UIState oldUIState = (MenuUIManager.UIState)uiState;
-        if (oldUIState == MenuUIManager.UIState.MainMenuState)
+        if (uiState == MenuUIManager.UIState.MainMenuState)
         {
             // Entering the main menu restarts the swing forward from the middle of the path and
             // drops any drag in progress.

@@ -19,8 +19,8 @@ public class UIRootExtend : MonoBehaviour {
 
    private void FixedUpdate() {
       // A 1080x2160 screen is taller than 960/640, so height becomes 640/1080*2160 = 1280.
-      if (System.Convert.ToSingle(Screen.height) / (float)Screen.width > System.Convert.ToSingle(this.ManualHeight) / (float)this.ManualWidth) {
-         this.uiRoot.manualHeight = Mathf.RoundToInt(System.Convert.ToSingle(this.ManualWidth) / (float)Screen.width * (float)Screen.height);
+      if (System.Convert.ToSingle(Screen.height) / Screen.width > System.Convert.ToSingle(this.ManualHeight) / this.ManualWidth) {
+         this.uiRoot.manualHeight = Mathf.RoundToInt(System.Convert.ToSingle(this.ManualWidth) / Screen.width * Screen.height);
       } else {
          this.uiRoot.manualHeight = this.ManualHeight;
       }

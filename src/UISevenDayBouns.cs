@@ -131,7 +131,7 @@ public class UISevenDayBouns : MonoBehaviour {
 
         // Width scales by aspect against 480 height over 800; at 1280x720 the factor is
         // 1280/720*480/800, about 1.07.
-        float atlasSizeTimes = (float)Screen.width / (float)Screen.height * 480f;
+        float atlasSizeTimes = (float)Screen.width / Screen.height * 480f;
         float atlasSpaceTime = atlasSizeTimes / 800f;
         UISpriteData spriteData = this.currentGetSpriteIcon.GetAtlasSprite();
 

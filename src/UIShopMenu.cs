@@ -66,22 +66,22 @@ public class UIShopMenu : MonoBehaviour {
    }
    #region 更换排序
    public void ClickWeaponClassA() {
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)0, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 0, 0);
    }
 
    public void ClickWeaponClassB() {
 
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)1, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 1, 0);
    }
 
    public void ClickWeaponClassC() {
 
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)2, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 2, 0);
 
    }
 
    public void ClickWeaponClassD() {
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)3, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 3, 0);
    }
 
    /// <summary>
@@ -89,12 +89,12 @@ public class UIShopMenu : MonoBehaviour {
    /// </summary>
    public void ClickWeaponClassE()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)6, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 6, 0);
    }
 
    public void ClickWeaponClassF()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)4, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 4, 0);
 
        // Opening this class during the thermal tutorial step removes its highlight, background,
        // dialog and hand.
@@ -110,7 +110,7 @@ public class UIShopMenu : MonoBehaviour {
 
    public void ClickWeaponClassG()
    {
-       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, (object)5, (object)0);
+       SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, 5, 0);
    }
    #endregion
 }
