@@ -87,8 +87,7 @@ public class ItemClick : MonoBehaviour {
         // package info view.
         if (currentPackage.packageCount == 1 && !string.IsNullOrEmpty(currentPackage.weaponName))
         {
-            int weaponClass = currentPackage.weaponClass;
-            MenuUIManager.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, currentPackage);
+            MenuUIManager.Instance.SetState(MenuUIManager.UIState.SpecialOfferWeaponState, MenuUIManager.UIState.UnknowState, currentPackage.weaponClass, currentPackage);
         }
         else {
 			MenuUIManager.Instance.SetState(MenuUIManager.UIState.SpecilaPackageInfoState, currentPackage);

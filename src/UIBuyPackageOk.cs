@@ -52,8 +52,7 @@ public class UIBuyPackageOk : MonoBehaviour
 		// "View" jumps to the weapon's shop page, and plain packages just close.
 		if (!string.IsNullOrEmpty(packageData.weaponName))
 		{
-			int weaponClass = packageData.weaponClass;
-			SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, weaponClass, packageData);
+			SingletonUnity<MenuUIManager>.Instance.SetState(MenuUIManager.UIState.ShopShowWeaponState, MenuUIManager.UIState.UnknowState, packageData.weaponClass, packageData);
 		}
 	}
 

@@ -95,8 +95,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
 
             // The seven-day bonus is only offered when the truck helper is not being shown, so the
             // two popups never stack.
-            bool isCheck = CheckHelper();
-            if (isCheck == false)
+            if (!CheckHelper())
             {
                 ShowSevenDayBouns();
             }

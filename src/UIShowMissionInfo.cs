@@ -168,9 +168,7 @@ public class UIShowMissionInfo : MonoBehaviour
     /// </summary>
     public void ShowMissionInfo(int id)
     {
-        var levelData = currentSelectLevelDatas[id];
-
-        ShowMissionInfo(levelData);
+        ShowMissionInfo(currentSelectLevelDatas[id]);
     }
 
     public void ClickSelectMissionA()
