@@ -57,7 +57,7 @@ public class UISevenDayBouns : MonoBehaviour {
             SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "Reward Day", dayIndex.ToString());
       } else {
          Destroy(gameObject);
-         SingletonUnity<MenuUIManager>.Instance.RemoveDialog(5);
+         SingletonUnity<MenuUIManager>.Instance.RemoveDialog((int)UIUpdateAssets.UIDialogType.SevenDayBouns);
       }
    }
 
@@ -131,16 +131,16 @@ public class UISevenDayBouns : MonoBehaviour {
 
         // Width scales by aspect against 480 height over 800; at 1280x720 the factor is
         // 1280/720*480/800, about 1.07.
-        float atlasSizeTimes = (float)Screen.width / (float)Screen.height * 480f;
+        float atlasSizeTimes = (float)Screen.width / Screen.height * 480f;
         float atlasSpaceTime = atlasSizeTimes / 800f;
         UISpriteData spriteData = this.currentGetSpriteIcon.GetAtlasSprite();
 
-        int latlasWight = Mathf.CeilToInt(spriteData.width * atlasSpaceTime);
+        int iconWidth = Mathf.CeilToInt(spriteData.width * atlasSpaceTime);
         // Height is not scaled.
-        int latlasHeight = Mathf.CeilToInt(spriteData.height);
+        int iconHeight = Mathf.CeilToInt(spriteData.height);
 
-        this.currentGetSpriteIcon.Int32_0 = latlasWight;
-        this.currentGetSpriteIcon.Int32_1 = latlasHeight;
+        this.currentGetSpriteIcon.Int32_0 = iconWidth;
+        this.currentGetSpriteIcon.Int32_1 = iconHeight;
 
    }
 
