@@ -30,7 +30,7 @@ public class Animal : ListedUnity<Animal> {
     /// Health fraction in 0..1. For example, 40 of 100 gives 0.4.
     /// </summary>
     public float Single_4 { get { return Mathf.Clamp01(float_9 / float_10); } }
-    public bool Boolean_2 { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { Weapon temp = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0; return temp.Boolean_0; } return false; } }
+    public bool Boolean_2 { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { Weapon temp = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0; return temp.Boolean_0; } return false; } }
     /// <summary>
     /// State 6 is AttackRun.
     /// </summary>
@@ -158,7 +158,7 @@ public class Animal : ListedUnity<Animal> {
     public void SetAnimalData(AnimalData animalData_1) {
         animalData_0 = animalData_1;
         AnimalAudioData_0 = DataManager.GetAnimalAudioData(animalData_1.AnimalAudioName);
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
         // Current and maximum health both start at the level-specific value.
         float_10 = float_9 = animalData_0.GetAnimalHealth(levelData.OrgameName);
         Int32_0 = 0;
@@ -293,7 +293,7 @@ public class Animal : ListedUnity<Animal> {
         stateMachine_0.AddState(new BirdDie(this), 9);
         stateMachine_0.AddState(new Stun(this), 10);
         float_7 = Time.time;
-        levelManager_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        levelManager_0 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         skinnedCollisionHelper_0 = GetComponentsInChildren<SkinnedCollisionHelper>();
     }
 

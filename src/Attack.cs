@@ -27,7 +27,7 @@ public class Attack : FSMState<Animal> {
             PlayerCamera camera = SingletonUnity<PlayerCamera>.Instance;
             SingletonUnity<PlayerCamera>.Instance.LookAtAnimalPart(Owner.HeadTransform.position, this.Owner.AnimalData_0.attackStartTime + 0.1f);     
             camera.SetCameraState(PlayerCamera.State.Attack);
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
             player.ShowNearWeapon(true);
             // Height change relative to the animal's start, used in Update as startPosition.y +
             // Lerp(0, descendHeight, t).
@@ -53,7 +53,7 @@ public class Attack : FSMState<Animal> {
         }
 
         public void AttackSucceed() {
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
             player.NearWeapon_0.SetState(1);
             PlayNearKill();
             SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
@@ -61,18 +61,18 @@ public class Attack : FSMState<Animal> {
         }
 
         public void AttackFailure() {
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
             player.NearWeapon_0.SetState(2);
             this.Owner.SetPlayAnimSpeed(1f);
             float time = 3.5f;
-            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Boolean_1 = true;
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.Boolean_1 = true;
             SingletonUnity<PlayerCamera>.Instance.transform.parent = this.Owner.HeadTransform;
             player.PlayCameraAnim(this.Owner.AnimalData_0);
             // The lost-level delay is set to the length of the camera clip
             // "attackCamera_<resName>", so that animation must exist. The 3.5 above is
             // overwritten.
             time = SingletonUnity<PlayerCamera>.Instance.animation["attackCamera_" + this.Owner.AnimalData_0.resName].length;
-            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.SetLevelEnd(LevelManager.LevelState.Lost, time);
+            SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.SetLevelEnd(LevelManager.LevelState.Lost, time);
             PlayerDieFX(time);
         }
 
@@ -83,7 +83,7 @@ public class Attack : FSMState<Animal> {
         /// </summary>
         public void ReturnAnimaSpeed() {
             float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
-            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
+            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
             float animSpeed = 1;
             if (attackAllDelayTime > 0) {
                 animSpeed = attackAnimTime / attackAllDelayTime;
@@ -99,8 +99,8 @@ public class Attack : FSMState<Animal> {
                     if (this.Owner.AnimationState_0.time >= this.Owner.AnimalData_0.attackStartTime) {
                         //开始降落后
                         float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
-                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime;
-                        if (SingletonDontDestoryUnity<GameManger>.Instance.Player_0.IsUseProp(Player.PropType.Drink))
+                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
+                        if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
                         {
                             attackAllDelayTime *= 2;
                         }

@@ -154,12 +154,12 @@ public class AttackRun : FSMState<Animal> {
                                 SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.AttackRun);
                                 this.approachStartTime = this.remainingTime;
                                 this.approachStep = 1;
-                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
                                 player.StartAttack();
                             }
                             else if (this.remainingTime < this.approachStartTime * 0.5f && this.approachStep == 1) {
                                 this.approachStep = 2;
-                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+                                Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
                                 player.AttackChangeSightTurnState(this.approachStartTime * 0.2f);
                                 player.ChangeWeapon(this.approachStartTime * 0.2f);
                             }   

@@ -8,7 +8,7 @@ public class DecorateClose : MonoBehaviour
 	{
 		// Decorations are hidden on levels whose animation type is Normal; with no level manager
 		// they stay visible.
-		LevelManager m_LevelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager m_LevelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		if(m_LevelManager != null)
 		{
 			LevelData levelData = m_LevelManager.LevelData_0;

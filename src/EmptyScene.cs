@@ -8,6 +8,6 @@ public class EmptyScene : MonoBehaviour
 {
     void Start()
     {
-        Application.LoadLevel(SingletonDontDestoryUnity<GameManger>.Instance.String_0);
+        Application.LoadLevel(SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName);
     }
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GameBuyControl : MonoBehaviour
 {
-	private int inteval = 0;
+	private int buyType = 0;
 	
 	void EnterState (GameInUIManager.State state)
 	{	
@@ -12,10 +12,10 @@ public class GameBuyControl : MonoBehaviour
 			{
 				// intValue picks the item: 0 opens the drink purchase and any other value opens
 				// the battery purchase.
-				inteval = GameInUIManager.Instance.intValue;
+				buyType = GameInUIManager.Instance.m_GameBuyType;
 				// Options are disabled before the purchase dialog opens.
 				UITopMenu.Instance.SetEnableOptions(false);
-				if(inteval == 0)
+				if(buyType == 0)
 				{
 					UITopMenu.Instance.ClickGameInBuyDrink();
 				}
@@ -38,7 +38,7 @@ public class GameBuyControl : MonoBehaviour
 		// control unsubscribed.
 		if(GameInUIManager.IsCreated)
 		{	
-			GameInUIManager.Instance.EnterState+=EnterState;
+			GameInUIManager.Instance.OnGameInUIManagerEnterState+=EnterState;
 		}			
 	}
 
@@ -46,7 +46,7 @@ public class GameBuyControl : MonoBehaviour
 	{
 		if(GameInUIManager.IsCreated)
 		{
-			GameInUIManager.Instance.EnterState-=EnterState;
+			GameInUIManager.Instance.OnGameInUIManagerEnterState-=EnterState;
 		}
 	}
 	// Update is called once per frame

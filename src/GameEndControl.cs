@@ -21,8 +21,8 @@ public class GameEndControl : MonoBehaviour
 	public UILabel animaNumLabel1;
 	public UILabel animaNumLabel2;
 	
-	public UILabel NoUseNameLabel1;
-	public UILabel NoUseNameLabel2;
+	public UILabel OrganBonusLabel;
+	public UILabel QualityRewardLabel;
 	
 	private int m_intValue;
 	private int m_intTarget;
@@ -58,8 +58,8 @@ public class GameEndControl : MonoBehaviour
 		// GetReward runs before any reward getter is read for display.
 		levelManager.GetReward();
 		
-		NoUseNameLabel2.text = levelManager.GetQualityReward().ToString();
-		NoUseNameLabel1.text = (levelManager.GetHeartReward()+levelManager.GetBrainReward()+levelManager.GetLungReward()).ToString(); ;
+		QualityRewardLabel.text = levelManager.GetQualityReward().ToString();
+		OrganBonusLabel.text = (levelManager.GetHeartReward()+levelManager.GetBrainReward()+levelManager.GetLungReward()).ToString(); ;
 		
 		m_intValue = levelManager.GetLevelReward();		
 		m_intTarget = m_intValue;
@@ -240,13 +240,13 @@ public class GameEndControl : MonoBehaviour
 		UITopMenu.Instance.lockLevel=0;
 	}
 	
-	IEnumerator WaitTimeShowFiveStar(float waitTime,int _index)
+	IEnumerator WaitTimeShowFiveStar(float waitTime,int index)
 	{
 		is_showLevelUp = true;
 		UITopMenu.Instance.lockLevel=2;
 		yield return new WaitForSeconds(waitTime);
 		UITopMenu.Instance.OpenFiveStarTips();
-		PlayerDataManager.SetShowFiveStarState(_index);
+		PlayerDataManager.SetShowFiveStarState(index);
 		is_showLevelUp = false;
 		UITopMenu.Instance.lockLevel=0;
 	}
@@ -316,7 +316,7 @@ public class GameEndControl : MonoBehaviour
 				}
 			}
 			UITopMenu.Instance.lockLevel=2;
-			GameInUIManager.Instance.isTwinkle=true;
+			GameInUIManager.Instance.m_bPressBack=true;
 		} else if (GameHelperManager.Instance.GetHelperState (GameHelperManager.HelpState.SHOT_STATE)) {
 			PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.SHOT_STATE);
 			if (levelManager.CurrentLeveState == LEVELSTATE.SUCCESS) {
@@ -327,7 +327,7 @@ public class GameEndControl : MonoBehaviour
 					StartCoroutine(WaitTimeShowLevelUp(1.0f));
 				string tempStr = levelManager.LevelData.RegionName + "--" + levelManager.LevelData.missionMode
 						+ "--" + levelManager.LevelData.LevelName;
-					GameManger.Instance.FlurrySend(GameManger.string_10,
+					GameManger.Instance.FlurrySend(GameManger.XPEvents,
 											"Level"+PlayerDataManager.GetPlayerLevel().ToString(), tempStr);
 				}														
 				else if(PlayerDataManager.GetShowFiveStarState(0))
@@ -340,13 +340,13 @@ public class GameEndControl : MonoBehaviour
 				}
 			}
 			UITopMenu.Instance.lockLevel=0;
-			GameInUIManager.Instance.isTwinkle=false;
+			GameInUIManager.Instance.m_bPressBack=false;
 		} else if (GameHelperManager.Instance.IsHelpIndexState (GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE)) {
 			// 热成像 弹出
 			if (PlayerDataManager.ReadThremalTips ()) {
 				is_ThremalTips = true;
 				UITopMenu.Instance.lockLevel=2;
-				GameInUIManager.Instance.isTwinkle=is_ThremalTips;
+				GameInUIManager.Instance.m_bPressBack=is_ThremalTips;
 				GameHelperManager.Instance.AddPanel (this.UIWeaponStoreObject, 14);
 				GameHelperManager.Instance.ShowHelpState (GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE);	
 				PlayerDataManager.instanceTips = true;
@@ -357,7 +357,7 @@ public class GameEndControl : MonoBehaviour
 				PlayerDataManager.SetGameHelper (GameHelperManager.HelpState.THERMAL_STATE);
 				UITopMenu.Instance.lockLevel=0;
 				is_ThremalTips = false;
-				GameInUIManager.Instance.isTwinkle=is_ThremalTips;
+				GameInUIManager.Instance.m_bPressBack=is_ThremalTips;
 			}
 		} else {
 			if (levelManager.CurrentLeveState == LEVELSTATE.SUCCESS) {
@@ -368,7 +368,7 @@ public class GameEndControl : MonoBehaviour
 					StartCoroutine(WaitTimeShowLevelUp(1.0f));
 				string tempStr = levelManager.LevelData.RegionName + "--" + levelManager.LevelData.missionMode
 						+ "--" + levelManager.LevelData.LevelName;
-					GameManger.Instance.FlurrySend(GameManger.string_10,
+					GameManger.Instance.FlurrySend(GameManger.XPEvents,
 											"Level"+PlayerDataManager.GetPlayerLevel().ToString(), tempStr);
 				}
 				else
@@ -409,7 +409,7 @@ public class GameEndControl : MonoBehaviour
 	{
 		if(GameInUIManager.IsCreated)
 		{
-			GameInUIManager.Instance.EnterState+=EnterState;
+			GameInUIManager.Instance.OnGameInUIManagerEnterState+=EnterState;
 		}
 	}
 	
@@ -417,7 +417,7 @@ public class GameEndControl : MonoBehaviour
 	{
 		if(GameInUIManager.IsCreated)
 		{
-			GameInUIManager.Instance.EnterState-=EnterState;
+			GameInUIManager.Instance.OnGameInUIManagerEnterState-=EnterState;
 		}
 	}
 	
@@ -504,7 +504,7 @@ public class GameEndControl : MonoBehaviour
 		} else {
 			// 购买能量
 			UITopMenu.Instance.ClickBuyEnergy ();
-			GameManger.Instance.FlurrySend(GameManger.string_18,GameManger.string_21,
+			GameManger.Instance.FlurrySend(GameManger.EnergyEvents,GameManger.EnergyEmptyTips,
 				PlayerDataManager.GetPlayerLevel().ToString());
 		}
 	}
@@ -520,8 +520,8 @@ public class GameEndControl : MonoBehaviour
 		GameManger.Instance.UnloadResources ();
 		LevelManager lvm = GameManger.Instance.LevelManager;
 		string sName = lvm.LevelData.ScenceName;
-		GameManger.Instance.String_0 = sName;
-		GameManger.Instance.FlurrySend (GameManger.string_0, "level_fail_retry",
+		GameManger.Instance.LoadSceneName = sName;
+		GameManger.Instance.FlurrySend (GameManger.LevelEvents, "level_fail_retry",
 			lvm.LevelData.LevelName);
 		// Loads the Empty scene, which is expected to go on to LoadSceneName.
 		Application.LoadLevel("Empty");

@@ -59,7 +59,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     private HELPINDEXSTATE mCurrentHelpState;
     private INTERNALSTATE mInternalState;
 
-    private float tempTime;
+    private float mWaitCountdown;
 
     private UIWidget mBkWidget;
     private GameObject mBkGameObject;
@@ -105,9 +105,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         ShowHelpState(helpState, 0, 0, false);
     }
 
-    public void ShowHelpState(HELPINDEXSTATE helpState, bool offset)
+    public void ShowHelpState(HELPINDEXSTATE helpState, bool fadeIn)
     {
-        ShowHelpState(helpState, 0, 0, offset);
+        ShowHelpState(helpState, 0, 0, fadeIn);
     }
 
     public bool IsHelpIndexState(HELPINDEXSTATE helpState)
@@ -129,7 +129,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         OnCallBack = action;
     }
 
-    public void ShowHelpState(HELPINDEXSTATE helpState, float waitTime, float delayTime, bool offset)
+    public void ShowHelpState(HELPINDEXSTATE helpState, float waitTime, float delayTime, bool fadeIn)
     {
         // The dialog, hand and background prefabs are created lazily on first use and parented
         // here. Every later call reuses them, so the Set*Enable helpers can be called before any
@@ -149,7 +149,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             mHandGameObject.transform.parent = transform;
             mHandGameObject.transform.localScale = Vector3.one;
             uiHandsAnchor = mHandGameObject.GetComponent<UIAnchor>();
-            // This offset of (2, 2) puts the hand off screen until a step picks a real spot.
+            // This fadeIn of (2, 2) puts the hand off screen until a step picks a real spot.
             // Anchor offsets are fractions of the screen, so 2 is well outside it.
             uiHandsAnchor.relativeOffset = new Vector2(2f, 2f);
         }
@@ -166,7 +166,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         uiHandsAnchor.enabled = true;
 
         // Each case sets the starting look for the step: which of dialog, hand and background
-        // show, where they are anchored, and the inner state that Update1 moves on from.
+        // show, where they are anchored, and the inner state that UpdateHelpState moves on from.
         // mCurrentHelpState is set only after the switch.
         switch (helpState)
         {
@@ -177,7 +177,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     waitTime = 0;
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                     uiHandsAnchor.relativeOffset = new Vector2(0.38f, -0.45f);
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE:
@@ -186,14 +186,14 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     // Taps are ignored for 1 second after the dialog shows, so a tap already in
                     // progress does not close it at once.
                     mAccTime = Time.time + 1.0f;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE:
                 {
-                    // The step waits waitTime seconds, counted down in Update1, before the hand
+                    // The step waits waitTime seconds, counted down in UpdateHelpState, before the hand
                     // and dialog appear. All three overlays stay hidden until then.
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     mHandOffset = 0.2f;
                     uiHandsAnchor.relativeOffset = new Vector2(-2f, -2f);
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0.2f, 0.2f);
@@ -211,7 +211,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetDialogEnable(true);
                     SetBkGameObject(false);
                     mInternalState = INTERNALSTATE.SHOW_HAND;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE:
@@ -220,7 +220,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(false);
                     SetBkGameObject(false);
                     uiHelpDialogAnchor.relativeOffset = new Vector2(-0.2f, -0.15f);
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                     // The dialog, hand and background all close by themselves after 2 seconds,
                     // whatever state the step is in.
                     StartCoroutine(Wait(2));
@@ -228,9 +228,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 break;
             case HELPINDEXSTATE.TRUCK_SHOT_WON_STATE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
-                    // The background is active but fully see-through during the wait. Update1
+                    // The background is active but fully see-through during the wait. UpdateHelpState
                     // raises it to 0.4 when the dialog appears.
                     SetBkAlpha(0.0f);
                     SetBkGameObject(true);
@@ -243,7 +243,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 break;
             case HELPINDEXSTATE.TRUCK_SHOT_FAIL_STATE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
                     SetBkAlpha(0.0f);
                     SetBkGameObject(true);
@@ -261,7 +261,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetDialogEnable(false);
                     uiHandsAnchor.relativeOffset = new Vector2(-0.15f, 0.05f);
                     mInternalState = INTERNALSTATE.SHOW_HAND;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
 
                 }
                 break;
@@ -274,7 +274,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     mAccTime = Time.time + 1.0f;
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0));
                     uiHandsAnchor.relativeOffset = new Vector2(1f, 1f);
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_GO_WEAPON_STORE_STATE:
@@ -287,7 +287,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetBkGameObject(true);
                     uiHandsAnchor.relativeOffset = new Vector2(-0.13f, -0.35f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE:
@@ -297,7 +297,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(true);
                     SetDialogEnable(true);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_BUY_WEAPON_STATE:
@@ -307,7 +307,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(true);
                     uiHandsAnchor.relativeOffset = new Vector2(0.4072176f, -0.455274f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE:
@@ -319,7 +319,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0));
                     uiHandsAnchor.relativeOffset = new Vector2(1f, 1f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_RETURN_STATE:
@@ -352,7 +352,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(true);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                     uiHandsAnchor.relativeOffset = new Vector2(0.4f, -0.45f);
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_SELECT_MISSSION_STATE:
@@ -364,7 +364,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0));
                     uiHandsAnchor.relativeOffset = new Vector2(1f, 1f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE:
@@ -375,7 +375,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHelpDialogAnchor.relativeOffset = new Vector2(-0.11f, -0.3f);
                     uiHandsAnchor.relativeOffset = new Vector2(-0.4f, -0.43f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
 
                 }
                 break;
@@ -391,7 +391,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0.1f, -0.3f);
                     uiHandsAnchor.relativeOffset = new Vector2(0.44375f, -0.45f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
 
                 }
                 break;
@@ -402,9 +402,9 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetBkGameObject(true);
                     SetBkAlpha(0.0f);
                     SetDialogEnable(false);
-                    // Nothing shows during the wait. When the countdown ends, Update1 shows the
+                    // Nothing shows during the wait. When the countdown ends, UpdateHelpState shows the
                     // hand with the background at 0.4 alpha.
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0, 0);
                     uiHandsAnchor.relativeOffset = new Vector2(0.4f, -0.45f);
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
@@ -419,7 +419,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0));
                     uiHandsAnchor.relativeOffset = new Vector2(1f, 1f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS:
@@ -430,7 +430,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     mAccTime = Time.time + 1.0f;
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0, 0);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL:
@@ -441,12 +441,12 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHandsAnchor.relativeOffset = new Vector2(0.3f, -0.47f);
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0.2f, -0.2f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     SetDialogEnable(false);
                     SetBkGameObject(false);
                     SetHandEnable(false);
@@ -456,20 +456,20 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     SetDialogEnable(false);
                     SetBkGameObject(false);
                     SetHandEnable(false);
                     uiHelpDialogAnchor.relativeOffset = new Vector2(0.1f, -0.3f);
                     uiHandsAnchor.relativeOffset = new Vector2(0.44375f, -0.45f);
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
 
                 }
                 break;
             case HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
 
                     SetDialogEnable(false);
                     SetBkGameObject(true);
@@ -496,7 +496,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHandsAnchor.relativeOffset = new Vector2(-0.27f, -0.5f);
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0f));
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
 
                 break;
@@ -508,7 +508,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHandsAnchor.relativeOffset = new Vector2(-0.15f, -0.5f);
                     uiHelpDialogAnchor.relativeOffset = new Vector2(-0.1f, -0.2f);
                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                     // The battery tip closes by itself after 2 seconds, like the shot-next tip.
                     StartCoroutine(Wait(2));
                 }
@@ -516,7 +516,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                 break;
             case HELPINDEXSTATE.UPGRADE_HELP_TIPS_ONE:
                 {
-                    tempTime = waitTime;
+                    mWaitCountdown = waitTime;
                     SetDialogEnable(false);
                     SetBkGameObject(true);
                     SetBkAlpha(0.0f);
@@ -524,7 +524,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     uiHandsAnchor.relativeOffset = new Vector2(0.2f, -0.08f);
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0.2f));
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             case HELPINDEXSTATE.UPGRADE_HELP_TIPS_TWO:
@@ -535,10 +535,10 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     SetHandEnable(true);
                     uiHandsAnchor.relativeOffset = new Vector2(0.2f, -0.32f);
                     uiHelpDialogAnchor.relativeOffset = (new Vector2(0, 0));
-                    // This starts in a wait state, but Update1 has no case for this step. The
+                    // This starts in a wait state, but UpdateHelpState has no case for this step. The
                     // content is already visible because the dialog and hand are enabled above.
                     mInternalState = INTERNALSTATE.WAIT_SHOW_DIALOG_STATE;
-                    mHelpDialog.InitDialog(helpState, offset);
+                    mHelpDialog.InitDialog(helpState, fadeIn);
                 }
                 break;
             default:
@@ -549,11 +549,11 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
 
     /// <summary>
-    /// Update1 drives the step given by mCurrentHelpState. Wait states count tempTime down by frame
+    /// UpdateHelpState drives the step given by mCurrentHelpState. Wait states count mWaitCountdown down by frame
     /// time. Dialog states move on at the first tap after mAccTime. Some steps advance to
     /// SHOW_HAND, where they stay until ShowHelpState is called again.
     /// </summary>
-    void Update1()
+    void UpdateHelpState()
     {
         switch (mCurrentHelpState)
         {
@@ -599,10 +599,10 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                // A tempTime of zero or less moves on in the first frame, so a
+                                mWaitCountdown -= Time.deltaTime;
+                                // A mWaitCountdown of zero or less moves on in the first frame, so a
                                 // zero wait only shows up one frame late.
-                                if (tempTime <= 0)
+                                if (mWaitCountdown <= 0)
                                 {
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                                 }
@@ -650,8 +650,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     // A new one-second tap guard starts when the delayed dialog
                                     // appears, so a tap that was meant for the earlier screen is
@@ -697,8 +697,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     mAccTime = Time.time + 1.0f;
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -816,8 +816,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     mAccTime = Time.time + 1.0f;
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -921,8 +921,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
                                     SetBkGameObject(false);
@@ -957,8 +957,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     SetDialogEnable(true);
                                     SetBkGameObject(false);
@@ -999,8 +999,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     mAccTime = Time.time + 1.0f;
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -1076,8 +1076,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                     {
                         case INTERNALSTATE.WAIT_SHOW_DIALOG_STATE:
                             {
-                                tempTime -= Time.deltaTime;
-                                if (tempTime <= 0)
+                                mWaitCountdown -= Time.deltaTime;
+                                if (mWaitCountdown <= 0)
                                 {
                                     mAccTime = Time.time + 1.0f;
                                     mInternalState = INTERNALSTATE.SHOW_DIALOG_STATE;
@@ -1262,8 +1262,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// </summary>
     public bool NeedStopLevelTime()
     {
-        var levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+        var levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
         {
             if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
             {
@@ -1348,13 +1348,13 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         mHelpDialog.InitDialog(HELPINDEXSTATE.ATTACK_HELP_TIPS, false);
     }
     /// <summary>
-    /// Update1 runs first every frame. Then the legacy mType switch runs, where -1 (set in Awake)
-    /// does nothing. Some cases return early, but that happens after Update1 has already run.
+    /// UpdateHelpState runs first every frame. Then the legacy mType switch runs, where -1 (set in Awake)
+    /// does nothing. Some cases return early, but that happens after UpdateHelpState has already run.
     /// </summary>
     void Update()
     {
 
-        Update1();
+        UpdateHelpState();
         // mType is public and set from outside. Cases 0 to 21 wait for a first tap while
         // mHandIndex is 0, then set it to 1 so each tap-driven case acts only once.
         switch (mType)
@@ -1452,7 +1452,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                         // the step from also closing it in the same frame.
                         if (mFrameCount == Time.frameCount)
                         {
-                            // Return ends Update here, not just this case. Update1 has already run
+                            // Return ends Update here, not just this case. UpdateHelpState has already run
                             // by this point.
                             return;
                         }
@@ -1504,12 +1504,12 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                             NGUITools.SetActive(mFireGameObject, true);
                             AddPanel(mShotButton, 14);
                             // The fire object is turned on just long enough to read and change its
-                            // anchor, then turned off again. This moves its anchor's y offset to
+                            // anchor, then turned off again. This moves its anchor's y fadeIn to
                             // 0.35 while it stays hidden.
                             UIAnchor uIAnchor = mFireGameObject.GetComponent<UIAnchor>();
-                            Vector2 temp = uIAnchor.relativeOffset;
-                            temp.y = 0.35f;
-                            uIAnchor.relativeOffset = temp;
+                            Vector2 anchorOffset = uIAnchor.relativeOffset;
+                            anchorOffset.y = 0.35f;
+                            uIAnchor.relativeOffset = anchorOffset;
                             NGUITools.SetActive(mFireGameObject, false);
                             uiHandsAnchor.relativeOffset = new Vector2(-0.21f, -0.21f);
                             mHandIndex = 1;

@@ -40,7 +40,7 @@ public class GameInAttackControl : MonoBehaviour
 		{
 			// Subscribes only while enabled; OnDisable removes the same handler so a disabled
 			// panel never reacts to state changes.
-			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
@@ -48,7 +48,7 @@ public class GameInAttackControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
@@ -63,8 +63,8 @@ public class GameInAttackControl : MonoBehaviour
 			// buttonCount doubles as the number of taps still needed; ButtonClick counts it down
 			// and AttackSucceed only acts at zero.
 			this.buttonCount = SingletonDontDestoryUnity<GameManger>.Instance.NumButton;
-			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime;
-			if (SingletonDontDestoryUnity<GameManger>.Instance.Player_0.IsUseProp(Player.PropType.Drink))
+			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
+			if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
 			{
 				// The Drink prop doubles the time each button stays up, e.g. 2s becomes 4s.
 				this.hangTime *= 2f;
@@ -97,7 +97,7 @@ public class GameInAttackControl : MonoBehaviour
 		randomArray.Add(3);
 		randomArray.Add(4);
 		randomArray.Add(5);
-		float _start = 0;
+		float startTime = 0;
 		float _state2time = duration;
 		for(int i = 0; i < this.buttonCount; i++)
 		{
@@ -108,14 +108,14 @@ public class GameInAttackControl : MonoBehaviour
 				// tutorial points at.
 				randomNum = 4;
 			}
-			int temp = randomArray[randomNum];
+			int slot = randomArray[randomNum];
 			randomArray.RemoveAt(randomNum);
 			// Up to 10 units of jitter on each axis so buttons don't line up exactly with the
 			// grid.
-			Vector3 pos = new Vector3(columnOffsets[temp % 3] + Random.Range(-10,10), rowOffsets[temp/3] + Random.Range(-10,10), 0);
-			uiAttackButtons[i].ShowDialog(pos, _start, _state2time*0.5f, _state2time*0.5f);
+			Vector3 pos = new Vector3(columnOffsets[slot % 3] + Random.Range(-10,10), rowOffsets[slot/3] + Random.Range(-10,10), 0);
+			uiAttackButtons[i].ShowDialog(pos, startTime, _state2time*0.5f, _state2time*0.5f);
 			// Each later button starts 0.5 to 1 second after the previous one.
-			_start += Random.Range(0.5f,1);
+			startTime += Random.Range(0.5f,1);
 		}
 	}
 
@@ -124,7 +124,7 @@ public class GameInAttackControl : MonoBehaviour
 		// Nothing happens until every required button has been tapped.
 		if (buttonCount == 0)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
 			if (attack != null)
 			{
 				attack.AttackSucceed();
@@ -152,7 +152,7 @@ public class GameInAttackControl : MonoBehaviour
 
 	public void AttackFailure()
 	{
-		Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
+		Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
 		if (attack != null)
 		{
 			attack.AttackFailure();

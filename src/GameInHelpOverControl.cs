@@ -28,7 +28,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 
@@ -36,7 +36,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class GameInPauseControl : MonoBehaviour
 
     public void ClicRetry()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         // The first call with true only checks for enough energy; the call with false further down
         // spends it.
         if (PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, true))
@@ -48,7 +48,7 @@ public class GameInPauseControl : MonoBehaviour
         // Not enough energy: opens the energy purchase dialog instead.
         SingletonUnity<UITopMenu>.Instance.ClickBuyEnergy();
         string text2 = PlayerDataManager.GetPlayerLevel().ToString();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_21, text2);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyEmptyTips, text2);
     }
 
     private IEnumerator NextFrame()
@@ -62,12 +62,12 @@ public class GameInPauseControl : MonoBehaviour
     {
         Time.timeScale = 1f;
         SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         string levelName = levelManager.LevelData_0.ScenceName;                
         // Stores the level to load, then goes through the "Empty" scene so the old level is
         // unloaded first.
-        SingletonDontDestoryUnity<GameManger>.Instance.String_0 = levelName;
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_0, "level_pause_retry", levelManager.LevelData_0.LevelName);
+        SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelName;
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.LevelEvents, "level_pause_retry", levelManager.LevelData_0.LevelName);
         Application.LoadLevel("Empty");
     }
 
@@ -79,17 +79,17 @@ public class GameInPauseControl : MonoBehaviour
 
     private void ShowInfo()
     {
-        LevelManager level_mgr = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-        string ObjectLog = StringUtil.GetPlayingObjectInfoStr(level_mgr);
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+        string ObjectLog = StringUtil.GetPlayingObjectInfoStr(levelManager);
         ObjectLabel.String_0 = ObjectLog;
-        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0.SightReticle_0.SetVisual(false);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0.SightReticle_0.SetVisual(false);
     }
 
     private void OnEnable()
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.action_0 += new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new Action<GameInUIManager.State>(this.EnterState);
         }
     }
 
@@ -97,7 +97,7 @@ public class GameInPauseControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.action_0 -= new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new Action<GameInUIManager.State>(this.EnterState);
         }
     }
 

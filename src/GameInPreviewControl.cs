@@ -24,7 +24,7 @@ public class GameInPreviewControl : MonoBehaviour
 
     private void Start()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         // Turn levels skip the preview and start at once; the others hide whichever figure doesn't
         // fit the mode.
         if (levelManager.LevelData_0.animType != LevelData.AnimType.Turn)
@@ -49,7 +49,7 @@ public class GameInPreviewControl : MonoBehaviour
             SingletonDontDestoryUnity<GameManger>.Instance.StartLevel();
         }
 		string levelName = levelManager.LevelData_0.LevelName;
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_0, "level_enter", levelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.LevelEvents, "level_enter", levelName);
     }
 
     private void CheckGameHelper()
@@ -59,7 +59,7 @@ public class GameInPreviewControl : MonoBehaviour
         {
             // While the truck tutorial runs, taps are handled by the tutorial rather than by
             // Update.
-            SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+            SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
             SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE, false);
         } else {
             SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
@@ -70,7 +70,7 @@ public class GameInPreviewControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
         }
     }
 
@@ -78,7 +78,7 @@ public class GameInPreviewControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
         }
     }
 
@@ -122,7 +122,7 @@ public class GameInPreviewControl : MonoBehaviour
 
     public void ShowObjectInfo()
     {
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         ObjectShowLabel.String_0 = StringUtil.GetObjectInfoStr(levelManager);
         RewardUILabel.String_0 = levelManager.LevelData_0.bounsValue.ToString();
     }

@@ -31,7 +31,7 @@ public class GameInSightUIControl : MonoBehaviour
 
 	public UnityEngine.GameObject UIBatteryInfo;
 
-	public TweenAlpha UIBatteryInfoAIpha;
+	public TweenAlpha UIBatteryInfoAlpha;
 
 	public UnityEngine.ParticleSystem UIBatterySystem;
 
@@ -69,7 +69,7 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void Start()
 	{
-		this.player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+		this.player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
 		this.InitSlider();
 	}
 
@@ -95,7 +95,7 @@ public class GameInSightUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(this.EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(this.EnterState);
 		}
 	}
 
@@ -112,7 +112,7 @@ public class GameInSightUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(this.EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(this.EnterState);
 		}
         if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE))
         {

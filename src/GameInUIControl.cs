@@ -88,7 +88,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private float gameProgressTime;
 
-	private float lastStunDiffTime;
+	private float lastTickTime;
 
 	public UILabel ShowAnimaNameLabel;
 
@@ -116,7 +116,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private int currentObjectState = -1;
 
-	private StringBuilder showBatterStringBuilder = new StringBuilder(256);
+	private StringBuilder timeStringBuilder = new StringBuilder(256);
 
 	private int currentDrinkNumber = -1;
 
@@ -148,13 +148,13 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ShowObjectInfo()
 	{
-		LevelManager levelManager_ = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		// Rebuilds the goal text only when the level's progress value changes. Reaching 1 during
 		// the truck shot tutorial moves that tutorial on to its next step.
-		if (currentObjectState != levelManager_.Int32_0)
+		if (currentObjectState != levelManager.Int32_0)
 		{
-			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager_);
-			currentObjectState = levelManager_.Int32_0;
+			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
+			currentObjectState = levelManager.Int32_0;
 			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
 			{
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
@@ -179,7 +179,7 @@ public class GameInUIControl : MonoBehaviour
 			SingletonUnity<GameHelperManager>.Instance.SetBkGameObject(false);
 			SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
 			SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = false;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = false;
 			UIPauseGameObject.SetActiveRecursively(true);
 			PlayerDataManager.SetHelpUseEnergy();
 		}
@@ -192,12 +192,12 @@ public class GameInUIControl : MonoBehaviour
 				player.UseStunGrenade();
 				SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
 				Singleton<AchievementManager>.Instance.AddAchievementDrink();
-				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_14, lastPlayLevelData.LevelName);
+				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.DrinkUse, lastPlayLevelData.LevelName);
 			}
 			else
 			{
-				SingletonUnity<GameInUIManager>.Instance.int_0 = 0;
+				SingletonUnity<GameInUIManager>.Instance.m_GameBuyType = 0;
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			}
 		}
@@ -282,7 +282,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!PlayerDataManager.UseCurrentBattery())
 		{
-			SingletonUnity<GameInUIManager>.Instance.int_0 = 1;
+			SingletonUnity<GameInUIManager>.Instance.m_GameBuyType = 1;
 			SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			return;
 		}
@@ -295,8 +295,8 @@ public class GameInUIControl : MonoBehaviour
 		ShowBatteryInfo(false);
 		UIBatteryButton.enabled = false;
 		Singleton<AchievementManager>.Instance.AddAchievementBattery();
-		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_12, lastPlayLevelData.LevelName);
+		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.BatteryUse, lastPlayLevelData.LevelName);
 	}
 
 	public void FinishBatterAnim()
@@ -366,7 +366,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Sight);
 			if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
 			{
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0f, false);
@@ -376,7 +376,7 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ClickLoadButton()
 	{
-		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Load);
 	}
 
 	/// <summary>
@@ -393,7 +393,7 @@ public class GameInUIControl : MonoBehaviour
 				SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
 			}
 			isClickShot = true;
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 		else
 		{
@@ -419,18 +419,18 @@ public class GameInUIControl : MonoBehaviour
 
 	private void UpdateGameProgress()
 	{
-		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-		showBatterStringBuilder.Length = 0;
-		float time2 = lm.Single_0;
-		int second = Mathf.FloorToInt(time2);
+		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+		timeStringBuilder.Length = 0;
+		float levelTime = lm.Single_0;
+		int second = Mathf.FloorToInt(levelTime);
 		// The fraction of a second is shown in hundredths and truncated, not rounded. For example
 		// 83.456 gives second 83 and millisecond 45, then 1 minute and 23 seconds, shown as
 		// "01:23.45".
-		int millisecond = Mathf.FloorToInt((time2 - (float)second) * 100f);
+		int millisecond = Mathf.FloorToInt((levelTime - (float)second) * 100f);
 		int minute = second / 60;
 		second -= minute * 60;
-		showBatterStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
-		string timeText = showBatterStringBuilder.ToString();
+		timeStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
+		string timeText = timeStringBuilder.ToString();
 		if (UIGameProggressTime.String_0 != timeText)
 		{
 			UIGameProggressTime.String_0 = timeText;
@@ -438,13 +438,13 @@ public class GameInUIControl : MonoBehaviour
 		// Plays a tick once per real second during the last five seconds. When the display reaches
 		// zero, the time stamp is set to float.MaxValue so that Time.time minus it can never reach
 		// 1 again, and the tick stops for good.
-		if (minute <= 0 && second <= 5 && Time.time - lastStunDiffTime >= 1f)
+		if (minute <= 0 && second <= 5 && Time.time - lastTickTime >= 1f)
 		{
-			lastStunDiffTime = Time.time;
+			lastTickTime = Time.time;
 			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Time_Up);
 			if (second <= 0)
 			{
-				lastStunDiffTime = float.MaxValue;
+				lastTickTime = float.MaxValue;
 			}
 		}
 		// This is a one-shot: the flag is set only by the tutorial branch of SetGameHelper and is
@@ -452,7 +452,7 @@ public class GameInUIControl : MonoBehaviour
 		// Both performance branches use the same 2.5 second delay.
 		if (lm.Single_1 >= 1f && isBackStunGrenadeTips)
 		{
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
 			{
 				Invoke("StunGrenadeTips", 2.5f);
@@ -469,7 +469,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (isClickShot && player.Weapon_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto)
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 	}
 
@@ -491,7 +491,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 += EnterState;
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -499,7 +499,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= EnterState;
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 
@@ -519,7 +519,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private void Start()
 	{
-		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+		player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
 		player.GameObject_0 = ScopeSight;
 	}
 
@@ -564,7 +564,7 @@ public class GameInUIControl : MonoBehaviour
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
-		Animal temp = null;
+		Animal nearAnimal = null;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
@@ -573,10 +573,10 @@ public class GameInUIControl : MonoBehaviour
 			if (currentDis2 < diffDis2 && currentDis2 < animal.Single_8 * animal.Single_8)
 			{
 				diffDis2 = currentDis2;
-				temp = animals[i];
+				nearAnimal = animals[i];
 			}
 		}
-		return temp;
+		return nearAnimal;
 	}
 
 	/// <summary>
@@ -603,7 +603,7 @@ public class GameInUIControl : MonoBehaviour
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
-		Animal temp = null;
+		Animal inSightAnimal = null;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
@@ -611,14 +611,14 @@ public class GameInUIControl : MonoBehaviour
 			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
 			// Despite the name, this holds a radius, not a squared value. It is squared in the
 			// test that follows.
-			float currentRadius2 = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
-			if (currentDis2 < diffDis2 && currentDis2 < currentRadius2 * currentRadius2)
+			float currentRadius = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
+			if (currentDis2 < diffDis2 && currentDis2 < currentRadius * currentRadius)
 			{
-				temp = animals[i];
+				inSightAnimal = animals[i];
 				break;
 			}
 		}
-		player.Weapon_0.SightReticle_0.TargetInSight(temp != null);
+		player.Weapon_0.SightReticle_0.TargetInSight(inSightAnimal != null);
 	}
 
 	private void ShowAnimaName()
@@ -668,7 +668,7 @@ public class GameInUIControl : MonoBehaviour
 		if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 		{
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2f, 0f, false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
@@ -685,7 +685,7 @@ public class GameInUIControl : MonoBehaviour
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			ShotButtonGameObject.SetActiveRecursively(false);
 			ShotButtonBgGameObject.SetActiveRecursively(false);
 			UIPauseGameObject.SetActiveRecursively(false);
@@ -695,9 +695,9 @@ public class GameInUIControl : MonoBehaviour
 			SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
 		}
-		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
 		{
-			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 			LevelData ld = lm.LevelData_0;
 			// The branches below are exclusive and are ordered by tutorial priority: the thermal
 			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
@@ -718,7 +718,7 @@ public class GameInUIControl : MonoBehaviour
 				BulletInfoGameObject.SetActiveRecursively(false);
 				UIDrinkGameObject.SetActiveRecursively(false);
 				SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
-				SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+				SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 				SingletonUnity<GameHelperManager>.Instance.SetCallBack(ThermalGiveTips);
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
 			}
@@ -762,8 +762,8 @@ public class GameInUIControl : MonoBehaviour
 		}
 		else
 		{
-			LevelManager lm2 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-			LevelData ld = lm2.LevelData_0;
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+			LevelData ld = lm.LevelData_0;
 			if (PlayerDataManager.GetHelpUseEnergy())
 			{
 				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.UseEnergyHelpProgress)
@@ -778,7 +778,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		// Levels with a person target always disable the grenade button, whatever the tutorial
 		// state.
-		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.animType == LevelData.AnimType.person)
+		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.animType == LevelData.AnimType.person)
 		{
 			UIDrinkButton.Boolean_0 = false;
 		}

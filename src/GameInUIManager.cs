@@ -42,12 +42,12 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     /// </summary>
     private State m_BeforeGameInUIState;
     /// <summary>
-    /// Raised with the new state before m_GameInUIState is updated; subscribers that read State_0
+    /// Raised with the new state before m_GameInUIState is updated; subscribers that read CurrentState
     /// during the callback still see the old state.
     /// </summary>
     public Action<State> OnGameInUIManagerEnterState;
     public Animal m_AnimalTarget;
-    public int m_GameStarIndex = 0;
+    public int m_GameBuyType = 0;
     /// <summary>
     /// When true, back presses are ignored in the play and game-over states, though pause, buy and
     /// pre-over handling still runs.
@@ -59,15 +59,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     /// </summary>
     bool bClickEnable = true;
     public GameObject mBkGameObject;
-    public Action<State> action_0 { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }
-    public Action<State> EnterState { get { return OnGameInUIManagerEnterState; } set { OnGameInUIManagerEnterState = value; } }
-    public Animal animal_0 { get { return m_AnimalTarget; } set { m_AnimalTarget = value; } }
-    public bool bool_1 { get { return m_bPressBack; } set { m_bPressBack = value; } }
-    public bool isTwinkle { get { return m_bPressBack; } set { m_bPressBack = value; } }
-    public int int_0 { get { return m_GameStarIndex; } set { m_GameStarIndex = value; } }
-    public int intValue { get { return m_GameStarIndex; } }
 
-    public State State_0
+    public State CurrentState
     {
         get
         {
@@ -132,7 +125,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     void Start()
     {
         // Picks the level's music track by name from the current level data.
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusicClock(levelData.audioName, 1f, 1f, 2f, 16f);
     }
 

@@ -26,23 +26,15 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public enum GameState { NONE, PLAYING }
     GameState gameState = GameState.NONE;
     Player player;
-    public Player Player_0
-    {
-        get { return player; }
-    }
     public MenuUIManager.UIState NeedState;
 
-    public string String_0
+    public string LoadSceneName
     {
         get { return scenceName; }
         set { scenceName = value; }
     }
 
     LevelManager levelManager;
-    public LevelManager LevelManager_0
-    {
-        get { return levelManager; }
-    }
     public LevelManager LevelManager { get { return levelManager; } }
     public Player Player { get { return player; } }
 
@@ -93,55 +85,55 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     }
 
     private string scenceName;
-    public static AndroidJavaClass androidJavaClass_0;
-    public static AndroidJavaObject androidJavaObject_0;
+    public static AndroidJavaClass unityPlayerClass;
+    public static AndroidJavaObject currentActivity;
     public static bool bool_0;
     public static int EnumNewBall;
     private static int notificationId = 0;
 
-    public static String string_0 = "LevelEvents";
-    public static String string_1 = "WeaponStoreEvents";
-    public static String string_2 = "WeaponUpgradeEvents";
-    public static String string_3 = "upgrade_notification_dialog_tips";
-    public static String string_4 = "upgrade_notification_dialog_tips_yes";
-    public static String string_5 = "jump_weapon_import_click";
-    public static String string_6 = "jump_weapon_import_ok";
-    public static String string_7 = "AchievementEvent";
-    public static String string_8 = "SevendDayReward";
-    public static String string_9 = "LimitTimeOfferEvents";
-    public static String string_10 = "XPEvents";
-    public static String string_11 = "PropUseEvents";
-    public static String string_12 = "battery_use";
-    public static String string_13 = "battery_buy";
-    public static String string_14 = "drink_use";
-    public static String string_15 = "drink_buy";
-    public static String string_16 = "summoner_use";
-    public static String string_17 = "summoner_buy";
-    public static String string_18 = "EnergyEvents";
-    public static String string_19 = "energy_notification_dialog_tips";
-    public static String string_20 = "energy_notification_dialog_tips_yes";
-    public static String string_21 = "energy_empty_tips";
-    public static String string_22 = "jump_energy_buy";
-    public static String string_23 = "energy_buy_Click";
-    public static String string_24 = "energy_buy_ok";
-    public static String string_25 = "IapEvents";
-    public static String string_26 = "jump_diamond_direct";
-    public static String string_27 = "jump_money_direct";
-    public static String string_28 = "jump_diamond_weapon"; 
-    public static String string_29 = "jump_diamond_upgrade";
-    public static String string_30 = "jump_money_weapon";
-    public static String string_31 = "jump_money_upgrade";
-    public static String string_32 = "iap_buy_ok";
-    public static String string_33 = "iap_buy_click";
-    public static String string_34 = "rate_tips";
-    public static String string_35 = "rate_click";
-    public static String string_36 = "flurryAdsEvent";
-    public static String string_37 = "more_game_click";
+    public static String LevelEvents = "LevelEvents";
+    public static String WeaponStoreEvents = "WeaponStoreEvents";
+    public static String WeaponUpgradeEvents = "WeaponUpgradeEvents";
+    public static String UpgradeNotificationDialogTips = "upgrade_notification_dialog_tips";
+    public static String UpgradeNotificationDialogTipsYes = "upgrade_notification_dialog_tips_yes";
+    public static String JumpWeaponImportClick = "jump_weapon_import_click";
+    public static String JumpWeaponImportOk = "jump_weapon_import_ok";
+    public static String AchievementEvent = "AchievementEvent";
+    public static String SevenDayReward = "SevendDayReward";
+    public static String LimitTimeOfferEvents = "LimitTimeOfferEvents";
+    public static String XPEvents = "XPEvents";
+    public static String PropUseEvents = "PropUseEvents";
+    public static String BatteryUse = "battery_use";
+    public static String BatteryBuy = "battery_buy";
+    public static String DrinkUse = "drink_use";
+    public static String DrinkBuy = "drink_buy";
+    public static String SummonerUse = "summoner_use";
+    public static String SummonerBuy = "summoner_buy";
+    public static String EnergyEvents = "EnergyEvents";
+    public static String EnergyNotificationDialogTips = "energy_notification_dialog_tips";
+    public static String EnergyNotificationDialogTipsYes = "energy_notification_dialog_tips_yes";
+    public static String EnergyEmptyTips = "energy_empty_tips";
+    public static String JumpEnergyBuy = "jump_energy_buy";
+    public static String EnergyBuyClick = "energy_buy_Click";
+    public static String EnergyBuyOk = "energy_buy_ok";
+    public static String IapEvents = "IapEvents";
+    public static String JumpDiamondDirect = "jump_diamond_direct";
+    public static String JumpMoneyDirect = "jump_money_direct";
+    public static String JumpDiamondWeapon = "jump_diamond_weapon"; 
+    public static String JumpDiamondUpgrade = "jump_diamond_upgrade";
+    public static String JumpMoneyWeapon = "jump_money_weapon";
+    public static String JumpMoneyUpgrade = "jump_money_upgrade";
+    public static String IapBuyOk = "iap_buy_ok";
+    public static String IapBuyClick = "iap_buy_click";
+    public static String RateTips = "rate_tips";
+    public static String RateClick = "rate_click";
+    public static String FlurryAdsEvent = "flurryAdsEvent";
+    public static String MoreGameClick = "more_game_click";
 
-    public static String string_38 = "Wild Hunter";
-    public static Action<string> action_0;//视频广告完成回调
-    public static Action action_1;//缓存完成
-    public static Action action_2;//广告开始播放回调
+    public static String GameTitle = "Wild Hunter";
+    public static Action<string> videoCompletedCallback;//视频广告完成回调
+    public static Action fetchCompletedCallback;//缓存完成
+    public static Action videoStartedCallback;//广告开始播放回调
 
     public void OnLevelEnd(LevelManager.LevelState levelState)
     {
@@ -181,13 +173,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                 AudioManager.Instance.PlaySound(AudioManager.UI_Success, 0.5f, 0.0f);
 
                 PlayerDataManager.RemoveGameFaiure();
-                Instance.FlurrySend(string_0, "level_success", LevelManager_0.LevelData_0.LevelName);
-                if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+                Instance.FlurrySend(LevelEvents, "level_success", LevelManager.LevelData_0.LevelName);
+                if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
                 {
                     // Save next region.
-                    PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
-                    AchievementManager.Instance.AddChievementRegionFinish(LevelManager_0.LevelData_0);
-                    if (GameManger.Instance.LevelManager_0.GetCurrentMissionByMode(LevelManager_0.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+                    PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
+                    AchievementManager.Instance.AddChievementRegionFinish(LevelManager.LevelData_0);
+                    if (GameManger.Instance.LevelManager.GetCurrentMissionByMode(LevelManager.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
                     {
                         List<RegionData> list = DataManager.GetRegionDataList();
                         string current = PlayerDataManager.GetCurrentRegionName();
@@ -208,34 +200,34 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                         }
                     }
                 }
-                else if (LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode ||
-                    LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode ||
-                    LevelManager_0.LevelData_0.missionMode == default(LevelData.MissionMode))
+                else if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode ||
+                    LevelManager.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode ||
+                    LevelManager.LevelData_0.missionMode == default(LevelData.MissionMode))
                 {
                     // Save Challenge mission.
                     if (PlayerDataManager.countChallengeProgress)
                     {
-                        PlayerDataManager.AddRegionLevelName(LevelManager_0.LevelData_0.RegionName + LevelManager_0.LevelData_0.missionMode);
+                        PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
                     }
                     else
                     {
-                        LevelManager_0.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager_0.LevelData_0);
+                        LevelManager.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager.LevelData_0);
                     }
                 }
             }
             else
             {
                 PlayerDataManager.AddGameFaiure();
-                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager_0.LevelData_0.LevelName == PlayerDataManager.TruckHelpLevel ||
-                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.ShotHelpLevel ||
-                    LevelManager_0.LevelData_0.LevelName == PlayerDataManager.ThermalHelpLevel))
+                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager.LevelData_0.LevelName == PlayerDataManager.TruckHelpLevel ||
+                    LevelManager.LevelData_0.LevelName == PlayerDataManager.ShotHelpLevel ||
+                    LevelManager.LevelData_0.LevelName == PlayerDataManager.ThermalHelpLevel))
                 {
                     GameInUIManager.Instance.SetState(GameInUIManager.State.GameHelpOverState);
                 }
                 else
                 {
                     // Show
-                    if (LevelManager_0.LevelData_0.goal != 1 && LevelManager_0.Int32_0 != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+                    if (LevelManager.LevelData_0.goal != 1 && LevelManager.Int32_0 != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
                     {
                         AudioManager.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0.0f);
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GamePreOverState);
@@ -246,12 +238,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
                     }
                 }
-                Instance.FlurrySend(string_0, "level_fail", LevelManager_0.LevelData_0.LevelName);
+                Instance.FlurrySend(LevelEvents, "level_fail", LevelManager.LevelData_0.LevelName);
                 
             }
 
-            if (Player_0 != null)
-                Player_0.LevelEnd();
+            if (Player != null)
+                Player.LevelEnd();
         }
         PlayerCamera playerCamera = PlayerCamera.Instance;
         playerCamera.Single_5 = 0.0f;
@@ -303,9 +295,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         Instance.DisableFeatureView();
         NeedState = MenuUIManager.UIState.MainMenuState;
-        LevelManager_0.LevelData_0 = levelData;
+        LevelManager.LevelData_0 = levelData;
         PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
-        this.String_0 = LevelManager_0.LevelData_0.ScenceName;
+        this.LoadSceneName = LevelManager.LevelData_0.ScenceName;
         PlayerDataManager.string_42 = string.Empty;
         if (MenuUIManager.IsCreated)
         {
@@ -331,9 +323,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void SetNext()
     {
         Instance.DisableFeatureView();
-        LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+        LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
         NeedState = MenuUIManager.UIState.ShowMissionState;
-        this.String_0 = "Main";
+        this.LoadSceneName = "Main";
         UnloadResources();
         Application.LoadLevel("Empty");
     }
@@ -347,32 +339,32 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         gameState = GameState.NONE;
         Instance.DisableFeatureView();
-        if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.SUCCESS)
+        if (LevelManager.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
-            LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+            LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
         }
         NeedState = MenuUIManager.UIState.ShowMissionState;
         UnloadResources();
-        this.String_0 = "Main";
+        this.LoadSceneName = "Main";
         Application.LoadLevel("Empty");
     }
     public void ExitGamein(MenuUIManager.UIState uiState)
     {
         gameState = GameState.NONE;
         Instance.DisableFeatureView();
-        if (LevelManager_0.CurrentLeveState == LevelManager.LevelState.SUCCESS)
+        if (LevelManager.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
-            LevelManager_0.LevelData_0 = LevelManager_0.GetNextLevelData(LevelManager_0.LevelData_0);
+            LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
         }
         NeedState = uiState;
         UnloadResources();
-        this.String_0 = "Main";
+        this.LoadSceneName = "Main";
         Application.LoadLevel("Empty");
     }
     public void StartAttack(Animal animal)
     {
         NumButton = UnityEngine.Random.Range(2, 5);
-        GameInUIManager.Instance.animal_0 = animal;
+        GameInUIManager.Instance.m_AnimalTarget = animal;
         GameInUIManager.Instance.SetState(GameInUIManager.State.GameAttackState);
     }
 
@@ -380,7 +372,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         EndCaseCamera();
         GameInUIManager.Instance.SetState(GameInUIManager.State.GamePlayState);
-        LevelManager_0.StartLevel();
+        LevelManager.StartLevel();
         gameState = GameState.PLAYING;
         player.SetWeaponIn();
     }
@@ -403,7 +395,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         switch (gameState)
         {
             case GameState.PLAYING:
-                LevelManager_0.Update();
+                LevelManager.Update();
                 break;
             default:
                 break;
@@ -415,12 +407,12 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     #region 平台
     public void InitPlatform()
     {
-        androidJavaClass_0 = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        androidJavaObject_0 = androidJavaClass_0.GetStatic<AndroidJavaObject>("currentActivity");
+        unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
       
         if (Debug.isDebugBuild)
         {
-            androidJavaObject_0 = null;
+            currentActivity = null;
         }
         CreateBilling();
     }
@@ -431,9 +423,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void ShowFullScreen()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("internalHideFakeLoading");
+            currentActivity.Call("internalHideFakeLoading");
         }
 
         Debug.Log("+++ start fullads");
@@ -457,18 +449,18 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public bool IsFullScreenSmallShowing()
     {
-        if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+        if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
         {
-            return androidJavaObject_0.Call<bool>("internalIsFullScreenSmallShowing");
+            return currentActivity.Call<bool>("internalIsFullScreenSmallShowing");
         }
         return false;
     }
 
     public bool IsFulScreenSmallReady()
     {
-        if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+        if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
         {
-            return androidJavaObject_0.Call<bool>("internalIsFulScreenSmallReady");
+            return currentActivity.Call<bool>("internalIsFulScreenSmallReady");
         }
         return false;
     }
@@ -492,17 +484,17 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void Toatast(string message)
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("internalShowTotal", message);
+            currentActivity.Call("internalShowTotal", message);
         }
     }
 
     public void DirectToMarket()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("internalDirectToMarket");
+            currentActivity.Call("internalDirectToMarket");
         }
     }
 
@@ -512,21 +504,21 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public long GetServerTime()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            return androidJavaObject_0.Call<long>("getServerTime");
+            return currentActivity.Call<long>("getServerTime");
         }
         return -1;
     }
 
     public void Purchase(int productIndex)
     {
-        if ((androidJavaObject_0 != null))
+        if ((currentActivity != null))
         {
-            androidJavaObject_0.Call("purchase", productIndex);
+            currentActivity.Call("purchase", productIndex);
         }
 
-        FlurrySend(string_25, string_33, PlayerDataManager.string_49[productIndex]);
+        FlurrySend(IapEvents, IapBuyClick, PlayerDataManager.string_49[productIndex]);
     }
 
     public void FlurrySend(string eventName)
@@ -541,18 +533,18 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public bool IsUnityAds()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            return androidJavaObject_0.Call<bool>("isUnityAds");
+            return currentActivity.Call<bool>("isUnityAds");
         }
         return false;
     }
 
     public float WaitTime()
     {
-        if (!PlayerDataManager.ReadAddFree() && androidJavaObject_0 != null)
+        if (!PlayerDataManager.ReadAddFree() && currentActivity != null)
         {
-            float waitTime = (5000f - androidJavaObject_0.Call<float>("internalGetLeftTime")) / 1000f;
+            float waitTime = (5000f - currentActivity.Call<float>("internalGetLeftTime")) / 1000f;
             return waitTime > 0 ? waitTime : 0;
         }
         return 0;
@@ -560,17 +552,17 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     #region NotifyLocal
     public void SetNotification(int id, long delay, string title, string message)
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("SetNotification", id, delay, title, message);
+            currentActivity.Call("SetNotification", id, delay, title, message);
         }
     }
 
     public void ClearNotification(int id)
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("CancelNotification", id);
+            currentActivity.Call("CancelNotification", id);
         }
     }
 
@@ -579,7 +571,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         long delay = PlayerDataManager.GetEnergyFullTimes() * 1000L;
         if (delay > 0)
         {
-            SetNotification(notificationId++, delay, GameManger.string_38, "Your Hunting Pass is completely full.It's time to hunt!");
+            SetNotification(notificationId++, delay, GameManger.GameTitle, "Your Hunting Pass is completely full.It's time to hunt!");
         }
     }
 
@@ -615,7 +607,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         long delay = ImportUpdateManager.Instance.AlramManagerRegister(out uinfo) * 1000L;
         if (delay > 0)
         {
-            SetNotification(notificationId++, delay, GameManger.string_38, "Your hunting gear upgrade is finished.");
+            SetNotification(notificationId++, delay, GameManger.GameTitle, "Your hunting gear upgrade is finished.");
         }
     }
 
@@ -627,7 +619,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         long delay = (long)ts.TotalSeconds*1000;
         if (delay > 0)
         {
-            SetNotification(notificationId++, delay, GameManger.string_38, "Come back, more quests wait you to finish!");
+            SetNotification(notificationId++, delay, GameManger.GameTitle, "Come back, more quests wait you to finish!");
         }
     }
     #endregion
@@ -653,8 +645,8 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         PackageData packageData = null;
         for (int i = 0; i < count; i++)
         {
-            string text = list[i].packageName ?? list[i].weaponName;
-            if (productName.Contains(text))
+            string packageName = list[i].packageName ?? list[i].weaponName;
+            if (productName.Contains(packageName))
             {
                 packageData = list[i];
                 break;
@@ -674,9 +666,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public long GetElapsedRealTime()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            return androidJavaObject_0.Call<long>("getElapsedRealTime");
+            return currentActivity.Call<long>("getElapsedRealTime");
         }
         return -1;
     }
@@ -718,7 +710,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     void onPurcaseSuccess(string productId)
     {
-        FlurrySend(string_25, string_32, productId);
+        FlurrySend(IapEvents, IapBuyOk, productId);
         for (int i = 0; i < PlayerDataManager.string_49.Length; i++)
         {
             if (productId.Equals(PlayerDataManager.string_49[i]))
@@ -770,25 +762,25 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     void onVideoCompleted(string result)
     {
-        if (action_0 != null)
+        if (videoCompletedCallback != null)
         {
-            action_0(result);
+            videoCompletedCallback(result);
         }
     }
 
     void onFetchCompleted(string result)
     {
-        if (action_1 != null)
+        if (fetchCompletedCallback != null)
         {
-            action_1();
+            fetchCompletedCallback();
         }
     }
 
     void onVideoStarted(string result)
     {
-        if (action_2 != null)
+        if (videoStartedCallback != null)
         {
-            action_2();
+            videoStartedCallback();
         }
     }
 
@@ -800,9 +792,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
 
     public void ShowUnityAds()
     {
-        if (androidJavaObject_0 != null)
+        if (currentActivity != null)
         {
-            androidJavaObject_0.Call("internalShowUnityAds");
+            currentActivity.Call("internalShowUnityAds");
         }
     }
 

@@ -14,7 +14,7 @@ public class HelpDialog : MonoBehaviour
     /// Sets the tutorial hint text and layout for a helper step; InfoLabel carries dialog-style
     /// lines and InfoLabel1 carries short prompts.
     /// </summary>
-    public void InitDialog(GameHelperManager.HELPINDEXSTATE state, bool bAnimal)
+    public void InitDialog(GameHelperManager.HELPINDEXSTATE state, bool bFadeIn)
     {
         // The extra tips background is hidden first, so it only appears for the steps that show it
         // again.
@@ -28,9 +28,9 @@ public class HelpDialog : MonoBehaviour
                     GetComponent<UIPanel>().Int32_1 = 12;
                     NGUITools.SetActive(tipsObject, false);
                     InfoLabel.String_0 = ("Ok,[65ea37]Apprentice Hunter[-]. So you're ready for your upgrading trial? Bring me back your prey to prove your skills.");
-                    // When bAnimal is true, the fade tween is rewound and replayed so every step
+                    // When bFadeIn is true, the fade tween is rewound and replayed so every step
                     // fades in again from the start.
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -45,7 +45,7 @@ public class HelpDialog : MonoBehaviour
                     GetComponent<UIPanel>().Int32_1 = 15;
                     NGUITools.SetActive(tipsObject, false);
                     InfoLabel.String_0 = ("This is your target. Be careful, do not break its beautiful angle.");
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -62,7 +62,7 @@ public class HelpDialog : MonoBehaviour
                     // half-transparent grey, for example (0.5, 0.5, 0.5, 0.5).
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Move your finger on the screen.Try to find your target.");
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -77,7 +77,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -92,7 +92,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Nice shot! Now bring down another one.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -106,7 +106,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("Well done. You've completed the upgrading trial. Now you may call yourself an [65ea37]Advanced Hunter[-]. Congratulations!");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -120,7 +120,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("Oops, you almost had it! Concentrate on your target and try again!");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -134,7 +134,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     GetComponent<UIPanel>().Int32_1 = 15;
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -148,7 +148,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("Yet you need to buy a [65ea37]Rifle[-] for this mission. Let us get one from the [65ea37]Hunting Gear Store[-] now.");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -164,7 +164,7 @@ public class HelpDialog : MonoBehaviour
                     // earlier step set.
                     InfoLabel1.String_0 = ("Tap here to enter Hunting Gear Store.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -178,7 +178,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel1.String_0 = ("To buy a quality rifle is very important for a hunter.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -192,7 +192,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     NGUITools.SetActive(tipsObject, false);
                     InfoLabel.String_0 = ("That's an awesome weapon. Equip it now and finish your task!");
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -207,7 +207,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.String_0 = ("Ready to roll out! Let us shoot something ..less energetic.");
                     NGUITools.SetActive(guideObject, false);
                     GetComponent<UIPanel>().Int32_1 = 15;
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -222,7 +222,7 @@ public class HelpDialog : MonoBehaviour
                     GetComponent<UIPanel>().Int32_1 = 15;
                     InfoLabel.String_0 = ("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -236,7 +236,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel1.String_0 = ("Tap here to bring up your sight.It will make it easier to target the zebra.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -251,7 +251,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -265,7 +265,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("We got lots of orders from worldwide buyers.Finish the [65ea37]Bounty Huntings[-] if you need [65ea37]more money[-].");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -279,7 +279,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("This mission requires [65ea37]Thermal Vision Goggles a.k.a. TVG[-]. Put it on and get a [65ea37]lung[-] shot.");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -294,7 +294,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Tap to active thermal vision to spot organs of the prey.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -309,7 +309,7 @@ public class HelpDialog : MonoBehaviour
                     InfoLabel1.Color_0 = Color.white * 0.5f;
                     InfoLabel1.String_0 = ("Aim at the [65ea37]Lung[-], get a one shot kill.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -323,7 +323,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("OK. By the way, you can keep this [65ea37]TVG[-]. Take a look at it in the Hunting Gear Store.");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -337,7 +337,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel.String_0 = ("You can use [65ea37]Stun Grenade[-] to stun animals, make the hunt easier.");
                     NGUITools.SetActive(tipsObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -351,7 +351,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     InfoLabel1.String_0 = ("TVG is overheated. Use Efficient Coolant to make Thermal Vision available immediately.");
                     NGUITools.SetActive(guideObject, false);
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -365,7 +365,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     NGUITools.SetActive(guideObject, false);
                     InfoLabel1.String_0 = ("Tap the button at proper timing to eliminate your target.");
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();
@@ -381,7 +381,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     NGUITools.SetActive(guideObject, false);
                     InfoLabel1.String_0 = ("Upgrade your weapon to make the hunt easier.");
-                    if (bAnimal == true)
+                    if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
                         AlphaAnimalControl.PlayForward();

@@ -48,9 +48,9 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
     {
         if (!base.Owner.animation.isPlaying)
         {
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
             player.FinishAttackState();
-            SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ShowNearWeapon(false);
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
             base.SetState(3);
         }

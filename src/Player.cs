@@ -196,7 +196,7 @@ public class Player : MonoBehaviour {
         string weaponName = PlayerDataManager.GetCurrentUseWeapon();
         mWeaponTableData = DataManager.GetWeaponTableData(weaponName);
 
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         m_levelData = levelManager.LevelData_0;
 
         WeaponData weaponData = mWeaponTableData.WeaponData_1;
@@ -452,7 +452,7 @@ public class Player : MonoBehaviour {
             return;
         }
         
-        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+        LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 
         if(levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
         {
@@ -682,13 +682,13 @@ public class Player : MonoBehaviour {
 
     public void ReturnToSight()
     {
-        if(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
             IdleToSight(-1.0f);
     }
 
     public void ReturnToSight(float changeTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
             IdleToSight(changeTime);
     }
 

@@ -306,7 +306,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
   if (carTransform != null)
   {
-   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
    if (!levelData.isReserve)
    {
     // The car model is turned 180 degrees unless the level is a reserve level, which uses the
@@ -338,7 +338,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   SetCameraState(State.StartShow);
   Transform lookPoint = SingletonUnity<ShowCase>.Instance.tran;
   Vector3 vector = SingletonUnity<ShowCase>.Instance.anim.position;
-  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
   AnimalData animData = DataManager.GetAnimData(levelData.target);
   Animal animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
   animal.SetAnimalData(animData);
@@ -378,7 +378,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void EndShowCase()
  {
-  LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+  LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
   Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
   SetCameraState(State.Play);
   this.SetPathPosition(levelManager.LevelData_0.startPostion);
@@ -761,7 +761,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      }
      SetFlee();
      mLastShowStep = 1;
-     SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowFinish();
+     SingletonDontDestoryUnity<GameManger>.Instance.Player.LastShowFinish();
      mFinishStep = 0;
      mFinishDuration = 2.5f;
      mFinishTime = 0F;
@@ -770,7 +770,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      SetGameSpeed(0.1f);
      SetGameSpeed(1f, 1f ,1f);
      mLastShowFov = mTargetFov;
-     SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetWeaponVisual(false);
+     SingletonDontDestoryUnity<GameManger>.Instance.Player.SetWeaponVisual(false);
     }
     else if (mBulletPhase >= 0)
     {
@@ -968,7 +968,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mBulletSpeed = 0f;
   mBulletPhase = -1;
   mElapsedTime = 0F;
-  mWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player_0.Weapon_0;
+  mWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0;
   mMuzzleTransform = mWeapon.BulletTransform;
   // The shot direction is computed twice. The weapon is turned first, which can move the muzzle,
   // and the second pass measures from the muzzle's new position.
@@ -1116,7 +1116,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mHitAnimals = animals;
   mShotInfo = shotInfo;
   NotifyAnimalStartLastShow();
-  SingletonDontDestoryUnity<GameManger>.Instance.Player_0.LastShowStart();
+  SingletonDontDestoryUnity<GameManger>.Instance.Player.LastShowStart();
   // Time is slowed to 0.05 at once. The bullet path is computed from the chosen hit point.
   SetGameSpeed(0.05f);
   mShotHitPoint = Animal.GetShowBloodHitPoint(shotInfo.list_0);

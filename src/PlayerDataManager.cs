@@ -807,7 +807,7 @@ public static class PlayerDataManager
     /// </summary>
     private static long GetServerDay()
     {
-        AndroidJavaObject activity = GameManger.androidJavaObject_0;
+        AndroidJavaObject activity = GameManger.currentActivity;
         long serverTime = activity == null ? -1 : activity.Call<long>("getServerTime");
         if (serverTime <= 0)
             return -1;

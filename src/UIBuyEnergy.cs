@@ -43,19 +43,19 @@ public class UIBuyEnergy : MonoBehaviour
 
 	public void ClickBuyEnergy()
 	{
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_23, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyBuyClick, PlayerDataManager.GetPlayerLevel().ToString());
 		// A negative result is the shortfall, which then opens the diamond shortfall dialog (type
 		// 1).
 		int left = PlayerDataManager.UseCoinsTwo(15);
 		if (left < 0)
 		{
 			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -left);
-			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_22, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.JumpEnergyBuy, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
 		}
 		PlayerDataManager.AddFullEnergy();
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_24, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyBuyOk, PlayerDataManager.GetPlayerLevel().ToString());
 	}
 
 	public void ClickCancel()

@@ -13,7 +13,7 @@ public class UIFiveStarDialog : MonoBehaviour
 		// Records the rating choice before opening the store page.
 		PlayerDataManager.SetShowFiveStarState(1);
 		SingletonDontDestoryUnity<GameManger>.Instance.DirectToMarket();
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_35);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.RateClick);
 	}
 
 	public void ClickNo()

@@ -50,10 +50,10 @@ public class UIGameInBuy : MonoBehaviour
     {
         // A negative result is read as a shortfall: -300 opens the buy-coin dialog asking for 300
         // more coins.
-        int _result = PlayerDataManager.UseCoinsOne(needMoney);
-        if (_result < 0)
+        int result = PlayerDataManager.UseCoinsOne(needMoney);
+        if (result < 0)
         {
-            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(0, -_result);
+            SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(0, -result);
         }
         else
         {
@@ -65,13 +65,13 @@ public class UIGameInBuy : MonoBehaviour
             {
                 PlayerDataManager.AddDrink(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseDrink");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_15, currentLevelData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.DrinkBuy, currentLevelData.LevelName);
             }
             else
             {
                 PlayerDataManager.AddBattery(1);
                 SingletonUnity<GameInUIManager>.Instance.SendGameInUIMessage("ClickUseBattery");
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_13, currentLevelData.LevelName);
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.BatteryBuy, currentLevelData.LevelName);
             }
         }
         return;

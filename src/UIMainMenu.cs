@@ -226,7 +226,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
             if (sevenDayState > -1)
             {
                 SingletonUnity<MenuUIManager>.Instance.OpenDialog(null, null, (int)UIUpdateAssets.UIDialogType.SevenDayBouns, sevenDayState);
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "ShowSevenDayBouns", "YES");
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.SevenDayReward, "ShowSevenDayBouns", "YES");
                 return true;
             }
         }
@@ -452,7 +452,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
         PlayerDataManager.SetMoreGameTips();
         showMoreGameTips();
         SingletonDontDestoryUnity<GameManger>.Instance.DirectToMoreGame();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_37);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.MoreGameClick);
 	}
 
     public void ClickRate()
@@ -468,7 +468,7 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         int _sevenDayStata = PlayerDataManager.GetSevenDayReward();
         // Logs whether the bonus was reachable; values below -1 mean offline.
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "ClickBouns", (_sevenDayStata >= -1).ToString());
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.SevenDayReward, "ClickBouns", (_sevenDayStata >= -1).ToString());
         if (_sevenDayStata < -1)
         {
             SingletonUnity<MenuUIManager>.Instance.Toast("You're currently offline.Please check your connection to claim your bonus.");

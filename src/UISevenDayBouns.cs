@@ -54,7 +54,7 @@ public class UISevenDayBouns : MonoBehaviour {
             // The claim is saved before the reward is added.
             PlayerDataManager.SaveSevenDayReward();
             this.AddSevenReward(dayIndex);
-            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_8, "Reward Day", dayIndex.ToString());
+            SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.SevenDayReward, "Reward Day", dayIndex.ToString());
       } else {
          Destroy(gameObject);
          SingletonUnity<MenuUIManager>.Instance.RemoveDialog((int)UIUpdateAssets.UIDialogType.SevenDayBouns);

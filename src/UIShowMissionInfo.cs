@@ -226,7 +226,7 @@ public class UIShowMissionInfo : MonoBehaviour
             else
             {
                 SingletonUnity<UITopMenu>.Instance.ClickBuyEnergy();
-                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18,GameManger.string_21, PlayerDataManager.GetPlayerLevel().ToString());
+                SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents,GameManger.EnergyEmptyTips, PlayerDataManager.GetPlayerLevel().ToString());
             }
         }
         SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();

@@ -162,10 +162,10 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			PlayerDataManager.SaveNotificationTips(tipType);
 			if (tipType == 0)
 			{
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_19, PlayerDataManager.GetPlayerLevel().ToString());
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyNotificationDialogTips, PlayerDataManager.GetPlayerLevel().ToString());
 				return;
 			}
-			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_2, GameManger.string_3, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.WeaponUpgradeEvents, GameManger.UpgradeNotificationDialogTips, PlayerDataManager.GetPlayerLevel().ToString());
 		}
 	}
 	public void ShowNotifyTipsDialog(int tipType)
@@ -206,10 +206,10 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		this.notifyDialog = null;
 		if (tipType == 0)
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_18, GameManger.string_20, PlayerDataManager.GetPlayerLevel().ToString());
+			SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyNotificationDialogTipsYes, PlayerDataManager.GetPlayerLevel().ToString());
 			return;
 		}
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_2, GameManger.string_4, PlayerDataManager.GetPlayerLevel().ToString());
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.WeaponUpgradeEvents, GameManger.UpgradeNotificationDialogTipsYes, PlayerDataManager.GetPlayerLevel().ToString());
 	}
 	public void CancelNotify(object state)
 	{
@@ -520,7 +520,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			this.uibuyCoins_0.CloseDialog();
 			// While the game is in its revive or help-over state, the background and options stay
 			// hidden after a coin shop closes.
-			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameHelpOverState))
+			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GameHelpOverState))
 			{
 				this.SetBkAndOptionEnable(false);
 			}
@@ -528,7 +528,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		case 1:
 			this.openDialogs.RemoveAt(count - 1);
 			this.uibuyCoinDialog_0.CloseDialog();
-			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GameHelpOverState))
+			if (SingletonUnity<GameInUIManager>.IsCreated && (SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GamePreOverState || SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GameHelpOverState))
 			{
 				this.SetBkAndOptionEnable(false);
 			}
@@ -621,7 +621,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 					this.SetEnableOptions(true);
 				}
 			}
-			if (SingletonUnity<GameInUIManager>.IsCreated && SingletonUnity<GameInUIManager>.Instance.State_0 == GameInUIManager.State.GamePauseState)
+			if (SingletonUnity<GameInUIManager>.IsCreated && SingletonUnity<GameInUIManager>.Instance.CurrentState == GameInUIManager.State.GamePauseState)
 			{
 				SingletonDontDestoryUnity<GameManger>.Instance.showFeatureView(1);
 			}

@@ -13,7 +13,7 @@ public class UIUseSummoner : MonoBehaviour
 	/// </summary>
 	private void ShowInfo()
 	{
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		this.LevelInfo.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
 		// Matches the 10 of the second currency spent in ClickBuyUse.
 		this.showPriceLable.String_0 = 10.ToString();
@@ -56,10 +56,10 @@ public class UIUseSummoner : MonoBehaviour
 	/// </summary>
 	public void ClickBuyUse()
 	{
-		int num = PlayerDataManager.UseCoinsTwo(10);
-		if (num < 0)
+		int result = PlayerDataManager.UseCoinsTwo(10);
+		if (result < 0)
 		{
-			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -num);
+			SingletonUnity<UITopMenu>.Instance.OpenBuyCoinDialog(1, -result);
 			// The options the coin shop may have turned back on are hidden again, because the
 			// revive dialog stays open under it.
 			SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
@@ -67,13 +67,13 @@ public class UIUseSummoner : MonoBehaviour
 		}
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_17, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerBuy, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 	public void ClickUse()
@@ -81,13 +81,13 @@ public class UIUseSummoner : MonoBehaviour
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		PlayerDataManager.UseSummoner();
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerUse, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 	/// <summary>
@@ -104,13 +104,13 @@ public class UIUseSummoner : MonoBehaviour
 	public void AdsUse()
 	{
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
-		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
 		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.String_0 = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_16, levelData.LevelName);
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerUse, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
 	}
 }

@@ -643,7 +643,7 @@ public class Weapon : MonoBehaviour
     {
         weaponData = weaponData_3;
         // Level data is captured once here and read later by SetFlee.
-        levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
+        levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
         WeaponAudioData_0 = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
         string uuid = PlayerDataManager.GetCurrentUseVision();
 

@@ -71,7 +71,7 @@ public class WeaponIdle : FSMState<Weapon>
                 {
                     if (Owner.Boolean_0)      //瞄准装弹
                     {
-                        SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
+                        SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
                         SetState((int)WeaponState.LOAD, 1);
                     }
                     else                      //非瞄准装弹

@@ -66,7 +66,7 @@ public class WeaponIn : FSMState<Weapon>
                         _distance = Mathf.Max(_distance *0.5f,0.1F);
                     }
               
-                    SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ReturnToSight(_distance);
+                    SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight(_distance);
 
                 }
             }

@@ -92,7 +92,7 @@ using UnityEngine;
 					{
 						if (this.Owner.Boolean_0)
 						{
-							SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
+							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
 						// This branch comes before the Boolean_2 check, so when both are set,
 						// state 2 wins.
@@ -106,7 +106,7 @@ using UnityEngine;
 					{
 						if (this.Owner.Boolean_0)
 						{
-							SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
+							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
 						this.SetState(3, new object[]
 						{
@@ -222,7 +222,7 @@ using UnityEngine;
 				{
 					if (this.Owner.Boolean_0)
 					{
-						SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
+						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
 					this.SetState(2, new object[]
 					{
@@ -234,7 +234,7 @@ using UnityEngine;
 				{
 					if (this.Owner.Boolean_0)
 					{
-						SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ChangeSightTurnState();
+						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
 					this.SetState(3, new object[]
 					{
@@ -423,7 +423,7 @@ using UnityEngine;
 			{
 				if (this.int_0 == 1)
 				{
-					SingletonDontDestoryUnity<GameManger>.Instance.Player_0.ReturnToSight();
+					SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight();
 				}
 				this.SetState(1, new object[0]);
 			}

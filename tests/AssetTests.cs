@@ -27,7 +27,7 @@ public class AssetTests : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(tmp, "data"));
         packRoot = Path.Combine(tmp, "data", AssetManager.RootFolder);
         EngineHost.Reset();
-        GameManger.androidJavaObject_0 = AndroidJavaObject.Activity;
+        GameManger.currentActivity = AndroidJavaObject.Activity;
         Singleton<DataManager>.ClearInstance();
     }
 
@@ -173,9 +173,9 @@ public class AssetTests : IDisposable
         MenuUIManager.Instance.SetState(MenuUIManager.UIState.ShowMissionState);
         EngineHost.Step();
         Find<UIShowMissionInfo>().ClickPlayButton();
-        Assert.Null(GameManger.Instance.LevelManager_0.LevelData_0);
-        Assert.True(RunUntil(() => GameManger.Instance.LevelManager_0.LevelData_0 != null));
-        Assert.Equal("Advanced", GameManger.Instance.LevelManager_0.LevelData_0.RegionName);
+        Assert.Null(GameManger.Instance.LevelManager.LevelData_0);
+        Assert.True(RunUntil(() => GameManger.Instance.LevelManager.LevelData_0 != null));
+        Assert.Equal("Advanced", GameManger.Instance.LevelManager.LevelData_0.RegionName);
         Assert.True(File.Exists(Path.Combine(packRoot, "0001", "Scene", "advanced_scene.unity3d")));
     }
 

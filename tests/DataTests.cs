@@ -15,7 +15,7 @@ public class DataTests
     {
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "data-tests-" + Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
-        GameManger.androidJavaObject_0 = AndroidJavaObject.Activity;
+        GameManger.currentActivity = AndroidJavaObject.Activity;
         Singleton<DataManager>.ClearInstance();
     }
 
@@ -101,7 +101,7 @@ public class DataTests
             Assert.Equal(day, PlayerDataManager.GetBounsCount());
             PlayerPrefs.SetString("SevenDayDay", (long.Parse(PlayerPrefs.GetString("SevenDayDay")) - 1).ToString());
         }
-        GameManger.androidJavaObject_0 = null;
+        GameManger.currentActivity = null;
         Assert.True(PlayerDataManager.GetSevenDayReward() < -1);
     }
 

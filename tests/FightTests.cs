@@ -18,12 +18,12 @@ public class FightTests : StartedGame
         EngineHost.Step();
     }
 
-    static bool In(State state) => GameInUIManager.Instance.State_0 == state;
+    static bool In(State state) => GameInUIManager.Instance.CurrentState == state;
 
     static void RunUntil(Func<bool> done, float seconds)
     {
         for (float end = Time.time + seconds; !done() && Time.time < end;) EngineHost.Step();
-        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.CurrentId + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.State_0 + " t" + Time.time);
+        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.CurrentId + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.CurrentState + " t" + Time.time);
     }
 
     /// <summary>The story mission after <paramref name="done"/> finished ones (1: A_Level_2, 2: A_Level_3 with its
@@ -85,7 +85,7 @@ public class FightTests : StartedGame
     {
         PlayerDataManager.AddCoinsOne(2000);
         LevelManager level = EnterMission(2);
-        Sight sight = GameManger.Instance.Player_0.Weapon_0.Sight_0;
+        Sight sight = GameManger.Instance.Player.Weapon_0.Sight_0;
         Renderer body = ListedUnity<Animal>.List[0].GetComponentInChildren<SkinnedMeshRenderer>();
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(1f);
@@ -121,7 +121,7 @@ public class FightTests : StartedGame
         Assert.True(In(State.GamePlayState));
         Assert.False(GameInUIManager.Instance.m_BuyObject.activeInHierarchy);
         // A boar's approach puts the gun away in the frame the throw starts, before the grenade is in the hand.
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         RunUntil(() => player.Weapon_0.Int32_0 == (int)WeaponState.SPECIAL, 3f);
         player.ChangeWeapon(0.2f);
         EngineHost.Run(1f);
@@ -134,7 +134,7 @@ public class FightTests : StartedGame
     public void ACounterLeavesTheGunAtTheHipWithTheBloodAtTheAxe()
     {
         EnterMission(2);
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1f);
         Click("GameInUIControl.ClickUseDrink");

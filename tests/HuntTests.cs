@@ -28,10 +28,10 @@ public class HuntTests : StartedGame
         Click("UIShowMissionInfo.ClickSelectMissionA");
         Click("UIShowMissionInfo.ClickPlayButton");
         EngineHost.Run(4f);
-        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
         EngineHost.Drag(0, 0);
         EngineHost.Run(1f);
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         return GameManger.Instance.LevelManager;
     }
 
@@ -42,7 +42,7 @@ public class HuntTests : StartedGame
         EngineHost.Run(1f);
         for (int shot = 0; shot < 5 && level.CurrentLeveState == LevelManager.LevelState.Playing; shot++)
         {
-            while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameLastShowState) EngineHost.Step();
+            while (GameInUIManager.Instance.CurrentState == GameInUIManager.State.GameLastShowState) EngineHost.Step();
             Shoot(Target(), 1f);
         }
         EngineHost.Run(3f);
@@ -60,7 +60,7 @@ public class HuntTests : StartedGame
         Hunt(level);
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
         Assert.Equal(2, level.Int32_0);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -70,7 +70,7 @@ public class HuntTests : StartedGame
     public void SightAskedForOnTheWayBackTurnsBackFromWhereTheGunIs()
     {
         EnterHunt();
-        Player player = GameManger.Instance.Player_0;
+        Player player = GameManger.Instance.Player;
         Func<float> aimed = () => Vector3.Distance(player.Weapon_0.transform.localPosition, player.WeaponLocalPosition1) / Vector3.Distance(player.WeaponLocalPosition2, player.WeaponLocalPosition1);
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1f);
@@ -90,7 +90,7 @@ public class HuntTests : StartedGame
     public void SpreadShotStopsAtAWall()
     {
         EnterHunt();
-        GameManger.Instance.Player_0.Weapon_0.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").WeaponData_1);
+        GameManger.Instance.Player.Weapon_0.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").WeaponData_1);
         GameObject wall = new GameObject("wall") { layer = 11 };
         wall.AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 0.1f);
         wall.transform.parent = PlayerCamera.Instance.transform;
@@ -166,16 +166,16 @@ public class HuntTests : StartedGame
         }
         while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
-        Assert.True(scare == level.Single_0 > 0f, level.Single_0 + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.State_0);
+        Assert.True(scare == level.Single_0 > 0f, level.Single_0 + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.CurrentState);
         EngineHost.Run(3f);
-        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.CurrentState);
         Click("UIOrganTipsDialog.ClickCloseDialog");
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("GameEndControl.ClickRetryButton");
         Assert.Equal(energy - level.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(5f);
-        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
         Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         Assert.Empty(EngineHost.Errors);
     }
@@ -231,13 +231,13 @@ public class HuntTests : StartedGame
         Assert.Equal(0f, Time.timeScale);
         Click("GameInPauseControl.ClickContineButton");
         Assert.Equal(1f, Time.timeScale);
-        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePlayState, GameInUIManager.Instance.CurrentState);
         Click("GameInUIControl.ClickPauseButton");
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("GameInPauseControl.ClicRetry");
         Assert.Equal(energy - GameManger.Instance.LevelManager.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(4f);
-        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
         Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
         EngineHost.Drag(0, 0);
         EngineHost.Run(1f);

@@ -50,7 +50,7 @@ public class ModeTests : StartedGame
         Assert.Contains("Aim and shot", UIRoot.ScreenText());
         for (int shot = 0; shot < 5 && Level.CurrentLeveState == LevelManager.LevelState.Playing; shot++) Shoot();
         EngineHost.Run(4f);
-        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Contains("completed the upgrading trial", UIRoot.ScreenText());
         Tap();
         Assert.DoesNotContain("completed the upgrading trial", UIRoot.ScreenText());
@@ -85,7 +85,7 @@ public class ModeTests : StartedGame
         PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.SHOT_STATE);
         GameManger.Instance.SetLevel(DataManager.GetLevelDataList(region, mode)[index]);
         EngineHost.Run(4f);
-        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.State_0);
+        Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
         EngineHost.Drag(0, 0);
     }
 

@@ -16,10 +16,10 @@ public class NamesTests
     {
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "names-tests-" + Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
-        GameManger.androidJavaObject_0 = AndroidJavaObject.Activity;
+        GameManger.currentActivity = AndroidJavaObject.Activity;
         Singleton<DataManager>.ClearInstance();
         GameManger gm = new GameObject("GameScripts").AddComponent<GameManger>();
-        gm.LevelManager_0.LevelData = DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode)[0];
+        gm.LevelManager.LevelData = DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode)[0];
     }
 
     static Animal MakeAnimal()
@@ -30,7 +30,7 @@ public class NamesTests
         foreach (string clip in Clips)
             animation.AddClip(new AnimationClip { length = 1f }, clip);
         Animal animal = go.AddComponent<Animal>();
-        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager_0.LevelData.target));
+        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager.LevelData.target));
         animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
         return animal;
     }

@@ -16,7 +16,7 @@ public class RuntimeTests
     {
         Environment.SetEnvironmentVariable("UNITY_PREFS_PATH", Path.Combine(Path.GetTempPath(), "runtime-tests-" + Guid.NewGuid().ToString("N")));
         EngineHost.Reset();
-        GameManger.androidJavaObject_0 = AndroidJavaObject.Activity;
+        GameManger.currentActivity = AndroidJavaObject.Activity;
         Singleton<DataManager>.ClearInstance();
         ListedUnity<Animal>.Clear();
         ListedUnity<Node>.Clear();
@@ -65,7 +65,7 @@ public class RuntimeTests
     static void MakeLevel()
     {
         GameManger gm = new GameObject("GameScripts").AddComponent<GameManger>();
-        gm.LevelManager_0.LevelData = DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode)[0];
+        gm.LevelManager.LevelData = DataManager.GetLevelDataList("Desert", LevelData.MissionMode.LevelMode)[0];
     }
 
     static Animal MakeAnimal()
@@ -77,7 +77,7 @@ public class RuntimeTests
         foreach (string clip in new[] { "Idle1", "Vigilance", "Walk", "Run", "Stun" })
             animation.AddClip(new AnimationClip { name = clip, length = 1f }, clip);
         Animal animal = go.AddComponent<Animal>();
-        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager_0.LevelData.target));
+        animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager.LevelData.target));
         return animal;
     }
 

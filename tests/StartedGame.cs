@@ -25,7 +25,7 @@ public abstract class StartedGame
     /// by the start's `click UIAttackButton.ClickButton n`.</summary>
     protected static void TapRings()
     {
-        while (GameInUIManager.Instance.State_0 == GameInUIManager.State.GameAttackState)
+        while (GameInUIManager.Instance.CurrentState == GameInUIManager.State.GameAttackState)
         {
             EngineHost.Step();
             UIAttackButton[] rings = GameInUIManager.Instance.GetComponentsInChildren<UIAttackButton>();
