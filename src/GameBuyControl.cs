@@ -10,7 +10,7 @@ public class GameBuyControl : MonoBehaviour
 		{
 			case GameInUIManager.State.GameBuyState:
 			{
-				// intValue picks the item: 0 opens the drink purchase and any other value opens
+				// m_GameBuyType picks the item: 0 opens the drink purchase and any other value opens
 				// the battery purchase.
 				buyType = GameInUIManager.Instance.m_GameBuyType;
 				// Options are disabled before the purchase dialog opens.

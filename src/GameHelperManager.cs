@@ -149,7 +149,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
             mHandGameObject.transform.parent = transform;
             mHandGameObject.transform.localScale = Vector3.one;
             uiHandsAnchor = mHandGameObject.GetComponent<UIAnchor>();
-            // This fadeIn of (2, 2) puts the hand off screen until a step picks a real spot.
+            // This offset of (2, 2) puts the hand off screen until a step picks a real spot.
             // Anchor offsets are fractions of the screen, so 2 is well outside it.
             uiHandsAnchor.relativeOffset = new Vector2(2f, 2f);
         }
@@ -1172,7 +1172,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     {
         get
         {
-            // mHandIndex is only ever set to 1 in the code shown, so this reads true until the
+            // mHandIndex is only ever set to 1 in this class, so this reads true until the
             // first such tap.
             return mHandIndex == 0 || mHandIndex == 2;
         }
@@ -1504,7 +1504,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
                             NGUITools.SetActive(mFireGameObject, true);
                             AddPanel(mShotButton, 14);
                             // The fire object is turned on just long enough to read and change its
-                            // anchor, then turned off again. This moves its anchor's y fadeIn to
+                            // anchor, then turned off again. This moves its anchor's y offset to
                             // 0.35 while it stays hidden.
                             UIAnchor uIAnchor = mFireGameObject.GetComponent<UIAnchor>();
                             Vector2 anchorOffset = uIAnchor.relativeOffset;

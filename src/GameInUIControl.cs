@@ -185,7 +185,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		if (player.isCanUseProp())
 		{
-			// With no grenades left, the buy screen opens with int_0 set to 0. ClickUseBattery
+			// With no grenades left, the buy screen opens with m_GameBuyType set to 0. ClickUseBattery
 			// uses 1 for the same screen.
 			if (PlayerDataManager.UseCurrentDrink())
 			{
@@ -609,8 +609,7 @@ public class GameInUIControl : MonoBehaviour
 			Animal animal = animals[i];
 			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
 			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
-			// Despite the name, this holds a radius, not a squared value. It is squared in the
-			// test that follows.
+			// A radius, not a squared value; it is squared in the test that follows.
 			float currentRadius = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
 			if (currentDis2 < diffDis2 && currentDis2 < currentRadius * currentRadius)
 			{
