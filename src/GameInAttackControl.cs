@@ -54,8 +54,7 @@ public class GameInAttackControl : MonoBehaviour
 
 	private void EnterState(GameInUIManager.State state)
 	{
-		GameInUIManager.State a = state;
-		if (a != GameInUIManager.State.GameAttackState)
+		if (state != GameInUIManager.State.GameAttackState)
 		{
 		}
 		else
@@ -98,7 +97,6 @@ public class GameInAttackControl : MonoBehaviour
 		randomArray.Add(4);
 		randomArray.Add(5);
 		float startTime = 0;
-		float _state2time = duration;
 		for(int i = 0; i < this.buttonCount; i++)
 		{
 			int randomNum = Random.Range(0,randomArray.Count);
@@ -113,7 +111,7 @@ public class GameInAttackControl : MonoBehaviour
 			// Up to 10 units of jitter on each axis so buttons don't line up exactly with the
 			// grid.
 			Vector3 pos = new Vector3(columnOffsets[slot % 3] + Random.Range(-10,10), rowOffsets[slot/3] + Random.Range(-10,10), 0);
-			uiAttackButtons[i].ShowDialog(pos, startTime, _state2time*0.5f, _state2time*0.5f);
+			uiAttackButtons[i].ShowDialog(pos, startTime, duration*0.5f, duration*0.5f);
 			// Each later button starts 0.5 to 1 second after the previous one.
 			startTime += Random.Range(0.5f,1);
 		}

@@ -11,8 +11,7 @@ public class GameInHelpOverControl : MonoBehaviour
 
 	private void EnterState(GameInUIManager.State state)
 	{
-		GameInUIManager.State a = state;
-		if (a != GameInUIManager.State.GameHelpOverState)
+		if (state != GameInUIManager.State.GameHelpOverState)
 		{
 		}
 		else

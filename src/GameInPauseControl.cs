@@ -47,8 +47,7 @@ public class GameInPauseControl : MonoBehaviour
         }
         // Not enough energy: opens the energy purchase dialog instead.
         SingletonUnity<UITopMenu>.Instance.ClickBuyEnergy();
-        string text2 = PlayerDataManager.GetPlayerLevel().ToString();
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyEmptyTips, text2);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.EnergyEvents, GameManger.EnergyEmptyTips, PlayerDataManager.GetPlayerLevel().ToString());
     }
 
     private IEnumerator NextFrame()
@@ -114,8 +113,7 @@ public class GameInPauseControl : MonoBehaviour
 
     private void EnterState(GameInUIManager.State state)
     {
-        GameInUIManager.State a = state;
-        if (a != GameInUIManager.State.GamePauseState)
+        if (state != GameInUIManager.State.GamePauseState)
         {
         }
         else

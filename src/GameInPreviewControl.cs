@@ -84,8 +84,7 @@ public class GameInPreviewControl : MonoBehaviour
 
     private void EnterState(GameInUIManager.State state)
     {
-        GameInUIManager.State a = state;
-        if (a == GameInUIManager.State.GameOverState)
+        if (state == GameInUIManager.State.GameOverState)
         {
         }
     }

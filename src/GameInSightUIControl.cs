@@ -101,8 +101,7 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void EnterState(GameInUIManager.State state)
 	{
-        GameInUIManager.State a = state;
-        if (a != GameInUIManager.State.GamePlayState)
+        if (state != GameInUIManager.State.GamePlayState)
         {
             return;
         }
@@ -122,12 +121,10 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void UpdateZoomSlider(float zoomAmount)
 	{
-		Player currentPlayer = this.player;
-		currentPlayer.Weapon_0.Sight_0.SetZoomAmount(zoomAmount, true);
+		this.player.Weapon_0.Sight_0.SetZoomAmount(zoomAmount, true);
 		// Maps the 0-1 zoom onto the sight's magnification range and rounds to hundredths, e.g.
 		// 3.456 becomes 3.46, shown as "3.5X".
-		float a = Mathf.Lerp(this.player.Weapon_0.Sight_0.Single_2, this.player.Weapon_0.Sight_0.Single_1, this.player.Weapon_0.Sight_0.Single_3);
-		zoomAmount = Mathf.Round(a * 100f) / 100f;
+		zoomAmount = Mathf.Round(Mathf.Lerp(this.player.Weapon_0.Sight_0.Single_2, this.player.Weapon_0.Sight_0.Single_1, this.player.Weapon_0.Sight_0.Single_3) * 100f) / 100f;
 		// The label is only rewritten when the value changes by more than 0.001, so Update doesn't
 		// reset it every frame.
 		if (Mathf.Abs(zoomAmount - this.lastZoomValue) > 0.001f)

@@ -557,8 +557,7 @@ public class GameInUIControl : MonoBehaviour
 			InSightChange();
 			return null;
 		}
-		Camera camera = null;
-		camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
+		Camera camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
 		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
@@ -596,8 +595,7 @@ public class GameInUIControl : MonoBehaviour
 			player.Weapon_0.SightReticle_0.Single_0 = 0f;
 			return;
 		}
-		Camera camera = null;
-		camera = pc.GetComponent<Camera>();
+		Camera camera = pc.GetComponent<Camera>();
 		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
@@ -646,8 +644,7 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	private void EnterState(GameInUIManager.State newState)
 	{
-		GameInUIManager.State state = newState;
-		if (state != GameInUIManager.State.GamePlayState)
+		if (newState != GameInUIManager.State.GamePlayState)
 		{
 			return;
 		}

@@ -69,9 +69,8 @@ public class UIUseSummoner : MonoBehaviour
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
-		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerBuy, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
@@ -83,9 +82,8 @@ public class UIUseSummoner : MonoBehaviour
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
-		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerUse, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
@@ -106,9 +104,8 @@ public class UIUseSummoner : MonoBehaviour
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		LevelData levelData = levelManager.LevelData_0;
-		string text = levelData.ScenceName;
 		PlayerDataManager.SetUseAgain(true);
-		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = text;
+		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.SummonerUse, levelData.LevelName);
 		UnityEngine.Application.LoadLevel("Empty");
