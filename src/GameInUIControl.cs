@@ -426,7 +426,7 @@ public class GameInUIControl : MonoBehaviour
 		// The fraction of a second is shown in hundredths and truncated, not rounded. For example
 		// 83.456 gives second 83 and millisecond 45, then 1 minute and 23 seconds, shown as
 		// "01:23.45".
-		int millisecond = Mathf.FloorToInt((levelTime - (float)second) * 100f);
+		int millisecond = Mathf.FloorToInt((levelTime - second) * 100f);
 		int minute = second / 60;
 		second -= minute * 60;
 		timeStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
@@ -558,7 +558,7 @@ public class GameInUIControl : MonoBehaviour
 			return null;
 		}
 		Camera camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
-		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Ray ray = camera.ScreenPointToRay(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
@@ -596,7 +596,7 @@ public class GameInUIControl : MonoBehaviour
 			return;
 		}
 		Camera camera = pc.GetComponent<Camera>();
-		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Ray ray = camera.ScreenPointToRay(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
@@ -879,7 +879,7 @@ public class GameInUIControl : MonoBehaviour
 			{
 				// The bottom 20% of the screen is left for the buttons and never rotates the
 				// camera with the mouse.
-				if (Input.mousePosition.y > (float)Screen.height * 0.2f)
+				if (Input.mousePosition.y > Screen.height * 0.2f)
 				{
 					// A value of zero means "no drag in progress", so the first frame only records
 					// the position. The side effect is that a press exactly at the origin is
