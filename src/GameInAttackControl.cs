@@ -40,7 +40,7 @@ public class GameInAttackControl : MonoBehaviour
 		{
 			// Subscribes only while enabled; OnDisable removes the same handler so a disabled
 			// panel never reacts to state changes.
-			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -48,7 +48,7 @@ public class GameInAttackControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 

@@ -27,7 +27,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -35,7 +35,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 }

@@ -88,7 +88,7 @@ public class GameInPauseControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += this.EnterState;
         }
     }
 
@@ -96,7 +96,7 @@ public class GameInPauseControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new Action<GameInUIManager.State>(this.EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= this.EnterState;
         }
     }
 

@@ -70,7 +70,7 @@ public class GameInPreviewControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
         }
     }
 
@@ -78,7 +78,7 @@ public class GameInPreviewControl : MonoBehaviour
     {
         if (SingletonUnity<GameInUIManager>.IsCreated)
         {
-            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= new System.Action<GameInUIManager.State>(EnterState);
+            SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
         }
     }
 
