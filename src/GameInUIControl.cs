@@ -698,11 +698,11 @@ public class GameInUIControl : MonoBehaviour
 			// The branches below are exclusive and are ordered by tutorial priority: the thermal
 			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
 			// hides the widgets its tutorial will reveal later.
-			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
+			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
 			{
 				PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE, 0);
 			}
-			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
+			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
 			{
 				SightButtonGameObject.SetActiveRecursively(false);
 				UIInfraredGameObject.SetActiveRecursively(false);
@@ -729,7 +729,7 @@ public class GameInUIControl : MonoBehaviour
 			}
 			else if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
 			{
-				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0 && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.ThermalHelpProgress)
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.ThermalHelpProgress)
 				{
 					PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
 				}
@@ -1046,10 +1046,10 @@ public class GameInUIControl : MonoBehaviour
 				ShowBatteryInfo(!isWaitUsingBattery);
 			}
 		}
-		// Shoot, scope and reload are enabled only when the weapon state is none of 2, 3, 6, 8, 9
-		// or 10, state 7 is allowed only while Boolean_6 is set, Boolean_3 is false and the camera
-		// reports Boolean_1.
-		if (player.Weapon_0.Int32_0 != 2 && player.Weapon_0.Int32_0 != 3 && player.Weapon_0.Int32_0 != 8 && player.Weapon_0.Int32_0 != 9 && player.Weapon_0.Int32_0 != 10 && player.Weapon_0.Int32_0 != 6 && (player.Weapon_0.Int32_0 != 7 || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
+		// Shoot, scope and reload are enabled only when the weapon state is none of LOAD, RECHAMBER,
+		// IN, OUT, SPECIAL or NIGHT_VISION, WALK is allowed only while Boolean_6 is set, Boolean_3 is
+		// false and the camera reports Boolean_1.
+		if (player.Weapon_0.Int32_0 != (int)WeaponState.LOAD && player.Weapon_0.Int32_0 != (int)WeaponState.RECHAMBER && player.Weapon_0.Int32_0 != (int)WeaponState.OUT && player.Weapon_0.Int32_0 != (int)WeaponState.SPECIAL && player.Weapon_0.Int32_0 != (int)WeaponState.NIGHT_VISION && player.Weapon_0.Int32_0 != (int)WeaponState.IN && (player.Weapon_0.Int32_0 != (int)WeaponState.WALK || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
 		{
 			if (!Button_Short.Boolean_0)
 			{
@@ -1067,9 +1067,9 @@ public class GameInUIControl : MonoBehaviour
 		}
 		else
 		{
-			// In state 2 the shoot button is turned off only for external-magazine weapons. Any
+			// In LOAD the shoot button is turned off only for external-magazine weapons. Any
 			// other weapon keeps whatever enabled state it already had.
-			if (player.Weapon_0.Int32_0 == 2)
+			if (player.Weapon_0.Int32_0 == (int)WeaponState.LOAD)
 			{
 				if (player.Weapon_0.MagazineType_0 == WeaponData.MagazineType.External && Button_Short.Boolean_0)
 				{
