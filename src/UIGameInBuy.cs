@@ -21,7 +21,7 @@ public class UIGameInBuy : MonoBehaviour
         {
             iconSprite.spriteName = "UI_dailybonus_4";
             needMoney = 2000;
-            priceLabel.text = 2000.ToString() + " BUY";
+            priceLabel.text = needMoney.ToString() + " BUY";
             showInfoLable.text = "You don't have any Stun Grenades left.";
             showInfoDetailInfoLabel.text = "Stun Grenade is designed to make a loud noise to make animals dizzy.";
         }
@@ -29,7 +29,7 @@ public class UIGameInBuy : MonoBehaviour
         {
             iconSprite.spriteName = "UI_dailybonus_2";
             needMoney = 800;
-            priceLabel.text = 800.ToString() + " BUY";
+            priceLabel.text = needMoney.ToString() + " BUY";
             showInfoLable.text = "You don't have any Efficient Coolant left.";
             showInfoDetailInfoLabel.text = "Efficient Coolant can instantly cool your overheated TVG and make Thermal Vision available immediately.";
         }
