@@ -1168,7 +1168,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// This is true while mHandIndex is 0 or 2. Update sets it to 1 after the first tap in a legacy
     /// step.
     /// </summary>
-    public bool Boolean_1
+    public bool IsWaitingForTap
     {
         get
         {
@@ -1180,8 +1180,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
 
     public int GetHelperStateIndex()
     {
-        int index = PlayerDataManager.GetGameHelper();
-        return index;
+        return PlayerDataManager.GetGameHelper();
     }
 
     public void SetDialogEnable(bool enable)
