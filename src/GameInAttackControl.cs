@@ -40,7 +40,7 @@ public class GameInAttackControl : MonoBehaviour
 		{
 			// Subscribes only while enabled; OnDisable removes the same handler so a disabled
 			// panel never reacts to state changes.
-			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -48,14 +48,13 @@ public class GameInAttackControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 
 	private void EnterState(GameInUIManager.State state)
 	{
-		GameInUIManager.State a = state;
-		if (a != GameInUIManager.State.GameAttackState)
+		if (state != GameInUIManager.State.GameAttackState)
 		{
 		}
 		else
@@ -63,8 +62,8 @@ public class GameInAttackControl : MonoBehaviour
 			// buttonCount doubles as the number of taps still needed; ButtonClick counts it down
 			// and AttackSucceed only acts at zero.
 			this.buttonCount = SingletonDontDestoryUnity<GameManger>.Instance.NumButton;
-			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.attackHangTime;
-			if (SingletonDontDestoryUnity<GameManger>.Instance.Player_0.IsUseProp(Player.PropType.Drink))
+			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
+			if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
 			{
 				// The Drink prop doubles the time each button stays up, e.g. 2s becomes 4s.
 				this.hangTime *= 2f;
@@ -97,8 +96,7 @@ public class GameInAttackControl : MonoBehaviour
 		randomArray.Add(3);
 		randomArray.Add(4);
 		randomArray.Add(5);
-		float _start = 0;
-		float _state2time = duration;
+		float startTime = 0;
 		for(int i = 0; i < this.buttonCount; i++)
 		{
 			int randomNum = Random.Range(0,randomArray.Count);
@@ -108,14 +106,14 @@ public class GameInAttackControl : MonoBehaviour
 				// tutorial points at.
 				randomNum = 4;
 			}
-			int temp = randomArray[randomNum];
+			int slot = randomArray[randomNum];
 			randomArray.RemoveAt(randomNum);
 			// Up to 10 units of jitter on each axis so buttons don't line up exactly with the
 			// grid.
-			Vector3 pos = new Vector3(columnOffsets[temp % 3] + Random.Range(-10,10), rowOffsets[temp/3] + Random.Range(-10,10), 0);
-			uiAttackButtons[i].ShowDialog(pos, _start, _state2time*0.5f, _state2time*0.5f);
+			Vector3 pos = new Vector3(columnOffsets[slot % 3] + Random.Range(-10,10), rowOffsets[slot/3] + Random.Range(-10,10), 0);
+			uiAttackButtons[i].ShowDialog(pos, startTime, duration*0.5f, duration*0.5f);
 			// Each later button starts 0.5 to 1 second after the previous one.
-			_start += Random.Range(0.5f,1);
+			startTime += Random.Range(0.5f,1);
 		}
 	}
 
@@ -124,7 +122,7 @@ public class GameInAttackControl : MonoBehaviour
 		// Nothing happens until every required button has been tapped.
 		if (buttonCount == 0)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
 			if (attack != null)
 			{
 				attack.AttackSucceed();
@@ -152,7 +150,7 @@ public class GameInAttackControl : MonoBehaviour
 
 	public void AttackFailure()
 	{
-		Attack attack = SingletonUnity<GameInUIManager>.Instance.animal_0.FSMState_0 as Attack;
+		Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
 		if (attack != null)
 		{
 			attack.AttackFailure();

@@ -11,8 +11,7 @@ public class GameInHelpOverControl : MonoBehaviour
 
 	private void EnterState(GameInUIManager.State state)
 	{
-		GameInUIManager.State a = state;
-		if (a != GameInUIManager.State.GameHelpOverState)
+		if (state != GameInUIManager.State.GameHelpOverState)
 		{
 		}
 		else
@@ -28,7 +27,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 += new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -36,7 +35,7 @@ public class GameInHelpOverControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= new System.Action<GameInUIManager.State>(EnterState);
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 }

@@ -88,7 +88,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private float gameProgressTime;
 
-	private float lastStunDiffTime;
+	private float lastTickTime;
 
 	public UILabel ShowAnimaNameLabel;
 
@@ -116,7 +116,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private int currentObjectState = -1;
 
-	private StringBuilder showBatterStringBuilder = new StringBuilder(256);
+	private StringBuilder timeStringBuilder = new StringBuilder(256);
 
 	private int currentDrinkNumber = -1;
 
@@ -148,13 +148,13 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ShowObjectInfo()
 	{
-		LevelManager levelManager_ = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		// Rebuilds the goal text only when the level's progress value changes. Reaching 1 during
 		// the truck shot tutorial moves that tutorial on to its next step.
-		if (currentObjectState != levelManager_.Int32_0)
+		if (currentObjectState != levelManager.Int32_0)
 		{
-			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager_);
-			currentObjectState = levelManager_.Int32_0;
+			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
+			currentObjectState = levelManager.Int32_0;
 			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
 			{
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
@@ -179,25 +179,25 @@ public class GameInUIControl : MonoBehaviour
 			SingletonUnity<GameHelperManager>.Instance.SetBkGameObject(false);
 			SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
 			SingletonUnity<GameHelperManager>.Instance.SetHandEnable(false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = false;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = false;
 			UIPauseGameObject.SetActiveRecursively(true);
 			PlayerDataManager.SetHelpUseEnergy();
 		}
 		if (player.isCanUseProp())
 		{
-			// With no grenades left, the buy screen opens with int_0 set to 0. ClickUseBattery
+			// With no grenades left, the buy screen opens with m_GameBuyType set to 0. ClickUseBattery
 			// uses 1 for the same screen.
 			if (PlayerDataManager.UseCurrentDrink())
 			{
 				player.UseStunGrenade();
 				SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
 				Singleton<AchievementManager>.Instance.AddAchievementDrink();
-				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_14, lastPlayLevelData.LevelName);
+				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.DrinkUse, lastPlayLevelData.LevelName);
 			}
 			else
 			{
-				SingletonUnity<GameInUIManager>.Instance.int_0 = 0;
+				SingletonUnity<GameInUIManager>.Instance.m_GameBuyType = 0;
 				SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			}
 		}
@@ -282,7 +282,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!PlayerDataManager.UseCurrentBattery())
 		{
-			SingletonUnity<GameInUIManager>.Instance.int_0 = 1;
+			SingletonUnity<GameInUIManager>.Instance.m_GameBuyType = 1;
 			SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameBuyState);
 			return;
 		}
@@ -295,8 +295,8 @@ public class GameInUIControl : MonoBehaviour
 		ShowBatteryInfo(false);
 		UIBatteryButton.enabled = false;
 		Singleton<AchievementManager>.Instance.AddAchievementBattery();
-		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0;
-		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.string_11, GameManger.string_12, lastPlayLevelData.LevelName);
+		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.BatteryUse, lastPlayLevelData.LevelName);
 	}
 
 	public void FinishBatterAnim()
@@ -366,7 +366,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (!SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.SHOT_STATE) || SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE))
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Sight);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Sight);
 			if (SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_OPEN_SIGHT_STATE))
 			{
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE, 0.6f, 0f, false);
@@ -376,7 +376,7 @@ public class GameInUIControl : MonoBehaviour
 
 	public void ClickLoadButton()
 	{
-		SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Load);
+		SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Load);
 	}
 
 	/// <summary>
@@ -393,7 +393,7 @@ public class GameInUIControl : MonoBehaviour
 				SingletonUnity<GameHelperManager>.Instance.SetDialogEnable(false);
 			}
 			isClickShot = true;
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 		else
 		{
@@ -419,18 +419,18 @@ public class GameInUIControl : MonoBehaviour
 
 	private void UpdateGameProgress()
 	{
-		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-		showBatterStringBuilder.Length = 0;
-		float time2 = lm.Single_0;
-		int second = Mathf.FloorToInt(time2);
+		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+		timeStringBuilder.Length = 0;
+		float levelTime = lm.Single_0;
+		int second = Mathf.FloorToInt(levelTime);
 		// The fraction of a second is shown in hundredths and truncated, not rounded. For example
 		// 83.456 gives second 83 and millisecond 45, then 1 minute and 23 seconds, shown as
 		// "01:23.45".
-		int millisecond = Mathf.FloorToInt((time2 - (float)second) * 100f);
+		int millisecond = Mathf.FloorToInt((levelTime - second) * 100f);
 		int minute = second / 60;
 		second -= minute * 60;
-		showBatterStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
-		string timeText = showBatterStringBuilder.ToString();
+		timeStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
+		string timeText = timeStringBuilder.ToString();
 		if (UIGameProggressTime.String_0 != timeText)
 		{
 			UIGameProggressTime.String_0 = timeText;
@@ -438,13 +438,13 @@ public class GameInUIControl : MonoBehaviour
 		// Plays a tick once per real second during the last five seconds. When the display reaches
 		// zero, the time stamp is set to float.MaxValue so that Time.time minus it can never reach
 		// 1 again, and the tick stops for good.
-		if (minute <= 0 && second <= 5 && Time.time - lastStunDiffTime >= 1f)
+		if (minute <= 0 && second <= 5 && Time.time - lastTickTime >= 1f)
 		{
-			lastStunDiffTime = Time.time;
+			lastTickTime = Time.time;
 			SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Time_Up);
 			if (second <= 0)
 			{
-				lastStunDiffTime = float.MaxValue;
+				lastTickTime = float.MaxValue;
 			}
 		}
 		// This is a one-shot: the flag is set only by the tutorial branch of SetGameHelper and is
@@ -452,7 +452,7 @@ public class GameInUIControl : MonoBehaviour
 		// Both performance branches use the same 2.5 second delay.
 		if (lm.Single_1 >= 1f && isBackStunGrenadeTips)
 		{
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
 			{
 				Invoke("StunGrenadeTips", 2.5f);
@@ -469,7 +469,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (isClickShot && player.Weapon_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto)
 		{
-			SingletonDontDestoryUnity<GameManger>.Instance.Player_0.SetTouchEvent(Player.TouchEvent.Shoot);
+			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
 	}
 
@@ -491,7 +491,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 += EnterState;
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState += EnterState;
 		}
 	}
 
@@ -499,7 +499,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<GameInUIManager>.IsCreated)
 		{
-			SingletonUnity<GameInUIManager>.Instance.action_0 -= EnterState;
+			SingletonUnity<GameInUIManager>.Instance.OnGameInUIManagerEnterState -= EnterState;
 		}
 	}
 
@@ -519,7 +519,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private void Start()
 	{
-		player = SingletonDontDestoryUnity<GameManger>.Instance.Player_0;
+		player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
 		player.GameObject_0 = ScopeSight;
 	}
 
@@ -557,14 +557,13 @@ public class GameInUIControl : MonoBehaviour
 			InSightChange();
 			return null;
 		}
-		Camera camera = null;
-		camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
-		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Camera camera = SingletonUnity<PlayerCamera>.Instance.GetComponent<Camera>();
+		Ray ray = camera.ScreenPointToRay(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
-		Animal temp = null;
+		Animal nearAnimal = null;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
@@ -573,10 +572,10 @@ public class GameInUIControl : MonoBehaviour
 			if (currentDis2 < diffDis2 && currentDis2 < animal.Single_8 * animal.Single_8)
 			{
 				diffDis2 = currentDis2;
-				temp = animals[i];
+				nearAnimal = animals[i];
 			}
 		}
-		return temp;
+		return nearAnimal;
 	}
 
 	/// <summary>
@@ -596,29 +595,27 @@ public class GameInUIControl : MonoBehaviour
 			player.Weapon_0.SightReticle_0.Single_0 = 0f;
 			return;
 		}
-		Camera camera = null;
-		camera = pc.GetComponent<Camera>();
-		Ray ray = camera.ScreenPointToRay(new Vector3((float)camera.pixelWidth / 2f, (float)camera.pixelHeight / 2f, 0f));
+		Camera camera = pc.GetComponent<Camera>();
+		Ray ray = camera.ScreenPointToRay(new Vector3(camera.pixelWidth / 2f, camera.pixelHeight / 2f, 0f));
 		Vector3 rayPoint1 = ray.origin;
 		Vector3 rayPoint2 = ray.origin + ray.direction * 1000f;
 		List<Animal> animals = ListedUnity<Animal>.List;
 		float diffDis2 = float.MaxValue;
-		Animal temp = null;
+		Animal inSightAnimal = null;
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
 			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
 			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
-			// Despite the name, this holds a radius, not a squared value. It is squared in the
-			// test that follows.
-			float currentRadius2 = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
-			if (currentDis2 < diffDis2 && currentDis2 < currentRadius2 * currentRadius2)
+			// A radius, not a squared value; it is squared in the test that follows.
+			float currentRadius = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
+			if (currentDis2 < diffDis2 && currentDis2 < currentRadius * currentRadius)
 			{
-				temp = animals[i];
+				inSightAnimal = animals[i];
 				break;
 			}
 		}
-		player.Weapon_0.SightReticle_0.TargetInSight(temp != null);
+		player.Weapon_0.SightReticle_0.TargetInSight(inSightAnimal != null);
 	}
 
 	private void ShowAnimaName()
@@ -647,8 +644,7 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	private void EnterState(GameInUIManager.State newState)
 	{
-		GameInUIManager.State state = newState;
-		if (state != GameInUIManager.State.GamePlayState)
+		if (newState != GameInUIManager.State.GamePlayState)
 		{
 			return;
 		}
@@ -668,7 +664,7 @@ public class GameInUIControl : MonoBehaviour
 		if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
 		{
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_LOOK_TURN_STATE, 2f, 0f, false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
@@ -685,7 +681,7 @@ public class GameInUIControl : MonoBehaviour
 			backObjectInfo = false;
 			UIInfraredGameObject.SetActiveRecursively(false);
 			UIBatteryGameObject.SetActiveRecursively(false);
-			SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			ShotButtonGameObject.SetActiveRecursively(false);
 			ShotButtonBgGameObject.SetActiveRecursively(false);
 			UIPauseGameObject.SetActiveRecursively(false);
@@ -695,18 +691,18 @@ public class GameInUIControl : MonoBehaviour
 			SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
 		}
-		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
 		{
-			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 			LevelData ld = lm.LevelData_0;
 			// The branches below are exclusive and are ordered by tutorial priority: the thermal
 			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
 			// hides the widgets its tutorial will reveal later.
-			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
+			if (PlayerDataManager.GetRegionLevelProgress("Advanced" + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
 			{
 				PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE, 0);
 			}
-			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0)
+			if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE) && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) == PlayerDataManager.ThermalHelpProgress && Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
 			{
 				SightButtonGameObject.SetActiveRecursively(false);
 				UIInfraredGameObject.SetActiveRecursively(false);
@@ -718,7 +714,7 @@ public class GameInUIControl : MonoBehaviour
 				BulletInfoGameObject.SetActiveRecursively(false);
 				UIDrinkGameObject.SetActiveRecursively(false);
 				SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
-				SingletonUnity<GameInUIManager>.Instance.bool_1 = true;
+				SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 				SingletonUnity<GameHelperManager>.Instance.SetCallBack(ThermalGiveTips);
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS);
 			}
@@ -733,7 +729,7 @@ public class GameInUIControl : MonoBehaviour
 			}
 			else if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
 			{
-				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != 0 && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.ThermalHelpProgress)
+				if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && PlayerDataManager.GetRegionLevelProgress(ld.RegionName + ld.missionMode) > PlayerDataManager.ThermalHelpProgress)
 				{
 					PlayerDataManager.SetGameHelper(GameHelperManager.HelpState.THERMAL_STATE);
 				}
@@ -762,8 +758,8 @@ public class GameInUIControl : MonoBehaviour
 		}
 		else
 		{
-			LevelManager lm2 = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0;
-			LevelData ld = lm2.LevelData_0;
+			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
+			LevelData ld = lm.LevelData_0;
 			if (PlayerDataManager.GetHelpUseEnergy())
 			{
 				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.UseEnergyHelpProgress)
@@ -778,7 +774,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		// Levels with a person target always disable the grenade button, whatever the tutorial
 		// state.
-		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager_0.LevelData_0.animType == LevelData.AnimType.person)
+		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.animType == LevelData.AnimType.person)
 		{
 			UIDrinkButton.Boolean_0 = false;
 		}
@@ -883,7 +879,7 @@ public class GameInUIControl : MonoBehaviour
 			{
 				// The bottom 20% of the screen is left for the buttons and never rotates the
 				// camera with the mouse.
-				if (Input.mousePosition.y > (float)Screen.height * 0.2f)
+				if (Input.mousePosition.y > Screen.height * 0.2f)
 				{
 					// A value of zero means "no drag in progress", so the first frame only records
 					// the position. The side effect is that a press exactly at the origin is
@@ -1050,10 +1046,10 @@ public class GameInUIControl : MonoBehaviour
 				ShowBatteryInfo(!isWaitUsingBattery);
 			}
 		}
-		// Shoot, scope and reload are enabled only when the weapon state is none of 2, 3, 6, 8, 9
-		// or 10, state 7 is allowed only while Boolean_6 is set, Boolean_3 is false and the camera
-		// reports Boolean_1.
-		if (player.Weapon_0.Int32_0 != 2 && player.Weapon_0.Int32_0 != 3 && player.Weapon_0.Int32_0 != 8 && player.Weapon_0.Int32_0 != 9 && player.Weapon_0.Int32_0 != 10 && player.Weapon_0.Int32_0 != 6 && (player.Weapon_0.Int32_0 != 7 || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
+		// Shoot, scope and reload are enabled only when the weapon state is none of LOAD, RECHAMBER,
+		// IN, OUT, SPECIAL or NIGHT_VISION, WALK is allowed only while Boolean_6 is set, Boolean_3 is
+		// false and the camera reports Boolean_1.
+		if (player.Weapon_0.Int32_0 != (int)WeaponState.LOAD && player.Weapon_0.Int32_0 != (int)WeaponState.RECHAMBER && player.Weapon_0.Int32_0 != (int)WeaponState.OUT && player.Weapon_0.Int32_0 != (int)WeaponState.SPECIAL && player.Weapon_0.Int32_0 != (int)WeaponState.NIGHT_VISION && player.Weapon_0.Int32_0 != (int)WeaponState.IN && (player.Weapon_0.Int32_0 != (int)WeaponState.WALK || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
 		{
 			if (!Button_Short.Boolean_0)
 			{
@@ -1071,9 +1067,9 @@ public class GameInUIControl : MonoBehaviour
 		}
 		else
 		{
-			// In state 2 the shoot button is turned off only for external-magazine weapons. Any
+			// In LOAD the shoot button is turned off only for external-magazine weapons. Any
 			// other weapon keeps whatever enabled state it already had.
-			if (player.Weapon_0.Int32_0 == 2)
+			if (player.Weapon_0.Int32_0 == (int)WeaponState.LOAD)
 			{
 				if (player.Weapon_0.MagazineType_0 == WeaponData.MagazineType.External && Button_Short.Boolean_0)
 				{
