@@ -36,7 +36,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     /// being queued twice, which would let two CreateAnim calls hand out one object.
     /// </summary>
     public void DestroyAnimal(Animal animal, bool posDown) {
-        string name = animal.AnimalData_0.AnimalName;
+        string name = animal.AnimalData.AnimalName;
         List<Animal> animals = null;
         if (diedAnimals.TryGetValue(name, out animals) )
         {
@@ -58,11 +58,11 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
         // Shadow and infrared are cleared before deactivation so a recycled animal starts without
         // them.
         SingletonUnity<ViewManager>.Instance.RemoveDieShadow(animal);
-        animal.Boolean_6 = false;
+        animal.IsAlive = false;
         animal.isStartLastShow = true;
         // Animals other than CloseRun with posDown set drop 100 units below where they stood; all
         // others, and every call with posDown false, go to a fixed point at y = -80000.
-        if (animal.AnimalData_0.animalType != FightCategory.AnimalType.CloseRun && posDown) {
+        if (animal.AnimalData.animalType != FightCategory.AnimalType.CloseRun && posDown) {
             animal.gameObject.transform.position += Vector3.down * 100;
         }
         else {
@@ -253,7 +253,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
     public void RecyleDieAnimal() {
         List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++) {
-            if (!animals[i].Boolean_6 && Time.time - animals[i].Single_1 > 5f) {
+            if (!animals[i].IsAlive && Time.time - animals[i].DeathTime > 5f) {
                 DestroyAnimal(animals[i]);
             }
         }
@@ -269,8 +269,8 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
         float maxLiveTime = 5f;
         for (int i = 0; i < animals.Count; i++)
         {
-            if(Time.time - animals[i].Single_0 > maxLiveTime){
-                maxLiveTime = Time.time - animals[i].Single_0;
+            if(Time.time - animals[i].SpawnTime > maxLiveTime){
+                maxLiveTime = Time.time - animals[i].SpawnTime;
                 animalLongestLiveTime = animals[i];
             }
         }
@@ -336,7 +336,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
         // takes on the new spawn's values.
         animal.SetAnimalData(animalData);
         animal.SetPlace(node);
-        animal.Int32_0 = index;
+        animal.RegionIndex = index;
         return animal;
     }
 
@@ -387,7 +387,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
         }
         animal.SetAnimalData(animalData);
         animal.SetPlace(node);
-        animal.Int32_0 = index;
+        animal.RegionIndex = index;
         return animal;
     }
 

@@ -28,9 +28,9 @@ public class AnimalLoad : MonoBehaviour
         animal.BodyRender = BodyRender;
         animal.antlerColliderArray = AntlerColliderArray;
         animal.HeadTransform = HeadTransform;
-        animal.Single_8 = mRadius;
-        animal.Single_7 = mHalfHeight;
-        animal.Single_6 = mWidthHeight;
+        animal.Radius = mRadius;
+        animal.HalfHeight = mHalfHeight;
+        animal.HalfWidth = mWidthHeight;
         InfraredManager infraredManager = GetComponent<InfraredManager>();
         if (infraredManager == null)
         {

@@ -21,25 +21,25 @@ public class Attack : FSMState<Animal> {
         /// attackStartTime seconds, turning to face the camera on the horizontal plane.
         /// </summary>
         public override void Enter(int previousState) {
-            this.Owner.Boolean_7 = true;
+            this.Owner.IsStopped = true;
             this.Owner.PlayAnim(AnimationType.AttackIng, 0.2f);
             this.state = 0;
             PlayerCamera camera = SingletonUnity<PlayerCamera>.Instance;
-            SingletonUnity<PlayerCamera>.Instance.LookAtAnimalPart(Owner.HeadTransform.position, this.Owner.AnimalData_0.attackStartTime + 0.1f);     
+            SingletonUnity<PlayerCamera>.Instance.LookAtAnimalPart(Owner.HeadTransform.position, this.Owner.AnimalData.attackStartTime + 0.1f);     
             camera.SetCameraState(PlayerCamera.State.Attack);
             Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
             player.ShowNearWeapon(true);
             // Height change relative to the animal's start, used in Update as startPosition.y +
             // Lerp(0, descendHeight, t).
-            this.descendHeight = camera.transform.position.y - this.Owner.Vector3_1.y - 1.2f;
+            this.descendHeight = camera.transform.position.y - this.Owner.Position.y - 1.2f;
             this.descendElapsed = 0f;
-            this.descendDuration = this.Owner.AnimalData_0.attackStartTime;
+            this.descendDuration = this.Owner.AnimalData.attackStartTime;
             // y is zeroed so LookRotation turns only around the vertical axis.
-            Vector3 vector = camera.transform.position - this.Owner.Vector3_1;
+            Vector3 vector = camera.transform.position - this.Owner.Position;
             vector.y = 0f;
             this.targetRotation = Quaternion.LookRotation(vector);
             this.startRotation = this.Owner.transform.rotation;
-            this.startPosition = this.Owner.Vector3_1;
+            this.startPosition = this.Owner.Position;
             SingletonDontDestoryUnity<GameManger>.Instance.StartAttack(this.Owner);
         }
 
@@ -67,11 +67,11 @@ public class Attack : FSMState<Animal> {
             float time = 3.5f;
             SingletonDontDestoryUnity<GameManger>.Instance.Player.Boolean_1 = true;
             SingletonUnity<PlayerCamera>.Instance.transform.parent = this.Owner.HeadTransform;
-            player.PlayCameraAnim(this.Owner.AnimalData_0);
+            player.PlayCameraAnim(this.Owner.AnimalData);
             // The lost-level delay is set to the length of the camera clip
             // "attackCamera_<resName>", so that animation must exist. The 3.5 above is
             // overwritten.
-            time = SingletonUnity<PlayerCamera>.Instance.animation["attackCamera_" + this.Owner.AnimalData_0.resName].length;
+            time = SingletonUnity<PlayerCamera>.Instance.animation["attackCamera_" + this.Owner.AnimalData.resName].length;
             SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.SetLevelEnd(LevelManager.LevelState.Lost, time);
             PlayerDieFX(time);
         }
@@ -82,7 +82,7 @@ public class Attack : FSMState<Animal> {
         /// lower the speed stays 1.
         /// </summary>
         public void ReturnAnimaSpeed() {
-            float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
+            float attackAnimTime = this.Owner.AnimalData.attackEndTime - this.Owner.AnimalData.attackStartTime;
             float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
             float animSpeed = 1;
             if (attackAllDelayTime > 0) {
@@ -96,9 +96,9 @@ public class Attack : FSMState<Animal> {
             {
                 case 0:
                     //走下来的过程
-                    if (this.Owner.AnimationState_0.time >= this.Owner.AnimalData_0.attackStartTime) {
+                    if (this.Owner.CurrentAnimState.time >= this.Owner.AnimalData.attackStartTime) {
                         //开始降落后
-                        float attackAnimTime = this.Owner.AnimalData_0.attackEndTime - this.Owner.AnimalData_0.attackStartTime;
+                        float attackAnimTime = this.Owner.AnimalData.attackEndTime - this.Owner.AnimalData.attackStartTime;
                         float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
                         if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
                         {
@@ -126,7 +126,7 @@ public class Attack : FSMState<Animal> {
                         // Clamp01 holds the animal at the end pose. A zero attackStartTime gives
                         // NaN, which Clamp01 maps to 0.
                         float time = Mathf.Clamp01(this.descendElapsed / this.descendDuration);
-                        Vector3 figure = this.Owner.Vector3_1;
+                        Vector3 figure = this.Owner.Position;
                         //线性插值
                         figure.y = this.startPosition.y + Mathf.Lerp(0f, this.descendHeight, time);
                         this.Owner.transform.position = figure;

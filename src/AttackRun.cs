@@ -12,7 +12,7 @@ public class AttackRun : FSMState<Animal> {
         float spareDistance;
         Adjustor[] adjustors = new Adjustor[3];
         AttackRun.AttackState attackState;
-        public AttackRun.AttackState AttackState_0
+        public AttackRun.AttackState CurrentAttackState
         {
             get
             {
@@ -35,8 +35,8 @@ public class AttackRun : FSMState<Animal> {
         /// approach.
         /// </summary>
         public override void Enter(int previousState, params object[] args) {
-            int num = (int)args[0];
-            if (num == 1)
+            int mode = (int)args[0];
+            if (mode == 1)
             {
                 this.Owner.SettingMovePar(0);
                 this.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
@@ -53,7 +53,7 @@ public class AttackRun : FSMState<Animal> {
             // animal first walks there (moveStep 0). Otherwise it steers straight at the target
             // (moveStep 1).
             Node nearNode = GetNearWithCameraNode();
-            if (nearNode != null && nearNode != this.Owner.Node_1)
+            if (nearNode != null && nearNode != this.Owner.CurrentNode)
             {
                 if (!this.Owner.AnimGo(0, nearNode))
                 {
@@ -80,14 +80,14 @@ public class AttackRun : FSMState<Animal> {
                 this.moveStep = 1;
             }
             this.Owner.SetAdjustor(this.adjustors);
-            this.Owner.Boolean_1 = true;
-            this.Owner.Boolean_10 = false;
+            this.Owner.SyncAnimSpeed = true;
+            this.Owner.IsBraking = false;
             this.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.333f);
-            this.AttackState_0 = AttackState.AttackRun;
+            this.CurrentAttackState = AttackState.AttackRun;
             this.cameraTransform = SingletonUnity<PlayerCamera>.Instance.transform;
             this.approachStep = 0;
             // Replaces the 2.2 default with this animal's configured distance.
-            this.attackDistance = this.Owner.AnimalData_0.attackDistanceFromCamera;
+            this.attackDistance = this.Owner.AnimalData.attackDistanceFromCamera;
         }
 
         public Node GetNearWithCameraNode()
@@ -116,13 +116,13 @@ public class AttackRun : FSMState<Animal> {
         /// 实体执行逻辑
         /// </summary>
         public override void Update() {
-            switch (this.AttackState_0) {
+            switch (this.CurrentAttackState) {
                 case AttackState.AttackRun:
                     //先移动到目标NODE 在开始移动摄像机靠近动物
                     if (this.moveStep == 0) {
                         // Switches to direct steering once the node reached (Node_1) matches the
                         // target node (Node_0).
-                        if ( this.Owner.Node_0 != null && this.Owner.Node_1 == this.Owner.Node_0)
+                        if ( this.Owner.TargetNode != null && this.Owner.CurrentNode == this.Owner.TargetNode)
                         {
                             this.adjustors[0] = null;
                             this.Owner.SettingMovePar(0, new TargetNavigation(this.Owner));
@@ -135,19 +135,19 @@ public class AttackRun : FSMState<Animal> {
                     //动物靠近相机的过程
                     else if (this.moveStep == 1) {
                         Vector3 cameraPosition = this.cameraTransform.position;
-                        float animalDistance = VectorXZ.SqrMagnitude((VectorXZ)(this.Owner.Vector3_1 - cameraPosition));
+                        float animalDistance = VectorXZ.SqrMagnitude((VectorXZ)(this.Owner.Position - cameraPosition));
                         // Distances compare squared on the XZ plane, so height differences are
                         // ignored.
                         if (animalDistance <= this.attackDistance * this.attackDistance) {                         
-                            IsStartAttacking();
+                            StartAttackOrWait();
                         }
                         if (this.approachStep < 2) {
                             Vector3 newCameraPosition = this.cameraTransform.position;
-                            float magnitude = VectorXZ.Distance((VectorXZ)this.Owner.Vector3_1, (VectorXZ)newCameraPosition);
+                            float magnitude = VectorXZ.Distance((VectorXZ)this.Owner.Position, (VectorXZ)newCameraPosition);
                             // Seconds until the animal reaches attack range at speed Single_10.
                             // For example 10 m away, attackDistance 2 and speed 8 gives 1 s, which
                             // starts the camera approach.
-                            this.remainingTime = (magnitude - this.attackDistance) / this.Owner.Single_10;
+                            this.remainingTime = (magnitude - this.attackDistance) / this.Owner.NormalSpeed;
                             //距离动物小于几米时摄像机开始向动物移动
                             if (this.remainingTime <= 1 && this.approachStep == 0 ) {
                                 SingletonUnity<PlayerCamera>.Instance.LookAttackAnimal(this.Owner.HeadTransform.position, this.remainingTime * 0.7f);
@@ -182,11 +182,11 @@ public class AttackRun : FSMState<Animal> {
         /// Attacks start only when some animal already has Boolean_5 set. Otherwise this one goes
         /// to state 7. Note the name reads as a question but the method changes state.
         /// </summary>
-        public void IsStartAttacking() {
+        public void StartAttackOrWait() {
             List<Animal> animals = ListedUnity<Animal>.List;
             bool anyAttacking = false;
             for (int i = 0; i < animals.Count; i++) {
-                if (animals[i].Boolean_5) {
+                if (animals[i].IsAttacking) {
                     anyAttacking = true;
                     break;
                 }
@@ -195,13 +195,13 @@ public class AttackRun : FSMState<Animal> {
                 this.SetState(7);
                 return;
             }
-            this.AttackState_0 = AttackState.AttackWaiting;
+            this.CurrentAttackState = AttackState.AttackWaiting;
             EnterAttackWaiting();
         }
 
         void EnterAttackWaiting(){
             this.Owner.PlayAnim(AnimationType.Idle1, WrapMode.Loop, 0.5f);
-            this.Owner.Boolean_7 = true;
+            this.Owner.IsStopped = true;
         }
 
         public override void Exit(int nextState) {

@@ -55,12 +55,12 @@ public class BirdDie : FSMState<Animal>
         // before gravity is added.
         this.velocity -= Vector3.Scale(this.velocity, this.drag * Time.deltaTime);
         this.velocity.y -= this.gravity * Time.deltaTime;
-        this.Owner.Vector3_1 += this.velocity * Time.deltaTime;
+        this.Owner.Position += this.velocity * Time.deltaTime;
         // Checks only layer 11 (mask 2048), up to 1.5 below the bird. On a hit the bird rests half
         // of Single_7 above the hit point.
-        if (Physics.Raycast(this.Owner.Vector3_1, Vector3.down, out this.groundHit, 1.5f, this.groundMask))
+        if (Physics.Raycast(this.Owner.Position, Vector3.down, out this.groundHit, 1.5f, this.groundMask))
         {
-            this.Owner.Vector3_1 = this.groundHit.point + Vector3.up * this.Owner.Single_7 * 0.5f;
+            this.Owner.Position = this.groundHit.point + Vector3.up * this.Owner.HalfHeight * 0.5f;
             this.Owner.PlayAnim(AnimationType.Impact);
             this.landed = true;
         }

@@ -56,17 +56,17 @@ public class BirdFly : FSMState<Animal> {
 
 	public float float_21 = 2f;
 
-	public BirdFly(Animal animal_0) {
-		base.Owner = animal_0;
+	public BirdFly(Animal animal) {
+		base.Owner = animal;
 	}
 
 	/// <summary>
 	/// Every flight profile value is randomised per entry so birds in one flock do not move in
 	/// lockstep; e.g. climbTime falls in 1.5 to 4.5 seconds.
 	/// </summary>
-	public override void Enter(int int_0) {
+	public override void Enter(int previousState) {
 		this.flyTime = 0f;
-		this.startPosition = base.Owner.Vector3_1;
+		this.startPosition = base.Owner.Position;
 		// Random.Range with int arguments excludes the upper bound, so the yaw offset is -180 to
 		// 179 whole degrees.
 		base.Owner.transform.Rotate(Vector3.up * (float)UnityEngine.Random.Range(-180, 180));
@@ -180,7 +180,7 @@ public class BirdFly : FSMState<Animal> {
 		this.UpdateBirdAnim();
 		PlayBirdSound();
 		if(Time.time > this.leaveTime) {
-			Vector3 offset = this.startPosition - base.Owner.Vector3_1;
+			Vector3 offset = this.startPosition - base.Owner.Position;
 			// 2500 is 50 squared: the bird is destroyed only when over 50 units from where it took
 			// off.
 			if(offset.sqrMagnitude > 2500f) {
@@ -196,7 +196,7 @@ public class BirdFly : FSMState<Animal> {
 			this.soundTimer = UnityEngine.Random.Range(5f, 9f);
 			int chance = UnityEngine.Random.Range(0, 100);
 			if(chance < 20) {
-				AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData_0.animalRunAudio);
+				AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData.animalRunAudio);
 			}
 		}
 	}
@@ -236,12 +236,12 @@ public class BirdFly : FSMState<Animal> {
 		}
 	}
 
-	public override void Notify(int int_0, params object[] object_0) {
+	public override void Notify(int eventId, params object[] args) {
 		
-		if(int_0 == 1) {
-			AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData_0.animalDieAudio);
+		if(eventId == 1) {
+			AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData.animalDieAudio);
 			// Passes the current velocity along with state 9 when hit.
-			base.Owner.StateMachine_0.SetState(9, this.velocity);
+			base.Owner.StateMachine.SetState(9, this.velocity);
 		}
 		
 	}

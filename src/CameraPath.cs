@@ -19,7 +19,6 @@ public class CameraPath : MonoBehaviour
     private float length;
 
     public float Length { get { return length; } }
-    public float Single_0 { get { return length; } }
 
     /// <summary>
     /// Reads the points; with force false a path already read is kept.

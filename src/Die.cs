@@ -11,29 +11,29 @@ public class Die : FSMState<Animal> {
 	/// </summary>
 	private bool recycleAfterDeath = false;
 
-	public Die(Animal animal_0) {
-		base.Owner = animal_0;
+	public Die(Animal animal) {
+		base.Owner = animal;
 	}
 
 	private int GetHitType() {
 		Animal.ShotInfo lastShotInfo = base.Owner.GetLastShotInfo(false);
 		// Head and Neck count as type 0; any other body part is type 1.
-		if(lastShotInfo.bodyData_0.BodyName.CompareTo("Head") == 0 || lastShotInfo.bodyData_0.BodyName.CompareTo("Neck") == 0) {
+		if(lastShotInfo.bodyData.BodyName.CompareTo("Head") == 0 || lastShotInfo.bodyData.BodyName.CompareTo("Neck") == 0) {
 			return 0;
 		}
 
 		return 1;
 	}
 
-	public override void Enter(int int_0) {
+	public override void Enter(int previousState) {
 		this.recycleAfterDeath = false;
 		// Flee.Update watches this flag and leaves flight once it is set.
-		base.Owner.Boolean_7 = true;
+		base.Owner.IsStopped = true;
 
 		int hitType = 0;
 		// The argument is the previous state, cast to Animal.AnimalState; unlisted states play no
 		// death animation.
-		switch((Animal.AnimalState)int_0) {
+		switch((Animal.AnimalState)previousState) {
 			case Animal.AnimalState.Alert:
 				if(base.Owner.HasAnim(AnimationType.VigilanceToDeath)) {
 					base.Owner.PlayAnim(AnimationType.VigilanceToDeath, 0.2f);
@@ -120,7 +120,7 @@ public class Die : FSMState<Animal> {
 
 	private bool isFront() {
 		Vector3 cameraPosition = PlayerCamera.Instance.transform.position;
-		Vector3 toAnimal = base.Owner.Vector3_1 - cameraPosition;
+		Vector3 toAnimal = base.Owner.Position - cameraPosition;
 
 		Vector3 right = base.Owner.transform.right;
 		// Negative dot means the camera-to-animal ray points to the animal's left.
@@ -134,7 +134,7 @@ public class Die : FSMState<Animal> {
 
 	private bool isMiddle() {
 		Vector3 cameraPosition = PlayerCamera.Instance.transform.position;
-		Vector3 normalized = (cameraPosition - base.Owner.Vector3_1);
+		Vector3 normalized = (cameraPosition - base.Owner.Position);
 		normalized.Normalize();
 
 		Vector3 forward = base.Owner.transform.forward;

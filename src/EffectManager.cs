@@ -39,14 +39,14 @@ public class EffectManager : SingletonUnity<EffectManager>
         PoolManager.Instance.PreLoadGameObject(dicMapEffectPath["Untagged"], 1);
     }
 
-    public void onAnimalHit(Animal param1, List<HitResult> param2, bool param3)
+    public void onAnimalHit(Animal animal, List<HitResult> hitResults, bool isLastShow)
     {
         if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
             return;
-        if (param2 != null)
+        if (hitResults != null)
         {
-            int RandEffectNum = 0;
-            Vector3 hitPos = Animal.GetShowBloodHitPoint(param2);
+            int i = 0;
+            Vector3 hitPos = Animal.GetShowBloodHitPoint(hitResults);
             string effectPath = "AnimalHitFx/Blood_FX";
             GameObject effectObject = PoolManager.Instance.ActiveGameObject(effectPath);
 
@@ -59,18 +59,18 @@ public class EffectManager : SingletonUnity<EffectManager>
                 ParticleSystem[] pss = effectObject.GetComponentsInChildren<ParticleSystem>();
                 // Speed is set on both branches because a pooled object keeps whatever speed it
                 // had last time. True plays 6 times faster.
-                if (param3)
+                if (isLastShow)
                 {
-                    for (RandEffectNum = 0; RandEffectNum < pss.Length; RandEffectNum++)
+                    for (i = 0; i < pss.Length; i++)
                     {
-                        pss[RandEffectNum].playbackSpeed = 6;
+                        pss[i].playbackSpeed = 6;
                     }
                 }
                 else
                 {
-                    for (RandEffectNum = 0; RandEffectNum < pss.Length; RandEffectNum++)
+                    for (i = 0; i < pss.Length; i++)
                     {
-                        pss[RandEffectNum].playbackSpeed = 1;
+                        pss[i].playbackSpeed = 1;
                     }
                 }
 
@@ -81,12 +81,12 @@ public class EffectManager : SingletonUnity<EffectManager>
         return;
     }
 
-    public void onEnvironmentHit(RaycastHit raycastHit_0)
+    public void onEnvironmentHit(RaycastHit hit)
     {
         if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
             return;
         string tag;
-        tag = raycastHit_0.collider.gameObject.tag;
+        tag = hit.collider.gameObject.tag;
         string effectPath = null;
         if (!dicMapEffectPath.TryGetValue(tag, out effectPath))
         {
@@ -98,7 +98,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         if (effectObject != null)
         {
             // 特效抬升0.05，防止看不到
-            effectObject.transform.position = raycastHit_0.point + Vector3.up * 0.05f;
+            effectObject.transform.position = hit.point + Vector3.up * 0.05f;
             effectObject.SetActiveRecursively(true);
             RecyleObject(0.7f, effectObject, effectPath);
         }

@@ -21,12 +21,12 @@ public class Explosion : MonoBehaviour
         List<Animal> hitAnimals = new List<Animal>();
         for (int i = 0; i < animals.Count; i++)
         {
-            float range = XZRange + animals[i].Single_8;
-            float yRange = animals[i].Single_7 + YRange;
-            VectorXZ currXZ = animals[i].Vector3_1;
+            float range = XZRange + animals[i].Radius;
+            float yRange = animals[i].HalfHeight + YRange;
+            VectorXZ currXZ = animals[i].Position;
             if (VectorXZ.SqrMagnitude(currXZ - position) < range * range)
             {
-                if (Mathf.Abs(animals[i].Vector3_1.y - position.y) < yRange)
+                if (Mathf.Abs(animals[i].Position.y - position.y) < yRange)
                 {
                     hitAnimals.Add(animals[i]);
                     animals[i].NotifyHit();

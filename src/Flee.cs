@@ -9,75 +9,75 @@ public class Flee : FSMState<Animal> {
 
 	private bool hasExited;
 
-	public Flee(Animal animal_0) {
-		base.Owner = animal_0;
+	public Flee(Animal animal) {
+		base.Owner = animal;
 	}
 
 	/// <summary>
-	/// object_0[0] is the flee mode as int; any mode other than 1 also needs a VectorXZ at
-	/// object_0[1].
+	/// args[0] is the flee mode as int; any mode other than 1 also needs a VectorXZ at
+	/// args[1].
 	/// </summary>
-	public override void Enter(int int_0, params object[] object_0) {
-		int fleeMode = (int)object_0[0];
+	public override void Enter(int previousState, params object[] args) {
+		int fleeMode = (int)args[0];
 		if(fleeMode == 1) {
-			if(base.Owner.Boolean_0) {
+			if(base.Owner.IsLegHit) {
 				base.Owner.SettingMovePar(2);
 			} else {
 				base.Owner.SettingMovePar(0);
 			}
 
-			base.Owner.PlayAnim(base.Owner.Boolean_0 ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
+			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
 		} else {
 			this.isHitReacting = false;
-			VectorXZ fleeFrom = (VectorXZ)object_0[1];
-			Node[] levelNodes = NodeManager.Instance.GetLevelNodes(base.Owner.Int32_0);
+			VectorXZ fleeFrom = (VectorXZ)args[1];
+			Node[] levelNodes = NodeManager.Instance.GetLevelNodes(base.Owner.RegionIndex);
 			// Random.Range with ints excludes the length, so any node can be picked; an empty node
 			// array throws.
 			Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
 
-			base.Owner.AnimGo(base.Owner.Int32_0, 0, node, fleeFrom);
+			base.Owner.AnimGo(base.Owner.RegionIndex, 0, node, fleeFrom);
 			Adjustor[] adjustors = new Adjustor[] {
 				null,
-				new ObjectAdjustor(base.Owner.Single_6 * 2f, ListedUnity<Animal>.List),
+				new ObjectAdjustor(base.Owner.HalfWidth * 2f, ListedUnity<Animal>.List),
 				null
 			};
 
 			((ObjectAdjustor)adjustors[1]).SetOnCollision(new Action<Animal, Animal, VectorXZ>(CollisionEvent));
 			base.Owner.SetAdjustor(adjustors);
-			base.Owner.Boolean_1 = true;
-			base.Owner.PlayAnim(base.Owner.Boolean_0 ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
+			base.Owner.SyncAnimSpeed = true;
+			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
 			this.hasExited = false;
 		}
 	}
 
-	public override void Enter(int int_0) {
+	public override void Enter(int previousState) {
 		this.isHitReacting = false;
-		Node[] levelNodes = NodeManager.Instance.GetLevelNodes(base.Owner.Int32_0);
+		Node[] levelNodes = NodeManager.Instance.GetLevelNodes(base.Owner.RegionIndex);
 		Node node = levelNodes[UnityEngine.Random.Range(0, levelNodes.Length)];
-		if(base.Owner.Boolean_0) {
+		if(base.Owner.IsLegHit) {
 			// Falls back to moving without a target node if the path to the chosen node fails.
-			if(!base.Owner.AnimGo(base.Owner.Int32_0, 2, node)) {
-				base.Owner.AnimGo(base.Owner.Int32_0, 2);
+			if(!base.Owner.AnimGo(base.Owner.RegionIndex, 2, node)) {
+				base.Owner.AnimGo(base.Owner.RegionIndex, 2);
 			}
-		} else if(!base.Owner.AnimGo(base.Owner.Int32_0, 0, node)) {
-			base.Owner.AnimGo(base.Owner.Int32_0, 0);
+		} else if(!base.Owner.AnimGo(base.Owner.RegionIndex, 0, node)) {
+			base.Owner.AnimGo(base.Owner.RegionIndex, 0);
 		}
 
 		Adjustor[] adjustors = new Adjustor[] {
 			null,
-			new ObjectAdjustor(base.Owner.Single_6 * 2f, ListedUnity<Animal>.List),
+			new ObjectAdjustor(base.Owner.HalfWidth * 2f, ListedUnity<Animal>.List),
 			null
 		};
 
 		((ObjectAdjustor)adjustors[1]).SetOnCollision(new Action<Animal, Animal, VectorXZ>(CollisionEvent));
 		base.Owner.SetAdjustor(adjustors);
-		base.Owner.Boolean_1 = true;
-		if(int_0 == 5) {
-			base.Owner.PlayAnim(base.Owner.Boolean_0 ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.2f);
+		base.Owner.SyncAnimSpeed = true;
+		if(previousState == 5) {
+			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.2f);
 			// Entering from state 5 sets Single_9 directly to Single_13.
-			base.Owner.Single_9 = base.Owner.Single_13;
+			base.Owner.Speed = base.Owner.MaxSpeed;
 		} else {
-			base.Owner.PlayAnim(base.Owner.Boolean_0 ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
+			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
 		}
 
 		this.hasExited = false;
@@ -85,13 +85,13 @@ public class Flee : FSMState<Animal> {
 
 	public override void Update() {
 		// No return follows, so the rest of this Update still runs after the state change.
-		if((base.Owner.Boolean_10 && base.Owner.Single_9 == 0f) || base.Owner.Boolean_7) {
+		if((base.Owner.IsBraking && base.Owner.Speed == 0f) || base.Owner.IsStopped) {
 			SetState(0);
 		}
 
 		// Hit reactions are cut back to looping movement at 80 percent of the clip.
-		if(this.isHitReacting && base.Owner.AnimationState_0.normalizedTime > 0.8f) {
-			if(base.Owner.Boolean_0) {
+		if(this.isHitReacting && base.Owner.CurrentAnimState.normalizedTime > 0.8f) {
+			if(base.Owner.IsLegHit) {
 				base.Owner.PlayAnim(AnimationType.WoundWalk, WrapMode.Loop, 0.2f);
 			} else {
 				base.Owner.PlayAnim(AnimationType.Run, WrapMode.Loop, 0.2f);
@@ -101,7 +101,7 @@ public class Flee : FSMState<Animal> {
 		}
 
 		// hasExited guards against reporting and destroying the same animal twice.
-		if(base.Owner.Node_0 != null && base.Owner.Node_0.ContainInside((VectorXZ)base.Owner.Vector3_1, 0.6f) && !this.hasExited) {
+		if(base.Owner.TargetNode != null && base.Owner.TargetNode.ContainInside((VectorXZ)base.Owner.Position, 0.6f) && !this.hasExited) {
 			this.hasExited = true;
 			base.Owner.SetNode(null);
 			Messager.onAnimalExited(base.Owner);
@@ -112,36 +112,36 @@ public class Flee : FSMState<Animal> {
 
 	private IEnumerator NotifyOtherIdleFlee() {
 		yield return new WaitForSeconds(3.5f);
-		if(base.Owner.Boolean_6 && !base.Owner.Boolean_4) {
+		if(base.Owner.IsAlive && !base.Owner.IsFleeing) {
 			base.Owner.Flee(1, VectorXZ.zero);
 		}
 	}
 
-	public override void Exit(int int_0) {
-		base.Owner.Boolean_7 = true;
+	public override void Exit(int nextState) {
+		base.Owner.IsStopped = true;
 	}
 
-	public override void Notify(int int_0, params object[] object_0) {
-		if(int_0 == 1) {
+	public override void Notify(int eventId, params object[] args) {
+		if(eventId == 1) {
 			this.isHitReacting = true;
 			// Animals not running play the walking hit reaction; running wounded animals switch to
 			// wounded movement.
-			if(base.Owner.AnimationType_0 != AnimationType.Run) {
+			if(base.Owner.CurrentAnimType != AnimationType.Run) {
 				base.Owner.PlayAnim(AnimationType.WoundedWalkHitReact);
-			} else if(base.Owner.Boolean_0) {
+			} else if(base.Owner.IsLegHit) {
 				base.Owner.PlayAnim(AnimationType.RunHitToWounded);
 				base.Owner.SettingMovePar(2);
             } else {
                 base.Owner.PlayAnim(AnimationType.RunToHitReactToRun);
             }
-		} else if(int_0 == 2) {
+		} else if(eventId == 2) {
 			SetState(10);
 		}
 	}
 
 	private bool isFront() {
 		Vector3 cameraPosition = PlayerCamera.Instance.transform.position;
-		Vector3 normalized = (base.Owner.Vector3_1 - cameraPosition);
+		Vector3 normalized = (base.Owner.Position - cameraPosition);
 
 		Vector3 forward = base.Owner.transform.forward;
 		float dot = Vector3.Dot(normalized, forward);

@@ -122,7 +122,7 @@ public class GameInAttackControl : MonoBehaviour
 		// Nothing happens until every required button has been tapped.
 		if (buttonCount == 0)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.CurrentState as Attack;
 			if (attack != null)
 			{
 				attack.AttackSucceed();
@@ -150,7 +150,7 @@ public class GameInAttackControl : MonoBehaviour
 
 	public void AttackFailure()
 	{
-		Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
+		Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.CurrentState as Attack;
 		if (attack != null)
 		{
 			attack.AttackFailure();

@@ -151,10 +151,10 @@ public class GameInUIControl : MonoBehaviour
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		// Rebuilds the goal text only when the level's progress value changes. Reaching 1 during
 		// the truck shot tutorial moves that tutorial on to its next step.
-		if (currentObjectState != levelManager.Int32_0)
+		if (currentObjectState != levelManager.HitCount)
 		{
 			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
-			currentObjectState = levelManager.Int32_0;
+			currentObjectState = levelManager.HitCount;
 			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
 			{
 				SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE);
@@ -207,7 +207,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (player.isCanUseProp())
 		{
-			if (SingletonUnity<ViewManager>.Instance.ViewMode_0 == InfraredManager.ViewMode.Infrared)
+			if (SingletonUnity<ViewManager>.Instance.ViewMode == InfraredManager.ViewMode.Infrared)
 			{
 				player.UseNightVision(false);
 				return;
@@ -421,7 +421,7 @@ public class GameInUIControl : MonoBehaviour
 	{
 		LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		timeStringBuilder.Length = 0;
-		float levelTime = lm.Single_0;
+		float levelTime = lm.LevelTime;
 		int second = Mathf.FloorToInt(levelTime);
 		// The fraction of a second is shown in hundredths and truncated, not rounded. For example
 		// 83.456 gives second 83 and millisecond 45, then 1 minute and 23 seconds, shown as
@@ -450,7 +450,7 @@ public class GameInUIControl : MonoBehaviour
 		// This is a one-shot: the flag is set only by the tutorial branch of SetGameHelper and is
 		// cleared here, so the stun grenade tip is scheduled at most once per entry into play.
 		// Both performance branches use the same 2.5 second delay.
-		if (lm.Single_1 >= 1f && isBackStunGrenadeTips)
+		if (lm.LevelProcess >= 1f && isBackStunGrenadeTips)
 		{
 			SingletonUnity<GameInUIManager>.Instance.m_bPressBack = true;
 			if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() == PerformanceManager.PerformanceLevel.Low)
@@ -567,9 +567,9 @@ public class GameInUIControl : MonoBehaviour
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
-			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
-			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
-			if (currentDis2 < diffDis2 && currentDis2 < animal.Single_8 * animal.Single_8)
+			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.CenterPosition);
+			float currentDis2 = (p - animal.CenterPosition).sqrMagnitude;
+			if (currentDis2 < diffDis2 && currentDis2 < animal.Radius * animal.Radius)
 			{
 				diffDis2 = currentDis2;
 				nearAnimal = animals[i];
@@ -605,10 +605,10 @@ public class GameInUIControl : MonoBehaviour
 		for (int i = 0; i < animals.Count; i++)
 		{
 			Animal animal = animals[i];
-			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.Vector3_2);
-			float currentDis2 = (p - animal.Vector3_2).sqrMagnitude;
+			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.CenterPosition);
+			float currentDis2 = (p - animal.CenterPosition).sqrMagnitude;
 			// A radius, not a squared value; it is squared in the test that follows.
-			float currentRadius = (camera.transform.position - animal.Vector3_2).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
+			float currentRadius = (camera.transform.position - animal.CenterPosition).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
 			if (currentDis2 < diffDis2 && currentDis2 < currentRadius * currentRadius)
 			{
 				inSightAnimal = animals[i];
@@ -628,7 +628,7 @@ public class GameInUIControl : MonoBehaviour
 			{
 				if (nearAnimal != null)
 				{
-					ShowAnimaNameLabel.String_0 = nearAnimal.AnimalData_0.GetDisplayName(1);
+					ShowAnimaNameLabel.String_0 = nearAnimal.AnimalData.GetDisplayName(1);
 				}
 				else
 				{

@@ -227,7 +227,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                 else
                 {
                     // Show
-                    if (LevelManager.LevelData_0.goal != 1 && LevelManager.Int32_0 != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+                    if (LevelManager.LevelData_0.goal != 1 && LevelManager.HitCount != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
                     {
                         AudioManager.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0.0f);
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GamePreOverState);

@@ -20,16 +20,16 @@ public class Hit : FSMState<Animal> {
 
 	private float waitTimer;
 
-	public Hit(Animal animal_0) {
-		base.Owner = animal_0;
+	public Hit(Animal animal) {
+		base.Owner = animal;
 	}
 
-	public override void Enter(int int_1) {
+	public override void Enter(int previousState) {
 		this.turnPhase = 0;
 		if(base.Owner.AttackPlayer) {
 			this.isTurning = true;
 			this.startRotation = base.Owner.transform.rotation;
-			Vector3 toPlayer = PlayerCamera.Instance.transform.position - base.Owner.Vector3_1;
+			Vector3 toPlayer = PlayerCamera.Instance.transform.position - base.Owner.Position;
 			this.targetRotation = Quaternion.LookRotation(toPlayer, Vector3.up);
 
 			float angle = Quaternion.Angle(this.startRotation, this.targetRotation);
@@ -49,7 +49,7 @@ public class Hit : FSMState<Animal> {
 			this.turnTimer = 0;
 			this.turnDuration = turnTime;
 		} else {
-			if(base.Owner.Boolean_0) {
+			if(base.Owner.IsLegHit) {
 				base.Owner.PlayAnim(AnimationType.HitToWound);
 			} else {
 				base.Owner.PlayAnim(AnimationType.HitToRun, WrapMode.Once);
@@ -65,7 +65,7 @@ public class Hit : FSMState<Animal> {
 	public bool IsStartAttacking() {
 		List<Animal> list = ListedUnity<Animal>.List;
 		for(int i = 0; i < list.Count; i++) {
-			if(list[i].Boolean_3) {
+			if(list[i].IsChargingOrAttacking) {
 				return false;
 			}
 		}
@@ -73,8 +73,8 @@ public class Hit : FSMState<Animal> {
 		return true;
 	}
 
-	public override void Notify(int int_1, params object[] object_0) {
-		if(int_1 == 2) {
+	public override void Notify(int eventId, params object[] args) {
+		if(eventId == 2) {
 			this.SetState(10);
 		}
 	}
@@ -108,7 +108,7 @@ public class Hit : FSMState<Animal> {
 		}
 
 		// Non-turning animals move to state 3 at 80 percent of the hit clip.
-		if(base.Owner.AnimationState_0.normalizedTime > 0.8f) {
+		if(base.Owner.CurrentAnimState.normalizedTime > 0.8f) {
 			SetState(3);
 		}
 	}

@@ -12,23 +12,23 @@ public class Idle : FSMState<Animal> {
 
 	private bool isPlayingVariant = false;
 
-	public Idle(Animal animal_0) {
-		base.Owner = animal_0;
+	public Idle(Animal animal) {
+		base.Owner = animal;
 	}
 
-	public override void Enter(int int_0, params object[] object_0) {
-		AnimationState animation = base.Owner.PlayAnim((AnimationType)(int)object_0[0], WrapMode.ClampForever);
+	public override void Enter(int previousState, params object[] args) {
+		AnimationState animation = base.Owner.PlayAnim((AnimationType)(int)args[0], WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Owner.Boolean_10 = false;
+		base.Owner.IsBraking = false;
 		this.isPlayingVariant = false;
 	}
 
-	public override void Enter(int int_0) {
+	public override void Enter(int previousState) {
 		AnimationState animation = base.Owner.PlayAnim(AnimationType.Idle1, WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Owner.Boolean_10 = false;
+		base.Owner.IsBraking = false;
 		this.isPlayingVariant = false;
         // Reseeds Unity's global random generator on every entry, which affects all other random
         // calls.
@@ -39,7 +39,7 @@ public class Idle : FSMState<Animal> {
 		AnimationState animation = base.Owner.PlayAnim(animationType, WrapMode.ClampForever);
 		animation.speed = UnityEngine.Random.Range(0.9f, 1.1f);
 		this.enterTime = Time.time;
-		base.Owner.Boolean_10 = false;
+		base.Owner.IsBraking = false;
 	}
 
 	public override void Update() {
@@ -52,7 +52,7 @@ public class Idle : FSMState<Animal> {
 		int range = 3;
 		// Walking is only possible when range is 4, i.e. for animals neither flagged Boolean_8 nor
 		// showcase.
-		if(!base.Owner.Boolean_8 && !base.Owner.isShowCaseAnimal) {
+		if(!base.Owner.HasWalked && !base.Owner.isShowCaseAnimal) {
 			range = 4;
 		}
 
@@ -100,8 +100,8 @@ public class Idle : FSMState<Animal> {
 		}
 	}
 
-	public override void Notify(int int_0, params object[] object_0) {
-		switch(int_0) {
+	public override void Notify(int eventId, params object[] args) {
+		switch(eventId) {
 			case 0:
 				SetState(2);
 				return;
@@ -116,7 +116,7 @@ public class Idle : FSMState<Animal> {
 		}
 	}
 
-	public override void Exit(int int_0) {
+	public override void Exit(int nextState) {
 	}
 
 	private bool isNearWithOther() {
@@ -124,8 +124,8 @@ public class Idle : FSMState<Animal> {
 		List<Animal> list;
 		// Checks only animals in the same group node when there is one, otherwise every listed
 		// animal.
-		if(base.Owner.Node_1 != null) {
-			list = base.Owner.Node_1.List_1;
+		if(base.Owner.CurrentNode != null) {
+			list = base.Owner.CurrentNode.Animals;
 		} else {
 			list = ListedUnity<Animal>.List;
 		}
@@ -133,10 +133,10 @@ public class Idle : FSMState<Animal> {
 		List<Animal> animals = list;
 		for(i = 0; i < animals.Count; i++) {
 			if(animals[i] != base.Owner) {
-				float sqrDistance = (animals[i].Vector3_1 - base.Owner.Vector3_1).sqrMagnitude;
+				float sqrDistance = (animals[i].Position - base.Owner.Position).sqrMagnitude;
 				// Too close means within 75 percent of the summed radii; compared squared to avoid
 				// a square root.
-				float minDistance = (animals[i].Single_8 + base.Owner.Single_8) * 0.75f;
+				float minDistance = (animals[i].Radius + base.Owner.Radius) * 0.75f;
 				if(sqrDistance < minDistance * minDistance) {
 					return true;
 				}

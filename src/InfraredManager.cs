@@ -166,7 +166,7 @@ public class InfraredManager : MonoBehaviour
 		}
 		// If the view is already infrared when this object starts, its materials are switched at
 		// once.
-		if (SingletonUnity<ViewManager>.IsCreated && SingletonUnity<ViewManager>.Instance.ViewMode_0 == ViewMode.Infrared)
+		if (SingletonUnity<ViewManager>.IsCreated && SingletonUnity<ViewManager>.Instance.ViewMode == ViewMode.Infrared)
 		{
 			SetInfrared(true);
 		}
@@ -187,25 +187,25 @@ public class InfraredManager : MonoBehaviour
 	/// </summary>
 	private IEnumerator ChageAnimDie()
 	{
-		float num = 0f;
-		float num2 = 2f;
+		float elapsed = 0f;
+		float duration = 2f;
 		bool flag = true;
 		float lastTime = Time.time;
 		while (flag)
 		{
-			num += Time.time - lastTime;
+			elapsed += Time.time - lastTime;
 			lastTime = Time.time;
 			// Leaving the infrared view ends the fade early. The last AnimalDie call then writes
 			// its ranges but assigns no materials.
-			if (num > num2 || currentViewMode != ViewMode.Infrared)
+			if (elapsed > duration || currentViewMode != ViewMode.Infrared)
 			{
-				if (num > num2)
+				if (elapsed > duration)
 				{
-					num = num2;
+					elapsed = duration;
 				}
 				flag = false;
 			}
-			AnimalDie(num / num2);
+			AnimalDie(elapsed / duration);
 			yield return new WaitForSeconds(0.05f);
 		}
 	}

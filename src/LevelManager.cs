@@ -47,7 +47,7 @@ public class LevelManager {
         public AllShotInfo(Animal animal)
         {
             this.shotInfo = animal.GetLastShotInfo(false);
-            this.isKill = animal.Single_2 <= 0.0f;
+            this.isKill = animal.Health <= 0.0f;
             this.animalData = animal.AnimalData;
         }
     }
@@ -91,18 +91,18 @@ public class LevelManager {
         set { regionName = value; }
     }
 
-    public int Int32_0
+    public int HitCount
     {
         get { return hitCount; }
         set { hitCount = value; }
     }
 
-    public float Single_0 {
+    public float LevelTime {
         get { return levelTime; }
         set { levelTime = value; }
     }
 
-    public float Single_1 {
+    public float LevelProcess {
         get { return levelProcess; }
         set { levelProcess = value; }
     }
@@ -162,10 +162,10 @@ public class LevelManager {
         // list throws here.
         if(PlayerDataManager.testMode )
         {
-            int tiger = PlayerDataManager.GetRegionLevelProgress(regionName + missionMode);
-            if (tiger < missions.Count)
+            int regionLevelProgress = PlayerDataManager.GetRegionLevelProgress(regionName + missionMode);
+            if (regionLevelProgress < missions.Count)
             {
-                return missions[tiger];
+                return missions[regionLevelProgress];
             }
             else
             {
@@ -404,10 +404,10 @@ public class LevelManager {
             {
                 if (PlayerDataManager.testMode)
                 {
-                    int tiger = PlayerDataManager.GetRegionLevelProgress(regionName + missionMode);
-                    if (tiger < missions.Count)
+                    int regionLevelProgress = PlayerDataManager.GetRegionLevelProgress(regionName + missionMode);
+                    if (regionLevelProgress < missions.Count)
                     {
-                        return missions[tiger];
+                        return missions[regionLevelProgress];
                     }
                     else
                     {
@@ -547,7 +547,7 @@ public class LevelManager {
             }
             count++;
             anim.SetAnimalData(target);
-            anim.Int32_0 = index;
+            anim.RegionIndex = index;
             anim.SetNode(node);
             UnityEngine.VectorXZ vectorXZ = node.GetRandomEmptyPosition(anim.Radius);
             anim.Position = vectorXZ.toVector3(0);
@@ -930,9 +930,9 @@ public class LevelManager {
         
         return false;
     }
-    public void onAnimalHit(Animal anim, List<Animal.HitResult> results, bool critical) {
+    public void onAnimalHit(Animal anim, List<Animal.HitResult> results, bool isLastShow) {
         //每有一只动物被击中，就添加一下
-        if (anim.IsActive)
+        if (anim.IsAlive)
         {
             allKilled.Add(new AllShotInfo(anim));
         }
@@ -1023,7 +1023,7 @@ public class LevelManager {
     public bool isEmptyScence(Animal anim) {
         var activeAnims = ListedUnity<Animal>.List;
         for (int i = 0; i < activeAnims.Count; i++) {
-            if (activeAnims[i] != anim && activeAnims[i].IsActive) {
+            if (activeAnims[i] != anim && activeAnims[i].IsAlive) {
                 return false;
             }
         }
@@ -1072,19 +1072,19 @@ public class LevelManager {
         bool hitBrain = true;
         bool hitLung = true;
 		int i = 0;
-		while (shot.list != null) {
-            if (i >= shot.list.Count)
+		while (shot.hitResults != null) {
+            if (i >= shot.hitResults.Count)
                 break;
-            if (shot.list[i].partName.Contains("Brain")&& hitBrain) {
+            if (shot.hitResults[i].partName.Contains("Brain")&& hitBrain) {
                 AchievementManager.Instance.AddAchievement(anim.AnimalData, LevelData, curWeaponData, "Brain");
                 hitBrain = false;
             }
-            if (shot.list[i].partName.Contains("Heart") && hitHeart)
+            if (shot.hitResults[i].partName.Contains("Heart") && hitHeart)
             {
                 AchievementManager.Instance.AddAchievement(anim.AnimalData, LevelData, curWeaponData, "Heart");
                 hitHeart = false;
             }               
-            if (shot.list[i].partName.Contains("Lung") && hitLung)
+            if (shot.hitResults[i].partName.Contains("Lung") && hitLung)
             {
                 AchievementManager.Instance.AddAchievement(anim.AnimalData, LevelData, curWeaponData, "Lung");
                 hitLung = false;
@@ -1150,25 +1150,25 @@ public class LevelManager {
                 bool hitBrain = true;
                 bool hitLung = true;
                 int index = 0;
-                while (allKilled[i].shotInfo.list != null)
+                while (allKilled[i].shotInfo.hitResults != null)
                 {
-                    if (index >= allKilled[i].shotInfo.list.Count)
+                    if (index >= allKilled[i].shotInfo.hitResults.Count)
                         break;
                     // The organ bonuses are fractions of the level reward, paid at most once per
                     // organ for each kill record. Example: a reward of 100 gives a heart bonus of
                     // 4 and a lung bonus of 2.
-                    if (allKilled[i].shotInfo.list[index].partName.Contains("Heart") && hitHeart)
+                    if (allKilled[i].shotInfo.hitResults[index].partName.Contains("Heart") && hitHeart)
                     {
                         fHeart += curExpValue * HeartRate;
                         hitHeart = false;
                     }
-                    if (allKilled[i].shotInfo.list[index].partName.Contains("Brain") && hitBrain)
+                    if (allKilled[i].shotInfo.hitResults[index].partName.Contains("Brain") && hitBrain)
                     {
                         fBrain += curExpValue * BrainRate;
                         hitBrain = false;
                     }
 
-                    if (allKilled[i].shotInfo.list[index].partName.Contains("Lung") && hitLung)
+                    if (allKilled[i].shotInfo.hitResults[index].partName.Contains("Lung") && hitLung)
                     {
                         fLung += curExpValue * LungRate;
                         hitLung = false;

@@ -8,7 +8,7 @@ using UnityEngine;
 		/// <summary>
 		/// 动物移动目标位置。
 		/// </summary>
-		Vector3 Vector3_0
+		Vector3 TargetPosition
 		{
 			// The position the animal is heading toward.
 			get;
@@ -17,7 +17,7 @@ using UnityEngine;
 		/// <summary>
 		/// 动物移动“到达”的位置坐标。
 		/// </summary>
-		Vector3 Vector3_1
+		Vector3 ArrivalPosition
 		{
 			// The position counted as "arrived".
 			get;
@@ -26,7 +26,7 @@ using UnityEngine;
 		/// <summary>
 		/// 节点。
 		/// </summary>
-		Node Node_0
+		Node TargetNode
 		{
 			get;
 		}

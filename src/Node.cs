@@ -78,8 +78,6 @@ public class Node : ListedUnity<Node>
         }
     }
     public int Level { get { return state; } }
-    public List<Animal> List_1 { get { return animalList; } }
-    public VectorXZ VectorXZ { get { return Position; } }
     private void InitConnectDict()
     {
         connectDict.Clear();
@@ -228,7 +226,7 @@ public class Node : ListedUnity<Node>
             // position is relative to the node centre, so the node's Position is subtracted as
             // well.
             VectorXZ dir = (VectorXZ)animal.transform.position - position - Position;
-            float r = f + animal.Single_8;
+            float r = f + animal.Radius;
             if (dir.sqrMagnitude >= r*r) {
                 continue;
             }

@@ -29,17 +29,17 @@ public class NodeNavigation : Navigation
 
     bool isUpdate = true;
 
-    public Vector3 Vector3_0{
+    public Vector3 TargetPosition{
         get{
             return offsetPoint;
         }
     }
-    public Node Node_0{
+    public Node TargetNode{
         get{
             return destNode;
         }
     }
-    public Vector3 Vector3_1{
+    public Vector3 ArrivalPosition{
         get{
             return point;
         }

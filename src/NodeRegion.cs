@@ -4,7 +4,7 @@ public class NodeRegion
 {
     private const int MAX_LAYER = 10;
 
-    int cout = 0;
+    int animPlaceCount = 0;
     private Node[] animPlaceNode;
 
     private Node[] allNodes;
@@ -58,10 +58,10 @@ public class NodeRegion
                 if (allNodes[index].State > 0
                     & allNodes[index].State < 6)
                 {
-                    cout++;
+                    animPlaceCount++;
                 }
             }
-            animPlaceNode = new Node[cout];
+            animPlaceNode = new Node[animPlaceCount];
             int temp = 0;
             for (index = 0; index < allNodes.Length; index++)
             {

@@ -71,7 +71,7 @@ public class ObjectAdjustor : Adjustor
                 // enemies push four times harder than others.
                 if (VectorXZ.Dot(dir, otherForward) < 0 && sqrMagnitude < f * f)
                 {
-                    float factor = a.IsEnemy ? 1f : 0.25f;
+                    float factor = a.AttackPlayer ? 1f : 0.25f;
                     // normal is flipped to the side away from the other creature's heading, and
                     // the flip carries over to later neighbours.
                     if (VectorXZ.Dot(normal, otherForward) > 0) normal = -normal;

@@ -181,8 +181,8 @@ public class OutLine : MonoBehaviour
 	{
 		// The tap offset grows with each iteration. With Spread 0.7, iteration 2 gives 0.5 + 2 ×
 		// 0.7 = 1.9.
-		float num = 0.5f + (float)iteration * Spread;
-		Graphics.BlitMultiTap(source, dest, BlurMaterial, new Vector2(num, num), new Vector2(0f - num, num), new Vector2(num, 0f - num), new Vector2(0f - num, 0f - num));
+		float offset = 0.5f + (float)iteration * Spread;
+		Graphics.BlitMultiTap(source, dest, BlurMaterial, new Vector2(offset, offset), new Vector2(0f - offset, offset), new Vector2(offset, 0f - offset), new Vector2(0f - offset, 0f - offset));
 	}
 
 	private void Update()

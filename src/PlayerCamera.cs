@@ -343,23 +343,23 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   Animal animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
   animal.SetAnimalData(animData);
   animal.isShowCaseAnimal = true;
-  animal.Vector3_1 = lookPoint.position;
+  animal.Position = lookPoint.position;
   animal.gameObject.transform.rotation = lookPoint.rotation;
   animal.InitGround();
   Vector3 vector2 = lookPoint.position - vector;
   vector2.y = 0F;
   vector2.Normalize();
   Vector3 position2 = lookPoint.position;
-  position2.y = animal.Vector3_1.y;
+  position2.y = animal.Position.y;
   // The camera is placed two body sizes back from the animal along the horizontal line from the
   // camera point to the look point.
-  vector = position2 - vector2 * animal.Single_8 * 2.0F;
+  vector = position2 - vector2 * animal.Radius * 2.0F;
   GameObject_0 = animal.gameObject;
-  mShowLookPoint = GameObject_0.transform.position + animal.Single_7 * Vector3.up * 0.62F;
+  mShowLookPoint = GameObject_0.transform.position + animal.HalfHeight * Vector3.up * 0.62F;
   mShowOffset = vector - mShowLookPoint;
   mShowBaseYaw = MathUtil.WrapDegrees(Quaternion.LookRotation(mShowOffset).eulerAngles.y);
   // From here on, the offset points forward and is rotated by yaw in UpdatePosRot.
-  mShowOffset = Vector3.forward * mShowOffset.magnitude + animal.Single_7 * Vector3.up * 1.8F;
+  mShowOffset = Vector3.forward * mShowOffset.magnitude + animal.HalfHeight * Vector3.up * 1.8F;
   mShowTime = mShowDuration * 0.5F;
   mShowDirection = 1F;
   UpdatePosRot();
@@ -464,7 +464,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
     mCycle = Mathf.Lerp(mCycle , -1f , Time.deltaTime * num);
    }
   }
-  float num2 = mPathMoveSpeed / this.cameraPath_0.Single_0;
+  float num2 = mPathMoveSpeed / this.cameraPath_0.Length;
   currentPos += mCycle * num2 * Time.deltaTime;
   currentPos = Mathf.Clamp(currentPos , 0f , 1f);
   int_1 = 0;
@@ -848,7 +848,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    case 1:
     mLookTarget = mTargetAnimal.BodyRender.bounds.center;
     mBodyCenter = mTargetAnimal.BodyRender.bounds.center;
-    transform.position = mCameraTo + Vector3.up * mTargetAnimal.Single_7 * 1f;
+    transform.position = mCameraTo + Vector3.up * mTargetAnimal.HalfHeight * 1f;
     transform.rotation = Quaternion.LookRotation(mLookTarget - mCameraTo);
     mLastShowCameraPos = mCameraTo;
     mLastShowFov = mTargetFov;
@@ -864,7 +864,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
     Vector3 vector2 = transform.position - mLookTarget;
     vector2.y = 0F;
     vector2.Normalize();
-    float single_ = mTargetAnimal.Single_8;
+    float single_ = mTargetAnimal.Radius;
     Vector3 vector4 = vector2 * single_ * 1.5f;
     vector4.y = single_ * 1.3f;
     Vector3 b = mLookTarget + vector4;
@@ -983,7 +983,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mBulletSizeRatio = 0.12f / magnitude;
   mShotDirection.Normalize();
   Vector3 vector = mMuzzleTransform.position - mShotDirection * 0.005f;
-  float cameraOffset = mTargetAnimal.Single_8 * 1.5f;
+  float cameraOffset = mTargetAnimal.Radius * 1.5f;
   mBulletTo = targetPosition;
   mCameraFrom = vector;
   mCameraTo = targetPosition - mShotDirection * cameraOffset;
@@ -1027,7 +1027,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  {
   yield return null;
   Vector3 muzzlePosition = this.mMuzzleTransform.position - this.mShotDirection * 0.005f;
-  float cameraOffset = this.mTargetAnimal.Single_8 * 1.5f;
+  float cameraOffset = this.mTargetAnimal.Radius * 1.5f;
   mShotDirection = targetPosition - this.mMuzzleTransform.position;
   mShotDirection.Normalize();
   mCameraFrom = muzzlePosition;
@@ -1119,7 +1119,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   SingletonDontDestoryUnity<GameManger>.Instance.Player.LastShowStart();
   // Time is slowed to 0.05 at once. The bullet path is computed from the chosen hit point.
   SetGameSpeed(0.05f);
-  mShotHitPoint = Animal.GetShowBloodHitPoint(shotInfo.list_0);
+  mShotHitPoint = Animal.GetShowBloodHitPoint(shotInfo.hitResults);
   this.InitBullet(mShotHitPoint);
   mLastShowFov = this.Single_0;
   SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);

@@ -87,7 +87,7 @@ public class Sight
             if (this.charging)
             {
                 this.batteryDepleted = false;
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flicker = false;
                 Shader.SetGlobalFloat("_ThermalLuminance", 1f);
             }
         }
@@ -201,7 +201,7 @@ public class Sight
                 {
                     this.battery = 0f;
                 }
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flicker = false;
             }
             else if (this.flickerTime > 0f)
             {
@@ -210,12 +210,12 @@ public class Sight
                 {
                     this.flickerTime = 0f;
                 }
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = true;
+                SingletonUnity<ViewManager>.Instance.Flicker = true;
             }
             else
             {
                 this.batteryDepleted = true;
-                SingletonUnity<ViewManager>.Instance.Boolean_1 = false;
+                SingletonUnity<ViewManager>.Instance.Flicker = false;
                 this.Boolean_3 = false;
                 SingletonUnity<ViewManager>.Instance.SetDefaultMode();
             }

@@ -15,9 +15,6 @@ public class SkinnedCollisionHelper : MonoBehaviour
         public Vector3 normal;
         public Vector2 uv;
         public float distance;
-        public Vector3 vector3_0 { get { return point; } set { point = value; } }
-        public Vector2 vector2_0 { get { return uv; } set { uv = value; } }
-        public float float_0 { get { return distance; } set { distance = value; } }
     };
 
     [Serializable]

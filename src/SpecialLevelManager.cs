@@ -14,25 +14,25 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     LevelManager levelManager;
     
     float motionTime = 0;
-    float addOn = 0;
+    float attackCooldown = 0;
     public AnimationCurve SpeedCurve;
 
     int waveCount;
     int waveIndex = 1;
 
-    float cameraRotetRud = 6;
-    float cameraRotetRudToo = 9;
+    float waveDelayMin = 6;
+    float waveDelayMax = 9;
 
-    float flyDelayRan = 1.5f;
-    float flyDelayRanToo = 2.5f;
+    float spawnDelayMin = 1.5f;
+    float spawnDelayMax = 2.5f;
 
-    float motionWarTime;
+    float lastCountdownTime;
     Player player;
     float triggerSetTime = 0;
 
     int motionSoundCount = 0;
     float motionSoundCountMax = 100;
-    float vibr_real = 1.2f;
+    float joltStrength = 1.2f;
     int joltCount = 1;
     public void SpecialLevelManagerInit(LevelManager levelManager)
     {
@@ -53,7 +53,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
-                vibr_real *= player.Weapon_0.WeaponData_2.shock;
+                joltStrength *= player.Weapon_0.WeaponData_2.shock;
                 // Higher weapon frequency gives fewer frames between jolts: frequency 1 gives 100
                 // frames, frequency 0 gives 400 frames, and 0.5 gives 250.
                 motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
@@ -71,7 +71,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
-                vibr_real *= player.Weapon_0.WeaponData_2.shock;
+                joltStrength *= player.Weapon_0.WeaponData_2.shock;
                 motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
 
@@ -96,30 +96,30 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         AnimalData animalData = DataManager.GetAnimData(levelData.target);
         if (animalData.animalType == AnimalData.AnimalType.Flyer)
         {
-            cameraRotetRud = 2f;
-            cameraRotetRudToo = 4f;
-            flyDelayRan = 0.5f;
-            flyDelayRanToo = 1.5f;
+            waveDelayMin = 2f;
+            waveDelayMax = 4f;
+            spawnDelayMin = 0.5f;
+            spawnDelayMax = 1.5f;
         }
         else
         {
-            cameraRotetRud = 6f;
-            cameraRotetRudToo = 9f;
-            flyDelayRan = 1.5f;
-            flyDelayRanToo = 2.5f;
+            waveDelayMin = 6f;
+            waveDelayMax = 9f;
+            spawnDelayMin = 1.5f;
+            spawnDelayMax = 2.5f;
         }
 
         Node[] nodes = null;
         float delay = 0;
 
-        motionWarTime = Time.time;
+        lastCountdownTime = Time.time;
 
-        // A value of -1 in either field turns attacks off. With attacks on, addOn holds the
+        // A value of -1 in either field turns attacks off. With attacks on, attackCooldown holds the
         // seconds left before the first attack roll, set here to 3 to 5.
         if (levelManager.LevelData.attackPlayerValue > -1 && animalData.attackChance > -1)
         {
             levelManager.AttackCanStart = true;
-            addOn = UnityEngine.Random.Range(3f, 5f);
+            attackCooldown = UnityEngine.Random.Range(3f, 5f);
            
         }
 
@@ -129,13 +129,13 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
             // The result is null when no node in the region is InState, and that wave is then
             // skipped.
             nodes = GetNodesLand(UnityEngine.Random.Range(1, 3));
-            delay = UnityEngine.Random.Range(cameraRotetRud, cameraRotetRudToo);
+            delay = UnityEngine.Random.Range(waveDelayMin, waveDelayMax);
            
             for (spawnCount = 0; nodes != null && spawnCount < waveAmount; spawnCount++)
             {
-                // This counts addOn down by the real time passed between spawns, waits included.
-                addOn -= (Time.time - motionWarTime);
-                motionWarTime = Time.time;
+                // This counts attackCooldown down by the real time passed between spawns, waits included.
+                attackCooldown -= (Time.time - lastCountdownTime);
+                lastCountdownTime = Time.time;
 
                 Node node = nodes[UnityEngine.Random.Range(0, nodes.Length)];
                 var anim = Singleton<AnimalFactroy>.Instance.CreateAnim(animalData, node, levelManager.LevelData.regionIndex, fillCount);
@@ -151,20 +151,20 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                     Vector3 pos;
                     if (animalData.animalType == AnimalData.AnimalType.Flyer)
                     {
-                        anim.FlyToStart = node.transform.position + new UnityEngine.Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0,UnityEngine.Random.Range(-1.0f, 1.0f));
+                        anim.Position = node.transform.position + new UnityEngine.Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0,UnityEngine.Random.Range(-1.0f, 1.0f));
                         anim.transform.rotation = node.transform.rotation;
                         anim.Fly();
                     }
                     else
                     {
-                        var randomPos = node.GetRandomEmptyPosition(anim.Single_8);
+                        var randomPos = node.GetRandomEmptyPosition(anim.Radius);
                         anim.SetNode(node);
                         pos = randomPos.toVector3(0);
-                        anim.FlyToStart = pos;
+                        anim.Position = pos;
                         anim.transform.rotation = node.transform.rotation;
-                        anim.Flee(0, (VectorXZ)anim.FlyToStart - node.VectorXZ);
+                        anim.Flee(0, (VectorXZ)anim.Position - node.Position);
                     }
-                    if (addOn <= 0)
+                    if (attackCooldown <= 0)
                     {
                         if (levelManager.LevelData.attackPlayerValue > -1 && anim.AnimalData.attackChance > -1)
                         {
@@ -177,10 +177,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                             }
                         }
                         // The cooldown resets after every roll, whether or not an attack started.
-                        addOn = UnityEngine.Random.Range(5.5f, 8.5f);
+                        attackCooldown = UnityEngine.Random.Range(5.5f, 8.5f);
                     }
                 }
-                yield return new WaitForSeconds(UnityEngine.Random.Range(flyDelayRan, flyDelayRanToo));
+                yield return new WaitForSeconds(UnityEngine.Random.Range(spawnDelayMin, spawnDelayMax));
             }
             yield return new WaitForSeconds(delay);
         }
@@ -196,7 +196,7 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         bool can = true;
         for (int i = 0; i < list.Count; i++)
         {
-            if (list[i] != animal && list[i].IsAlive && list[i].Boolean_3)
+            if (list[i] != animal && list[i].IsAlive && list[i].IsChargingOrAttacking)
             {
                 can = false;
                 break;
@@ -300,9 +300,9 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
     {
         for (int i = 0; i < animals.Count; i++)
         {
-            if (!animals[i].Boolean_4 && animals[i].IsAlive)
+            if (!animals[i].IsFleeing && animals[i].IsAlive)
             {
-                animals[i].Flee(0, (VectorXZ)animals[i].FlyToStart - node.VectorXZ);
+                animals[i].Flee(0, (VectorXZ)animals[i].Position - node.Position);
             }
            
             yield return new WaitForSeconds(UnityEngine.Random.Range(mins, maxs));
@@ -344,10 +344,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
             if (joltCount > this.motionSoundCount)
             {
                 if(joltCount==motionSoundCount+1)
-                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.85f,1.05f)));
+                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(joltStrength * (UnityEngine.Random.Range(0.85f,1.05f)));
                  else if (joltCount == motionSoundCount + 16)
                     {
-                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(vibr_real * (UnityEngine.Random.Range(0.3f, 0.5f)));
+                    SingletonUnity<PlayerCamera>.Instance.ApplyJolt(joltStrength * (UnityEngine.Random.Range(0.3f, 0.5f)));
                     joltCount =  0;
                 }
             }
@@ -365,8 +365,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
         // is the input to SpeedCurve.
         motionTime += Time.deltaTime/levelManager.LevelData.levelTime;
         motionTime = Mathf.Clamp01(motionTime);
-        float num = this.SpeedCurve.Evaluate(this.motionTime);
-        SingletonUnity<PlayerCamera>.Instance.MoveSpeed(num);
+        float speed = this.SpeedCurve.Evaluate(this.motionTime);
+        SingletonUnity<PlayerCamera>.Instance.MoveSpeed(speed);
         UpdateJolt();
         if (motionTime >= 1)
         {

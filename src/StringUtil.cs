@@ -62,7 +62,7 @@ public class StringUtil
         AnimalData animalData = DataManager.GetAnimData(levelData.target);
         string objInfoStr = GetObjectInfoStr(levelData, animalData);
         // Appends progress as "(Int32_0/goal)", e.g. "Kill 5 <name> (2/5)".
-        objInfoStr = objInfoStr + " (" + levelManager.Int32_0.ToString() + "/" + levelData.goal.ToString() + ")";
+        objInfoStr = objInfoStr + " (" + levelManager.HitCount.ToString() + "/" + levelData.goal.ToString() + ")";
         return objInfoStr;
     }
 }

@@ -9,7 +9,7 @@ public class Stun : FSMState<Animal>
     private float mMaxShowTime;
     private float mShowTime;
     private Animal.AnimalState mLastAnimalState;
-    private bool boolTmp;
+    private bool savedSyncAnimSpeed;
     private int m_iState= -1;
 
     public Stun(Animal animal0)
@@ -19,11 +19,11 @@ public class Stun : FSMState<Animal>
     
     public override void Enter(int iLastState, params object[] obj)
     {  
-        Owner.Boolean_7 = true;
+        Owner.IsStopped = true;
         mShowTime = 0;
         // Boolean_1 is cleared while stunned; Exit restores the value saved here.
-        boolTmp = Owner.Boolean_1;
-        Owner.Boolean_1 = false;
+        savedSyncAnimSpeed = Owner.SyncAnimSpeed;
+        Owner.SyncAnimSpeed = false;
         mLastAnimalState = (Animal.AnimalState)iLastState;
         m_iState = 1;
         if (Owner.HasAnim(AnimationType.Stun))
@@ -43,9 +43,9 @@ public class Stun : FSMState<Animal>
         mShowTime = 0;
         mLastAnimalState = (Animal.AnimalState)iLastState;
         m_iState = 1;
-        Owner.Boolean_10 = true;
-        boolTmp = Owner.Boolean_1;
-        Owner.Boolean_1 = false;
+        Owner.IsBraking = true;
+        savedSyncAnimSpeed = Owner.SyncAnimSpeed;
+        Owner.SyncAnimSpeed = false;
         if (Owner.HasAnim(AnimationType.Stun))
         {
             Owner.PlayAnim(AnimationType.Stun, WrapMode.Loop, 0.33f);
@@ -104,8 +104,8 @@ public class Stun : FSMState<Animal>
 
     public override void Exit(int iNextState)
     {
-        Owner.Boolean_10 = false;
-        Owner.Boolean_1 = boolTmp;
+        Owner.IsBraking = false;
+        Owner.SyncAnimSpeed = savedSyncAnimSpeed;
     }
 
     public override void Notify(int iEvent, params object[] obj)
@@ -146,23 +146,23 @@ public class TargetNavigation : Navigation
 
     public TargetNavigation(Animal animal0)
     {
-        mTargetPos = Vector3_0;
-        mDir = Vector3_0 - animal0.Vector3_1;
+        mTargetPos = TargetPosition;
+        mDir = TargetPosition - animal0.Position;
         canTarget = GetColider(animal0);
     }
-    public Vector3 Vector3_0 {
+    public Vector3 TargetPosition {
         get {
             return SingletonUnity<PlayerCamera>.Instance.transform.position;
         }
     }
 
-    public Vector3 Vector3_1 {
+    public Vector3 ArrivalPosition {
         get {
             return target;
         }
     }
 
-    public Node Node_0 {
+    public Node TargetNode {
         get {
             return null;
         }
@@ -173,11 +173,11 @@ public class TargetNavigation : Navigation
         VectorXZ result =VectorXZ.zero;
         if (canTarget)
         {
-            result = new VectorXZ(Vector3_0 - animal.Vector3_1);
+            result = new VectorXZ(TargetPosition - animal.Position);
         }
         else
         {
-            result = new VectorXZ( target - animal.Vector3_1);
+            result = new VectorXZ( target - animal.Position);
         }
         UpdateNav(animal);
       
@@ -190,25 +190,25 @@ public class TargetNavigation : Navigation
 
     bool GetColider(Animal animal0)
     {
-        Vector3 diff = Vector3_0 - animal0.Vector3_1;
+        Vector3 diff = TargetPosition - animal0.Position;
         float dist = diff.magnitude;
         // The sphere is cast from 0.8×Single_7 above the animal with radius 0.8×Single_6. A hit
         // nearer than 0.5 still counts as a clear path.
-        Ray ray = new Ray(animal0.Vector3_1 + animal0.Single_7* Vector3.up * 0.8f, diff);
+        Ray ray = new Ray(animal0.Position + animal0.HalfHeight* Vector3.up * 0.8f, diff);
         RaycastHit hit;
-        if (Physics.SphereCast(ray, animal0.Single_6 * 0.8f, out hit, dist, layerMask))
+        if (Physics.SphereCast(ray, animal0.HalfWidth * 0.8f, out hit, dist, layerMask))
         {
             if (hit.distance < 0.5f)
             {
-                target = Vector3_0;
+                target = TargetPosition;
                 mDir = diff;
                 return true;
             }            
             target = GetNextPoint(animal0,hit.collider);
-            mDir = (target - animal0.Vector3_1);
+            mDir = (target - animal0.Position);
             return false;
         }
-        target = Vector3_0;
+        target = TargetPosition;
         mDir = diff;
         return true;
     }
@@ -222,13 +222,13 @@ public class TargetNavigation : Navigation
         }
         // Only box obstacles get a detour; any other collider sends the animal straight at the
         // camera.
-        return Vector3_0;
+        return TargetPosition;
     }
     Vector3 GetColiderPoint(Animal animal0, BoxCollider boxCollider)
     {
         // Corners are pushed out by 1.1×Single_6 so the animal's body clears the box edge.
-        VectorXZ[] vs = GetCorners(boxCollider, animal0.Single_6 * 1.1f);
-        VectorXZ v = (VectorXZ)animal0.Vector3_1;
+        VectorXZ[] vs = GetCorners(boxCollider, animal0.HalfWidth * 1.1f);
+        VectorXZ v = (VectorXZ)animal0.Position;
         float minValue = float.MaxValue;
         int index = -1;
         for (int i = 0; i < 4; ++i)
@@ -268,24 +268,24 @@ public class TargetNavigation : Navigation
         }
         // Picks the candidate with the shorter path animal→corner→mTargetPos, where mTargetPos is
         // the camera position at construction.
-        float dis00 = (v0 - (VectorXZ)animal0.Vector3_1).magnitude + (v0 - (VectorXZ)mTargetPos).magnitude;
-        float dis11 = (v1 - (VectorXZ)animal0.Vector3_1).magnitude + (v1 - (VectorXZ)mTargetPos).magnitude;
-        VectorXZ vaaa1 = dis00 < dis11 ? v0 : v1;
-        VectorXZ vaaa2 = vaaa1;
+        float dis00 = (v0 - (VectorXZ)animal0.Position).magnitude + (v0 - (VectorXZ)mTargetPos).magnitude;
+        float dis11 = (v1 - (VectorXZ)animal0.Position).magnitude + (v1 - (VectorXZ)mTargetPos).magnitude;
+        VectorXZ nearer = dis00 < dis11 ? v0 : v1;
+        VectorXZ result = nearer;
         // If the pick equals the current target, the other candidate is used, so the animal moves
         // on to the next corner.
-        if ((VectorXZ) target == vaaa2)
+        if ((VectorXZ) target == result)
         {
-            if (vaaa2 != v0)
+            if (result != v0)
             {
-             vaaa2 = v0;
+             result = v0;
             }
             else
             {
-                vaaa2 = v1;
+                result = v1;
             }
         }
-        return vaaa2;
+        return result;
     }
 
     public static VectorXZ[] GetCorners(BoxCollider boxCollider, float offsetLen)
@@ -306,7 +306,7 @@ public class TargetNavigation : Navigation
 
     void UpdateNav(Animal animal0)
     {        
-        Vector3 diff = target - animal0.Vector3_1;
+        Vector3 diff = target - animal0.Position;
         // A target counts as reached once it lies behind the heading mDir that was set when it was
         // chosen.
         bool isReachTarget = VectorXZ.Dot(mDir, (VectorXZ)diff) < 0;

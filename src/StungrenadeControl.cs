@@ -51,10 +51,10 @@ public class StungrenadeControl : MonoBehaviour
         List<Animal> animals = ListedUnity<Animal>.List;
         for (int i = 0; i < animals.Count; i++)
         {
-            float range = XZRange + animals[i].Single_8;
-            float yRange = animals[i].Single_7 + YRange;
-            VectorXZ currXZ = animals[i].Vector3_1;
-            if (VectorXZ.SqrMagnitude(currXZ - position) < range * range && Mathf.Abs(animals[i].Vector3_1.y - position.y) < yRange)
+            float range = XZRange + animals[i].Radius;
+            float yRange = animals[i].HalfHeight + YRange;
+            VectorXZ currXZ = animals[i].Position;
+            if (VectorXZ.SqrMagnitude(currXZ - position) < range * range && Mathf.Abs(animals[i].Position.y - position.y) < yRange)
             {
                 animals[i].Notify(2);
             }

@@ -82,7 +82,7 @@ public class UIAttackButton : MonoBehaviour
 		// In helper mode the attack animation was slowed, so a hit restores its speed.
 		if (SingletonUnity<GameHelperManager>.Instance.GetAttackState() && immediate)
 		{
-			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.FSMState_0 as Attack;
+			Attack attack = SingletonUnity<GameInUIManager>.Instance.m_AnimalTarget.CurrentState as Attack;
 			if (attack != null)
 			{
 				attack.ReturnAnimaSpeed();

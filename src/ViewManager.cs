@@ -18,7 +18,7 @@ public class ViewManager : SingletonUnity<ViewManager>
 
     private Dictionary<Animal, GameObject> shadows = new Dictionary<Animal, GameObject>();
 
-    public InfraredManager.ViewMode ViewMode_0
+    public InfraredManager.ViewMode ViewMode
     {
         get { return viewMode; }
     }
@@ -26,7 +26,7 @@ public class ViewManager : SingletonUnity<ViewManager>
     /// <summary>
     /// While set, the thermal view flickers; clearing it restores full luminance.
     /// </summary>
-    public bool Boolean_1
+    public bool Flicker
     {
         get { return flicker; }
         set

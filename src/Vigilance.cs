@@ -3,9 +3,9 @@ using UnityEngine;
 public class Vigilance : FSMState<Animal>
 {
     int mState;
-    float mWeakTime;
+    float mWaitTime;
     float mVigianceTime = 0;
-    float mActivelyMaxTime;
+    float mRetryTime;
     float mTurnTime;
     float mMaxTurnTime;
     Quaternion qBefore = Quaternion.identity;
@@ -24,19 +24,19 @@ public class Vigilance : FSMState<Animal>
 
     public override void Enter(int iPreState)
     {
-        mActivelyMaxTime = 0;
-        if (Owner.AnimationState_0 != null)
+        mRetryTime = 0;
+        if (Owner.CurrentAnimState != null)
         {
-            Owner.AnimationState_0.wrapMode = WrapMode.Once;
+            Owner.CurrentAnimState.wrapMode = WrapMode.Once;
         }
         // Random.Range with ints excludes the maximum, so the index is 0, 2 or 4.
         int index = UnityEngine.Random.Range(0, 3) * 2;
-        mWeakTime = UnityEngine.Random.Range(ArrayIdelTime[index], ArrayIdelTime[index+1]);
+        mWaitTime = UnityEngine.Random.Range(ArrayIdelTime[index], ArrayIdelTime[index+1]);
         mState = 0;
 		Animal.AnimalState at = (Animal.AnimalState)iPreState; 
 		// Coming from Stun skips the idle wait and starts the vigilance pose at once.
 		if (at == Animal.AnimalState.Stun) {
-			mWeakTime = 0f;
+			mWaitTime = 0f;
 			Owner.PlayAnim (AnimationType.Vigilance, WrapMode.ClampForever);
 			mState = 1;
 		}
@@ -60,10 +60,10 @@ public class Vigilance : FSMState<Animal>
         switch (mState)
         {
             case 0:
-                mWeakTime -= Time.deltaTime;
+                mWaitTime -= Time.deltaTime;
                 if (Owner.IsAnimDone())
                 {
-                    if (mWeakTime <= 0)
+                    if (mWaitTime <= 0)
                     {
                             Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever);
                             // Speed 0.01 holds the pose nearly still for the short
@@ -71,7 +71,7 @@ public class Vigilance : FSMState<Animal>
                             Owner.SetPlayAnimSpeed(0.01f);
                             mState = 1;
                             int index = UnityEngine.Random.Range(0, 3) * 2;
-                            mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
+                            mWaitTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
                     }
                     else
 					{
@@ -80,20 +80,20 @@ public class Vigilance : FSMState<Animal>
                 }
                 else
                 {
-                    if (mWeakTime <= 0)
+                    if (mWaitTime <= 0)
                     {
                         Owner.PlayAnim(AnimationType.Vigilance, WrapMode.ClampForever, 0.33f);
                         Owner.SetPlayAnimSpeed(0.01f);
                         mState = 1;
                         Owner.SetPlayAnimSpeed(0.01f);
                         int index = UnityEngine.Random.Range(0, 3) * 2;
-                        mWeakTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
+                        mWaitTime = UnityEngine.Random.Range(ArrayActivelyTime[index], ArrayActivelyTime[index + 1]);
                     }
                 }
                 break;
             case 1:
-                mWeakTime-=Time.deltaTime;
-                if (mWeakTime<=0)
+                mWaitTime-=Time.deltaTime;
+                if (mWaitTime<=0)
                 {
                     Owner.SetPlayAnimSpeed(UnityEngine.Random.Range(0.7f, 1.8f));
                     mState = 2;
@@ -120,7 +120,7 @@ public class Vigilance : FSMState<Animal>
 			break;
             case 4:
                 qBefore = Owner.transform.rotation;
-                Vector3 diff = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Vector3_1;
+                Vector3 diff = SingletonUnity<PlayerCamera>.Instance.transform.position - Owner.Position;
                 qAfter = Quaternion.LookRotation(diff, Vector3.up);
                 float angle = Quaternion.Angle(qBefore, qAfter);
                 float fRote = 0;
@@ -145,29 +145,29 @@ public class Vigilance : FSMState<Animal>
                 break;
             case 5:
                 mTurnTime+= Time.deltaTime;
-                float kkk = 0f;
+                float progress = 0f;
                 if (mTurnTime > mMaxTurnTime)
                 {
                     Owner.PlayAnim(AnimationType.TurnToIdle, WrapMode.Loop, 0.2f);                    
-                    mWeakTime = UnityEngine.Random.Range(0.3f, 1f);             
-                    mActivelyMaxTime = 0;
+                    mWaitTime = UnityEngine.Random.Range(0.3f, 1f);             
+                    mRetryTime = 0;
                     mState = 6;
                     mTurnTime = mMaxTurnTime;
                 }              
                 if (mMaxTurnTime>0)
                 {
-                    kkk = mTurnTime / mMaxTurnTime;
+                    progress = mTurnTime / mMaxTurnTime;
                 }
-                Owner.transform.rotation = Quaternion.Slerp(qBefore, qAfter, MathUtil.SmoothLerpTo(0f, 1f, kkk));
+                Owner.transform.rotation = Quaternion.Slerp(qBefore, qAfter, MathUtil.SmoothLerpTo(0f, 1f, progress));
                 Owner.UpdateGround();
                 break;
             case 6:
-                mWeakTime -= Time.deltaTime;
-                mActivelyMaxTime -= Time.deltaTime;
-                if (mWeakTime <= 0 &&  mActivelyMaxTime <= 0)
+                mWaitTime -= Time.deltaTime;
+                mRetryTime -= Time.deltaTime;
+                if (mWaitTime <= 0 &&  mRetryTime <= 0)
                 {
                     // After the wait, the attack check is retried every 0.1–0.25 s.
-                    mActivelyMaxTime = UnityEngine.Random.Range(0.1f, 0.25f);
+                    mRetryTime = UnityEngine.Random.Range(0.1f, 0.25f);
                     if (Animal.isCanStartAttack(Owner) )
                     {
                         SetState(6);

@@ -4,9 +4,9 @@ public class Walk :FSMState<Animal>
 {
     VectorXZ directionLast;
     int iPlayAnimState;
-    bool mStop0;
-    float mStop;
-    float mStop1;
+    bool isStopping;
+    float stopLoop;
+    float stopTimer;
     public Walk(Animal animal0)
     {
         Owner = animal0;
@@ -14,23 +14,23 @@ public class Walk :FSMState<Animal>
 
     public override void Enter(int iLastState, params object[] obj)
     {
-        mStop0 = false;
-        Owner.Boolean_8 = true;
+        isStopping = false;
+        Owner.HasWalked = true;
         Navigation nav = (Navigation)obj[0];
         Owner.SettingMovePar(1, nav);
 
         // Always three slots: slot 0 stays null, and slot 2 is set only when Node_1 exists.
         Adjustor[] adjs = new Adjustor[3];
         adjs[0] = null;
-        ObjectAdjustor oa = new ObjectAdjustor(Owner.Single_6 * 2, ListedUnity<Animal>.List);
+        ObjectAdjustor oa = new ObjectAdjustor(Owner.HalfWidth * 2, ListedUnity<Animal>.List);
         oa.SetOnCollision(CollisionEvent);
         adjs[1] = oa;
-        if (Owner.Node_1 != null)
+        if (Owner.CurrentNode != null)
         {
-            adjs[2] = new NodeEdgeReturn(Owner.Node_1, 0.2f);
+            adjs[2] = new NodeEdgeReturn(Owner.CurrentNode, 0.2f);
         }
         Owner.SetAdjustor(adjs);
-        Owner.Boolean_1 = false;
+        Owner.SyncAnimSpeed = false;
         if (Owner.HasAnim(AnimationType.IdleToWalk))
         {
             Owner.PlayAnim(AnimationType.IdleToWalk, WrapMode.ClampForever, 0.2f);
@@ -41,9 +41,9 @@ public class Walk :FSMState<Animal>
             Owner.PlayAnim(AnimationType.Walk, WrapMode.Loop, 0.333f);
             iPlayAnimState = 1;
         }
-        mStop = 0;
-        directionLast = new VectorXZ(Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
-        mStop1 = UnityEngine.Random.Range(3f, 5f);
+        stopLoop = 0;
+        directionLast = new VectorXZ(Owner.Navigation.TargetPosition - Owner.Position);
+        stopTimer = UnityEngine.Random.Range(3f, 5f);
     }
 
     public override void Update()
@@ -58,32 +58,32 @@ public class Walk :FSMState<Animal>
                 }
                 break;
             case 1:
-                mStop1 -= Time.deltaTime;
-                VectorXZ direction = new VectorXZ(Owner.Navigation_0.Vector3_0 - Owner.Vector3_1);
-                if (!mStop0)
+                stopTimer -= Time.deltaTime;
+                VectorXZ direction = new VectorXZ(Owner.Navigation.TargetPosition - Owner.Position);
+                if (!isStopping)
                 {
                     // Stops once the direction to the target flips, meaning it has been passed, or
                     // when the 3–5 s timer expires.
-                    if (VectorXZ.Dot(directionLast, direction) <= 0 || mStop1 <= 0)
+                    if (VectorXZ.Dot(directionLast, direction) <= 0 || stopTimer <= 0)
                     {
-                        mStop0 = true;
+                        isStopping = true;
                         // Stores whole loops played, so the walk ends after the current loop
                         // completes: at 2.4 it stops at 3.
-                        mStop = Mathf.FloorToInt(Owner.AnimationState_0.normalizedTime);
+                        stopLoop = Mathf.FloorToInt(Owner.CurrentAnimState.normalizedTime);
                     }
                 }
-                if (mStop0 && Owner.AnimationState_0.normalizedTime - mStop >= 1)
+                if (isStopping && Owner.CurrentAnimState.normalizedTime - stopLoop >= 1)
                 {
                     if (Owner.HasAnim(AnimationType.WalkToIdle))
                     {
                         Owner.PlayAnim(AnimationType.WalkToIdle);
                         iPlayAnimState = 2;
-                        Owner.Boolean_10 = true;
+                        Owner.IsBraking = true;
                     }
                     else
                     {
                         SetState(0);
-                        Owner.Boolean_7 = true;
+                        Owner.IsStopped = true;
                     }
                 }
                 break;
@@ -91,7 +91,7 @@ public class Walk :FSMState<Animal>
                 if (Owner.IsAnimDone())
                 {
                     SetState(0);
-                    Owner.Boolean_7 = true;
+                    Owner.IsStopped = true;
                 }
                 break;
         }
@@ -103,8 +103,8 @@ public class Walk :FSMState<Animal>
 
     public override void Exit(int iNextState)
     {
-        Owner.Boolean_7 = true;
-        Owner.Boolean_10 = false;
+        Owner.IsStopped = true;
+        Owner.IsBraking = false;
     }
 
     public override void Notify(int iEvent,params object[] obj)
@@ -127,10 +127,10 @@ public class Walk :FSMState<Animal>
     {
         // Only a neighbour whose VectorXZ_0 points along sa stops this animal; case 2 then leaves
         // for state 0 once WalkToIdle finishes.
-        if (VectorXZ.Dot(other.VectorXZ_0, sa) > 0)
+        if (VectorXZ.Dot(other.Forward, sa) > 0)
         {
             Owner.PlayAnim(AnimationType.WalkToIdle);
-            Owner.Boolean_10 = true;
+            Owner.IsBraking = true;
             iPlayAnimState = 2;
         }
     }

@@ -19,10 +19,10 @@ public class WalkNavigation : Navigation
         owner = animal;
         // The forward point is captured once at construction, one unit ahead of the owner along
         // its facing; it is not updated afterwards.
-        forwardPoint = owner.Vector3_1 + owner.transform.forward;
+        forwardPoint = owner.Position + owner.transform.forward;
     }
 
-    public Vector3 Vector3_0
+    public Vector3 TargetPosition
     {
         get
         {
@@ -30,7 +30,7 @@ public class WalkNavigation : Navigation
         }
     }
 
-    public Vector3 Vector3_1
+    public Vector3 ArrivalPosition
     {
         get
         {
@@ -42,7 +42,7 @@ public class WalkNavigation : Navigation
         }
     }
 
-    public Node Node_0
+    public Node TargetNode
     {
         get
         {
@@ -56,6 +56,6 @@ public class WalkNavigation : Navigation
 
     public VectorXZ CalculateDirection(Animal animal)
     {
-        return animal.VectorXZ_0;
+        return animal.Forward;
     }
 }

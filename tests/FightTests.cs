@@ -23,7 +23,7 @@ public class FightTests : StartedGame
     static void RunUntil(Func<bool> done, float seconds)
     {
         for (float end = Time.time + seconds; !done() && Time.time < end;) EngineHost.Step();
-        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine_0.CurrentId + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.CurrentState + " t" + Time.time);
+        Assert.True(done(), string.Join(",", ListedUnity<Animal>.List.ConvertAll(a => a.StateMachine.CurrentId + ":" + a.AttackPlayer + a.transform.position)) + " " + GameInUIManager.Instance.CurrentState + " t" + Time.time);
     }
 
     /// <summary>The story mission after <paramref name="done"/> finished ones (1: A_Level_2, 2: A_Level_3 with its
@@ -71,7 +71,7 @@ public class FightTests : StartedGame
         RunUntil(() => In(State.GameAttackState), 30f);
         Assert.Contains("[UI_touchring_1]", UIRoot.ScreenText());
         TapRings();
-        Assert.Equal(1, level.Int32_0);
+        Assert.Equal(1, level.HitCount);
         Assert.True(In(State.GamePlayState));
         RunUntil(() => In(State.GameAttackState), 30f);
         RunUntil(() => !In(State.GameAttackState), 10f);
@@ -89,28 +89,28 @@ public class FightTests : StartedGame
         Renderer body = ListedUnity<Animal>.List[0].GetComponentInChildren<SkinnedMeshRenderer>();
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(1f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode);
         Assert.Equal("Custom/ThermalBody", body.sharedMaterial.shader.name);
         ListedUnity<Animal>.List[0].GetComponent<InfraredManager>().AnimalKilled(); // issue 20: cold at once
         Assert.Equal(0.25f, body.sharedMaterial.GetFloat("_RangeMax"));
         EngineHost.Run(12f);
-        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode);
         Assert.False(sight.Boolean_1);
         Click("GameInUIControl.ClickUseBattery");
         Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
         EngineHost.Run(1f);
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(20f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode);
         Click("GameInUIControl.InfraredOnClick");
 
         Click("GameInUIControl.ClickShotButton");
-        Predicate<Animal> charging = a => a.StateMachine_0.CurrentId == (int)Animal.AnimalState.AttackRun
+        Predicate<Animal> charging = a => a.StateMachine.CurrentId == (int)Animal.AnimalState.AttackRun
             && Vector3.Distance(a.transform.position, PlayerCamera.Instance.transform.position) < 26f;
         RunUntil(() => ListedUnity<Animal>.List.Exists(charging), 30f);
         Animal boar = ListedUnity<Animal>.List.Find(charging);
         Click("GameInUIControl.ClickUseDrink");
-        RunUntil(() => boar.StateMachine_0.CurrentId == (int)Animal.AnimalState.Stun, 3f);
+        RunUntil(() => boar.StateMachine.CurrentId == (int)Animal.AnimalState.Stun, 3f);
         Assert.Equal(0, PlayerDataManager.GetCurrentDrink());
         Click("GameInUIControl.ClickUseDrink");
         Assert.True(In(State.GameBuyState));
@@ -180,7 +180,7 @@ public class FightTests : StartedGame
         level = EndPreview();
         Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
         Assert.Equal(LevelManager.LevelState.Playing, level.CurrentLeveState);
-        Assert.Equal(1, level.Int32_0);
+        Assert.Equal(1, level.HitCount);
         Assert.Contains("(1/3)", UIRoot.ScreenText());
         Assert.Equal(0, PlayerDataManager.GetSummoner());
         Assert.Equal(option == "ClickBuyUse" ? 0 : 10, PlayerDataManager.GetCurrentCoinsTwo());

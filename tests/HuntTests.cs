@@ -48,18 +48,18 @@ public class HuntTests : StartedGame
         EngineHost.Run(3f);
     }
 
-    static Animal Target() => ListedUnity<Animal>.List.Find(a => a.IsActive);
+    static Animal Target() => ListedUnity<Animal>.List.Find(a => a.IsAlive);
 
     [Fact]
     public void FirstStoryMissionIsWonByHeadShots()
     {
         LevelManager level = EnterHunt();
         Assert.Equal("A_Level_2", level.LevelData_0.LevelName);
-        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsActive).Count);
+        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsAlive).Count);
         Assert.Contains("Head[-] shot (0/2)", UIRoot.ScreenText());
         Hunt(level);
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
-        Assert.Equal(2, level.Int32_0);
+        Assert.Equal(2, level.HitCount);
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         Assert.Empty(EngineHost.Errors);
     }
@@ -123,7 +123,7 @@ public class HuntTests : StartedGame
         Click("GameInUIControl.ClickShotButton");
         for (float end = Time.time + 120f; level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < end; TapRings()) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
-        Assert.Equal(3, level.Int32_0);
+        Assert.Equal(3, level.HitCount);
         EngineHost.Run(5f);
         Assert.Equal("Advanced", PlayerDataManager.GetCurrentRegionName());
         Click("GameEndControl.ClickContinueButton");
@@ -166,7 +166,7 @@ public class HuntTests : StartedGame
         }
         while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
-        Assert.True(scare == level.Single_0 > 0f, level.Single_0 + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.CurrentState);
+        Assert.True(scare == level.LevelTime > 0f, level.LevelTime + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.CurrentState);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.CurrentState);
         Click("UIOrganTipsDialog.ClickCloseDialog");

@@ -73,7 +73,7 @@ public class ModeTests : StartedGame
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1f);
         Assert.Contains("Aim and shot", UIRoot.ScreenText());
-        for (int shot = 0; shot < 5 && Level.Int32_0 == 0; shot++) Shoot();
+        for (int shot = 0; shot < 5 && Level.HitCount == 0; shot++) Shoot();
         Assert.Contains("Head[-] shot (1/2)", UIRoot.ScreenText());
     }
 
@@ -103,7 +103,7 @@ public class ModeTests : StartedGame
         Assert.Contains("Tap to active thermal vision", UIRoot.ScreenText());
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(1.5f);
-        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode_0);
+        Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode);
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1.5f);
         Assert.Contains("Aim at the [65ea37]Lung", UIRoot.ScreenText());
@@ -156,14 +156,14 @@ public class ModeTests : StartedGame
         Assert.Contains("Kill 4 Eagles (1/4)", UIRoot.ScreenText());
         Animal eagle = ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active);
         Func<string, float> passed = trigger => GameObject.Find("Truck").collider.bounds.max.z - GameObject.Find(trigger).collider.bounds.min.z;
-        while (!eagle.Boolean_4 && Time.time < 120f) EngineHost.Step();
+        while (!eagle.IsFleeing && Time.time < 120f) EngineHost.Step();
         Assert.InRange(passed("node_5Tip"), 0f, 0.01f);
         for (int shot = 0; shot < 3 && eagle.IsAlive; shot++) Shoot();
         Assert.Contains("Kill 4 Eagles (2/4)", UIRoot.ScreenText());
-        while (!ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.Int32_0 == 1) && Time.time < 120f) EngineHost.Step();
+        while (!ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.RegionIndex == 1) && Time.time < 120f) EngineHost.Step();
         Assert.InRange(passed("TrigerNew"), 0f, 0.01f);
         EngineHost.Run(1f);
-        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsAlive && a.gameObject.active && a.Int32_0 == 1).Count);
+        Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsAlive && a.gameObject.active && a.RegionIndex == 1).Count);
         Shoot(ListedUnity<Animal>.List.FindLast(a => a.IsAlive && a.gameObject.active), 1.5f);
         Assert.Contains("Kill 4 Eagles (3/4)", UIRoot.ScreenText());
         for (int shot = 0; shot < 3 && ListedUnity<Animal>.List.Exists(a => a.IsAlive && a.gameObject.active); shot++) Shoot();

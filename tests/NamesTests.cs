@@ -31,7 +31,7 @@ public class NamesTests
             animation.AddClip(new AnimationClip { length = 1f }, clip);
         Animal animal = go.AddComponent<Animal>();
         animal.SetAnimalData(DataManager.GetAnimData(GameManger.Instance.LevelManager.LevelData.target));
-        animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
+        animal.StateMachine.SetState((int)Animal.AnimalState.Idle);
         return animal;
     }
 
@@ -44,7 +44,7 @@ public class NamesTests
         EffectManager effects = new GameObject("Effects").AddComponent<EffectManager>();
         Animal animal = MakeAnimal();
         effects.OnExplosion(Vector3.zero, "Effect/explosion");
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine.CurrentId);
     }
 
     [Fact]

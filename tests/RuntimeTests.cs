@@ -85,13 +85,13 @@ public class RuntimeTests
     public void AnAlarmedAnimalTurnsAlertAndAStunStopsIt()
     {
         Animal animal = MakeAnimal();
-        Assert.Equal(-1, animal.StateMachine_0.mCurrentId);
-        animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
-        animal.StateMachine_0.Notify(0);
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
-        Assert.IsType<Vigilance>(animal.FSMState_0);
-        animal.StateMachine_0.Notify(2);
-        Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine_0.CurrentId);
+        Assert.Equal(-1, animal.StateMachine.mCurrentId);
+        animal.StateMachine.SetState((int)Animal.AnimalState.Idle);
+        animal.StateMachine.Notify(0);
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine.CurrentId);
+        Assert.IsType<Vigilance>(animal.CurrentState);
+        animal.StateMachine.Notify(2);
+        Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine.CurrentId);
     }
 
     /// <summary>Issue 20: a stun entered with arguments wears off as one entered without.</summary>
@@ -101,10 +101,10 @@ public class RuntimeTests
         new GameObject("UI").AddComponent<UIRoot>();
         new GameObject("View").AddComponent<ViewManager>();
         Animal animal = MakeAnimal();
-        animal.StateMachine_0.SetState((int)Animal.AnimalState.Idle);
-        animal.StateMachine_0.SetState((int)Animal.AnimalState.Stun, 1);
-        for (int i = 0; i < 90 && animal.StateMachine_0.CurrentId == (int)Animal.AnimalState.Stun; i++) EngineHost.Step();
-        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
+        animal.StateMachine.SetState((int)Animal.AnimalState.Idle);
+        animal.StateMachine.SetState((int)Animal.AnimalState.Stun, 1);
+        for (int i = 0; i < 90 && animal.StateMachine.CurrentId == (int)Animal.AnimalState.Stun; i++) EngineHost.Step();
+        Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine.CurrentId);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -136,10 +136,10 @@ public class RuntimeTests
             rock.AddComponent<SphereCollider>();
         }
         var navigation = new NodeNavigation(animal, line, line[2], VectorXZ.zero);
-        Assert.Equal(new Vector3(10f, 0f, 0f), navigation.Vector3_1);
+        Assert.Equal(new Vector3(10f, 0f, 0f), navigation.ArrivalPosition);
         animal.Position = new Vector3(12f, 0f, 0f);
         navigation.CalculateDirection(animal);
-        Assert.Equal(new Vector3(20f, 0f, 0f), navigation.Vector3_1);
+        Assert.Equal(new Vector3(20f, 0f, 0f), navigation.ArrivalPosition);
     }
 
     [Fact]
@@ -161,11 +161,11 @@ public class RuntimeTests
         {
             EngineHost.Step();
             animal.Notify(0);
-            Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine_0.CurrentId);
-            for (int i = 0; i < 300 && !animal.Boolean_4; i++) EngineHost.Step();
-            Assert.True(animal.Boolean_4);
-            Assert.Same(exit, animal.Node_0);
-            Assert.InRange(animal.Single_13, 0.9f * animal.AnimalData_0.maxSpeedRun, 1.1f * animal.AnimalData_0.maxSpeedRun);
+            Assert.Equal((int)Animal.AnimalState.Alert, animal.StateMachine.CurrentId);
+            for (int i = 0; i < 300 && !animal.IsFleeing; i++) EngineHost.Step();
+            Assert.True(animal.IsFleeing);
+            Assert.Same(exit, animal.TargetNode);
+            Assert.InRange(animal.MaxSpeed, 0.9f * animal.AnimalData.maxSpeedRun, 1.1f * animal.AnimalData.maxSpeedRun);
             EngineHost.Run(10f);
             Assert.Same(animal, exited);
             Assert.False(animal.gameObject.active);
