@@ -621,8 +621,8 @@ public class Animal : ListedUnity<Animal> {
     bool IsNeedChangeTurnAcc(float angle, float turnSpeed, float turnAcceleration, bool brake) {
         if (angle > 0f) {
             if (turnSpeed > 0f) {
-                // Stopping-distance test: with turn rate v (deceleration), turn acceleration a
-                // (turnAcceleration) and remaining angle d (fadeLength), the turn can keep speeding up while
+                // Stopping-distance test: with turn rate v (turnSpeed), turn acceleration a
+                // (turnAcceleration) and remaining angle d (angle), the turn can keep speeding up while
                 // v² <= 2·a·d. For example, v=90, a=180, d=30 gives 8100 <= 10800, so it keeps
                 // accelerating. Once the turn could no longer stop in time, or brake forces it,
                 // this returns true and the caller brakes.
@@ -651,7 +651,7 @@ public class Animal : ListedUnity<Animal> {
 
     }
     IEnumerator StopForSeconds(float duration) {
-        // Saves IsStopped and the clip speed, freezes both for fadeLength seconds, then restores
+        // Saves IsStopped and the clip speed, freezes both for duration seconds, then restores
         // them.
         bool wasStopped = IsStopped;
         IsStopped = true;
@@ -670,7 +670,7 @@ public class Animal : ListedUnity<Animal> {
 
     void AnimTurn(float heading, float targetHeading, bool brake) {
         float step;
-        // turnAcceleration is the signed shortest angle to the target heading. Its sign picks which way
+        // angle is the signed shortest angle to the target heading. Its sign picks which way
         // TurnSpeed is pushed.
         float angle = MathUtil.WrapDegrees(targetHeading - heading);
         if (Mathf.Abs(angle) < float.Epsilon) {
@@ -841,7 +841,7 @@ public class Animal : ListedUnity<Animal> {
 
     public static bool GetGroundPointInfo(VectorXZ position, int layerMask, out RaycastHit hit) {
         // The ray starts 50 units up over the XZ point and reaches 200 units down. Ground is only
-        // found between y=50 and y=-150, and only on the layers in the fleeMode mask.
+        // found between y=50 and y=-150, and only on the layers in layerMask.
         Vector3 v3 = position.toVector3(50);
         Ray ray = new Ray(v3, Vector3.down);
         return Physics.Raycast(ray, out hit, 200, layerMask);
@@ -950,7 +950,7 @@ public class Animal : ListedUnity<Animal> {
         }
     }
     /// <summary>
-    /// Walks from newest to oldest. With brake set, killing shots are skipped. Returns null when
+    /// Walks from newest to oldest. With skipKills set, killing shots are skipped. Returns null when
     /// the list is empty or every shot is skipped.
     /// </summary>
     public ShotInfo GetLastShotInfo(bool skipKills) {
@@ -993,7 +993,7 @@ public class Animal : ListedUnity<Animal> {
         return DataManager.GetBodyData(tempString);
     }
     /// <summary>
-    /// Returns true when part candidate may replace the current part current. Brain overrides
+    /// Returns true when the part candidate may replace the part current. Brain overrides
     /// anything except Heart and Lung. Heart overrides anything except Head, Brain and Lung. Lung
     /// overrides anything except Head, Brain and Heart. Body, Neck or Head override only Leg, Tail
     /// or Antler. Every other part never overrides.
@@ -1200,7 +1200,7 @@ public class Animal : ListedUnity<Animal> {
         // Birds die from any hit, whatever damage is left.
         if (health <= 0f || animalData.animalType == AnimalData.AnimalType.Bird) {
             current.isKill = true;
-            // brake tells the caller whether this kill started the last-shot camera.
+            // stopShot tells the caller whether this kill started the last-shot camera.
             stopShot = isLastShot(hitAnimals, current);
             health = 0f;
             // A killing shot scores KillValue once more on top of the part-weighted value.

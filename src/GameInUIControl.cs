@@ -545,8 +545,8 @@ public class GameInUIControl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Picks the animal whose Vector3_2 lies closest to the centre-screen ray, limited to 1000
-	/// units, and only within that animal's own Single_8 radius. All comparisons are squared
+	/// Picks the animal whose CenterPosition lies closest to the centre-screen ray, limited to 1000
+	/// units, and only within that animal's own Radius. All comparisons are squared
 	/// distances, so no square roots are taken. It returns null when nothing qualifies or when
 	/// Boolean_4 is false.
 	/// </summary>

@@ -435,7 +435,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  /// <summary>
  /// mCycle eases toward the requested direction. It eases faster, at rate 25, when the direction
- /// reverses. Example: mPathMoveSpeed 2.5 on a path with Single_0 of 50 gives 0.05 of the path per
+ /// reverses. Example: mPathMoveSpeed 2.5 on a path with Length of 50 gives 0.05 of the path per
  /// second. int_1 is reset, so movement needs a call every frame.
  /// </summary>
  private void CameraMove()

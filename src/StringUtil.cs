@@ -61,7 +61,7 @@ public class StringUtil
         LevelData levelData = levelManager.LevelData_0;
         AnimalData animalData = DataManager.GetAnimData(levelData.target);
         string objInfoStr = GetObjectInfoStr(levelData, animalData);
-        // Appends progress as "(Int32_0/goal)", e.g. "Kill 5 <name> (2/5)".
+        // Appends progress as "(HitCount/goal)", e.g. "Kill 5 <name> (2/5)".
         objInfoStr = objInfoStr + " (" + levelManager.HitCount.ToString() + "/" + levelData.goal.ToString() + ")";
         return objInfoStr;
     }
