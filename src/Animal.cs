@@ -451,53 +451,53 @@ public class Animal : ListedUnity<Animal> {
         return animationState;
     }
 
-    public bool AnimGo(int int_1, int int_2) {
-        return AnimGo(int_1, int_2, VectorXZ.zero);
+    public bool AnimGo(int moveMode, int endState) {
+        return AnimGo(moveMode, endState, VectorXZ.zero);
     }
-    public bool AnimGo(int int_1, int int_2, int endState) {
-        return AnimGo(int_1, int_2, endState, VectorXZ.zero);
+    public bool AnimGo(int regionIndex, int moveMode, int endState) {
+        return AnimGo(regionIndex, moveMode, endState, VectorXZ.zero);
     }
-    public bool AnimGo(int int_1, int int_2, int endState, VectorXZ offset) {
-        // The path's last node becomes the destination, and movement uses mode int_2.
-        Node[] arrayNode = NavPath.GetPath(int_1, currentNode, endState);
+    public bool AnimGo(int regionIndex, int moveMode, int endState, VectorXZ offset) {
+        // The path's last node becomes the destination, and movement uses moveMode.
+        Node[] arrayNode = NavPath.GetPath(regionIndex, currentNode, endState);
         if (arrayNode == null) {
             return false;
         }
-        SettingMovePar(int_2, new NodeNavigation(this, arrayNode, arrayNode[arrayNode.Length - 1], offset));
+        SettingMovePar(moveMode, new NodeNavigation(this, arrayNode, arrayNode[arrayNode.Length - 1], offset));
         return true;
     }
-    public bool AnimGo(int int_1, int int_2, VectorXZ offset) {
-        Node[] arrayNode = NavPath.GetPath(currentNode, int_2);
+    public bool AnimGo(int moveMode, int endState, VectorXZ offset) {
+        Node[] arrayNode = NavPath.GetPath(currentNode, endState);
         if (arrayNode == null) {
             Debug.LogError("No Path!!!!!!!");
             return false;
         }
-        SettingMovePar(int_1, new NodeNavigation(this, arrayNode, arrayNode[arrayNode.Length - 1], offset));
+        SettingMovePar(moveMode, new NodeNavigation(this, arrayNode, arrayNode[arrayNode.Length - 1], offset));
         return true;
     }
 
-    public bool AnimGo(int int_1, Node targetNode) {
-        return AnimGo(int_1, targetNode, VectorXZ.zero);
+    public bool AnimGo(int moveMode, Node targetNode) {
+        return AnimGo(moveMode, targetNode, VectorXZ.zero);
     }
-    public bool AnimGo(int int_1, int int_2, Node targetNode) {
-        return AnimGo(int_1, int_2, targetNode, VectorXZ.zero);
+    public bool AnimGo(int regionIndex, int moveMode, Node targetNode) {
+        return AnimGo(regionIndex, moveMode, targetNode, VectorXZ.zero);
     }
-    public bool AnimGo(int int_1, int int_2, Node targetNode, VectorXZ offset) {
-        Node[] arrayNode = NavPath.GetPath(int_1, currentNode, targetNode);
+    public bool AnimGo(int regionIndex, int moveMode, Node targetNode, VectorXZ offset) {
+        Node[] arrayNode = NavPath.GetPath(regionIndex, currentNode, targetNode);
         if (arrayNode == null) {
             Debug.LogWarning( " Set Node No Path!!!!!!!");
             return false;
         }
-        SettingMovePar(int_2, new NodeNavigation(this, arrayNode, targetNode, offset));
+        SettingMovePar(moveMode, new NodeNavigation(this, arrayNode, targetNode, offset));
         return true;
     }
-    public bool AnimGo(int int_1, Node targetNode, VectorXZ offset) {
+    public bool AnimGo(int moveMode, Node targetNode, VectorXZ offset) {
         Node[] arrayNode = NavPath.GetPath(currentNode, targetNode);
         if (arrayNode == null) {
             Debug.LogWarning( " level Node No Path!!!!!!!");
             return false;
         }
-        SettingMovePar(int_1, new NodeNavigation(this, arrayNode, targetNode, offset));
+        SettingMovePar(moveMode, new NodeNavigation(this, arrayNode, targetNode, offset));
         return true;
     }
     public void SetAdjustorNull() {
