@@ -28,7 +28,7 @@ public class Animal : ListedUnity<Animal> {
     /// Health fraction in 0..1. For example, 40 of 100 gives 0.4.
     /// </summary>
     public float HealthRatio { get { return Mathf.Clamp01(health / maxHealth); } }
-    public bool IsPlayerAiming { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { Weapon weapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0; return weapon.Boolean_0; } return false; } }
+    public bool IsPlayerAiming { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { return SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0.Boolean_0; } return false; } }
     /// <summary>
     /// State 6 is AttackRun.
     /// </summary>
@@ -247,8 +247,8 @@ public class Animal : ListedUnity<Animal> {
         // The health bar shrinks with depth: 12 units away gives a scale of 0.5. Anything closer
         // than 6 units stays at full size 1.
         float single = Mathf.Clamp01(6f / screenPoint.z);
-        float pixelWidth = (float)camera.pixelWidth / 2f;
-        float pixelHeight = (float)camera.pixelHeight / 2f;
+        float pixelWidth = camera.pixelWidth / 2f;
+        float pixelHeight = camera.pixelHeight / 2f;
         // Converts screen pixels into -1..1 around the screen centre, then into the orthographic
         // units of the NGUI camera. The label sits at z=-4 in front of the UI.
         Vector2 viewportPoint = new Vector2(screenPoint.x / pixelWidth - 1f, screenPoint.y / pixelHeight - 1f);
@@ -335,8 +335,7 @@ public class Animal : ListedUnity<Animal> {
     public void InitDisplay() {
         // One display per animal, parented to the first UIRoot.
         DisplayGameObject = Instantiate(Resources.Load("AnimDisplay")) as GameObject;
-        GameObject temp = UIRoot.list_0[0].gameObject;
-        DisplayGameObject.transform.parent = temp.transform;
+        DisplayGameObject.transform.parent = UIRoot.list_0[0].gameObject.transform;
         DisplayGameObject.transform.localScale = Vector3.one;
         if (DisplayGameObject != null) {
             SetAnimaPlay(DisplayGameObject);
@@ -414,10 +413,9 @@ public class Animal : ListedUnity<Animal> {
         if (currentAnimState == null) {
             return 0.0f;
         }
-        float temp = currentAnimState.length;
         // Actual playing time: a 2 s clip at speed 0.5 lasts 4 s. Negative speeds count the same
         // as positive ones.
-        return temp / Mathf.Abs(currentAnimState.speed);
+        return currentAnimState.length / Mathf.Abs(currentAnimState.speed);
     }
     public void SetPlayAnimSpeed(float speed) {
         if (currentAnimState != null) {
@@ -859,16 +857,15 @@ public class Animal : ListedUnity<Animal> {
         // along its heading then tilts the body; sideways slope is ignored.
         Vector3 v3 = (info.normal - Vector3.Project(info.normal, transform.right)).normalized;
         float radian = MathUtil.Pitch(v3);
-        float temp;
+        float angleX;
         // The branch depends on whether the slope rises or falls ahead of the animal, and sets the
         // sign of the pitch to match.
         if (Vector3.Dot(forward, v3) > 0f) {
-            temp = 90f - radian;
+            angleX = 90f - radian;
         }
         else {
-            temp = radian - 90f;
+            angleX = radian - 90f;
         }
-        float angleX = temp;
         // float.MaxValue marks "no pitch yet". The first ground sample is applied at once, and
         // later ones are eased in with SmoothDamp over about 0.1 s. Recycle sets the marker again
         // so a reused animal does not ease in from its old slope.
@@ -887,20 +884,18 @@ public class Animal : ListedUnity<Animal> {
         if (!GetGroundPointInfo(Position, 2048, out info)) {
             return;
         }
-        Vector3 point = info.point;
-        Position = point;
+        Position = info.point;
         float rotationY = MathUtil.WrapDegrees(transform.eulerAngles.y);
         Vector3 forward = MathUtil.HeadingToVector3(rotationY);
         Vector3 v3 = (info.normal - Vector3.Project(info.normal, transform.right)).normalized;
         float radian = MathUtil.Pitch(v3);
-        float temp;
+        float angleX;
         if (Vector3.Dot(forward, v3) > 0f) {
-            temp = 90f - radian;
+            angleX = 90f - radian;
         }
         else {
-            temp = radian - 90f;
+            angleX = radian - 90f;
         }
-        float angleX = temp;
         if (pitch == float.MaxValue) {
             pitch = angleX;
         }
@@ -989,8 +984,7 @@ public class Animal : ListedUnity<Animal> {
     }
 
     public BodyData GetTargetBodyData(string partName) {
-        string tempString = "Body";
-        return DataManager.GetBodyData(tempString);
+        return DataManager.GetBodyData("Body");
     }
     /// <summary>
     /// Returns true when the part candidate may replace the part current. Brain overrides

@@ -86,8 +86,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
                 asset.Load();
             }
             GameObject newObj = asset.LoadAsset(name) as GameObject;
-            GameObject go = Object.Instantiate(newObj) as GameObject;
-            return go;
+            return Object.Instantiate(newObj) as GameObject;
             
         }
         else {
@@ -125,9 +124,7 @@ public class AnimalFactroy : Singleton<AnimalFactroy>
         GameObject go = LoadAsset(resName);
         ChangeAnimalTexture(go, animalData);
         ChangeAnimalHorn(go, animalData);
-        Animal animal = go.GetComponent<Animal>();
-        
-        return animal;
+        return go.GetComponent<Animal>();
     }
 
     /// <summary>

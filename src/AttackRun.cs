@@ -98,7 +98,7 @@ public class AttackRun : FSMState<Animal> {
             Vector3 cameraPosition = SingletonUnity<PlayerCamera>.Instance.transform.position;
            for (int i=0; i<nodes.Count; i++)
            {
-                Node current = nodes[i] as Node;
+                Node current = nodes[i];
                 if (current.isTrain)
                 {
                     float distance = (cameraPosition - current.transform.position).sqrMagnitude;

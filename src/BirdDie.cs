@@ -23,9 +23,9 @@ public class BirdDie : FSMState<Animal>
         this.startTime = Time.time;
         // Random.Range(-2, 2) gives -2 to 1, and Sign turns 0 into +1, so the spin is upward 3 in
         // 4 times.
-        this.spinAxis = new Vector3(0f, Mathf.Sign((float)UnityEngine.Random.Range(-2, 2)), 0f);
+        this.spinAxis = new Vector3(0f, Mathf.Sign(UnityEngine.Random.Range(-2, 2)), 0f);
         this.Owner.PlayAnim(AnimationType.HitToDrop);
-        this.spinSpeed = (float)UnityEngine.Random.Range(20, 35);
+        this.spinSpeed = UnityEngine.Random.Range(20, 35);
         this.dropStarted = false;
         this.landed = false;
     }

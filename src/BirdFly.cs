@@ -69,7 +69,7 @@ public class BirdFly : FSMState<Animal> {
 		this.startPosition = base.Owner.Position;
 		// Random.Range with int arguments excludes the upper bound, so the yaw offset is -180 to
 		// 179 whole degrees.
-		base.Owner.transform.Rotate(Vector3.up * (float)UnityEngine.Random.Range(-180, 180));
+		base.Owner.transform.Rotate(Vector3.up * UnityEngine.Random.Range(-180, 180));
 		this.climbTime = 3f * UnityEngine.Random.Range(0.5f, 1.5f);
 		this.accelTime = 8f * UnityEngine.Random.Range(0.75f, 1.25f);
 		this.startClimbSpeed = 3f * UnityEngine.Random.Range(0.85f, 1.25f);
@@ -169,9 +169,8 @@ public class BirdFly : FSMState<Animal> {
 			roll = -turnDir * 10f;
 		}
 
-		float rollAngle = roll;
 		Quaternion quaternion = Quaternion.AngleAxis(heading, Vector3.up);
-		quaternion *= Quaternion.AngleAxis(rollAngle, Vector3.forward);
+		quaternion *= Quaternion.AngleAxis(roll, Vector3.forward);
 		// Rotation is written only when it changed.
 		if(quaternion != base.Owner.transform.rotation) {
 			base.Owner.transform.rotation = quaternion;

@@ -121,16 +121,15 @@ public class Idle : FSMState<Animal> {
 
 	private bool isNearWithOther() {
 		int i = 0;
-		List<Animal> list;
+		List<Animal> animals;
 		// Checks only animals in the same group node when there is one, otherwise every listed
 		// animal.
 		if(base.Owner.CurrentNode != null) {
-			list = base.Owner.CurrentNode.Animals;
+			animals = base.Owner.CurrentNode.Animals;
 		} else {
-			list = ListedUnity<Animal>.List;
+			animals = ListedUnity<Animal>.List;
 		}
 
-		List<Animal> animals = list;
 		for(i = 0; i < animals.Count; i++) {
 			if(animals[i] != base.Owner) {
 				float sqrDistance = (animals[i].Position - base.Owner.Position).sqrMagnitude;

@@ -753,7 +753,6 @@ public class LevelManager {
             {
                 continue;
             }
-            int a= node.GetAnimaCount();
             // createFunc runs once per animal, so each spawn can roll a different animal. A null
             // from the factory stops any further spawning in this batch.
             if (AnimalFactroy.Instance.CreateAnim(createFunc.Invoke(), node, index, levelNum) == null)

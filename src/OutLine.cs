@@ -181,7 +181,7 @@ public class OutLine : MonoBehaviour
 	{
 		// The tap offset grows with each iteration. With Spread 0.7, iteration 2 gives 0.5 + 2 ×
 		// 0.7 = 1.9.
-		float offset = 0.5f + (float)iteration * Spread;
+		float offset = 0.5f + iteration * Spread;
 		Graphics.BlitMultiTap(source, dest, BlurMaterial, new Vector2(offset, offset), new Vector2(0f - offset, offset), new Vector2(offset, 0f - offset), new Vector2(0f - offset, 0f - offset));
 	}
 

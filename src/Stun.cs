@@ -270,8 +270,7 @@ public class TargetNavigation : Navigation
         // the camera position at construction.
         float dis00 = (v0 - (VectorXZ)animal0.Position).magnitude + (v0 - (VectorXZ)mTargetPos).magnitude;
         float dis11 = (v1 - (VectorXZ)animal0.Position).magnitude + (v1 - (VectorXZ)mTargetPos).magnitude;
-        VectorXZ nearer = dis00 < dis11 ? v0 : v1;
-        VectorXZ result = nearer;
+        VectorXZ result = dis00 < dis11 ? v0 : v1;
         // If the pick equals the current target, the other candidate is used, so the animal moves
         // on to the next corner.
         if ((VectorXZ) target == result)
