@@ -32,12 +32,12 @@ public class Animal : ListedUnity<Animal> {
     /// <summary>
     /// State 6 is AttackRun.
     /// </summary>
-    public bool IsChargingOrAttacking { get { return IsAttacking || stateMachine.CurrentId == 6; } }
-    public bool IsFleeing { get { return stateMachine.CurrentId == 3; } }
+    public bool IsChargingOrAttacking { get { return IsAttacking || stateMachine.CurrentId == (int)Animal.AnimalState.AttackRun; } }
+    public bool IsFleeing { get { return stateMachine.CurrentId == (int)Animal.AnimalState.Flee; } }
     /// <summary>
     /// State 7 is Attack. isGameEnd is set by SetGameEnd.
     /// </summary>
-    public bool IsAttacking { get { return stateMachine.CurrentId == 7 || isGameEnd; } }
+    public bool IsAttacking { get { return stateMachine.CurrentId == (int)Animal.AnimalState.Attack || isGameEnd; } }
     public Collider BoundCollider { get { return boundCollider; } }
     public float CurrentAnimLength { get { return currentAnimState.length; } }
     public AnimationState CurrentAnimState { get { return currentAnimState; } }
@@ -269,17 +269,17 @@ public class Animal : ListedUnity<Animal> {
         cachedAnimation = animation;
         // State ids match the AnimalState values 0..10. Fish_Swim and Count are not registered.
         stateMachine = new StateMachine<Animal>(this, 11);
-        stateMachine.AddState(new Idle(this), 0);
-        stateMachine.AddState(new Walk(this), 1);
-        stateMachine.AddState(new Vigilance(this), 2);
-        stateMachine.AddState(new Flee(this),  3);
-        stateMachine.AddState(new Hit(this), 4);
-        stateMachine.AddState(new Die(this), 5);
-        stateMachine.AddState(new AttackRun(this), 6);
-        stateMachine.AddState(new Attack(this), 7);
-        stateMachine.AddState(new BirdFly(this), 8);
-        stateMachine.AddState(new BirdDie(this), 9);
-        stateMachine.AddState(new Stun(this), 10);
+        stateMachine.AddState(new Idle(this), (int)Animal.AnimalState.Idle);
+        stateMachine.AddState(new Walk(this), (int)Animal.AnimalState.Walk);
+        stateMachine.AddState(new Vigilance(this), (int)Animal.AnimalState.Alert);
+        stateMachine.AddState(new Flee(this), (int)Animal.AnimalState.Flee);
+        stateMachine.AddState(new Hit(this), (int)Animal.AnimalState.Hit);
+        stateMachine.AddState(new Die(this), (int)Animal.AnimalState.Die);
+        stateMachine.AddState(new AttackRun(this), (int)Animal.AnimalState.AttackRun);
+        stateMachine.AddState(new Attack(this), (int)Animal.AnimalState.Attack);
+        stateMachine.AddState(new BirdFly(this), (int)Animal.AnimalState.Bird_Fly);
+        stateMachine.AddState(new BirdDie(this), (int)Animal.AnimalState.Bird_Die);
+        stateMachine.AddState(new Stun(this), (int)Animal.AnimalState.Stun);
         spawnTime = Time.time;
         levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         skinnedCollisionHelpers = GetComponentsInChildren<SkinnedCollisionHelper>();

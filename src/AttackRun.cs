@@ -174,7 +174,7 @@ public class AttackRun : FSMState<Animal> {
         public override void Notify(int eventId, params object[] args) {
             // Event 2 leads to state 10 only before the camera approach has begun.
             if (eventId == 2 && this.approachStep == 0) {
-                this.SetState(10);
+                this.SetState((int)Animal.AnimalState.Stun);
             }
         }
 
@@ -192,7 +192,7 @@ public class AttackRun : FSMState<Animal> {
                 }
             }
             if (!anyAttacking) {
-                this.SetState(7);
+                this.SetState((int)Animal.AnimalState.Attack);
                 return;
             }
             this.CurrentAttackState = AttackState.AttackWaiting;

@@ -240,7 +240,7 @@ public class BirdFly : FSMState<Animal> {
 		if(eventId == 1) {
 			AudioManager.Instance.PlaySound(base.Owner.AnimalAudioData.animalDieAudio);
 			// Passes the current velocity along with state 9 when hit.
-			base.Owner.StateMachine.SetState(9, this.velocity);
+			base.Owner.StateMachine.SetState((int)Animal.AnimalState.Bird_Die, this.velocity);
 		}
 		
 	}

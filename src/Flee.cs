@@ -72,9 +72,9 @@ public class Flee : FSMState<Animal> {
 		((ObjectAdjustor)adjustors[1]).SetOnCollision(new Action<Animal, Animal, VectorXZ>(CollisionEvent));
 		base.Owner.SetAdjustor(adjustors);
 		base.Owner.SyncAnimSpeed = true;
-		if(previousState == 5) {
+		if(previousState == (int)Animal.AnimalState.Die) {
 			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.2f);
-			// Entering from state 5 sets Single_9 directly to Single_13.
+			// Entering from state 5 sets Speed directly to MaxSpeed.
 			base.Owner.Speed = base.Owner.MaxSpeed;
 		} else {
 			base.Owner.PlayAnim(base.Owner.IsLegHit ? AnimationType.WoundWalk : AnimationType.Walk, WrapMode.Loop, 0.3f);
@@ -86,7 +86,7 @@ public class Flee : FSMState<Animal> {
 	public override void Update() {
 		// No return follows, so the rest of this Update still runs after the state change.
 		if((base.Owner.IsBraking && base.Owner.Speed == 0f) || base.Owner.IsStopped) {
-			SetState(0);
+			SetState((int)Animal.AnimalState.Idle);
 		}
 
 		// Hit reactions are cut back to looping movement at 80 percent of the clip.
@@ -135,7 +135,7 @@ public class Flee : FSMState<Animal> {
                 base.Owner.PlayAnim(AnimationType.RunToHitReactToRun);
             }
 		} else if(eventId == 2) {
-			SetState(10);
+			SetState((int)Animal.AnimalState.Stun);
 		}
 	}
 

@@ -75,7 +75,7 @@ public class Hit : FSMState<Animal> {
 
 	public override void Notify(int eventId, params object[] args) {
 		if(eventId == 2) {
-			this.SetState(10);
+			this.SetState((int)Animal.AnimalState.Stun);
 		}
 	}
 
@@ -92,7 +92,7 @@ public class Hit : FSMState<Animal> {
 				this.waitTimer -= Time.deltaTime;
 				if(this.waitTimer <= 0f) {
 					if(this.IsStartAttacking()) {
-						this.SetState(6);
+						this.SetState((int)Animal.AnimalState.AttackRun);
 					} else {
 						// Retries every 0.5 to 1 second until no other animal is attacking.
 						this.waitTimer = UnityEngine.Random.Range(0.5f, 1f);
@@ -109,7 +109,7 @@ public class Hit : FSMState<Animal> {
 
 		// Non-turning animals move to state 3 at 80 percent of the hit clip.
 		if(base.Owner.CurrentAnimState.normalizedTime > 0.8f) {
-			SetState(3);
+			SetState((int)Animal.AnimalState.Flee);
 		}
 	}
 

@@ -45,7 +45,7 @@ public class Idle : FSMState<Animal> {
 	public override void Update() {
 		if(this.isNearWithOther()) {
 			// Overlapping with another animal forces walking so animals spread out.
-			this.SetState(1, new WalkNavigation(base.Owner));
+			this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(base.Owner));
 			return;
 		}
 
@@ -93,7 +93,7 @@ public class Idle : FSMState<Animal> {
 				break;
             case 3:
 				if(base.Owner.IsAnimDone()) {
-					this.SetState(1, new WalkNavigation(base.Owner));
+					this.SetState((int)Animal.AnimalState.Walk, new WalkNavigation(base.Owner));
 				}
 
 				break;
@@ -103,13 +103,13 @@ public class Idle : FSMState<Animal> {
 	public override void Notify(int eventId, params object[] args) {
 		switch(eventId) {
 			case 0:
-				SetState(2);
+				SetState((int)Animal.AnimalState.Alert);
 				return;
 			case 1:
-				SetState(4);
+				SetState((int)Animal.AnimalState.Hit);
 				return;
 			case 2:
-				SetState(10);
+				SetState((int)Animal.AnimalState.Stun);
 				return;
 			default:
 				return;

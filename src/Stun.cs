@@ -88,13 +88,13 @@ public class Stun : FSMState<Animal>
                     switch (mLastAnimalState)
                     {
                         case Animal.AnimalState.Flee:
-                            SetState(3, new object[] { 1 });
+                            SetState((int)Animal.AnimalState.Flee, new object[] { 1 });
                             break;
                         case Animal.AnimalState.AttackRun:
-                            SetState(6, new object[] { 1 });
+                            SetState((int)Animal.AnimalState.AttackRun, new object[] { 1 });
                             break;
                         default:
-                            SetState(2);
+                            SetState((int)Animal.AnimalState.Alert);
                             break;
                     }
                 }

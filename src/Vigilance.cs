@@ -46,10 +46,10 @@ public class Vigilance : FSMState<Animal>
         switch (iEvent)
         {
             case 2:
-                SetState(10);
+                SetState((int)Animal.AnimalState.Stun);
                 break;
             case 1:
-                SetState(4);
+                SetState((int)Animal.AnimalState.Hit);
                 break;
             default:
                 break;
@@ -116,7 +116,7 @@ public class Vigilance : FSMState<Animal>
                 }
 			break;
 			case 3:
-				SetState(3);
+				SetState((int)Animal.AnimalState.Flee);
 			break;
             case 4:
                 qBefore = Owner.transform.rotation;
@@ -170,7 +170,7 @@ public class Vigilance : FSMState<Animal>
                     mRetryTime = UnityEngine.Random.Range(0.1f, 0.25f);
                     if (Animal.isCanStartAttack(Owner) )
                     {
-                        SetState(6);
+                        SetState((int)Animal.AnimalState.AttackRun);
                     }
                 }
                 break;

@@ -82,7 +82,7 @@ public class Walk :FSMState<Animal>
                     }
                     else
                     {
-                        SetState(0);
+                        SetState((int)Animal.AnimalState.Idle);
                         Owner.IsStopped = true;
                     }
                 }
@@ -90,7 +90,7 @@ public class Walk :FSMState<Animal>
             case 2:
                 if (Owner.IsAnimDone())
                 {
-                    SetState(0);
+                    SetState((int)Animal.AnimalState.Idle);
                     Owner.IsStopped = true;
                 }
                 break;
@@ -112,13 +112,13 @@ public class Walk :FSMState<Animal>
         switch (iEvent)
         {
             case 0:
-                SetState(2);
+                SetState((int)Animal.AnimalState.Alert);
                 break;
             case 1:
-                SetState(4);
+                SetState((int)Animal.AnimalState.Hit);
                 break;
             case 2:
-                SetState(10);
+                SetState((int)Animal.AnimalState.Stun);
                 break;
         }
     }
