@@ -1332,7 +1332,7 @@ public class Animal : ListedUnity<Animal> {
     bool isStopped = true;
     VectorXZ vectorXZ_0 = VectorXZ.zero;
     public UnityEngine.Vector3 prePosition = UnityEngine.Vector3.zero;
-    float pitch = 3.40282347E+38f;
+    float pitch = float.MaxValue;
     float float_1;
     float float_2 = 5;
     [SerializeField]

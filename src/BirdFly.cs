@@ -225,7 +225,7 @@ public class BirdFly : FSMState<Animal> {
 		
 		// A fresh random far point is chosen each call, adding wander; after leaveTime it is the
 		// only target term.
-		float angle = UnityEngine.Random.value * 2f * 3.14159274f;
+		float angle = UnityEngine.Random.value * 2f * Mathf.PI;
 		Vector3 farPoint = PlayerCamera.Instance.transform.position + new Vector3(Mathf.Cos(angle), 0f, Mathf.Sin(angle)) * 1000f;
 		Vector3 returnVector = (farPoint - base.Owner.transform.position);
 		returnVector.y = 0;
