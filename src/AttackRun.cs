@@ -179,8 +179,8 @@ public class AttackRun : FSMState<Animal> {
         }
 
         /// <summary>
-        /// Attacks start only when some animal already has Boolean_5 set. Otherwise this one goes
-        /// to state 7. Note the name reads as a question but the method changes state.
+        /// While some animal already has IsAttacking set, this one waits (AttackWaiting); otherwise
+        /// it goes to Attack.
         /// </summary>
         public void StartAttackOrWait() {
             List<Animal> animals = ListedUnity<Animal>.List;
