@@ -28,7 +28,7 @@ public class Animal : ListedUnity<Animal> {
     /// Health fraction in 0..1. For example, 40 of 100 gives 0.4.
     /// </summary>
     public float HealthRatio { get { return Mathf.Clamp01(health / maxHealth); } }
-    public bool IsPlayerAiming { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { return SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0.Boolean_0; } return false; } }
+    public bool IsPlayerAiming { get { if (SingletonDontDestoryUnity<GameManger>.IsCreated) { return SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon.IsAiming; } return false; } }
     /// <summary>
     /// State 6 is AttackRun.
     /// </summary>
@@ -1028,7 +1028,7 @@ public class Animal : ListedUnity<Animal> {
     public static Vector3 GetShowBloodHitPoint(List<HitResult> hitResults) {
         Vector3 vector = Vector3.zero;
         float minSqrDistance = float.MaxValue;
-        Vector3 cameraPosition = SingletonUnity<PlayerCamera>.Instance.Vector3_1;
+        Vector3 cameraPosition = SingletonUnity<PlayerCamera>.Instance.ShooterPosition;
         int i = 0;
         List<HitResult> bodyList = new List<HitResult>();
         for (i = 0; i < hitResults.Count; i++) {
@@ -1151,7 +1151,7 @@ public class Animal : ListedUnity<Animal> {
         current.time = Time.time;
         current.damage = 0f;
         current.isInfrared = SingletonUnity<ViewManager>.Instance.ViewMode == InfraredManager.ViewMode.Infrared;
-        List<HitResult> hitResults = weaponShotInfo.list_0;
+        List<HitResult> hitResults = weaponShotInfo.hitResults;
         BodyData bodyData1 = null;
         BodyData bodyDatas = null;
         bool isFind = false;
@@ -1167,7 +1167,7 @@ public class Animal : ListedUnity<Animal> {
                     bodyData1 = GetOrganBodyData(bodyData1.BodyName);
                     hitResults[i].partName = bodyData1.BodyName;
                 }
-                float damage = weaponShotInfo.float_0 * bodyData1.DamgeMultiple;
+                float damage = weaponShotInfo.damage * bodyData1.DamgeMultiple;
                 if (damage > current.damage) {
                     current.damage = damage;
                 }

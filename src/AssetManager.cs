@@ -342,7 +342,7 @@ public class AssetManager : SingletonDontDestoryUnity<AssetManager>
         List<AssetBase> assets = new List<AssetBase>();
         string weaponId = PlayerDataManager.GetCurrentUseWeapon();
         WeaponTableData weaponData = DataManager.GetWeaponTableData(weaponId);
-        string weaponpacketname = weaponData.WeaponData_1.weaponName;
+        string weaponpacketname = weaponData.CurrentData.weaponName;
 
         if (!IsCanLoadAsset(weaponpacketname))
         {

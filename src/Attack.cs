@@ -54,7 +54,7 @@ public class Attack : FSMState<Animal> {
 
         public void AttackSucceed() {
             Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
-            player.NearWeapon_0.SetState(1);
+            player.NearWeapon.SetState(1);
             PlayNearKill();
             SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GamePlayState);
             this.state = 2;
@@ -62,10 +62,10 @@ public class Attack : FSMState<Animal> {
 
         public void AttackFailure() {
             Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
-            player.NearWeapon_0.SetState(2);
+            player.NearWeapon.SetState(2);
             this.Owner.SetPlayAnimSpeed(1f);
             float time = 3.5f;
-            SingletonDontDestoryUnity<GameManger>.Instance.Player.Boolean_1 = true;
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseNearWeapon = true;
             SingletonUnity<PlayerCamera>.Instance.transform.parent = this.Owner.HeadTransform;
             player.PlayCameraAnim(this.Owner.AnimalData);
             // The lost-level delay is set to the length of the camera clip

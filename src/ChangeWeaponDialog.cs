@@ -13,7 +13,7 @@ public class ChangeWeaponDialog : MonoBehaviour
     {
         NGUITools.SetActive(gameObject, true);
         List<string> names = DataManager.GetWeaponTypeList((WeaponData.WeaponType)weaponType);
-        WeaponData weapon = DataManager.GetWeaponTableData(names[weaponIndex]).WeaponData_1;
+        WeaponData weapon = DataManager.GetWeaponTableData(names[weaponIndex]).CurrentData;
         NameLabel.String_0 = weapon.weaponDisplayName;
         InfoLabel.String_0 = "Damage " + weapon.damage + "  Magazine " + weapon.magazineCapacity + "  Zoom " + weapon.maxPower;
     }

@@ -116,7 +116,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() < PerformanceManager.PerformanceLevel.Medium)
             return;
         // The same path must be used when the object goes back to the pool.
-        string resPath = "WeaponFire/" + weapon.WeaponData_0.weaponfireName;
+        string resPath = "WeaponFire/" + weapon.WeaponData.weaponfireName;
 
         if (isDestroy)
         {
@@ -128,7 +128,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         else
         {
             // The flash shows unless Boolean_0 is set together with a sight other than Normal.
-            if (!weapon.Boolean_0 || weapon.SightType_0 == Sight.SightType.Normal)
+            if (!weapon.IsAiming || weapon.SightType == Sight.SightType.Normal)
             {
                 GameObject e = PoolManager.Instance.ActiveGameObject(resPath);
                 if (e != null)

@@ -81,7 +81,7 @@ public class GameInPauseControl : MonoBehaviour
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         string ObjectLog = StringUtil.GetPlayingObjectInfoStr(levelManager);
         ObjectLabel.String_0 = ObjectLog;
-        SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0.SightReticle_0.SetVisual(false);
+        SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon.SightReticle.SetVisual(false);
     }
 
     private void OnEnable()

@@ -75,19 +75,19 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void InitSlider()
 	{
-		Weapon weapon = this.player.Weapon_0;
-		Sight sight = weapon.Sight_0;
+		Weapon weapon = this.player.Weapon;
+		Sight sight = weapon.Sight;
 		if (this.uiSightSlider != null)
 		{
 			// The slider starts at the sight's current zoom; a missing slider would still fail on
 			// the next line.
-			this.uiSightSlider.Single_0 = sight.Single_3;
+			this.uiSightSlider.Single_0 = sight.ZoomAmount;
 		}
 		this.initialZoom = this.uiSightSlider.Single_0;
 		this.UpdateZoomSlider(this.uiSightSlider.Single_0);
 		if (sight != null)
 		{
-            this.InfraredSlider.Single_0 = sight.Single_4;
+            this.InfraredSlider.Single_0 = sight.Battery;
 		}
 	}
 
@@ -121,10 +121,10 @@ public class GameInSightUIControl : MonoBehaviour
 
 	private void UpdateZoomSlider(float zoomAmount)
 	{
-		this.player.Weapon_0.Sight_0.SetZoomAmount(zoomAmount, true);
+		this.player.Weapon.Sight.SetZoomAmount(zoomAmount, true);
 		// Maps the 0-1 zoom onto the sight's magnification range and rounds to hundredths, e.g.
 		// 3.456 becomes 3.46, shown as "3.5X".
-		zoomAmount = Mathf.Round(Mathf.Lerp(this.player.Weapon_0.Sight_0.Single_2, this.player.Weapon_0.Sight_0.Single_1, this.player.Weapon_0.Sight_0.Single_3) * 100f) / 100f;
+		zoomAmount = Mathf.Round(Mathf.Lerp(this.player.Weapon.Sight.MinPower, this.player.Weapon.Sight.MaxPower, this.player.Weapon.Sight.ZoomAmount) * 100f) / 100f;
 		// The label is only rewritten when the value changes by more than 0.001, so Update doesn't
 		// reset it every frame.
 		if (Mathf.Abs(zoomAmount - this.lastZoomValue) > 0.001f)

@@ -190,7 +190,7 @@ public class GameInUIControl : MonoBehaviour
 			if (PlayerDataManager.UseCurrentDrink())
 			{
 				player.UseStunGrenade();
-				SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+				SingletonUnity<PlayerCamera>.Instance.Shake = 0f;
 				Singleton<AchievementManager>.Instance.AddAchievementDrink();
 				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.DrinkUse, lastPlayLevelData.LevelName);
@@ -290,7 +290,7 @@ public class GameInUIControl : MonoBehaviour
 		// This keeps later calls to ShowBatteryInfo from reopening the tips panel.
 		UIBatteryInfoAlpha.enabled = true;
 		UIBatteryInfoAlpha.PlayForward();
-		player.Weapon_0.Sight_0.Boolean_2 = true;
+		player.Weapon.Sight.IsCharging = true;
 		isWaitUsingBattery = true;
 		ShowBatteryInfo(false);
 		UIBatteryButton.enabled = false;
@@ -467,7 +467,7 @@ public class GameInUIControl : MonoBehaviour
 
 	private void UpdateShotButton()
 	{
-		if (isClickShot && player.Weapon_0.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto)
+		if (isClickShot && player.Weapon.WeaponData.weaponAction == WeaponData.WeaponAction.auto)
 		{
 			SingletonDontDestoryUnity<GameManger>.Instance.Player.SetTouchEvent(Player.TouchEvent.Shoot);
 		}
@@ -475,11 +475,11 @@ public class GameInUIControl : MonoBehaviour
 
 	private void ShowBulletInfo()
 	{
-		if (currentBulletNumber != player.Weapon_0.Int32_2)
+		if (currentBulletNumber != player.Weapon.BulletCount)
 		{
-			currentBulletNumber = player.Weapon_0.Int32_2;
-			UIMaxBulletLabel.String_0 = player.Weapon_0.Int32_1.ToString();
-			UICurrentBulletLabel.String_0 = player.Weapon_0.Int32_2.ToString();
+			currentBulletNumber = player.Weapon.BulletCount;
+			UIMaxBulletLabel.String_0 = player.Weapon.MagazineCapacity.ToString();
+			UICurrentBulletLabel.String_0 = player.Weapon.BulletCount.ToString();
 		}
 	}
 
@@ -509,7 +509,7 @@ public class GameInUIControl : MonoBehaviour
 		LeftButton = LeftGoGameObject.GetComponent<UIButton>();
 		RightButton = RightGoGameObject.GetComponent<UIButton>();
 		Button_Sight = SightButtonGameObject.GetComponent<UIButton>();
-		SingletonUnity<PlayerCamera>.Instance.Single_5 = 0f;
+		SingletonUnity<PlayerCamera>.Instance.Shake = 0f;
 	}
 
 	public void ClickPauseButton()
@@ -520,7 +520,7 @@ public class GameInUIControl : MonoBehaviour
 	private void Start()
 	{
 		player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
-		player.GameObject_0 = ScopeSight;
+		player.ScopeSight = ScopeSight;
 	}
 
 	/// <summary>
@@ -552,7 +552,7 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	private Animal GetNearAnimal()
 	{
-		if (!player.Boolean_4)
+		if (!player.IsInSight)
 		{
 			InSightChange();
 			return null;
@@ -585,14 +585,14 @@ public class GameInUIControl : MonoBehaviour
 	/// </summary>
 	private void InSightChange()
 	{
-		if (!player.Boolean_5)
+		if (!player.IsIdle)
 		{
 			return;
 		}
 		PlayerCamera pc = SingletonUnity<PlayerCamera>.Instance;
 		if (pc.IsDoingLastShow())
 		{
-			player.Weapon_0.SightReticle_0.Single_0 = 0f;
+			player.Weapon.SightReticle.Alpha = 0f;
 			return;
 		}
 		Camera camera = pc.GetComponent<Camera>();
@@ -608,14 +608,14 @@ public class GameInUIControl : MonoBehaviour
 			Vector3 p = GetNearPoint(rayPoint1, rayPoint2, animal.CenterPosition);
 			float currentDis2 = (p - animal.CenterPosition).sqrMagnitude;
 			// A radius, not a squared value; it is squared in the test that follows.
-			float currentRadius = (camera.transform.position - animal.CenterPosition).magnitude * Mathf.Tan(player.Weapon_0.SightReticle_0.Single_3);
+			float currentRadius = (camera.transform.position - animal.CenterPosition).magnitude * Mathf.Tan(player.Weapon.SightReticle.Angle);
 			if (currentDis2 < diffDis2 && currentDis2 < currentRadius * currentRadius)
 			{
 				inSightAnimal = animals[i];
 				break;
 			}
 		}
-		player.Weapon_0.SightReticle_0.TargetInSight(inSightAnimal != null);
+		player.Weapon.SightReticle.TargetInSight(inSightAnimal != null);
 	}
 
 	private void ShowAnimaName()
@@ -799,7 +799,7 @@ public class GameInUIControl : MonoBehaviour
 		if (state == GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS)
 		{
 			UIInfraredGameObject.SetActiveRecursively(true);
-			player.Weapon_0.Sight_0.Boolean_2 = true;
+			player.Weapon.Sight.IsCharging = true;
 			SingletonUnity<GameHelperManager>.Instance.AddPanel(UIInfraredGameObject, 14);
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL);
 		}
@@ -916,31 +916,31 @@ public class GameInUIControl : MonoBehaviour
 
 	private void InfraredUpdate()
 	{
-		Sight sight = player.Weapon_0.Sight_0;
+		Sight sight = player.Weapon.Sight;
 		if (sight != null)
 		{
-			if (sight.Boolean_3 || sight.Boolean_2)
+			if (sight.IsInfraredOn || sight.IsCharging)
 			{
-				InfraredSlider.Single_0 = 1f - sight.Single_4;
+				InfraredSlider.Single_0 = 1f - sight.Battery;
 				// When the charge drops to 35% or lower, the battery tip is shown once. The scope
 				// is closed first so the tip's button can be reached.
-				if (sight.Single_4 <= 0.35f && PlayerDataManager.GetHelpUseBattery())
+				if (sight.Battery <= 0.35f && PlayerDataManager.GetHelpUseBattery())
 				{
-					if (player.Weapon_0.Boolean_0)
+					if (player.Weapon.IsAiming)
 					{
 						player.SightToIdle(-1f);
 					}
 					SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS);
 					PlayerDataManager.SetHelpUseBattery();
 				}
-				SetBatteryState(sight.Single_4 > 0f);
+				SetBatteryState(sight.Battery > 0f);
 			}
 			else
 			{
-				InfraredSlider.Single_0 = 1f - sight.Single_4;
-				if (sight.Boolean_1)
+				InfraredSlider.Single_0 = 1f - sight.Battery;
+				if (sight.CanUseInfrared)
 				{
-					SetBatteryState(sight.Single_4 > 0f);
+					SetBatteryState(sight.Battery > 0f);
 				}
 			}
 		}
@@ -950,21 +950,21 @@ public class GameInUIControl : MonoBehaviour
 	{
 		if (SingletonUnity<PlayerCamera>.IsCreated)
 		{
-			player.Int32_0 = 0;
+			player.MoveDirection = 0;
 			// Walking happens only when exactly one of the two buttons is held. Holding both, or
 			// neither, leaves Int32_0 at 0.
 			if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 1f)
 			{
-				player.Int32_0 = 0;
+				player.MoveDirection = 0;
 			}
 			else if (isLeftGoButtonPress == 0f && isRightGoButtonPress == 1f)
 			{
-				player.Int32_0 = 1;
+				player.MoveDirection = 1;
 				player.SetTouchEvent(Player.TouchEvent.WalkOne);
 			}
 			else if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 0f)
 			{
-				player.Int32_0 = -1;
+				player.MoveDirection = -1;
 				player.SetTouchEvent(Player.TouchEvent.WalkTwo);
 			}
 		}
@@ -980,15 +980,15 @@ public class GameInUIControl : MonoBehaviour
 		// Walk buttons exist only while neither Weapon_0.Boolean_0 nor Boolean_6 is set. Hiding a
 		// button also clears its pressed flag, so the player cannot keep walking with the button
 		// gone.
-		if (!player.Weapon_0.Boolean_0 && !player.Boolean_6)
+		if (!player.Weapon.IsAiming && !player.IsMotionMode)
 		{
-			if (!player.Weapon_0.Boolean_0 && backObjectInfo && !UIBatteryGameObject.active)
+			if (!player.Weapon.IsAiming && backObjectInfo && !UIBatteryGameObject.active)
 			{
 				NGUITools.SetActive(UIBatteryGameObject, true);
 				NGUITools.SetActive(UIInfraredGameObject, true);
 				ShowBatteryInfo(!isWaitUsingBattery);
 			}
-			if (player.Boolean_7)
+			if (player.CanMoveBackward)
 			{
 				if (!LeftGoGameObject.active)
 				{
@@ -1003,7 +1003,7 @@ public class GameInUIControl : MonoBehaviour
 				}
 				isLeftGoButtonPress = 0f;
 			}
-			if (player.Boolean_8)
+			if (player.CanMoveForward)
 			{
 				if (!RightGoGameObject.active)
 				{
@@ -1031,7 +1031,7 @@ public class GameInUIControl : MonoBehaviour
 			}
 			isRightGoButtonPress = 0f;
 			isLeftGoButtonPress = 0f;
-			if (player.Weapon_0.Boolean_0 && backObjectInfo)
+			if (player.Weapon.IsAiming && backObjectInfo)
 			{
 				if (UIBatteryGameObject.active)
 				{
@@ -1039,7 +1039,7 @@ public class GameInUIControl : MonoBehaviour
 					NGUITools.SetActive(UIInfraredGameObject, false);
 				}
 			}
-			else if (!player.Weapon_0.Boolean_0 && backObjectInfo && !UIBatteryGameObject.active)
+			else if (!player.Weapon.IsAiming && backObjectInfo && !UIBatteryGameObject.active)
 			{
 				NGUITools.SetActive(UIBatteryGameObject, true);
 				NGUITools.SetActive(UIInfraredGameObject, true);
@@ -1049,7 +1049,7 @@ public class GameInUIControl : MonoBehaviour
 		// Shoot, scope and reload are enabled only when the weapon state is none of LOAD, RECHAMBER,
 		// IN, OUT, SPECIAL or NIGHT_VISION, WALK is allowed only while Boolean_6 is set, Boolean_3 is
 		// false and the camera reports Boolean_1.
-		if (player.Weapon_0.Int32_0 != (int)WeaponState.LOAD && player.Weapon_0.Int32_0 != (int)WeaponState.RECHAMBER && player.Weapon_0.Int32_0 != (int)WeaponState.OUT && player.Weapon_0.Int32_0 != (int)WeaponState.SPECIAL && player.Weapon_0.Int32_0 != (int)WeaponState.NIGHT_VISION && player.Weapon_0.Int32_0 != (int)WeaponState.IN && (player.Weapon_0.Int32_0 != (int)WeaponState.WALK || player.Boolean_6) && !player.Boolean_3 && SingletonUnity<PlayerCamera>.Instance.Boolean_1)
+		if (player.Weapon.State != (int)WeaponState.LOAD && player.Weapon.State != (int)WeaponState.RECHAMBER && player.Weapon.State != (int)WeaponState.OUT && player.Weapon.State != (int)WeaponState.SPECIAL && player.Weapon.State != (int)WeaponState.NIGHT_VISION && player.Weapon.State != (int)WeaponState.IN && (player.Weapon.State != (int)WeaponState.WALK || player.IsMotionMode) && !player.IsChangingSight && SingletonUnity<PlayerCamera>.Instance.IsPlaying)
 		{
 			if (!Button_Short.Boolean_0)
 			{
@@ -1063,15 +1063,15 @@ public class GameInUIControl : MonoBehaviour
 			{
 				UIReloadButton.Boolean_0 = true;
 			}
-			player.Weapon_0.SightReticle_0.SetVisual(true);
+			player.Weapon.SightReticle.SetVisual(true);
 		}
 		else
 		{
 			// In LOAD the shoot button is turned off only for external-magazine weapons. Any
 			// other weapon keeps whatever enabled state it already had.
-			if (player.Weapon_0.Int32_0 == (int)WeaponState.LOAD)
+			if (player.Weapon.State == (int)WeaponState.LOAD)
 			{
-				if (player.Weapon_0.MagazineType_0 == WeaponData.MagazineType.External && Button_Short.Boolean_0)
+				if (player.Weapon.MagazineType == WeaponData.MagazineType.External && Button_Short.Boolean_0)
 				{
 					Button_Short.Boolean_0 = false;
 				}
@@ -1088,7 +1088,7 @@ public class GameInUIControl : MonoBehaviour
 			{
 				UIReloadButton.Boolean_0 = false;
 			}
-			player.Weapon_0.SightReticle_0.SetVisual(false);
+			player.Weapon.SightReticle.SetVisual(false);
 		}
 	}
 }

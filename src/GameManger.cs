@@ -246,7 +246,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                 Player.LevelEnd();
         }
         PlayerCamera playerCamera = PlayerCamera.Instance;
-        playerCamera.Single_5 = 0.0f;
+        playerCamera.Shake = 0.0f;
         playerCamera.transform.parent = null;
         playerCamera.SetCameraState(PlayerCamera.State.Play);
         ViewManager.Instance.SetDefaultMode();

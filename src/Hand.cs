@@ -48,14 +48,14 @@ public class Hand : MonoBehaviour
     /// <summary>
     /// A null weapon leaves the hand unchanged.
     /// </summary>
-    public void AttachToWeapon(GameObject Weapon)
+    public void AttachToWeapon(GameObject weapon)
 	{
-        if (Weapon != null)
+        if (weapon != null)
 		{
             mHand.SetActiveRecursively(true);
             skinnedMeshRenderer.enabled = true;
 			bFirst = true;
-			RebuildWeaponBonesToRenderer(skinnedMeshRenderer, Weapon);
+			RebuildWeaponBonesToRenderer(skinnedMeshRenderer, weapon);
 		}
 	}
 

@@ -42,7 +42,7 @@ public class ItemClick : MonoBehaviour {
         if (string.IsNullOrEmpty(currentPackage.packageName))
         {
             iconName = currentPackage.weaponName;
-            Namelabel.text = DataManager.GetWeaponTableData(currentPackage.weaponName).WeaponData_0.weaponDisplayName;
+            Namelabel.text = DataManager.GetWeaponTableData(currentPackage.weaponName).BaseData.weaponDisplayName;
         }
         else {
             Namelabel.text = currentPackage.packageName;

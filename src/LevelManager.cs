@@ -817,7 +817,7 @@ public class LevelManager {
         }
         
         // The weapon is captured at start, and later reward and achievement code reads this copy.
-        curWeaponData = GameManger.Instance.Player.mWeaponTableData.WeaponData_1;
+        curWeaponData = GameManger.Instance.Player.mWeaponTableData.CurrentData;
 
         CurrentLeveState = LevelState.Playing;
         levelProcess = 0;

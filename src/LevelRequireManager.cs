@@ -6,7 +6,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 {
     public int UpdateLevelGunState(LevelData level)
     {
-        WeaponData weapon = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
+        WeaponData weapon = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).CurrentData;
         int mask = 0;
         if (!string.IsNullOrEmpty(level.requireTypeOne) && weapon.weaponType.ToString() != level.requireTypeOne)
         {
@@ -35,7 +35,7 @@ public class LevelRequireManager : Singleton<LevelRequireManager>
 
     public int UpdateOtherState(LevelData level)
     {
-        WeaponData vision = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).WeaponData_1;
+        WeaponData vision = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseVision()).CurrentData;
         int mask = 0;
         if (level.requireTypeFourValue > 0 && vision.batteryLife < level.requireTypeFourValue)
         {

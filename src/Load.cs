@@ -11,14 +11,14 @@ public class Load : FSMState<Weapon>
     bool internalBullet;
     int beloadTimes = 0;
     int mNums;
-    public Load(Weapon mOwner)
+    public Load(Weapon weapon)
     {
-        Owner = mOwner;
+        Owner = weapon;
     }
     public override void Enter(int transitionId)
     {
         mIndex = 0;
-        internalBullet = (Owner.MagazineType_0 == WeaponData.MagazineType.Internal);
+        internalBullet = (Owner.MagazineType == WeaponData.MagazineType.Internal);
         float beloadSpeed = Owner.GetLoadSpeed();
         // A speed of zero or less falls back to 1 to avoid dividing by zero and stopping the
         // animation.
@@ -28,9 +28,9 @@ public class Load : FSMState<Weapon>
         // Single_1 or Single_2 scaled by speed. With Single_2 of 2 and speed 2, time is 1 and half
         // of it, 0.5, goes to the out sound.
         if (internalBullet)
-            time = (Owner.Single_1 / beloadSpeed);
+            time = (Owner.LoadStartTime / beloadSpeed);
         else
-            time = Owner.Single_2 / beloadSpeed;
+            time = Owner.LoadLoopTime / beloadSpeed;
         if (internalBullet)
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.BeloadedStart);
@@ -38,13 +38,13 @@ public class Load : FSMState<Weapon>
         else
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.Beloaded);
-            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadOutAudio, time/2);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadOutAudio, time/2);
         }
         Owner.SetAnimSpeed(beloadSpeed);
         // Rounds still to add, one per Beloaded cycle.
-        mNums = Owner.Int32_1 - Owner.Int32_2;
+        mNums = Owner.MagazineCapacity - Owner.BulletCount;
         beloadTimes = 0;
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadInAudio);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadInAudio);
     }
     /// <summary>
     /// Same as Enter without args, except args[0] becomes the index passed back to Idle.
@@ -52,15 +52,15 @@ public class Load : FSMState<Weapon>
     public override void Enter(int transitionId, params object[] args)
     {
         mIndex = (int)args[0];
-        internalBullet = (Owner.MagazineType_0 == WeaponData.MagazineType.Internal);
+        internalBullet = (Owner.MagazineType == WeaponData.MagazineType.Internal);
         float beloadSpeed = Owner.GetLoadSpeed();
         if (beloadSpeed <= 0)
             beloadSpeed = 1.0f;
         float time;
         if (internalBullet)
-            time = (Owner.Single_1/beloadSpeed);
+            time = (Owner.LoadStartTime/beloadSpeed);
         else
-            time = Owner.Single_2/beloadSpeed;
+            time = Owner.LoadLoopTime/beloadSpeed;
         if (internalBullet)
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.BeloadedStart);
@@ -68,12 +68,12 @@ public class Load : FSMState<Weapon>
         else
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.Beloaded);
-            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadOutAudio, time/2);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadOutAudio, time/2);
         }
         Owner.SetAnimSpeed(beloadSpeed);
-        mNums = Owner.Int32_1 - Owner.Int32_2;
+        mNums = Owner.MagazineCapacity - Owner.BulletCount;
         beloadTimes = 0;
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadInAudio);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadInAudio);
     }
     public override void Update()
     {
@@ -84,7 +84,7 @@ public class Load : FSMState<Weapon>
         {
             // Shooting while Boolean_3 is false cuts the loop short and plays the end animation.
             // The check against 2 keeps it from restarting.
-            if (!Owner.Boolean_3&& Owner.EventState_0 == Weapon.EventState.Shoot && beloadTimes != 2)
+            if (!Owner.IsMagazineEmpty&& Owner.CurrentEventState == Weapon.EventState.Shoot && beloadTimes != 2)
             {
                 beloadTimes = 2;
                 float beloadSpeed = Owner.GetLoadSpeed();
@@ -92,7 +92,7 @@ public class Load : FSMState<Weapon>
                     beloadSpeed = 1.0f;
                 Owner.PlayAnim(Weapon.WeaponAnimType.BeloadEnd);
                 Owner.SetAnimSpeed(beloadSpeed);
-                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadOutAudio);
+                SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadOutAudio);
             }
             else if (isdone)
             {
@@ -104,7 +104,7 @@ public class Load : FSMState<Weapon>
                     Owner.PlayAnim(Weapon.WeaponAnimType.Beloaded, WrapMode.Once, 0.001f);
                     Owner.SetAnimSpeed(beloadSpeed);
                     beloadTimes = 1;
-                    SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadAudio);
+                    SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadAudio);
                 }
                 else if (beloadTimes == 1)
                 {
@@ -120,7 +120,7 @@ public class Load : FSMState<Weapon>
                             beloadSpeed = 1.0f;
                         Owner.PlayAnim(Weapon.WeaponAnimType.BeloadEnd);
                         Owner.SetAnimSpeed(beloadSpeed);
-                        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadOutAudio);
+                        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadOutAudio);
                     }
                     else
                     {
@@ -129,7 +129,7 @@ public class Load : FSMState<Weapon>
                             beloadSpeed = 1.0f;
                         Owner.PlayAnim(Weapon.WeaponAnimType.Beloaded);
                         Owner.SetAnimSpeed(beloadSpeed);
-                        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.WeaponAudioData_0.reloadAudio);
+                        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(Owner.AudioData.reloadAudio);
                     }
                 }
                 else if (beloadTimes == 2)

@@ -350,8 +350,8 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
         {
             return;
         }
-        m_WeaponId = weaponTableData.WeaponData_0.tableName;
-        GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponTableData.WeaponData_1.weaponName);
+        m_WeaponId = weaponTableData.BaseData.tableName;
+        GameObject prefab = Singleton<WeaponFactroy>.Instance.LoadAsset(weaponTableData.CurrentData.weaponName);
         if (prefab == null)
         {
             return;

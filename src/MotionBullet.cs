@@ -20,7 +20,7 @@ public class MotionBullet : MonoBehaviour
         // bullet to the pool on the first frame.
         this.dist = travel.magnitude;
         this.direction = travel.normalized;
-        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
+        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Velocity;
         this.cameraVelocity.y = 0f;
     }
 

@@ -99,7 +99,7 @@ public class NightVisionUse : FSMState<Weapon>
         if (base.Owner.IsAnimDone())
         {
             base.SetState(6, new object[] { this.stateParam, this.zoomAmount });
-            base.Owner.Sight_0.SightInfraredEnable(true);
+            base.Owner.Sight.SightInfraredEnable(true);
             SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(false);
             if (this.nightVisionObject != null)
             {
@@ -110,7 +110,7 @@ public class NightVisionUse : FSMState<Weapon>
         {
             this.AttachNightVision();
         }
-        else if (((base.Owner.AnimationState_0 != null) && (base.Owner.AnimationState_0.normalizedTime > 0.6f)) && (this.backgroundShown == 0f))
+        else if (((base.Owner.CurrentAnimState != null) && (base.Owner.CurrentAnimState.normalizedTime > 0.6f)) && (this.backgroundShown == 0f))
         {
             this.backgroundShown = 1f;
             SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(true);
@@ -123,8 +123,8 @@ public class NightVisionUse : FSMState<Weapon>
         {
             // Puts the child back under the weapon at its stored original pose.
             this.childTransform.parent = base.Owner.transform;
-            this.childTransform.transform.localPosition = base.Owner.orginal1;
-            this.childTransform.transform.localEulerAngles = base.Owner.orgianl2;
+            this.childTransform.transform.localPosition = base.Owner.childOriginalPosition;
+            this.childTransform.transform.localEulerAngles = base.Owner.childOriginalEuler;
             base.Owner.SetWeaponOriginPositionIdle();
         }
         if (this.nightVisionObject != null)

@@ -31,7 +31,7 @@ public class PackageInfoItem : MonoBehaviour
         switch (kind)
         {
             case 0:
-                NameLabel.String_0 = DataManager.GetWeaponTableData(data.weaponName).WeaponData_0.weaponDisplayName;
+                NameLabel.String_0 = DataManager.GetWeaponTableData(data.weaponName).BaseData.weaponDisplayName;
                 break;
             case 1: count = data.drinkCount; break;
             case 2: count = data.batteryCount; break;

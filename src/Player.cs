@@ -25,10 +25,10 @@ public class Player : MonoBehaviour {
     /// </summary>
     public bool isCanUseProp()
     {
-        return m_weapon.Int32_0 != (int)WeaponState.NONE
-        && m_weapon.Int32_0 != (int)WeaponState.OUT
-        && m_weapon.Int32_0 != (int)WeaponState.IN 
-        && m_weapon.Int32_0 != (int)WeaponState.SPECIAL
+        return m_weapon.State != (int)WeaponState.NONE
+        && m_weapon.State != (int)WeaponState.OUT
+        && m_weapon.State != (int)WeaponState.IN 
+        && m_weapon.State != (int)WeaponState.SPECIAL
         && m_isAttack == false;
     }
 
@@ -44,27 +44,27 @@ public class Player : MonoBehaviour {
         return (m_useProp & (1 << (int)type)) > 0;
     }
 
-    public Weapon Weapon_0
+    public Weapon Weapon
     {
         get { return m_weapon; }
     }
 
-    public NearWeapon NearWeapon_0
+    public NearWeapon NearWeapon
     {
         get { return m_nearWeapon; }
     }
 
-    public GameObject GameObject_0
+    public GameObject ScopeSight
     {
         get {
-            return m_gameObject;
+            return m_scopeSight;
         }
         set {
-            m_gameObject = value;
+            m_scopeSight = value;
         }
     }
 
-    public bool Boolean_0
+    public bool IsAttacking
     {
         get {
             return m_isAttack;
@@ -74,7 +74,7 @@ public class Player : MonoBehaviour {
         }
     }
 
-    public bool Boolean_1
+    public bool IsUseNearWeapon
     {
         get {
             return m_isUseNearWeapon;
@@ -84,7 +84,7 @@ public class Player : MonoBehaviour {
         }
     }
 
-    public bool Boolean_2
+    public bool IsUseCamera
     {
         get {
             return m_isUseCamera;
@@ -94,35 +94,35 @@ public class Player : MonoBehaviour {
         }
     }
 
-    public int Int32_0
+    public int MoveDirection
     {
         get
         {
-            return iInfraredTouchPointID;
+            return m_moveDirection;
         }
         set
         {
-            iInfraredTouchPointID = value;
+            m_moveDirection = value;
         }
     }
 
     public UIPanel SightObjectPanel;
 
-    public bool Boolean_3
+    public bool IsChangingSight
     {
         get {
             return m_state == (int)State.SightToIdle || m_state == (int)State.IdleToSight;
         }
     }
 
-    public bool Boolean_4
+    public bool IsInSight
     {
         get {
             return m_state == (int)State.Sight;
         }
     }
 
-    public bool Boolean_5
+    public bool IsIdle
     {
         get {
             return m_state == (int)State.Idle;
@@ -130,9 +130,9 @@ public class Player : MonoBehaviour {
     }
 
     private bool InfraredTouchDown = false ;
-    private int iInfraredTouchPointID = 0;
+    private int m_moveDirection = 0;
 
-    public TouchEvent TouchEvent_0
+    public TouchEvent CurrentTouchEvent
     {
         get {
             return m_touchEvent;
@@ -146,7 +146,7 @@ public class Player : MonoBehaviour {
     private Hand m_hand;
     public WeaponTableData mWeaponTableData;
 
-    private GameObject m_gameObject;
+    private GameObject m_scopeSight;
     private enum State
     {
         Undefine = -1,
@@ -199,7 +199,7 @@ public class Player : MonoBehaviour {
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         m_levelData = levelManager.LevelData_0;
 
-        WeaponData weaponData = mWeaponTableData.WeaponData_1;
+        WeaponData weaponData = mWeaponTableData.CurrentData;
         if (m_hand == null)
         {
             m_hand = this.gameObject.AddComponent<Hand>();
@@ -245,13 +245,13 @@ public class Player : MonoBehaviour {
         {
             m_weapon.SetState((int)WeaponState.OUT, time, 1, 1);
 
-            float changeSightTime = Mathf.Max(m_weapon.WeaponData_0.animTime * 0.5f, 0.1f);
+            float changeSightTime = Mathf.Max(m_weapon.WeaponData.animTime * 0.5f, 0.1f);
             SightToIdle(changeSightTime);
         }
     }
 
     /// <summary>
-    /// Opening only goes ahead when the sight's Boolean_1 allows it, otherwise the player gets a
+    /// Opening only goes ahead when the sight's IsUseNearWeapon allows it, otherwise the player gets a
     /// cooling-down message. Closing turns the infrared sight off directly with no state change.
     /// </summary>
     public void UseNightVision(bool isOpen)
@@ -260,7 +260,7 @@ public class Player : MonoBehaviour {
 
         if (isOpen)
         {
-            if(m_weapon.Sight_0.Boolean_1)
+            if(m_weapon.Sight.CanUseInfrared)
             {
                 if(m_state != (int) State.Sight && m_state != (int) State.IdleToSight)
                 {
@@ -271,7 +271,7 @@ public class Player : MonoBehaviour {
                     m_weapon.SetState((int)WeaponState.OUT, time, 2, 1);
 
                     // Same half-animTime rule as the grenade, but with a 0.15 second floor.
-                    float changeSightTime = Mathf.Max(m_weapon.WeaponData_0.animTime * 0.5f, 0.15f);
+                    float changeSightTime = Mathf.Max(m_weapon.WeaponData.animTime * 0.5f, 0.15f);
                     SightToIdle(changeSightTime);
                 }
                 InfraredTouchDown = true;
@@ -281,7 +281,7 @@ public class Player : MonoBehaviour {
         }
         else
         {
-            m_weapon.Sight_0.SightInfraredEnable(false);
+            m_weapon.Sight.SightInfraredEnable(false);
         }
 
     }
@@ -296,7 +296,7 @@ public class Player : MonoBehaviour {
         {
             SetWeaponVisual(false);
             UseNearWeapon();
-            m_weapon.SightReticle_0.Single_0 = 0.0f;
+            m_weapon.SightReticle.Alpha = 0.0f;
             UseNightVision(false);
         }
         else
@@ -304,7 +304,7 @@ public class Player : MonoBehaviour {
             SetNearWeaponVisual(false);
             InitPlayer();
             m_weapon.SetState((int)WeaponState.NONE);
-            m_weapon.SightReticle_0.Single_0 = 1f;
+            m_weapon.SightReticle.Alpha = 1f;
         }
     }
 
@@ -375,7 +375,7 @@ public class Player : MonoBehaviour {
         // Update Part
         UpdatePart(weriapObj, weaponData.tableName);
         
-        m_weapon.Player_0 = this;
+        m_weapon.Player = this;
         m_weapon.InitWeapon(weaponData);
 
         this.WeaponLocalEuler1 = new Vector3(weaponData.oneEulerX, weaponData.oneEulerY, weaponData.oneEulerZ);
@@ -602,32 +602,32 @@ public class Player : MonoBehaviour {
 
     public void LevelEnd()
     {
-        m_weapon.SightReticle_0.Single_0 = 0f;
+        m_weapon.SightReticle.Alpha = 0f;
         SetWeaponVisual(false);
         SetNearWeaponVisual(false);
         m_state = (int)State.Undefine;
-        GameObject_0.SetActiveRecursively(false);
+        ScopeSight.SetActiveRecursively(false);
     }
 
     public void LastShowStart()
     {
-        m_weapon.SightReticle_0.Single_0 = 0f;
-        GameObject_0.SetActiveRecursively(false);
+        m_weapon.SightReticle.Alpha = 0f;
+        ScopeSight.SetActiveRecursively(false);
         SetWeaponVisual(true);
-        Weapon_0.SetWeaponOriginPosition();
+        Weapon.SetWeaponOriginPosition();
     }
 
     public void SetWeaponAnimStop()
     {
-        Weapon_0.SetPlayAnimSpeed(0.0f);
+        Weapon.SetPlayAnimSpeed(0.0f);
     }
 
     public void SetWeaponIn()
     {
         SetWeaponVisual(true);
         m_state = (int)State.Idle;
-        m_weapon.SightReticle_0.Single_0 = 1f;
-        m_weapon.Boolean_0 = false;
+        m_weapon.SightReticle.Alpha = 1f;
+        m_weapon.IsAiming = false;
         m_weapon.SetCurrentState(Weapon.EventState.WeaponIn);
     }
 
@@ -649,7 +649,7 @@ public class Player : MonoBehaviour {
 
     public void StartAttack()
     {
-        Boolean_0 = true;
+        IsAttacking = true;
     }
 
     /// <summary>
@@ -659,20 +659,20 @@ public class Player : MonoBehaviour {
     /// </summary>
     public void AttackChangeSightTurnState(float stateLastTime)
     {
-        if (m_weapon.Boolean_0 == true && m_state != (int)State.IdleToSight)
+        if (m_weapon.IsAiming == true && m_state != (int)State.IdleToSight)
         {
             SightToIdle(stateLastTime);
         }
-        else if (m_weapon.Boolean_0 == true)
+        else if (m_weapon.IsAiming == true)
         {
             m_stateLastTime = stateLastTime;
         }
-        Boolean_0 = true;
+        IsAttacking = true;
     }
     
     public void FinishAttackState()
     {
-        Boolean_0 = false;
+        IsAttacking = false;
     }
 
     public void ChangeSightTurnState()
@@ -682,19 +682,19 @@ public class Player : MonoBehaviour {
 
     public void ReturnToSight()
     {
-        if(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if(SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !IsAttacking)
             IdleToSight(-1.0f);
     }
 
     public void ReturnToSight(float changeTime)
     {
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !Boolean_0)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.CurrentLeveState == LevelManager.LevelState.Playing && !IsAttacking)
             IdleToSight(changeTime);
     }
 
     /// <summary>
     /// A negative time means the weapon's animTime is used. The Drink prop halves it, so 0.4
-    /// becomes 0.2 seconds. Weapon.Boolean_0 is set here and cleared every frame by
+    /// becomes 0.2 seconds. Weapon.IsAttacking is set here and cleared every frame by
     /// UpdateSightToIdle.
     /// </summary>
     public void IdleToSight(float stateLastTime)
@@ -704,7 +704,7 @@ public class Player : MonoBehaviour {
         m_stateLastTime = stateLastTime;
         if (stateLastTime < 0)
         {
-            m_stateLastTime = m_weapon.WeaponData_0.animTime;
+            m_stateLastTime = m_weapon.WeaponData.animTime;
         }
 
         if (IsUseProp(PropType.Drink))
@@ -712,13 +712,13 @@ public class Player : MonoBehaviour {
             m_stateLastTime *= 0.5f;
         }
         
-        m_weapon.Boolean_0 = true;
+        m_weapon.IsAiming = true;
 
         m_weapon.StopAnim();
 
         startAmout = 1.0f;
         // The target zoom is capped at 1.5 however strong the sight is.
-        endAmount = Mathf.Min(m_weapon.Sight_0.Single_0, 1.5f);
+        endAmount = Mathf.Min(m_weapon.Sight.Power, 1.5f);
 
         m_state = (int)State.IdleToSight;
 
@@ -774,29 +774,29 @@ public class Player : MonoBehaviour {
 
         m_weapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), m_soomAmount);
 
-        m_weapon.Sight_0.SetZoomAmount(m_soomAmount, m_weapon.SightType_0 != Sight.SightType.Scope);
+        m_weapon.Sight.SetZoomAmount(m_soomAmount, m_weapon.SightType != Sight.SightType.Scope);
 
-        m_weapon.SightReticle_0.Single_0 = 1.0f - m_soomAmount;
+        m_weapon.SightReticle.Alpha = 1.0f - m_soomAmount;
 
         if (m_curTime >= m_stateLastTime)
         {
             m_changeState = 0;
             // A scope swaps the weapon model for the full-screen sight panel only once the zoom
             // has finished.
-            if (m_weapon.SightType_0 == Sight.SightType.Scope)
+            if (m_weapon.SightType == Sight.SightType.Scope)
             {
-                NGUITools.SetActive(GameObject_0, true);
+                NGUITools.SetActive(ScopeSight, true);
                 SetWeaponVisual(false);
             }
             
             // With the Drink prop the camera gets no weapon shake while aiming.
             if (!IsUseProp(PropType.Drink))
             {
-                SingletonUnity<PlayerCamera>.Instance.Single_5 = m_weapon.WeaponData_0.Shake;
+                SingletonUnity<PlayerCamera>.Instance.Shake = m_weapon.WeaponData.Shake;
             }
 
             m_state = (int)State.Sight;
-            m_weapon.Sight_0.SetToSight();
+            m_weapon.Sight.SetToSight();
         }
     }
 
@@ -816,7 +816,7 @@ public class Player : MonoBehaviour {
         m_stateLastTime = stateLastTime;
         if (stateLastTime < 0)
         {
-            m_stateLastTime = m_weapon.WeaponData_0.animTime;
+            m_stateLastTime = m_weapon.WeaponData.animTime;
         }
 
         if (m_stateLastTime <= 0)
@@ -829,15 +829,15 @@ public class Player : MonoBehaviour {
             m_stateLastTime *= 0.5f;
         }
 
-        m_weapon.Sight_0.SetToIdle();
-        if (m_weapon.SightType_0 == Sight.SightType.Scope)
+        m_weapon.Sight.SetToIdle();
+        if (m_weapon.SightType == Sight.SightType.Scope)
         {
-            GameObject_0.SetActiveRecursively(false);
+            ScopeSight.SetActiveRecursively(false);
             SetWeaponVisual(true);
             SingletonUnity<PlayerCamera>.Instance.SetFovFromPower(1.0f);
         }
 
-        SingletonUnity<PlayerCamera>.Instance.Single_5 = 0.0f;
+        SingletonUnity<PlayerCamera>.Instance.Shake = 0.0f;
         m_state = (int)State.SightToIdle;
     }
 
@@ -869,9 +869,9 @@ public class Player : MonoBehaviour {
 
         m_weapon.transform.localRotation = Quaternion.Slerp(Quaternion.Euler(WeaponLocalEuler1), Quaternion.Euler(WeaponLocalEuler2), m_soomAmount);
 
-        m_weapon.Sight_0.SetZoomAmount(m_soomAmount, m_weapon.SightType_0 != Sight.SightType.Scope);
+        m_weapon.Sight.SetZoomAmount(m_soomAmount, m_weapon.SightType != Sight.SightType.Scope);
 
-        m_weapon.SightReticle_0.Single_0 = 1.0f - m_soomAmount;
+        m_weapon.SightReticle.Alpha = 1.0f - m_soomAmount;
 
         if (m_curTime >= m_stateLastTime)
         {
@@ -880,7 +880,7 @@ public class Player : MonoBehaviour {
             m_state = (int)State.Idle;
         }
 
-        m_weapon.Boolean_0 = false;
+        m_weapon.IsAiming = false;
     }
 
     /// <summary>
@@ -899,7 +899,7 @@ public class Player : MonoBehaviour {
                         break;
 
                     case TouchEvent.Sight:
-                        if (m_weapon.Boolean_1)
+                        if (m_weapon.IsIdle)
                         {
                             IdleToSight(-1);
                         }
@@ -912,17 +912,17 @@ public class Player : MonoBehaviour {
                     case TouchEvent.WalkOne:
                         // Walking animations and camera movement are skipped in the motion game
                         // modes.
-                        if(!Boolean_6)
+                        if(!IsMotionMode)
                             m_weapon.SetCurrentState(Weapon.EventState.WalkOne);
                         break;
                     case TouchEvent.WalkTwo:
-                        if(!Boolean_6)
+                        if(!IsMotionMode)
                             m_weapon.SetCurrentState(Weapon.EventState.WalkTwo);
                         break;
                 }
-                if (m_isUseCamera && !Boolean_6)
+                if (m_isUseCamera && !IsMotionMode)
                 {
-                    SingletonUnity<PlayerCamera>.Instance.Move(Int32_0);
+                    SingletonUnity<PlayerCamera>.Instance.Move(MoveDirection);
                 }
 
                 break;
@@ -933,7 +933,7 @@ public class Player : MonoBehaviour {
                         m_weapon.SetCurrentState(Weapon.EventState.Shoot);
                         break;
                     case TouchEvent.Sight:
-                        if (m_weapon.Boolean_1 == true)
+                        if (m_weapon.IsIdle == true)
                         {
                             SightToIdle(-1);
                         }
@@ -954,7 +954,7 @@ public class Player : MonoBehaviour {
         m_touchEvent = TouchEvent.None;
     }
 
-    public bool Boolean_6
+    public bool IsMotionMode
     {
         get
         {
@@ -962,14 +962,14 @@ public class Player : MonoBehaviour {
         }
     }
 
-    public bool Boolean_7
+    public bool CanMoveBackward
     {
-        get { return m_camera != null && m_camera.Boolean_2 && m_isUseCamera; }
+        get { return m_camera != null && m_camera.CanMoveBackward && m_isUseCamera; }
     }
 
-    public bool Boolean_8
+    public bool CanMoveForward
     {
-        get { return m_camera != null && m_camera.Boolean_3 && m_isUseCamera; }
+        get { return m_camera != null && m_camera.CanMoveForward && m_isUseCamera; }
     }
 
     private float m_curTime = 0.0f;

@@ -11,24 +11,24 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  private float mPathMoveSpeed = 2.5f;
  private Vector3 mNoise = Vector3.zero;
  [SerializeField]
- private float float_10 = 2F;
+ private float mShakeSpeed = 2F;
  [SerializeField]
- private float float_11 = 2F;
+ private float mShakeSpeed_Vertical = 2F;
  private float mPhase = 90F;
  private float mPhase_Vertical;
-    [SerializeField] private CameraPath cameraPath_0;
+    [SerializeField] private CameraPath mCameraPath;
  [SerializeField]
- private float float_14 = 1F;
+ private float mShake = 1F;
  [SerializeField]
- private float float_15 = 1F;
+ private float mShakeAmplitude = 1F;
  [SerializeField]
- private float float_16 = 1F;
+ private float mShakeAmplitude_Vertical = 1F;
  private float mTouchMaxMagnitude = 30F;
  private float mTouchMinMagnitude = 3F;
  private float mTouchMinScale = 0.1F;
  private float mTouchMaxScale = 1F;
  private float mTouchVelocity;
-    [SerializeField] private int int_1 = 1;
+    [SerializeField] private int mMoveDirection = 1;
  private float mTotalChangeTime = - 1F;
  private int mRotNegativeLimit = - 40;
  private int mRotPositiveLimit = 40;
@@ -129,7 +129,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  private GameObject mShowCaseObject;
  private Vector3 mVelocity;
 
- public GameObject GameObject_0
+ public GameObject ShowCaseObject
  {
   get
   {
@@ -140,7 +140,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    mShowCaseObject = value;
   }
  }
- public Vector3 Vector3_0
+ public Vector3 Velocity
  {
   get
   {
@@ -151,28 +151,28 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    mVelocity = value;
   }
  }
- public Camera Camera_0
+ public Camera MainCamera
  {
   get
   {
    return mCameraLast;
   }
  }
- public float Single_0
+ public float OriginalFov
  {
   get
   {
    return originalCameraFov;
   }
  }
- public float Single_1
+ public float LeastFov
  {
   get
   {
    return leastCameraFov;
   }
  }
- public float Single_2
+ public float MostFov
  {
   get
   {
@@ -180,7 +180,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
  }
 
- public float Single_3
+ public float CurrentFov
  {
   get
   {
@@ -193,7 +193,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
  }
 
- public float Single_4
+ public float FovDivisor
  {
   get
   {
@@ -205,7 +205,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    UpdateCameraFov();
   }
  }
- public Vector3 Vector3_1
+ public Vector3 ShooterPosition
  {
   get
   {
@@ -230,17 +230,17 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  public float CalcFovFromPower(float power)
  {
   // Power at or below 1 gives the original FOV. Example: 50 at power 4 gives 12.5, before the
-  // Single_3 clamp.
+  // CurrentFov clamp.
   return originalCameraFov / Mathf.Max(1f, power);
  }
  public void SetFovFromPower(float power)
  {
   currentFov = this.CalcFovFromPower(power);
-  Single_3 = currentFov;
+  CurrentFov = currentFov;
  }
  public void SetDefaultFov()
  {
-  Single_3 = originalCameraFov;
+  CurrentFov = originalCameraFov;
  }
  public void SetCameraNearClipPlane(float nearClip)
  {
@@ -252,9 +252,9 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   originalCameraFov = orignalFOV;
   leastCameraFov = leastFOV;
   mostCameraFov = mostFOV;
-  Single_3 = orignalFOV;
+  CurrentFov = orignalFOV;
   SetCameraNearClipPlane(0.3F);
-  mWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1;
+  mWeaponData = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).CurrentData;
   GameObject spectatorCamera = Instantiate(Resources.Load("WeaponBullets/Camera")) as GameObject;//拷贝镜头
   mCameraLastProper = spectatorCamera.GetComponent<Camera>();//后镜头
   spectatorCamera.transform.parent = transform;
@@ -267,14 +267,14 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mCameraLast.cullingMask = num;
   mCameraLastProper.fieldOfView = mCameraLast.fieldOfView;
  }
- public Vector2 Vector2_0
+ public Vector2 ScreenCenter
  {
   get
   {
    return new Vector2((float)(Screen.width / 2) , (float)(Screen.height / 2));
   }
  }
- public bool Boolean_1
+ public bool IsPlaying
  {
   get
   {
@@ -283,10 +283,10 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void InitShadke()
  {
-  float_15 = PlayerDataManager.ShakeAmplitudeX;
-  float_16 = PlayerDataManager.ShakeAmplitudeY;
-  float_10 = PlayerDataManager.ShakeFrequencyX;
-  float_11 = PlayerDataManager.ShakeFrequencyY;
+  mShakeAmplitude = PlayerDataManager.ShakeAmplitudeX;
+  mShakeAmplitude_Vertical = PlayerDataManager.ShakeAmplitudeY;
+  mShakeSpeed = PlayerDataManager.ShakeFrequencyX;
+  mShakeSpeed_Vertical = PlayerDataManager.ShakeFrequencyY;
  }
  protected override void Awake()
  {
@@ -337,7 +337,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
   SetCameraState(State.StartShow);
   Transform lookPoint = SingletonUnity<ShowCase>.Instance.tran;
-  Vector3 vector = SingletonUnity<ShowCase>.Instance.anim.position;
+  Vector3 cameraPoint = SingletonUnity<ShowCase>.Instance.anim.position;
   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
   AnimalData animData = DataManager.GetAnimData(levelData.target);
   Animal animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
@@ -346,17 +346,17 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   animal.Position = lookPoint.position;
   animal.gameObject.transform.rotation = lookPoint.rotation;
   animal.InitGround();
-  Vector3 vector2 = lookPoint.position - vector;
-  vector2.y = 0F;
-  vector2.Normalize();
-  Vector3 position2 = lookPoint.position;
-  position2.y = animal.Position.y;
+  Vector3 lookDirection = lookPoint.position - cameraPoint;
+  lookDirection.y = 0F;
+  lookDirection.Normalize();
+  Vector3 groundPoint = lookPoint.position;
+  groundPoint.y = animal.Position.y;
   // The camera is placed two body sizes back from the animal along the horizontal line from the
   // camera point to the look point.
-  vector = position2 - vector2 * animal.Radius * 2.0F;
-  GameObject_0 = animal.gameObject;
-  mShowLookPoint = GameObject_0.transform.position + animal.HalfHeight * Vector3.up * 0.62F;
-  mShowOffset = vector - mShowLookPoint;
+  cameraPoint = groundPoint - lookDirection * animal.Radius * 2.0F;
+  ShowCaseObject = animal.gameObject;
+  mShowLookPoint = ShowCaseObject.transform.position + animal.HalfHeight * Vector3.up * 0.62F;
+  mShowOffset = cameraPoint - mShowLookPoint;
   mShowBaseYaw = MathUtil.WrapDegrees(Quaternion.LookRotation(mShowOffset).eulerAngles.y);
   // From here on, the offset points forward and is rotated by yaw in UpdatePosRot.
   mShowOffset = Vector3.forward * mShowOffset.magnitude + animal.HalfHeight * Vector3.up * 1.8F;
@@ -367,13 +367,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  private void UpdatePosRot()
  {
   Vector3 position = mShowLookPoint;
-  float angel = mShowBaseYaw;
-  angel += MathUtil.SmoothLerp(-rotationAngel , rotationAngel , mShowTime / mShowDuration);
-  Quaternion quaternion = Quaternion.Euler(0f , angel , 0f);
-  Vector3 a = quaternion * mShowOffset;
-  Vector3 position2 = position + a;
-  Quaternion rotation = Quaternion.LookRotation(position - position2);
-  transform.position = position2;
+  float yaw = mShowBaseYaw;
+  yaw += MathUtil.SmoothLerp(-rotationAngel , rotationAngel , mShowTime / mShowDuration);
+  Quaternion yawRotation = Quaternion.Euler(0f , yaw , 0f);
+  Vector3 a = yawRotation * mShowOffset;
+  Vector3 cameraPosition = position + a;
+  Quaternion rotation = Quaternion.LookRotation(position - cameraPosition);
+  transform.position = cameraPosition;
   transform.rotation = rotation;
  }
  public void EndShowCase()
@@ -383,33 +383,33 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   SetCameraState(State.Play);
   this.SetPathPosition(levelManager.LevelData_0.startPostion);
  }
- public float Single_5
+ public float Shake
  {
   get
   {
-   return float_14;
+   return mShake;
   }
   set
   {
-   float_14 = Mathf.Clamp01(value);
+   mShake = Mathf.Clamp01(value);
   }
  }
- public bool Boolean_2
+ public bool CanMoveBackward
  {
   get
   {
-   if (cameraPath_0 != null)
+   if (mCameraPath != null)
    {
     return currentPos > 0f;
    }
    return false;
   }
  }
- public bool Boolean_3
+ public bool CanMoveForward
  {
   get
   {
-   if (cameraPath_0 != null)
+   if (mCameraPath != null)
    {
     return currentPos < 1f;
    }
@@ -426,7 +426,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void Move(int dir)
  {
-  int_1 = dir;
+  mMoveDirection = dir;
   CameraMove();
  }
  public void MoveSpeed(float speed)
@@ -436,43 +436,43 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  /// <summary>
  /// mCycle eases toward the requested direction. It eases faster, at rate 25, when the direction
  /// reverses. Example: mPathMoveSpeed 2.5 on a path with Length of 50 gives 0.05 of the path per
- /// second. int_1 is reset, so movement needs a call every frame.
+ /// second. mMoveDirection is reset, so movement needs a call every frame.
  /// </summary>
  private void CameraMove()
  {
-  if (int_1 == 0)
+  if (mMoveDirection == 0)
   {
    mCycle = Mathf.Lerp(mCycle , 0f , Time.deltaTime * 15f);
   }
   else
   {
-   float num = 0f;
-   if ((mCycle < 0f && int_1 > 0) || (mCycle > 0f && int_1 < 0f))
+   float easeRate = 0f;
+   if ((mCycle < 0f && mMoveDirection > 0) || (mCycle > 0f && mMoveDirection < 0f))
    {
-    num = 25f;
+    easeRate = 25f;
    }
    else
    {
-    num = 10f;
+    easeRate = 10f;
    }
-   if (int_1 > 0f)
+   if (mMoveDirection > 0f)
    {
-    mCycle = Mathf.Lerp(mCycle , 1f , Time.deltaTime * num);
+    mCycle = Mathf.Lerp(mCycle , 1f , Time.deltaTime * easeRate);
    }
    else
    {
-    mCycle = Mathf.Lerp(mCycle , -1f , Time.deltaTime * num);
+    mCycle = Mathf.Lerp(mCycle , -1f , Time.deltaTime * easeRate);
    }
   }
-  float num2 = mPathMoveSpeed / this.cameraPath_0.Length;
-  currentPos += mCycle * num2 * Time.deltaTime;
+  float pathStep = mPathMoveSpeed / this.mCameraPath.Length;
+  currentPos += mCycle * pathStep * Time.deltaTime;
   currentPos = Mathf.Clamp(currentPos , 0f , 1f);
-  int_1 = 0;
+  mMoveDirection = 0;
  }
  private void Update()
  {
   // Velocity is taken from the transform's own motion. It assumes deltaTime is above zero.
-  Vector3_0 = (transform.position - mPrevPosition) / Time.deltaTime;
+  Velocity = (transform.position - mPrevPosition) / Time.deltaTime;
   mPrevPosition = transform.position;
   switch (currentCameraState)
   {
@@ -517,8 +517,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void SetPathPosition(float pos , CameraPath cameraPath)
  {
-  cameraPath_0 = cameraPath;
-  cameraPath_0.InitCurve(true);
+  mCameraPath = cameraPath;
+  mCameraPath.InitCurve(true);
   currentPos = pos;
   UpdateTransform();
   UpdateLookConstraints();
@@ -531,15 +531,15 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  private void UpdateTransform()
  {
-  if (cameraPath_0 == null)
+  if (mCameraPath == null)
   {
    return;
   }
-  this.cameraPath_0.Evaluate(currentPos , ref mLastPos , ref mPreRot , ref path_constraints);
-  Quaternion identity = Quaternion.identity;
-  Vector3 vector5 = mPreRot.eulerAngles;
-  vector5 += mViewOffset + mNoise;
-  vector5 += mShakeVelocity;
+  this.mCameraPath.Evaluate(currentPos , ref mLastPos , ref mPreRot , ref path_constraints);
+  Quaternion rotation = Quaternion.identity;
+  Vector3 eulerAngles = mPreRot.eulerAngles;
+  eulerAngles += mViewOffset + mNoise;
+  eulerAngles += mShakeVelocity;
   // The car uses 95 percent of the jolt, so the car and the camera separate slightly during a
   // jolt.
   Vector3 position = mLastPos + mJoltOffset * 0.95F;
@@ -549,19 +549,19 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    carTransform.position = position + mCarOffset;
   }
   position = mLastPos + mJoltOffset;
-  identity = Quaternion.Euler(vector5);
+  rotation = Quaternion.Euler(eulerAngles);
   transform.position = position;
-  transform.rotation = identity;
+  transform.rotation = rotation;
  }
  private void UpdateRotation()
  {
-  float mMag = this.mTouchVelo.magnitude;
-  float value = MathUtil.ClampScale(mMag , mTouchMinMagnitude , mTouchMaxMagnitude , mTouchMinScale , mTouchMaxScale);
-  float num4 = Mathf.Clamp(Single_3 / Single_0 , 0.1f , 1f);
+  float touchMagnitude = this.mTouchVelo.magnitude;
+  float value = MathUtil.ClampScale(touchMagnitude , mTouchMinMagnitude , mTouchMaxMagnitude , mTouchMinScale , mTouchMaxScale);
+  float fovRatio = Mathf.Clamp(CurrentFov / OriginalFov , 0.1f , 1f);
   mTouchVelocity = Mathf.SmoothStep(mTouchVelocity , value , Time.deltaTime * 1.5f);
   mTouchVelo.x *= MyGlobalDefine.GetScreenScaleRec().x;
   mTouchVelo.y *= MyGlobalDefine.GetScreenScaleRec().y;
-  mViewOffset += new Vector3(mTouchVelo.x , mTouchVelo.y) * 0.8f * mTouchVelocity * num4;
+  mViewOffset += new Vector3(mTouchVelo.x , mTouchVelo.y) * 0.8f * mTouchVelocity * fovRatio;
   ClampView();
  }
  /// <summary>
@@ -639,22 +639,22 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  private void UpdateShake()
  {
-  if (float_14 != 0)
+  if (mShake != 0)
   {
-   float num = Mathf.Clamp(Single_3 / Single_0 , 0.5f , 1f);
-   mPhase += float_10 * Time.deltaTime * num;
+   float fovRatio = Mathf.Clamp(CurrentFov / OriginalFov , 0.5f , 1f);
+   mPhase += mShakeSpeed * Time.deltaTime * fovRatio;
    if (mPhase >= 360F)
    {
     mPhase -= 360f;
    }
-   mPhase_Vertical += float_11 * Time.deltaTime * num;
+   mPhase_Vertical += mShakeSpeed_Vertical * Time.deltaTime * fovRatio;
    if (mPhase_Vertical >= 360F)
    {
     mPhase_Vertical -= 360f;
    }
-   float num2 = float_14 * float_15;
-   float num3 = float_14 * float_16;
-   mNoise = new Vector3(Mathf.Cos(mPhase * 0.0174532924F) * num2 , Mathf.Sin(mPhase_Vertical * 0.0174532924F) * num3 , 0F);
+   float amplitude = mShake * mShakeAmplitude;
+   float amplitudeVertical = mShake * mShakeAmplitude_Vertical;
+   mNoise = new Vector3(Mathf.Cos(mPhase * 0.0174532924F) * amplitude , Mathf.Sin(mPhase_Vertical * 0.0174532924F) * amplitudeVertical , 0F);
   }
  }
  public void StartLastShow(Animal animal , List<Animal> animals , Animal.ShotInfo shotInfo)
@@ -727,9 +727,9 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  public void ApplyWeaponVelocity(float amount)
  {
   amount *= 60f;
-  float num = - (float)UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * 0.0174532924F;
-  Vector2 vector = new Vector2(-Mathf.Sin(num) , Mathf.Cos(num));
-  mShakeImpulse += new Vector3(-amount * Mathf.Abs(vector.y) , amount * vector.x , 0f);
+  float angle = - (float)UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * 0.0174532924F;
+  Vector2 direction = new Vector2(-Mathf.Sin(angle) , Mathf.Cos(angle));
+  mShakeImpulse += new Vector3(-amount * Mathf.Abs(direction.y) , amount * direction.x , 0f);
  }
  public void LastCameraUpdate()
  {
@@ -777,24 +777,24 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      mBulletTime += Time.deltaTime;
      // Flight progress runs 0..1 over the flight time less the delay spent before launch. Example:
      // flight 0.4, start 0.075 gives full progress after 0.325 s of scaled time.
-     float num = Mathf.Clamp01(mBulletTime / (mBulletFlightTime - mBulletStartTime));
-     float num2 = BulletMotionCurve.Evaluate(num);
+     float flightProgress = Mathf.Clamp01(mBulletTime / (mBulletFlightTime - mBulletStartTime));
+     float curveProgress = BulletMotionCurve.Evaluate(flightProgress);
      // The camera eases toward the curve value instead of jumping to it. The rate is at least 5
      // per unscaled second and climbs to 15 as the bullet nears the target, so the camera closes
      // in at the end.
-     mCameraProgress = Mathf.Lerp(mCameraProgress , num2 , Mathf.Max(5f , num * 15f) * mUnscaledDelta);
-     mBulletProgress = BulletMotionCurve.Evaluate(num);
+     mCameraProgress = Mathf.Lerp(mCameraProgress , curveProgress , Mathf.Max(5f , flightProgress * 15f) * mUnscaledDelta);
+     mBulletProgress = BulletMotionCurve.Evaluate(flightProgress);
      Vector3 targetPosition = Vector3.Lerp(mCameraFrom , mCameraTo , mCameraProgress);
      // The view rolls up to 90 degrees around the shot axis as the curve reaches 1, so the camera
      // circles the bullet in flight.
-     Quaternion rotation = Quaternion.AngleAxis(- num2 * 90f , mShotDirection);
-     Quaternion quaternion = Quaternion.LookRotation(rotation * mCameraToBullet);
+     Quaternion rotation = Quaternion.AngleAxis(- curveProgress * 90f , mShotDirection);
+     Quaternion viewRotation = Quaternion.LookRotation(rotation * mCameraToBullet);
      mCameraDistance = Vector3.Distance(this.transform.position , targetPosition);
-     mCameraDistance = Mathf.Lerp(mCameraDistance , mBulletDistance , num * 15f * mUnscaledDelta);
-     transform.position = targetPosition - quaternion * (mCameraDistance * Vector3.forward);
+     mCameraDistance = Mathf.Lerp(mCameraDistance , mBulletDistance , flightProgress * 15f * mUnscaledDelta);
+     transform.position = targetPosition - viewRotation * (mCameraDistance * Vector3.forward);
      Vector3 position = mBullet.transform.position;
-     Quaternion quaternion2 = Quaternion.LookRotation(position - transform.position);
-     transform.rotation = Quaternion.Slerp(this.transform.rotation , quaternion2 , mUnscaledDelta * num * 3f);
+     Quaternion lookAtBullet = Quaternion.LookRotation(position - transform.position);
+     transform.rotation = Quaternion.Slerp(this.transform.rotation , lookAtBullet , mUnscaledDelta * flightProgress * 3f);
      if (mBulletPhase == 0)
      {
       mBulletPhase = 1;
@@ -805,13 +805,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      }
      // Blur fades in over the first tenth of the flight and out over the last tenth, peaking at
      // 0.8. Between the two it keeps its last value.
-     if (num <= 0.1f)
+     if (flightProgress <= 0.1f)
      {
-      mMotionBlur.blurAmount = num * 0.8f * 10f;
+      mMotionBlur.blurAmount = flightProgress * 0.8f * 10f;
      }
-     else if (num >= 0.9f)
+     else if (flightProgress >= 0.9f)
      {
-      mMotionBlur.blurAmount = (1f - num) * 0.8f * 10f;
+      mMotionBlur.blurAmount = (1f - flightProgress) * 0.8f * 10f;
      }
      mBullet.transform.position = Vector3.Lerp(mBulletFrom , mBulletTo , mBulletProgress);
      mBullet.transform.Rotate(Vector3.forward * mBulletSpin * mUnscaledDelta * (mBulletProgress + 1f) * (mBulletProgress + 1f));
@@ -828,8 +828,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      mCameraFrom = mBullet.transform.position;
      mCameraToBullet = mBullet.transform.position - transform.position;
      mCameraDistance = mBulletDistance = Vector3.Magnitude(mCameraToBullet);
-     Quaternion quaternion3 = Quaternion.LookRotation(mBullet.transform.position - transform.position);
-     transform.rotation = Quaternion.Slerp(transform.rotation , quaternion3 , mUnscaledDelta * 0.3f);
+     Quaternion lookAtLaunch = Quaternion.LookRotation(mBullet.transform.position - transform.position);
+     transform.rotation = Quaternion.Slerp(transform.rotation , lookAtLaunch , mUnscaledDelta * 0.3f);
      SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.Bullet_Fly);
     }
     else
@@ -861,14 +861,14 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    case 2:
     mFinishTime += mUnscaledDelta;
     mLookTarget = MathUtil.SmoothStep(mLookTarget , mTargetAnimal.BodyRender.bounds.center , 8f * mUnscaledDelta);
-    Vector3 vector2 = transform.position - mLookTarget;
-    vector2.y = 0F;
-    vector2.Normalize();
-    float single_ = mTargetAnimal.Radius;
-    Vector3 vector4 = vector2 * single_ * 1.5f;
-    vector4.y = single_ * 1.3f;
-    Vector3 b = mLookTarget + vector4;
-    mLastShowCameraPos = MathUtil.SmoothStep(mLastShowCameraPos , b , 4f * mUnscaledDelta);
+    Vector3 outward = transform.position - mLookTarget;
+    outward.y = 0F;
+    outward.Normalize();
+    float bodySize = mTargetAnimal.Radius;
+    Vector3 offset = outward * bodySize * 1.5f;
+    offset.y = bodySize * 1.3f;
+    Vector3 cameraTarget = mLookTarget + offset;
+    mLastShowCameraPos = MathUtil.SmoothStep(mLastShowCameraPos , cameraTarget , 4f * mUnscaledDelta);
     if (mFinishTime > mFinishDuration)
     {
      SetGameSpeed(1f);
@@ -876,8 +876,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      SingletonUnity<ViewManager>.Instance.DisableShadows();
     }
     transform.position = mLastShowCameraPos;
-    Quaternion lhs = Quaternion.LookRotation(mLookTarget - transform.position);
-    transform.rotation = lhs ;
+    Quaternion lookRotation = Quaternion.LookRotation(mLookTarget - transform.position);
+    transform.rotation = lookRotation ;
     break;
   }
  }
@@ -968,7 +968,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mBulletSpeed = 0f;
   mBulletPhase = -1;
   mElapsedTime = 0F;
-  mWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon_0;
+  mWeapon = SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon;
   mMuzzleTransform = mWeapon.BulletTransform;
   // The shot direction is computed twice. The weapon is turned first, which can move the muzzle,
   // and the second pass measures from the muzzle's new position.
@@ -982,13 +982,13 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mBulletFlightTime = Mathf.Clamp(magnitude / 30f , 0.2f , 0.5f);
   mBulletSizeRatio = 0.12f / magnitude;
   mShotDirection.Normalize();
-  Vector3 vector = mMuzzleTransform.position - mShotDirection * 0.005f;
+  Vector3 muzzlePosition = mMuzzleTransform.position - mShotDirection * 0.005f;
   float cameraOffset = mTargetAnimal.Radius * 1.5f;
   mBulletTo = targetPosition;
-  mCameraFrom = vector;
+  mCameraFrom = muzzlePosition;
   mCameraTo = targetPosition - mShotDirection * cameraOffset;
   mBulletSpin = 300f;
-  switch (mWeapon.WeaponType_0)
+  switch (mWeapon.WeaponType)
   {
    case WeaponData.WeaponType.Shotgun:
     mMuzzleFlash = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
@@ -1011,11 +1011,11 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
     mBulletSpin = 500f;
     break;
   }
-  mMuzzleFlash.transform.position = vector;
+  mMuzzleFlash.transform.position = muzzlePosition;
   mBullet.transform.position = mBulletFrom;
   mMuzzleFlash.transform.rotation = Quaternion.LookRotation(mShotDirection);
   mBullet.transform.rotation = Quaternion.LookRotation(mShotDirection);
-  UpdateCamera(mShotDirection , vector);
+  UpdateCamera(mShotDirection , muzzlePosition);
   StartCoroutine(NextFrame(targetPosition));
  }
  /// <summary>
@@ -1032,7 +1032,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   mShotDirection.Normalize();
   mCameraFrom = muzzlePosition;
   mCameraTo = targetPosition - mShotDirection * cameraOffset;
-  switch (this.mWeapon.WeaponType_0)
+  switch (this.mWeapon.WeaponType)
   {
    case WeaponData.WeaponType.Shotgun:
     mBulletFrom = mMuzzleTransform.position;
@@ -1121,7 +1121,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   SetGameSpeed(0.05f);
   mShotHitPoint = Animal.GetShowBloodHitPoint(shotInfo.hitResults);
   this.InitBullet(mShotHitPoint);
-  mLastShowFov = this.Single_0;
+  mLastShowFov = this.OriginalFov;
   SingletonUnity<GameInUIManager>.Instance.SetState(GameInUIManager.State.GameLastShowState);
   this.StartBlur();
  }

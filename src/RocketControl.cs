@@ -23,20 +23,20 @@ public class RocketControl : MonoBehaviour
     {
         // The camera's horizontal velocity is added to the rocket each frame, so it carries the
         // player's movement.
-        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Vector3_0;
+        this.cameraVelocity = SingletonUnity<PlayerCamera>.Instance.Velocity;
         this.cameraVelocity.y = 0f;
         this.cachedTransform = base.transform;
         this.cachedTransform.parent = null;
         this.startPosition = start;
         this.targetPosition = target;
-        this.velocity = weapon.WeaponData_0.velocity;
+        this.velocity = weapon.WeaponData.velocity;
         // Flight time is distance over speed: 50 units at velocity 25 gives 2 s. A zero velocity
         // makes it infinite.
         this.flightTime = Vector3.Distance(target, start) / this.velocity;
         this.direction = (this.targetPosition - this.startPosition).normalized;
-        float num = this.flightTime * this.flightTime;
+        float flightTimeSquared = this.flightTime * this.flightTime;
         // The acceleration is computed here but never read by Update.
-        this.acceleration = (2f * ((this.targetPosition - this.startPosition) - (this.cameraVelocity * this.flightTime))) / num;
+        this.acceleration = (2f * ((this.targetPosition - this.startPosition) - (this.cameraVelocity * this.flightTime))) / flightTimeSquared;
         this.launchPosition = start;
         this.exploded = false;
         this.weapon = weapon;

@@ -51,7 +51,7 @@ public class Sight
         }
     }
 
-    public bool Boolean_0
+    public bool IsBatteryDepleted
     {
         get
         {
@@ -59,7 +59,7 @@ public class Sight
         }
     }
 
-    public bool Boolean_1
+    public bool CanUseInfrared
     {
         get
         {
@@ -73,7 +73,7 @@ public class Sight
         }
     }
 
-    public bool Boolean_2
+    public bool IsCharging
     {
         get
         {
@@ -93,7 +93,7 @@ public class Sight
         }
     }
 
-    public bool Boolean_3
+    public bool IsInfraredOn
     {
         get
         {
@@ -105,7 +105,7 @@ public class Sight
         }
     }
 
-    public float Single_0
+    public float Power
     {
         get
         {
@@ -113,7 +113,7 @@ public class Sight
         }
     }
 
-    public float Single_1
+    public float MaxPower
     {
         get
         {
@@ -121,7 +121,7 @@ public class Sight
         }
     }
 
-    public float Single_2
+    public float MinPower
     {
         get
         {
@@ -129,7 +129,7 @@ public class Sight
         }
     }
 
-    public float Single_3
+    public float ZoomAmount
     {
         get
         {
@@ -137,7 +137,7 @@ public class Sight
         }
     }
 
-    public float Single_4
+    public float Battery
     {
         get
         {
@@ -145,7 +145,7 @@ public class Sight
         }
     }
 
-    public float Single_5
+    public float FlickerTime
     {
         get
         {
@@ -153,7 +153,7 @@ public class Sight
         }
     }
 
-    public SightType SightType_0
+    public SightType Type
     {
         get
         {
@@ -175,13 +175,13 @@ public class Sight
         if (!enable)
         {
             SingletonUnity<ViewManager>.Instance.SetDefaultMode();
-            this.Boolean_3 = false;
+            this.IsInfraredOn = false;
         }
         else
         {
             SingletonUnity<ViewManager>.Instance.SetInfrareMode();
-            this.Boolean_3 = true;
-            if (this.Single_4 > 0f)
+            this.IsInfraredOn = true;
+            if (this.Battery > 0f)
             {
                 SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Weapon_IR);
             }
@@ -216,7 +216,7 @@ public class Sight
             {
                 this.batteryDepleted = true;
                 SingletonUnity<ViewManager>.Instance.Flicker = false;
-                this.Boolean_3 = false;
+                this.IsInfraredOn = false;
                 SingletonUnity<ViewManager>.Instance.SetDefaultMode();
             }
         }

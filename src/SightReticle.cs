@@ -30,12 +30,12 @@ public class SightReticle : MonoBehaviour
         PlayerCamera playerCamera = SingletonUnity<PlayerCamera>.Instance;
         // The angle of the minimum spread is measured between the screen centre ray and a ray
         // offset by half the spread in pixels, e.g. 0.02 on a 1000 px screen gives a 10 px offset.
-        float num = this.minSpread * Screen.height;
-        float x = num / 2f;
-        Vector2 vector = new Vector2(x, 0f);
-        Vector2 offsetPoint = playerCamera.Vector2_0 + vector;
+        float spreadPixels = this.minSpread * Screen.height;
+        float halfSpread = spreadPixels / 2f;
+        Vector2 offset = new Vector2(halfSpread, 0f);
+        Vector2 offsetPoint = playerCamera.ScreenCenter + offset;
         Vector3 direction = playerCamera.camera.ScreenPointToRay(offsetPoint).direction;
-        Vector3 centerDirection = playerCamera.camera.ScreenPointToRay(playerCamera.Vector2_0).direction;
+        Vector3 centerDirection = playerCamera.camera.ScreenPointToRay(playerCamera.ScreenCenter).direction;
         // The dot product of two unit rays gives their angle in radians.
         this.angle = Mathf.Acos(Vector3.Dot(direction, centerDirection));
     }
@@ -87,7 +87,7 @@ public class SightReticle : MonoBehaviour
         this.UpdatePosition();
     }
 
-    public Color Color_0
+    public Color Color
     {
         set
         {
@@ -101,7 +101,7 @@ public class SightReticle : MonoBehaviour
         }
     }
 
-    public float Single_0
+    public float Alpha
     {
         set
         {
@@ -112,7 +112,7 @@ public class SightReticle : MonoBehaviour
         }
     }
 
-    public float Single_1
+    public float Spread
     {
         get
         {
@@ -120,7 +120,7 @@ public class SightReticle : MonoBehaviour
         }
     }
 
-    public float Single_2
+    public float MinSpread
     {
         get
         {
@@ -128,7 +128,7 @@ public class SightReticle : MonoBehaviour
         }
     }
 
-    public float Single_3
+    public float Angle
     {
         get
         {
@@ -155,13 +155,13 @@ public class SightReticle : MonoBehaviour
         if (inSight)
         {
             this.minSpread = this.baseSpread;
-            this.Color_0 = Color.red;
+            this.Color = Color.red;
         }
         else
         {
             // With no target in sight the resting spread widens to 1.2x the base.
             this.minSpread = this.baseSpread * 1.2f;
-            this.Color_0 = Color.white;
+            this.Color = Color.white;
         }
     }
 }

@@ -53,10 +53,10 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 }
                 break;
             case LevelData.GameMode.Motion_Wave_Mode:
-                joltStrength *= player.Weapon_0.WeaponData_2.shock;
+                joltStrength *= player.Weapon.TruckWeaponData.shock;
                 // Higher weapon frequency gives fewer frames between jolts: frequency 1 gives 100
                 // frames, frequency 0 gives 400 frames, and 0.5 gives 250.
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.TruckWeaponData.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
                 ViewManager.Instance.DisableShadowsBeforeRegister();
 
@@ -71,8 +71,8 @@ public class SpecialLevelManager : SingletonUnity<SpecialLevelManager>
                 break;
             
             case LevelData.GameMode.Motion_Hunt_Mode:
-                joltStrength *= player.Weapon_0.WeaponData_2.shock;
-                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon_0.WeaponData_2.frequency);
+                joltStrength *= player.Weapon.TruckWeaponData.shock;
+                motionSoundCountMax = Mathf.Lerp(100f, 400f, 1f - player.Weapon.TruckWeaponData.frequency);
                 motionSoundCount = Mathf.CeilToInt(motionSoundCountMax);
 
                 ViewManager.Instance.DisableShadowsBeforeRegister();

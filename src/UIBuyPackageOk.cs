@@ -21,7 +21,7 @@ public class UIBuyPackageOk : MonoBehaviour
 		if (string.IsNullOrEmpty(iconName))
 		{
 			iconName = data.weaponName;
-			WeaponData weaponData = DataManager.GetWeaponTableData(iconName).WeaponData_1;
+			WeaponData weaponData = DataManager.GetWeaponTableData(iconName).CurrentData;
 			NameLabel.String_0 = weaponData.weaponDisplayName;
 		}
 		else

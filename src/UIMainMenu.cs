@@ -200,11 +200,11 @@ public class UIMainMenu : SingletonUnity<UIMainMenu>
     {
         string curWeapon = PlayerDataManager.GetCurrentUseWeapon();
         WeaponTableData _weaponTable = DataManager.GetWeaponTableData(curWeapon);
-        string curWeaponName = _weaponTable.WeaponData_1.weaponName;
+        string curWeaponName = _weaponTable.CurrentData.weaponName;
 
         curWeapon = PlayerDataManager.GetCurrentUseVision();
         _weaponTable = DataManager.GetWeaponTableData(curWeapon);
-        string curVisionName = _weaponTable.WeaponData_1.weaponName;  
+        string curVisionName = _weaponTable.CurrentData.weaponName;  
         if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curWeaponName) 
             || !SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(curVisionName))
         {

@@ -93,7 +93,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       #region 武器的参数下载
       string currentWeapon = PlayerDataManager.GetCurrentUseWeapon();
       WeaponTableData weaponTableData = DataManager.GetWeaponTableData(currentWeapon);
-      string assetName = weaponTableData.WeaponData_1.weaponName;
+      string assetName = weaponTableData.CurrentData.weaponName;
 
       if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetName)) {
          this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(assetName);
@@ -104,7 +104,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       // The scope is looked up in the weapon table too, by the same name field as the weapon.
       currentWeapon = PlayerDataManager.GetCurrentUseVision();
       weaponTableData = DataManager.GetWeaponTableData(currentWeapon);
-      assetName = weaponTableData.WeaponData_1.weaponName;
+      assetName = weaponTableData.CurrentData.weaponName;
       if (!SingletonDontDestoryUnity<AssetManager>.Instance.IsCanLoadAsset(assetName)) {
          this.currentAsset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(assetName);
          this.assetList.Add(this.currentAsset);

@@ -61,7 +61,7 @@ public class UISpecialOfferMenu : MonoBehaviour
     private void ShowOffer()
     {
         WeaponTableData table = this.weapon == null ? null : DataManager.GetWeaponTableData(this.weapon);
-        this.OfferLabel.String_0 = table == null ? string.Empty : table.WeaponData_0.weaponDisplayName;
+        this.OfferLabel.String_0 = table == null ? string.Empty : table.BaseData.weaponDisplayName;
         if (this.offer != null)
         {
             this.CostLabel.String_0 = this.offer.isHaveBuy ? "View" : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");

@@ -31,7 +31,7 @@ public class UIWeaponMenu : MonoBehaviour
         {
             SingletonUnity<UITopMenu>.Instance.SetEnableOptions(false);
             string current = PlayerDataManager.GetCurrentUseWeapon();
-            this.weaponClass = param1 != null ? (int)param1 : (int)DataManager.GetWeaponTableData(current).WeaponData_0.weaponType;
+            this.weaponClass = param1 != null ? (int)param1 : (int)DataManager.GetWeaponTableData(current).BaseData.weaponType;
             this.weapons = DataManager.GetWeaponTypeList((WeaponData.WeaponType)this.weaponClass);
             this.index = param2 is int ? (int)param2 : 0;
             PackageData pack = param2 as PackageData;
@@ -55,14 +55,14 @@ public class UIWeaponMenu : MonoBehaviour
         }
         this.index = Mathf.Clamp(this.index, 0, this.weapons.Count - 1);
         WeaponTableData table = DataManager.GetWeaponTableData(this.weapons[this.index]);
-        this.NameLabel.String_0 = table.WeaponData_0.weaponDisplayName;
-        if (PlayerDataManager.GetWeaponState(table.WeaponData_0.tableName) < 1)
+        this.NameLabel.String_0 = table.BaseData.weaponDisplayName;
+        if (PlayerDataManager.GetWeaponState(table.BaseData.tableName) < 1)
         {
             this.CostLabel.String_0 = GetPrice(table);
         }
         else
         {
-            this.CostLabel.String_0 = IsInUse(table.WeaponData_0) ? "EQUIPPED" : "OWNED";
+            this.CostLabel.String_0 = IsInUse(table.BaseData) ? "EQUIPPED" : "OWNED";
         }
         SingletonUnity<MenuUIManager>.Instance.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
     }
@@ -72,12 +72,12 @@ public class UIWeaponMenu : MonoBehaviour
     /// </summary>
     public static string GetPrice(WeaponTableData table)
     {
-        return GetCost(table) + (table.WeaponData_0.costType == 1 ? " diamonds" : " cash");
+        return GetCost(table) + (table.BaseData.costType == 1 ? " diamonds" : " cash");
     }
 
     private static int GetCost(WeaponTableData table)
     {
-        return Mathf.CeilToInt(table.WeaponData_0.cost * table.WeaponData_0.discountAmount);
+        return Mathf.CeilToInt(table.BaseData.cost * table.BaseData.discountAmount);
     }
 
     public void ClickLeft()
@@ -119,7 +119,7 @@ public class UIWeaponMenu : MonoBehaviour
             return false;
         }
         WeaponTableData table = DataManager.GetWeaponTableData(tableName);
-        int costType = table.WeaponData_0.costType;
+        int costType = table.BaseData.costType;
         int left = costType == 1 ? PlayerDataManager.UseCoinsTwo(GetCost(table)) : PlayerDataManager.UseCoinsOne(GetCost(table));
         if (left < 0)
         {
@@ -151,7 +151,7 @@ public class UIWeaponMenu : MonoBehaviour
         {
             return;
         }
-        WeaponData data = DataManager.GetWeaponTableData(this.weapons[this.index]).WeaponData_0;
+        WeaponData data = DataManager.GetWeaponTableData(this.weapons[this.index]).BaseData;
         if (PlayerDataManager.GetWeaponState(data.tableName) < 1)
         {
             return;

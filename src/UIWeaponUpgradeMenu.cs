@@ -57,7 +57,7 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
     private void Show()
     {
         WeaponTableData table = DataManager.GetWeaponTableData(this.tableName);
-        WeaponData data = table.WeaponData_1;
+        WeaponData data = table.CurrentData;
         this.NameLabel.String_0 = data.weaponDisplayName;
         this.StatsLabel.String_0 = "Damage " + data.damage + "  Magazine " + data.magazineCapacity + "  Zoom " + data.maxPower + "  Battery " + data.batteryLife + "  Shock " + data.shock;
         if (this.slots.Count == 0)

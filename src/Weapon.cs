@@ -41,36 +41,36 @@ public class Weapon : MonoBehaviour
     //瞄准镜准星
     private SightReticle sightReticle;
 
-    public SightReticle SightReticle_0
+    public SightReticle SightReticle
     {
         get { return sightReticle; }
     }
 
     //瞄准镜类型
-    public Sight.SightType SightType_0
+    public Sight.SightType SightType
     {
-        get { return WeaponData_0.sightType; }
+        get { return WeaponData.sightType; }
     }
 
     //武器类型
-    public WeaponData.WeaponType WeaponType_0
+    public WeaponData.WeaponType WeaponType
     {
-        get { return WeaponData_0.weaponType; }
+        get { return WeaponData.weaponType; }
     }
 
     //持有武器的玩家
     private Player player;
 
-    public Player Player_0
+    public Player Player
     {
         get { return player; }
         set { player = value; }
     }
 
     //弹夹类型
-    public WeaponData.MagazineType MagazineType_0
+    public WeaponData.MagazineType MagazineType
     {
-        get { return WeaponData_0.magazinType; }
+        get { return WeaponData.magazinType; }
     }
     public Transform BulletTransform;    //射出子弹的位置
 
@@ -79,7 +79,7 @@ public class Weapon : MonoBehaviour
     public Transform StungrenadeRingTransform;//电击雷圆环主体
 
     private Sight sight;
-    public Sight Sight_0
+    public Sight Sight
     {
         get { return sight; }
     }
@@ -93,7 +93,7 @@ public class Weapon : MonoBehaviour
     public string mCurrentAnimationName;
     //武器播放状态
     private EventState eventState = EventState.None;
-    public EventState EventState_0
+    public EventState CurrentEventState
     {
         get { return eventState; }
     }
@@ -112,8 +112,8 @@ public class Weapon : MonoBehaviour
 
     //是否有子节点动画，多动画属性
     public bool isHasChild;
-    public Vector3 orginal1;//原始位置
-    public Vector3 orgianl2;
+    public Vector3 childOriginalPosition;//原始位置
+    public Vector3 childOriginalEuler;
     private Vector3 shotEulerAngles = Vector3.zero;
     private Vector3 shotPosition = Vector3.zero;
     private Vector3 secondPosition = Vector3.zero;
@@ -125,19 +125,19 @@ public class Weapon : MonoBehaviour
 
     //瞄准模式
     private bool isAiming = false;
-    public bool Boolean_0
+    public bool IsAiming
     {
         get { return isAiming; }
         set { isAiming = value; }
     }
     //是否处于待机状态
-    public bool Boolean_1
+    public bool IsIdle
     {
-        get { return Int32_0 == (int)WeaponState.IDLE; }
+        get { return State == (int)WeaponState.IDLE; }
     }
 
     //当前武器状态
-    public int Int32_0
+    public int State
     {
         get
         {
@@ -149,7 +149,7 @@ public class Weapon : MonoBehaviour
 
     //绑定的武器数据类
     private WeaponData weaponData;
-    public WeaponData WeaponData_0
+    public WeaponData WeaponData
     {
         get
         {
@@ -159,7 +159,7 @@ public class Weapon : MonoBehaviour
 
     //武器道具改造的武器数据
     private WeaponData propWeaponData;
-    public WeaponData WeaponData_1
+    public WeaponData VisionWeaponData
     {
         get
         {
@@ -173,7 +173,7 @@ public class Weapon : MonoBehaviour
 
     //卡车的武器数据
     private WeaponData truckWeaponData;
-    public WeaponData WeaponData_2
+    public WeaponData TruckWeaponData
     {
         get
         {
@@ -187,7 +187,7 @@ public class Weapon : MonoBehaviour
 
     //武器音效数据
     private WeaponAudioData weaponAudioData;
-    public WeaponAudioData WeaponAudioData_0
+    public WeaponAudioData AudioData
     {
         get
         {
@@ -200,7 +200,7 @@ public class Weapon : MonoBehaviour
     }
 
     //弹夹容量
-    public int Int32_1
+    public int MagazineCapacity
     {
         get
         {
@@ -210,45 +210,45 @@ public class Weapon : MonoBehaviour
 
     //当前可用子弹数量
     private int bulletCount;
-    public int Int32_2
+    public int BulletCount
     {
         get { return bulletCount; }
     }
 
     //退弹的动画播放速度
-    public float Single_0
+    public float RechamberTime
     {
         get { return GetAnimTime(weaponData.rechamberTime, WeaponAnimType.PullBolt); }
     }
     //装弹开始的动画播放速度
-    public float Single_1
+    public float LoadStartTime
     {
         get { return GetAnimTime(weaponData.loadStartTime, WeaponAnimType.BeloadedStart); }
     }
     //装弹循环的动画播放速度
-    public float Single_2
+    public float LoadLoopTime
     {
         get { return GetAnimTime(weaponData.loadLoopTime, WeaponAnimType.Beloaded); }
     }
     //装弹结束的动画播放速度
-    public float Single_3
+    public float LoadEndTime
     {
         get { return GetAnimTime(weaponData.loadEndTime, WeaponAnimType.BeloadEnd); }
     }
     //当前武器动画状态
-    public AnimationState AnimationState_0
+    public AnimationState CurrentAnimState
     {
         get { return currentAnimState; }
     }
 
     //设置子弹点位置
-    public void SetBulletTransform(Transform transform_0)
+    public void SetBulletTransform(Transform bulletTransform)
     {
-        BulletTransform = transform_0;
+        BulletTransform = bulletTransform;
     }
 
     //是否是不是全自动弹夹
-    public bool Boolean_2
+    public bool IsNoAuto
     {
         get
         {
@@ -258,35 +258,35 @@ public class Weapon : MonoBehaviour
 
 
     //上层设置武器射击状态
-    public void SetCurrentState(EventState eventState_1)
+    public void SetCurrentState(EventState state)
     {
         if (eventState == EventState.None)
-            eventState = eventState_1;
+            eventState = state;
     }
-    public void SetState(int int_2)
+    public void SetState(int state)
     {
-        stateMachine.SetState(int_2);
+        stateMachine.SetState(state);
     }
-    public void SetState(int int_2, params object[] object_0)
+    public void SetState(int state, params object[] args)
     {
-        stateMachine.SetState(int_2, object_0);
+        stateMachine.SetState(state, args);
     }
 
     //基本的动画操作
     //获得内部动画时间
-    public float GetAnimTime(float float_1, WeaponAnimType weaponAnimType_0)
+    public float GetAnimTime(float time, WeaponAnimType animType)
     {
         // A configured time of zero or less means use the clip's own length at normal speed.
-        if (float_1 <= 0)
-            float_1 = GetAnimLength(weaponAnimType_0);
-        return float_1;
+        if (time <= 0)
+            time = GetAnimLength(animType);
+        return time;
     }
     //根据动画类型来返回对应动画的长长度
-    public float GetAnimLength(WeaponAnimType weaponAnimType_0)
+    public float GetAnimLength(WeaponAnimType animType)
     {
         // The enum value indexes animNames, so enum order and array order must stay in step; a
         // value past the array's end throws.
-        string animName = animNames[(int)weaponAnimType_0];
+        string animName = animNames[(int)animType];
         if (weaponAnimation != null && !string.IsNullOrEmpty(animName))
         {
             // A clip missing from the Animation component gives a null state; the length is
@@ -314,7 +314,7 @@ public class Weapon : MonoBehaviour
         return length / Mathf.Abs(currentAnimState.speed);
     }
     //设置动画时间
-    public void SetAnimLength(float float_1)
+    public void SetAnimLength(float time)
     {
         if (currentAnimState == null)
         {
@@ -323,23 +323,23 @@ public class Weapon : MonoBehaviour
         float length = currentAnimState.length;
         // Scales speed so the clip ends in the given time: a 1.2 s clip fitted into 0.6 s plays at
         // speed 2. A time of 0 gives an infinite speed.
-        currentAnimState.speed = length / float_1;
+        currentAnimState.speed = length / time;
     }
    //设置动画速度
-    public void SetAnimSpeed(float float_1)
+    public void SetAnimSpeed(float speed)
     {
         if (currentAnimState == null)
         {
             return;
         }
-        currentAnimState.speed = float_1;
+        currentAnimState.speed = speed;
     }
 
     //获取装弹速度
     public float GetLoadSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2;
         }
@@ -348,8 +348,8 @@ public class Weapon : MonoBehaviour
     //获得退弹速度
     public float GetRechamberSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 2;
         }
@@ -359,8 +359,8 @@ public class Weapon : MonoBehaviour
     //获取待机动作速度
     public float GetIdleSpeed()
     {
-        float speed = WeaponData_0.loadSpeed;
-        if (Player_0.IsUseProp(Player.PropType.Drink))
+        float speed = WeaponData.loadSpeed;
+        if (Player.IsUseProp(Player.PropType.Drink))
         {
             speed *= 1.5f;
         }
@@ -371,24 +371,24 @@ public class Weapon : MonoBehaviour
     /// <summary>
     /// 播放动画
     /// </summary>
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState PlayAnim(WeaponAnimType animType)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever, 0.25f);
+        return PlayAnim(animType, WrapMode.ClampForever, 0.25f);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, float float_1)
+    public AnimationState PlayAnim(WeaponAnimType animType, float fadeLength)
     {
-        return PlayAnim(weaponAnimType_0, WrapMode.ClampForever, float_1);
+        return PlayAnim(animType, WrapMode.ClampForever, fadeLength);
     }
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0)
+    public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode)
     {
-        return PlayAnim(weaponAnimType_0, wrapMode_0, 0.25f);
+        return PlayAnim(animType, wrapMode, 0.25f);
     }
     //倒退播放动画
-    public AnimationState RewindAnim(WeaponAnimType weaponAnimType_0)
+    public AnimationState RewindAnim(WeaponAnimType animType)
     {
-        string animName = animNames[(int)weaponAnimType_0];
+        string animName = animNames[(int)animType];
         if (weaponAnimation != null && !string.IsNullOrEmpty(animName))
         {
             AnimationState state = weaponAnimation[animName];
@@ -410,9 +410,9 @@ public class Weapon : MonoBehaviour
     }
 
 
-    public AnimationState PlayAnim(WeaponAnimType weaponAnimType_0, WrapMode wrapMode_0, float float_1)
+    public AnimationState PlayAnim(WeaponAnimType animType, WrapMode wrapMode, float fadeLength)
     {
-        string animName = animNames[(int)weaponAnimType_0];
+        string animName = animNames[(int)animType];
         if (weaponAnimation != null && !string.IsNullOrEmpty(animName))
         {
             AnimationState state = weaponAnimation[animName];
@@ -420,9 +420,9 @@ public class Weapon : MonoBehaviour
             {
                 // A positive fade time blends from the current clip; zero or less switches
                 // instantly.
-                if (float_1 > 0)
+                if (fadeLength > 0)
                 {
-                    weaponAnimation.CrossFade(animName, float_1);
+                    weaponAnimation.CrossFade(animName, fadeLength);
                 }
                 else
                 {
@@ -430,7 +430,7 @@ public class Weapon : MonoBehaviour
                 }
                 // Wrap mode, speed and time are reset on every play, so a speed set by an earlier
                 // call never carries over.
-                state.wrapMode = wrapMode_0;
+                state.wrapMode = wrapMode;
                 state.speed = 1;
                 state.time = 0;
             }
@@ -480,10 +480,10 @@ public class Weapon : MonoBehaviour
         return currentAnimState == null || !currentAnimState.enabled || currentAnimState.normalizedTime <= 0;
     }
     //设置动画速度
-    public void SetPlayAnimSpeed(float float_1)
+    public void SetPlayAnimSpeed(float speed)
     {
         if (currentAnimState != null)
-            currentAnimState.speed = float_1;
+            currentAnimState.speed = speed;
     }
 
 
@@ -522,10 +522,10 @@ public class Weapon : MonoBehaviour
 
 
     //增加指定数量的子弹
-    public void AddBullet(int int_2)
+    public void AddBullet(int count)
     {
         // Counts are capped at magazine capacity; negative amounts are not rejected.
-        bulletCount += int_2;
+        bulletCount += count;
         if (bulletCount > weaponData.magazineCapacity)
             bulletCount = weaponData.magazineCapacity;
     }
@@ -536,7 +536,7 @@ public class Weapon : MonoBehaviour
     }
 
     //弹夹无子弹
-    public bool Boolean_3
+    public bool IsMagazineEmpty
     {
         get
         {
@@ -545,7 +545,7 @@ public class Weapon : MonoBehaviour
     }
 
     //弹夹满子弹
-    public bool Boolean_4
+    public bool IsMagazineFull
     {
         get
         {
@@ -558,7 +558,7 @@ public class Weapon : MonoBehaviour
     //武器发射子弹
     public void UseBullet()
     {
-        // No lower bound here; callers check Boolean_3 before firing.
+        // No lower bound here; callers check IsMagazineEmpty before firing.
         bulletCount--;
     }
 
@@ -576,7 +576,7 @@ public class Weapon : MonoBehaviour
         if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low)
         {
             string visionId = PlayerDataManager.GetCurrentUseVision();
-            string weaponName = DataManager.GetWeaponTableData(visionId).WeaponData_0.weaponName;
+            string weaponName = DataManager.GetWeaponTableData(visionId).BaseData.weaponName;
             AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(weaponName);
             if (asset.IsDownloaded && !asset.IsLoaded)
             {
@@ -602,8 +602,8 @@ public class Weapon : MonoBehaviour
             weaponAnimation = GetComponentInChildren<Animation>();
             isHasChild = true;
             Transform child = gameObject.transform.GetChild(0);
-            orginal1 = child.localPosition;
-            orgianl2 = child.localEulerAngles;
+            childOriginalPosition = child.localPosition;
+            childOriginalEuler = child.localEulerAngles;
         }
         // States must be registered before SetState selects NONE, or the first state change would
         // find no state.
@@ -639,18 +639,18 @@ public class Weapon : MonoBehaviour
 
 
     //初始化武器数据
-    public void InitWeapon(WeaponData weaponData_3)
+    public void InitWeapon(WeaponData data)
     {
-        weaponData = weaponData_3;
+        weaponData = data;
         // Level data is captured once here and read later by SetFlee.
         levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
-        WeaponAudioData_0 = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
+        AudioData = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
         string uuid = PlayerDataManager.GetCurrentUseVision();
 
-        WeaponData_1 = DataManager.GetWeaponTableData(uuid).WeaponData_1;
+        VisionWeaponData = DataManager.GetWeaponTableData(uuid).CurrentData;
         uuid = PlayerDataManager.GetCurrentUseTruck();
-        WeaponData_2 = DataManager.GetWeaponTableData(uuid).WeaponData_1;
-        sight = new Sight(weaponData, WeaponData_1);
+        TruckWeaponData = DataManager.GetWeaponTableData(uuid).CurrentData;
+        sight = new Sight(weaponData, VisionWeaponData);
         meshRenderers = GetComponentsInChildren<MeshRenderer>();
 
         GameObject reticleObject = GameObject.Find("SightReticle");
@@ -668,22 +668,22 @@ public class Weapon : MonoBehaviour
             StungrenadeRingTransform = TransformUtil.FindChildTransform(StungrenadeBodyTransform.gameObject, "stungrenade_ring");
         NightVisionTransform = TransformUtil.FindChildTransform(gameObject, "telescopeParent");
 
-        shotEulerAngles = new Vector3(weaponData_3.oneEulerX, weaponData_3.oneEulerY, weaponData_3.oneEulerZ);
+        shotEulerAngles = new Vector3(data.oneEulerX, data.oneEulerY, data.oneEulerZ);
 
-        shotPosition = new Vector3(weaponData_3.onePosX, weaponData_3.onePosY, weaponData_3.onePosZ);
+        shotPosition = new Vector3(data.onePosX, data.onePosY, data.onePosZ);
 
-        secondPosition = new Vector3(weaponData_3.twoPosX, weaponData_3.twoPosY, weaponData_3.twoPosZ);
+        secondPosition = new Vector3(data.twoPosX, data.twoPosY, data.twoPosZ);
     }
     //设置武器的模型
-    public void SetWeaponVisual(bool bool_2)
+    public void SetWeaponVisual(bool visible)
     {
-        if (isVisible != bool_2)
+        if (isVisible != visible)
         {
-            isVisible = bool_2;
+            isVisible = visible;
             if (meshRenderers != null)
             {
                 for (int i = 0; i < meshRenderers.Length; i++)
-                    meshRenderers[i].enabled = bool_2;
+                    meshRenderers[i].enabled = visible;
             }
         }
     }
@@ -691,7 +691,7 @@ public class Weapon : MonoBehaviour
     public void SpecialShoot()
     {
         // Fires only while in a shooting state and with at least one round left.
-        if ((Int32_0 != (int)WeaponState.TIME_SHOT && Int32_0 != (int)WeaponState.ONE_SHOT) || Boolean_3)
+        if ((State != (int)WeaponState.TIME_SHOT && State != (int)WeaponState.ONE_SHOT) || IsMagazineEmpty)
             return;
         UseBullet();
         // Animal bounds are switched on only for the ray casts and off again afterwards.
@@ -711,7 +711,7 @@ public class Weapon : MonoBehaviour
         }
         Vector3 hitPoint = Vector3.zero;
         float radius;
-        for (int i = 0; i < WeaponData_0.numsShot; i++)
+        for (int i = 0; i < WeaponData.numsShot; i++)
         {
             direction = playerCamera.transform.forward;
 
@@ -722,7 +722,7 @@ public class Weapon : MonoBehaviour
                 // Each pellet picks a random screen point inside the reticle circle and casts
                 // through it.
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * radius;
-                Vector2 screenPoint = playerCamera.Vector2_0 + offset;
+                Vector2 screenPoint = playerCamera.ScreenCenter + offset;
                 direction = playerCamera.camera.ScreenPointToRay(screenPoint).direction;
             }
             RaycastHit[] hits = Physics.RaycastAll(origin, direction, float.MaxValue, layerMask);
@@ -739,19 +739,19 @@ public class Weapon : MonoBehaviour
         Animal.SettingBoundEnable(false);
         // Recoil scales with the camera ratio clamped to 0.1 to 1, so it is never zero and never
         // more than maxRecoil.
-        float needTime = SingletonUnity<PlayerCamera>.Instance.Single_3 / (SingletonUnity<PlayerCamera>.Instance).Single_0;
-        needTime = Mathf.Clamp(needTime, 0.1f, 1);
-        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
+        float fovRatio = SingletonUnity<PlayerCamera>.Instance.CurrentFov / (SingletonUnity<PlayerCamera>.Instance).OriginalFov;
+        fovRatio = Mathf.Clamp(fovRatio, 0.1f, 1);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * fovRatio);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
 
-        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(WeaponAudioData_0.shotAudio);
+        SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioData.shotAudio);
       
     }
 
     //普通武器射击
     public void Shoot()
     {
-        if ((Int32_0 != (int)WeaponState.TIME_SHOT && Int32_0 != (int)WeaponState.ONE_SHOT) || Boolean_3)
+        if ((State != (int)WeaponState.TIME_SHOT && State != (int)WeaponState.ONE_SHOT) || IsMagazineEmpty)
             return;
         isNeedStopShot = false;
         UseBullet();
@@ -788,7 +788,7 @@ public class Weapon : MonoBehaviour
             if (reticleRadius > 0)
             {
                 Vector2 offset = UnityEngine.Random.insideUnitCircle * reticleRadius;
-                Vector2 screenPoint = playerCamera.Vector2_0 + offset;
+                Vector2 screenPoint = playerCamera.ScreenCenter + offset;
                 direction = playerCamera.camera.ScreenPointToRay(screenPoint).direction;
             }
             RaycastHit[] hits = Physics.RaycastAll(origin, direction, float.MaxValue, layerMask);
@@ -832,9 +832,9 @@ public class Weapon : MonoBehaviour
                         if (animal.DoMoreDetect(new Ray(origin, direction), ref hitResults))
                         {
                             WeaponShotInfo shotInfo = new WeaponShotInfo();
-                            shotInfo.animal_0 = animal;
-                            shotInfo.float_0 = this.shotDamage;
-                            shotInfo.list_0 = hitResults;
+                            shotInfo.animal = animal;
+                            shotInfo.damage = this.shotDamage;
+                            shotInfo.hitResults = hitResults;
                             hitAnimals.Add(animal);
                             animal.NotifyHit(shotInfo, hitAnimals, ref stopShot);
                             break;
@@ -848,7 +848,7 @@ public class Weapon : MonoBehaviour
         // are all skipped and isNeedStopShot is raised.
         if (!stopShot)
         {
-            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(WeaponAudioData_0.shotAudio);
+            SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioData.shotAudio);
             for (int j = 0; j < hitAnimals.Count; j++)
             {
                 hitAnimals[j].ProcessingHit(false);
@@ -861,9 +861,9 @@ public class Weapon : MonoBehaviour
             isNeedStopShot = true;
         }
         Animal.SettingBoundEnable(false);
-        float needTime = SingletonUnity<PlayerCamera>.Instance.Single_3 / (SingletonUnity<PlayerCamera>.Instance).Single_0;
-        needTime = Mathf.Clamp(needTime, 0.1f, 1);
-        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * needTime);
+        float fovRatio = SingletonUnity<PlayerCamera>.Instance.CurrentFov / (SingletonUnity<PlayerCamera>.Instance).OriginalFov;
+        fovRatio = Mathf.Clamp(fovRatio, 0.1f, 1);
+        SingletonUnity<PlayerCamera>.Instance.ApplyWeaponVelocity(weaponData.maxRecoil * fovRatio);
         sightReticle.ApplyRecoil(weaponData.maxReticleRadius);
     }
 
@@ -888,20 +888,20 @@ public class Weapon : MonoBehaviour
         }
     }
     //排序射线信息
-    private void SortRaycastHit(RaycastHit[] raycastHit_0)
+    private void SortRaycastHit(RaycastHit[] hits)
     {
         // In-place sort by distance, nearest first; the quadratic cost is fine for the few hits
         // per ray.
-        int count = raycastHit_0.Length;
+        int count = hits.Length;
         for (int i = 0; i < count - 1; i++)
         {
             for (int j = i + 1; j < count; j++)
             {
-                if (raycastHit_0[i].distance > raycastHit_0[j].distance)
+                if (hits[i].distance > hits[j].distance)
                 {
-                    RaycastHit temp = raycastHit_0[i];
-                    raycastHit_0[i] = raycastHit_0[j];
-                    raycastHit_0[j] = temp;
+                    RaycastHit temp = hits[i];
+                    hits[i] = hits[j];
+                    hits[j] = temp;
                 }
             }
         }
@@ -909,24 +909,24 @@ public class Weapon : MonoBehaviour
     //获得准星大小
     private float GetReticleRadius()
     {
-        if (Boolean_0)
+        if (IsAiming)
             return 0;
         // The reticle size is scaled by half the screen height to give a pixel radius; while
         // aiming the spread is 0.
-        return sightReticle.Single_2 * Screen.height / 2f;
+        return sightReticle.MinSpread * Screen.height / 2f;
     }
 
     //武器射击信息
     public class WeaponShotInfo
     {
         //中弹者
-        public Animal animal_0;
+        public Animal animal;
 
         //中弹者被击中的部位
-        public List<Animal.HitResult> list_0;
+        public List<Animal.HitResult> hitResults;
 
         //武器伤害
-        public float float_0;
+        public float damage;
     }
 
     //是否需要停止射击

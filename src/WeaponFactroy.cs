@@ -8,9 +8,9 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
     private AssetBase currentAsset;
     private List<AssetBase> loadedAssets = new List<AssetBase>();
 
-    public GameObject LoadAsset(string string_0)
+    public GameObject LoadAsset(string assetName)
     {
-        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(string_0);
+        AssetBase asset = SingletonDontDestoryUnity<AssetManager>.Instance.GetAsset(assetName);
         if (asset != null)
         {
             if (!loadedAssets.Contains(asset))
@@ -33,11 +33,11 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
                 }
             }
             // Returns the prefab from the bundle; the caller instantiates it.
-            return asset.LoadAsset(string_0) as GameObject;
+            return asset.LoadAsset(assetName) as GameObject;
         }
         return null;
     }
-    public void Unload(string string_0)
+    public void Unload(string assetName)
     {
         for (int i = 0; i < loadedAssets.Count; i++)
         {
@@ -45,7 +45,7 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
             {
                 // Every bundle except the named one is fully unloaded; the named one keeps its
                 // instances alive and is remembered for UnloadCurrentUse.
-                if (loadedAssets[i].Name != string_0)
+                if (loadedAssets[i].Name != assetName)
                 {
                     loadedAssets[i].UnLoad(true);
                 }
@@ -69,13 +69,13 @@ public class WeaponFactroy : Singleton<WeaponFactroy>
     /// <summary>
     /// Unloads every tracked bundle with the given flag and forgets them all.
     /// </summary>
-    public void Unload(bool bool_0)
+    public void Unload(bool unloadAllLoadedObjects)
     {
         for (int i = 0; i < loadedAssets.Count; i++)
         {
             if (loadedAssets[i] != null)
             {
-                loadedAssets[i].UnLoad(bool_0);
+                loadedAssets[i].UnLoad(unloadAllLoadedObjects);
             }
         }
         loadedAssets.Clear();

@@ -10,12 +10,12 @@ public class WeaponIdle : FSMState<Weapon>
     //速度
     private float idleSpeed = 1;
 
-    public WeaponIdle(Weapon weapon_0)
+    public WeaponIdle(Weapon weapon)
     {
-        this.Owner = weapon_0;
+        this.Owner = weapon;
     }
 
-    public override void Enter(int int_0)
+    public override void Enter(int previousState)
     {
         isIdlePlaying = true;
         idleSpeed = Owner.GetIdleSpeed();
@@ -24,12 +24,12 @@ public class WeaponIdle : FSMState<Weapon>
             idleSpeed = 1;
         // When coming from walking, the walk clip is allowed to finish; Update starts idle once it
         // is done.
-        if (int_0 == (int)WeaponState.WALK)
+        if (previousState == (int)WeaponState.WALK)
         {
             isIdlePlaying = false;
             if (Owner.IsAnimDone())                //检测动画是否播放完成
             {
-                if (!Owner.Boolean_0)
+                if (!Owner.IsAiming)
                 {
                     Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0);
                     Owner.SetAnimSpeed(idleSpeed);
@@ -39,7 +39,7 @@ public class WeaponIdle : FSMState<Weapon>
         }
         else
         {
-            if (!Owner.Boolean_0)
+            if (!Owner.IsAiming)
             {
                 Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
                 Owner.SetAnimSpeed(idleSpeed);
@@ -49,13 +49,13 @@ public class WeaponIdle : FSMState<Weapon>
     }
     public override void Update()
     {
-        switch (Owner.EventState_0)
+        switch (Owner.CurrentEventState)
         {
             //如果发射射击的情况下
             case Weapon.EventState.Shoot:
                 // Automatic and Burst weapons go to the repeating-shot state; the others fire a
                 // single shot.
-                if (Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.auto || Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
+                if (Owner.WeaponData.weaponAction == WeaponData.WeaponAction.auto || Owner.WeaponData.weaponAction == WeaponData.WeaponAction.Burst)
                 {
                     SetState((int)WeaponState.TIME_SHOT);
                 }
@@ -67,9 +67,9 @@ public class WeaponIdle : FSMState<Weapon>
             //如果热键为装弹
             case Weapon.EventState.Load:
                 //如果子弹没有装满，这根据是否瞄准，来播放不同的动画
-                if (!Owner.Boolean_4)
+                if (!Owner.IsMagazineFull)
                 {
-                    if (Owner.Boolean_0)      //瞄准装弹
+                    if (Owner.IsAiming)      //瞄准装弹
                     {
                         SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
                         SetState((int)WeaponState.LOAD, 1);
@@ -91,7 +91,7 @@ public class WeaponIdle : FSMState<Weapon>
         if (!isIdlePlaying)
         {
             //如果初始化没有播放动画，这继续播放
-            if (Owner.IsAnimDone() && !Owner.Boolean_0)      
+            if (Owner.IsAnimDone() && !Owner.IsAiming)      
             {
                 Owner.PlayAnim(Weapon.WeaponAnimType.Idle);
                 Owner.SetAnimSpeed(idleSpeed);
@@ -99,7 +99,7 @@ public class WeaponIdle : FSMState<Weapon>
         }
         // Restarts the idle loop whenever nothing plays, e.g. after a one-shot clip ends, unless
         // the player is aiming.
-        if (!Owner.isAnimPlaying() && !Owner.Boolean_0)
+        if (!Owner.isAnimPlaying() && !Owner.IsAiming)
         {
             Owner.PlayAnim(Weapon.WeaponAnimType.Idle, WrapMode.Loop, 0.0F);
             Owner.SetAnimSpeed(idleSpeed);

@@ -8,13 +8,13 @@ public class WeaponIn : FSMState<Weapon>
     private float playTime = 0;
 
     private int lastState = -1;
-    public WeaponIn(Weapon weapon_0)
+    public WeaponIn(Weapon weapon)
     {
-        this.Owner = weapon_0;
+        this.Owner = weapon;
     }
-    public override void Enter(int int_2)
+    public override void Enter(int previousState)
     {
-        lastState = int_2;
+        lastState = previousState;
         sightFlag = 0;
         Owner.ReturnShotPosition();    //射击位置回到原始位置
         Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);
@@ -22,18 +22,18 @@ public class WeaponIn : FSMState<Weapon>
 
     //双参数播放武器动画
     //单位时间=动画时间/播放时间
-    public override void Enter(int int_2, params object[] object_0)
+    public override void Enter(int previousState, params object[] args)
     {
-        lastState = int_2;
+        lastState = previousState;
         Owner.ReturnShotPosition();    //射击位置回到原始位置
         Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut, 0f);//播放取出动画
         // The first argument must be an int, 1 meaning return to the sight afterwards; a missing
         // argument throws.
-        sightFlag = (int)object_0[0];
+        sightFlag = (int)args[0];
 
-        if (object_0.Length > 1)
+        if (args.Length > 1)
         {
-            playTime = (float)object_0[1];   //播放时间
+            playTime = (float)args[1];   //播放时间
             float animLength = Owner.GetAnimLength();
             float speed = 1;
             if (animLength > 0 && playTime > 0)
@@ -53,20 +53,20 @@ public class WeaponIn : FSMState<Weapon>
         {
             // An empty magazine goes straight to loading instead of idle, passing the sight flag
             // along.
-            if (!Owner.Boolean_3)
+            if (!Owner.IsMagazineEmpty)
             {
                 SetState((int)WeaponState.IDLE);
                 if (sightFlag == 1)
                 {                    
-                    float _distance = Owner.WeaponData_0.animTime;
+                    float returnTime = Owner.WeaponData.animTime;
                     if(lastState == (int)WeaponState.SPECIAL || lastState == (int)WeaponState.NIGHT_VISION)
                     {
                         // After a grenade throw or night vision the return to the sight takes half
                         // the usual time, but at least 0.1 s.
-                        _distance = Mathf.Max(_distance *0.5f,0.1F);
+                        returnTime = Mathf.Max(returnTime *0.5f,0.1F);
                     }
               
-                    SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight(_distance);
+                    SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight(returnTime);
 
                 }
             }

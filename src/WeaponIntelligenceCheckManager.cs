@@ -11,7 +11,7 @@ public class WeaponIntelligenceCheckManager : Singleton<WeaponIntelligenceCheckM
 
     public bool CheckNeedChangeWeapon(LevelData level, WeaponTableData current)
     {
-        if (string.IsNullOrEmpty(level.requireTypeOne) || current.WeaponData_0.weaponType.ToString() == level.requireTypeOne)
+        if (string.IsNullOrEmpty(level.requireTypeOne) || current.BaseData.weaponType.ToString() == level.requireTypeOne)
         {
             return false;
         }

@@ -31,7 +31,7 @@ public class WeaponTableData
     /// <summary>
     /// 基础枪械信息
     /// </summary>
-    public WeaponData WeaponData_0
+    public WeaponData BaseData
     {
         get { return m_baseData; }
     }
@@ -39,7 +39,7 @@ public class WeaponTableData
     /// <summary>
     /// 包含所有升级信息的枪械数据
     /// </summary>
-    public WeaponData WeaponData_1
+    public WeaponData CurrentData
     {
         get
         {
@@ -148,8 +148,8 @@ public class WeaponTableData
             if (dataType != WeaponData.WeaponDataType.Base)
             {
                 int typeIndex = (int)dataType - 1;
-                int temp = GetUpdateWeaponList(typeIndex).Count;
-                for (int j = 1; j < temp + 1; j++)
+                int levelCount = GetUpdateWeaponList(typeIndex).Count;
+                for (int j = 1; j < levelCount + 1; j++)
                 {
                     WeaponData data = GetUpdateWeaponData(typeIndex, j);
                     if (data != null)
@@ -174,8 +174,8 @@ public class WeaponTableData
             if (dataType != WeaponData.WeaponDataType.Base)
             {
                 int typeIndex = (int)dataType - 1;
-                int temp = Mathf.Min(GetUpdateWeaponList(typeIndex).Count, count);
-                for (int j = 1; j < temp + 1; j++)
+                int levelCount = Mathf.Min(GetUpdateWeaponList(typeIndex).Count, count);
+                for (int j = 1; j < levelCount + 1; j++)
                 {
                     WeaponData data = GetUpdateWeaponData(typeIndex, j);
                     if (data != null)

@@ -2,39 +2,39 @@ using System.Linq;
 using UnityEngine;
 
 	/// <summary>
-	/// Burst and continuous fire state: int_1 is the phase (0 firing, 1 playing the end animation),
-	/// int_2 counts shots fired in this burst.
+	/// Burst and continuous fire state: phase is the phase (0 firing, 1 playing the end animation),
+	/// shotCount counts shots fired in this burst.
 	/// </summary>
 	public class WeaponMoreShot : FSMState<Weapon>
 	{
-		private int int_0;
+		private int sightFlag;
 		
-		private int int_1;
+		private int phase;
 		
-		private int int_2;
+		private int shotCount;
 		
-		public WeaponMoreShot(Weapon weapon_0)
+		public WeaponMoreShot(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
 		/// <summary>
-		/// int_0 records whether the sight was up on entry and is passed on to the next state so it
+		/// sightFlag records whether the sight was up on entry and is passed on to the next state so it
 		/// can restore the sight.
 		/// </summary>
-		public override void Enter(int int_3)
+		public override void Enter(int previousState)
 		{
-			if (!this.Owner.Boolean_0)
+			if (!this.Owner.IsAiming)
 			{
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
-				this.int_0 = 0;
+				this.sightFlag = 0;
 			}
 			else
 			{
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.DartlenStart, 0f);
-				this.int_0 = 1;
+				this.sightFlag = 1;
 			}
-			if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
+			if (this.Owner.WeaponType == WeaponData.WeaponType.Rocket)
 			{
 				this.Owner.SpecialShoot();
 			}
@@ -44,8 +44,8 @@ using UnityEngine;
 			}
 			// The first shot was fired above, so the count starts at 1 and a burst allows two
 			// more.
-			this.int_1 = 0;
-			this.int_2 = 1;
+			this.phase = 0;
+			this.shotCount = 1;
 		}
 		
 		/// <summary>
@@ -54,13 +54,13 @@ using UnityEngine;
 		/// </summary>
 		public bool isContinue()
 		{
-			if (!this.Owner.Boolean_3 && !this.Owner.Boolean_2)
+			if (!this.Owner.IsMagazineEmpty && !this.Owner.IsNoAuto)
 			{
-				if (this.Owner.WeaponData_0.weaponAction == WeaponData.WeaponAction.Burst)
+				if (this.Owner.WeaponData.weaponAction == WeaponData.WeaponAction.Burst)
 				{
 					// The pre-increment counts the shot about to be fired, so a call that returns
-					// false still advances int_2.
-					if (++this.int_2 <= 3 && !this.Owner.isNeedStopShot)
+					// false still advances shotCount.
+					if (++this.shotCount <= 3 && !this.Owner.isNeedStopShot)
 					{
 						return true;
 					}
@@ -68,7 +68,7 @@ using UnityEngine;
 				}
 				else
 				{
-					if (this.Owner.EventState_0 == Weapon.EventState.Shoot)
+					if (this.Owner.CurrentEventState == Weapon.EventState.Shoot)
 					{
 						return true;
 					}
@@ -80,17 +80,17 @@ using UnityEngine;
 		
 		public override void Update()
 		{
-			bool flag = this.Owner.IsAnimDone();
-			switch (this.int_1)
+			bool isAnimDone = this.Owner.IsAnimDone();
+			switch (this.phase)
 			{
 			case 1:
 				// The end animation must finish before leaving, so the weapon never switches state
 				// mid-animation.
-				if (flag)
+				if (isAnimDone)
 				{
-					if (this.Owner.Boolean_3)
+					if (this.Owner.IsMagazineEmpty)
 					{
-						if (this.Owner.Boolean_0)
+						if (this.Owner.IsAiming)
 						{
 							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
@@ -98,19 +98,19 @@ using UnityEngine;
 						// state 2 wins.
 						this.SetState(2, new object[]
 						{
-							this.int_0
+							this.sightFlag
 						});
 						return;
 					}
-					if (this.Owner.Boolean_2)
+					if (this.Owner.IsNoAuto)
 					{
-						if (this.Owner.Boolean_0)
+						if (this.Owner.IsAiming)
 						{
 							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
 						this.SetState(3, new object[]
 						{
-							this.int_0
+							this.sightFlag
 						});
 					}
 					else
@@ -123,14 +123,14 @@ using UnityEngine;
 				}
 				break;
 			case 0:
-				if (flag)
+				if (isAnimDone)
 				{
 					if (this.isContinue())
 					{
 						// ClampForever holds the last frame, so IsAnimDone is what paces each
 						// following shot.
 						this.Owner.PlayAnim(Weapon.WeaponAnimType.Dartle, WrapMode.ClampForever);
-						if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
+						if (this.Owner.WeaponType == WeaponData.WeaponType.Rocket)
 						{
 							this.Owner.SpecialShoot();
 						}
@@ -141,7 +141,7 @@ using UnityEngine;
 					}
 					else
 					{
-						this.int_1 = 1;
+						this.phase = 1;
 						this.Owner.PlayAnim(Weapon.WeaponAnimType.DartleEnd);
 					}
 				}
@@ -155,12 +155,12 @@ using UnityEngine;
 	/// </summary>
 	public class WeaponNone : FSMState<Weapon>
 	{
-		public WeaponNone(Weapon weapon_0)
+		public WeaponNone(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
-		public override void Enter(int int_0)
+		public override void Enter(int previousState)
 		{
 			this.Owner.PlayAnim(Weapon.WeaponAnimType.TakeOut);
 			// A speed of zero leaves TakeOut posed without playing it.
@@ -169,7 +169,7 @@ using UnityEngine;
 		
 		public override void Update()
 		{
-			if (this.Owner.EventState_0 == Weapon.EventState.WeaponIn)
+			if (this.Owner.CurrentEventState == Weapon.EventState.WeaponIn)
 			{
 				this.SetState(6, new object[0]);
 			}
@@ -178,33 +178,33 @@ using UnityEngine;
 	
 	public class WeaponOneShot : FSMState<Weapon>
 	{
-		private float float_0;
+		private float startTime;
 		
-		private int int_0;
+		private int sightFlag;
 		
-		public WeaponOneShot(Weapon weapon_0)
+		public WeaponOneShot(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
 		/// <summary>
 		/// Fires exactly one shot on entry and picks the next state once the Shoot animation has
 		/// finished.
 		/// </summary>
-		public override void Enter(int int_1)
+		public override void Enter(int previousState)
 		{
-			this.float_0 = Time.time;
-			if (!this.Owner.Boolean_0)
+			this.startTime = Time.time;
+			if (!this.Owner.IsAiming)
 			{
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.Shoot);
-				this.int_0 = 0;
+				this.sightFlag = 0;
 			}
 			else
 			{
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.Shoot);
-				this.int_0 = 1;
+				this.sightFlag = 1;
 			}
-			if (this.Owner.WeaponType_0 == WeaponData.WeaponType.Rocket)
+			if (this.Owner.WeaponType == WeaponData.WeaponType.Rocket)
 			{
 				this.Owner.SpecialShoot();
 			}
@@ -218,27 +218,27 @@ using UnityEngine;
 		{
 			if (this.Owner.IsAnimDone())
 			{
-				if (this.Owner.Boolean_3)
+				if (this.Owner.IsMagazineEmpty)
 				{
-					if (this.Owner.Boolean_0)
+					if (this.Owner.IsAiming)
 					{
 						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
 					this.SetState(2, new object[]
 					{
-						this.int_0
+						this.sightFlag
 					});
 					return;
 				}
-				if (this.Owner.Boolean_2)
+				if (this.Owner.IsNoAuto)
 				{
-					if (this.Owner.Boolean_0)
+					if (this.Owner.IsAiming)
 					{
 						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
 					this.SetState(3, new object[]
 					{
-						this.int_0
+						this.sightFlag
 					});
 				}
 				else
@@ -248,104 +248,104 @@ using UnityEngine;
 			}
 		}
 		
-		public override void Exit(int int_1)
+		public override void Exit(int nextState)
 		{
 		}
 	}
 	
 	/// <summary>
-	/// Plays TakeOut backwards to holster, then moves to state 0, 9 or 10 depending on int_0.
+	/// Plays TakeOut backwards to holster, then moves to state 0, 9 or 10 depending on sightFlag.
 	/// </summary>
 	public class WeaponOut : FSMState<Weapon>
 	{
-		private float float_0;
+		private float duration;
 		
-		private int int_0;
+		private int mode;
 		
-		private int int_1;
+		private int sightFlag;
 		
-		private float float_1;
+		private float delay;
 		
-		private float float_2;
+		private float telescopeTime;
 		
-		public WeaponOut(Weapon weapon_0)
+		public WeaponOut(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
-		public override void Enter(int int_2)
+		public override void Enter(int previousState)
 		{
 			this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
 		}
 		
 		/// <summary>
-		/// object_0[0] must be a float duration. When more than one argument is passed, [1] and [2]
+		/// args[0] must be a float duration. When more than one argument is passed, [1] and [2]
 		/// must both be ints.
 		/// </summary>
-		public override void Enter(int int_2, params object[] object_0)
+		public override void Enter(int previousState, params object[] args)
 		{
-			this.float_0 = (float)object_0[0];
-			this.int_0 = 0;
-			if (object_0.Length > 1)
+			this.duration = (float)args[0];
+			this.mode = 0;
+			if (args.Length > 1)
 			{
-				this.int_0 = (int)object_0[1];
-				this.int_1 = (int)object_0[2];
+				this.mode = (int)args[1];
+				this.sightFlag = (int)args[2];
 			}
-			this.float_1 = 0f;
-			if (this.int_0 == 2)
+			this.delay = 0f;
+			if (this.mode == 2)
 			{
-				float num = this.Owner.WeaponData_1.PutOnTime;
-				float animLength = this.Owner.GetAnimLength(Weapon.WeaponAnimType.TakeOut);
-				float animLength2 = this.Owner.GetAnimLength(Weapon.WeaponAnimType.Telescope);
+				float putOnTime = this.Owner.VisionWeaponData.PutOnTime;
+				float takeOutLength = this.Owner.GetAnimLength(Weapon.WeaponAnimType.TakeOut);
+				float telescopeLength = this.Owner.GetAnimLength(Weapon.WeaponAnimType.Telescope);
 				// For mode 2, PutOnTime is split between two TakeOut passes and one Telescope pass
-				// by their lengths. With TakeOut 1, Telescope 2 and PutOnTime 8, float_0 is 1/4*8
-				// = 2 and float_2 is 8 - 4 = 4.
-				this.float_0 = animLength / (2f * animLength + animLength2);
-				this.float_0 *= num;
-				this.float_2 = num - 2f * this.float_0;
+				// by their lengths. With TakeOut 1, Telescope 2 and PutOnTime 8, duration is 1/4*8
+				// = 2 and telescopeTime is 8 - 4 = 4.
+				this.duration = takeOutLength / (2f * takeOutLength + telescopeLength);
+				this.duration *= putOnTime;
+				this.telescopeTime = putOnTime - 2f * this.duration;
 			}
-			if ((this.int_0 == 1 || this.int_0 == 2) && this.int_1 == 1)
+			if ((this.mode == 1 || this.mode == 2) && this.sightFlag == 1)
 			{
 				// With the sight up, the rewind is delayed by half the action's animTime, and
 				// never by less than 0.1 s.
-				this.float_1 = Mathf.Max(this.Owner.WeaponData_0.animTime * 0.5f, 0.1f);
+				this.delay = Mathf.Max(this.Owner.WeaponData.animTime * 0.5f, 0.1f);
 				return;
 			}
 			this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
-			float animLength3 = this.Owner.GetAnimLength();
-			float num2 = -1f;
-			if (this.float_0 > 0f && animLength3 > 0f)
+			float rewindLength = this.Owner.GetAnimLength();
+			float speed = -1f;
+			if (this.duration > 0f && rewindLength > 0f)
 			{
-				// A negative speed plays the clip in reverse within float_0 seconds. If either
+				// A negative speed plays the clip in reverse within duration seconds. If either
 				// value is zero, it falls back to -1, which is normal reverse speed.
-				num2 = -animLength3 / this.float_0;
+				speed = -rewindLength / this.duration;
 			}
 			// The factor 1.1 shortens the holster slightly, but the delayed path in Update leaves
 			// it out.
-			this.Owner.SetPlayAnimSpeed(num2 * 1.1f);
+			this.Owner.SetPlayAnimSpeed(speed * 1.1f);
 		}
 		
 		public override void Update()
 		{
-			if (this.float_1 > 0f)
+			if (this.delay > 0f)
 			{
-				this.float_1 -= Time.deltaTime;
-				if (this.float_1 < 0f)
+				this.delay -= Time.deltaTime;
+				if (this.delay < 0f)
 				{
 					this.Owner.RewindAnim(Weapon.WeaponAnimType.TakeOut);
 					float animLength = this.Owner.GetAnimLength();
-					float num = -1f;
-					if (this.float_0 > 0f && animLength > 0f)
+					float speed = -1f;
+					if (this.duration > 0f && animLength > 0f)
 					{
-						num = -animLength / this.float_0;
+						speed = -animLength / this.duration;
 					}
-					this.Owner.SetPlayAnimSpeed(num);
+					this.Owner.SetPlayAnimSpeed(speed);
 				}
 				return;
 			}
 			if (this.Owner.IsReWindAnimDone())
 			{
-				switch (this.int_0)
+				switch (this.mode)
 				{
 				case 0:
 					this.SetState(0, new object[0]);
@@ -353,15 +353,15 @@ using UnityEngine;
 				case 1:
 					this.SetState(9, new object[]
 					{
-						this.int_1
+						this.sightFlag
 					});
 					break;
 				case 2:
 					this.SetState(10, new object[]
 					{
-						this.int_1,
-						this.float_2,
-						this.float_0
+						this.sightFlag,
+						this.telescopeTime,
+						this.duration
 					});
 					break;
 				}
@@ -371,49 +371,49 @@ using UnityEngine;
 	
 	public class WeaponRechamber : FSMState<Weapon>
 	{
-		private int int_0;
+		private int sightFlag;
 		
-		public WeaponRechamber(Weapon weapon_0)
+		public WeaponRechamber(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
-		public override void Enter(int int_1)
+		public override void Enter(int previousState)
 		{
-			float num = this.Owner.GetRechamberSpeed();
-			if (num <= 0f)
+			float speed = this.Owner.GetRechamberSpeed();
+			if (speed <= 0f)
 			{
-				num = 1f;
+				speed = 1f;
 			}
 			// Bolt pull time scaled by the rechamber speed. A speed of zero or less becomes 1 so
 			// the division stays defined.
-			float num2 = this.Owner.Single_0 / num;
+			float rechamberTime = this.Owner.RechamberTime / speed;
 			AnimationState animationState = this.Owner.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
-			this.Owner.SetAnimSpeed(num);
+			this.Owner.SetAnimSpeed(speed);
 			if (animationState != null)
 			{
 				// The sound is only played if the animation actually started.
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.WeaponAudioData_0.rechamber, num2 / 3f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.AudioData.rechamber, rechamberTime / 3f);
 			}
-			this.int_0 = 0;
+			this.sightFlag = 0;
 		}
 		
-		public override void Enter(int int_1, params object[] object_0)
+		public override void Enter(int previousState, params object[] args)
 		{
-			float num = this.Owner.GetRechamberSpeed();
-			if (num <= 0f)
+			float speed = this.Owner.GetRechamberSpeed();
+			if (speed <= 0f)
 			{
-				num = 1f;
+				speed = 1f;
 			}
-			float num2 = this.Owner.Single_0 / num;
+			float rechamberTime = this.Owner.RechamberTime / speed;
 			AnimationState animationState = this.Owner.PlayAnim(Weapon.WeaponAnimType.PullBolt, 0.1f);
-			this.Owner.SetAnimSpeed(num);
-			// object_0[0] must be an int. A value of 1 returns to the sight once the animation
+			this.Owner.SetAnimSpeed(speed);
+			// args[0] must be an int. A value of 1 returns to the sight once the animation
 			// finishes.
-			this.int_0 = (int)object_0[0];
+			this.sightFlag = (int)args[0];
 			if (animationState != null)
 			{
-				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.WeaponAudioData_0.rechamber, num2 / 3f);
+				SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(this.Owner.AudioData.rechamber, rechamberTime / 3f);
 			}
 		}
 		
@@ -421,7 +421,7 @@ using UnityEngine;
 		{
 			if (this.Owner.IsAnimDone())
 			{
-				if (this.int_0 == 1)
+				if (this.sightFlag == 1)
 				{
 					SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight();
 				}
@@ -433,29 +433,29 @@ using UnityEngine;
 	
 	public class WeaponWalk : FSMState<Weapon>
 	{
-		private float float_0;
+		private float startTime;
 		
-		private int int_0 = -1;
+		private int phase = -1;
 		
-		public WeaponWalk(Weapon weapon_0)
+		public WeaponWalk(Weapon weapon)
 		{
-			this.Owner = weapon_0;
+			this.Owner = weapon;
 		}
 		
-		public override void Enter(int int_1, params object[] object_0)
+		public override void Enter(int previousState, params object[] args)
 		{
 			// Coming from states 2 or 3 skips MoveStart, and the walk waits for the current
 			// animation first.
-			if (int_1 != 2 && int_1 != 3)
+			if (previousState != 2 && previousState != 3)
 			{
-				this.int_0 = 1;
+				this.phase = 1;
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart);
 			}
 			else
 			{
-				this.int_0 = 0;
+				this.phase = 0;
 			}
-			this.float_0 = Time.time;
+			this.startTime = Time.time;
 			this.PlayWalkSound();
 		}
 		
@@ -465,32 +465,32 @@ using UnityEngine;
 		
 		public override void Update()
 		{
-			bool flag = this.Owner.EventState_0 == Weapon.EventState.WalkOne || this.Owner.EventState_0 == Weapon.EventState.WalkTwo;
-			bool flag2 = this.Owner.IsAnimDone();
-			switch (this.int_0)
+			bool isWalking = this.Owner.CurrentEventState == Weapon.EventState.WalkOne || this.Owner.CurrentEventState == Weapon.EventState.WalkTwo;
+			bool isAnimDone = this.Owner.IsAnimDone();
+			switch (this.phase)
 			{
 			case 0:
-				if (!flag)
+				if (!isWalking)
 				{
 					this.SetState(1, new object[0]);
-					// int_0 is set to 3 after SetState, and no case handles 3, so Update does
+					// sightFlag is set to 3 after SetState, and no case handles 3, so Update does
 					// nothing further unless the state is re-entered.
-					this.int_0 = 3;
+					this.phase = 3;
 				}
-				else if (flag2)
+				else if (isAnimDone)
 				{
-					this.int_0 = 1;
+					this.phase = 1;
 					this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart, WrapMode.ClampForever);
 				}
 				break;
 			case 1:
-				if (!flag)
+				if (!isWalking)
 				{
 					this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
 					this.SetState(1, new object[0]);
-					this.int_0 = 3;
+					this.phase = 3;
 				}
-				else if (flag2)
+				else if (isAnimDone)
 				{
 					this.Owner.PlayAnim(Weapon.WeaponAnimType.Move);
 				}

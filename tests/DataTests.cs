@@ -66,28 +66,28 @@ public class DataTests
     {
         WeaponTableData table = DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon());
         Assert.Same(table, DataManager.GetWeaponTableData("rifle_bolt"));
-        Assert.Equal(100f, table.WeaponData_1.damage);
+        Assert.Equal(100f, table.CurrentData.damage);
         // Owned, damage (slot 0) at level 2, zoom (slot 2) at level 1.
         PlayerDataManager.SaveWeaponState("rifle_bolt", 1 | 2L << 1 | 1L << 9);
-        WeaponData data = table.WeaponData_1;
+        WeaponData data = table.CurrentData;
         Assert.Equal(150f, data.damage);
         Assert.Equal(6f, data.maxPower);
         Assert.Equal(800, data.cost);
-        Assert.Equal(100f, table.WeaponData_0.damage);
+        Assert.Equal(100f, table.BaseData.damage);
         Assert.Equal(0, PlayerDataManager.GetWeaponState("rocket_1"));
     }
 
     [Fact]
     public void DiscountsHoldOnlyInTheirWeekOrBeforeTheirDeadline()
     {
-        Assert.Equal(0.7f, DataManager.GetWeaponTableData("rifle_auto").WeaponData_0.discountAmount);
-        Assert.Equal(0.5f, DataManager.GetWeaponTableData("shotgun_pump").WeaponData_0.discountAmount);
+        Assert.Equal(0.7f, DataManager.GetWeaponTableData("rifle_auto").BaseData.discountAmount);
+        Assert.Equal(0.5f, DataManager.GetWeaponTableData("shotgun_pump").BaseData.discountAmount);
 
         SetTime("FirstStartTime", DateTime.UtcNow.AddDays(-8));
         Singleton<DataManager>.ClearInstance();
         Assert.Equal(1, PlayerDataManager.GetWeeksFromFirstStartGame());
-        Assert.Equal(1f, DataManager.GetWeaponTableData("rifle_auto").WeaponData_0.discountAmount);
-        Assert.Equal(1f, DataManager.GetWeaponTableData("shotgun_pump").WeaponData_0.discountAmount);
+        Assert.Equal(1f, DataManager.GetWeaponTableData("rifle_auto").BaseData.discountAmount);
+        Assert.Equal(1f, DataManager.GetWeaponTableData("shotgun_pump").BaseData.discountAmount);
     }
 
     [Fact]

@@ -85,7 +85,7 @@ public class FightTests : StartedGame
     {
         PlayerDataManager.AddCoinsOne(2000);
         LevelManager level = EnterMission(2);
-        Sight sight = GameManger.Instance.Player.Weapon_0.Sight_0;
+        Sight sight = GameManger.Instance.Player.Weapon.Sight;
         Renderer body = ListedUnity<Animal>.List[0].GetComponentInChildren<SkinnedMeshRenderer>();
         Click("GameInUIControl.InfraredOnClick");
         EngineHost.Run(1f);
@@ -95,7 +95,7 @@ public class FightTests : StartedGame
         Assert.Equal(0.25f, body.sharedMaterial.GetFloat("_RangeMax"));
         EngineHost.Run(12f);
         Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode);
-        Assert.False(sight.Boolean_1);
+        Assert.False(sight.CanUseInfrared);
         Click("GameInUIControl.ClickUseBattery");
         Assert.Equal(0, PlayerDataManager.GetCurrentBattery());
         EngineHost.Run(1f);
@@ -122,7 +122,7 @@ public class FightTests : StartedGame
         Assert.False(GameInUIManager.Instance.m_BuyObject.activeInHierarchy);
         // A boar's approach puts the gun away in the frame the throw starts, before the grenade is in the hand.
         Player player = GameManger.Instance.Player;
-        RunUntil(() => player.Weapon_0.Int32_0 == (int)WeaponState.SPECIAL, 3f);
+        RunUntil(() => player.Weapon.State == (int)WeaponState.SPECIAL, 3f);
         player.ChangeWeapon(0.2f);
         EngineHost.Run(1f);
         Assert.Empty(EngineHost.Errors);
@@ -138,16 +138,16 @@ public class FightTests : StartedGame
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1f);
         Click("GameInUIControl.ClickUseDrink");
-        RunUntil(() => player.Boolean_4, 5f);
+        RunUntil(() => player.IsInSight, 5f);
         EngineHost.Run(0.5f);
         Click("GameInUIControl.ClickShotButton");
         RunUntil(() => In(State.GameAttackState), 30f);
         TapRings();
         Func<Transform> blood = () => Array.Find(PoolManager.Instance.GetComponentsInChildren<Transform>(), t => t.name.Contains("AnimalBloodEffect"));
         RunUntil(() => blood() != null, 1f);
-        Assert.Equal(player.NearWeapon_0.BloodFXPointTransform.position, blood().position);
+        Assert.Equal(player.NearWeapon.BloodFXPointTransform.position, blood().position);
         EngineHost.Run(2f);
-        Assert.True(player.Boolean_5);
+        Assert.True(player.IsIdle);
         Assert.Empty(EngineHost.Errors);
     }
 

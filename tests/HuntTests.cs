@@ -71,7 +71,7 @@ public class HuntTests : StartedGame
     {
         EnterHunt();
         Player player = GameManger.Instance.Player;
-        Func<float> aimed = () => Vector3.Distance(player.Weapon_0.transform.localPosition, player.WeaponLocalPosition1) / Vector3.Distance(player.WeaponLocalPosition2, player.WeaponLocalPosition1);
+        Func<float> aimed = () => Vector3.Distance(player.Weapon.transform.localPosition, player.WeaponLocalPosition1) / Vector3.Distance(player.WeaponLocalPosition2, player.WeaponLocalPosition1);
         Click("GameInUIControl.ClickSightButton");
         EngineHost.Run(1f);
         Click("GameInUIControl.ClickSightButton");
@@ -82,7 +82,7 @@ public class HuntTests : StartedGame
         EngineHost.Step();
         Assert.InRange(aimed(), back, 1f);
         EngineHost.Run(1f);
-        Assert.True(player.Boolean_4);
+        Assert.True(player.IsInSight);
     }
 
     /// <summary>A spread shot from the hip into a wall that hides the deer: no pellet reaches it.</summary>
@@ -90,7 +90,7 @@ public class HuntTests : StartedGame
     public void SpreadShotStopsAtAWall()
     {
         EnterHunt();
-        GameManger.Instance.Player.Weapon_0.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").WeaponData_1);
+        GameManger.Instance.Player.Weapon.InitWeapon(DataManager.GetWeaponTableData("shotgun_pump").CurrentData);
         GameObject wall = new GameObject("wall") { layer = 11 };
         wall.AddComponent<BoxCollider>().size = new Vector3(20f, 20f, 0.1f);
         wall.transform.parent = PlayerCamera.Instance.transform;

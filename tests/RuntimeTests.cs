@@ -226,8 +226,8 @@ public class RuntimeTests
         foreach (string clip in new[] { "Takeout", "Idle", "Shoot", "PullBolt", "BeloadedStart", "Beloaded", "BeloadedEnd", "DartleStart", "DartleEnd" })
             animation.AddClip(new AnimationClip { length = 0.5f }, clip);
         Weapon weapon = go.AddComponent<Weapon>();
-        weapon.Player_0 = holder.AddComponent<Player>();
-        weapon.InitWeapon(DataManager.GetWeaponTableData(name).WeaponData_1);
+        weapon.Player = holder.AddComponent<Player>();
+        weapon.InitWeapon(DataManager.GetWeaponTableData(name).CurrentData);
         return weapon;
     }
 
@@ -237,16 +237,16 @@ public class RuntimeTests
     /// </summary>
     static string Cycle(Weapon weapon, Weapon.EventState evt)
     {
-        int from = weapon.Int32_0;
-        for (int i = 0; i < 100 && weapon.Int32_0 == from; i++) { weapon.SetCurrentState(evt); EngineHost.Step(); }
+        int from = weapon.State;
+        for (int i = 0; i < 100 && weapon.State == from; i++) { weapon.SetCurrentState(evt); EngineHost.Step(); }
         var seen = new List<string>();
-        for (int i = 0; i < 300 && (seen.Count == 0 || weapon.Int32_0 != (int)WeaponState.IDLE); i++)
+        for (int i = 0; i < 300 && (seen.Count == 0 || weapon.State != (int)WeaponState.IDLE); i++)
         {
-            string now = (WeaponState)weapon.Int32_0 + " " + weapon.Int32_2;
+            string now = (WeaponState)weapon.State + " " + weapon.BulletCount;
             if (seen.Count == 0 || seen[seen.Count - 1] != now) seen.Add(now);
             EngineHost.Step();
         }
-        seen.Add((WeaponState)weapon.Int32_0 + " " + weapon.Int32_2);
+        seen.Add((WeaponState)weapon.State + " " + weapon.BulletCount);
         return string.Join(", ", seen);
     }
 
@@ -256,7 +256,7 @@ public class RuntimeTests
     public void AWeaponFiresAndReloadsByItsMagazine(string name, string shot, string reload)
     {
         Weapon weapon = MakeWeapon(name);
-        Assert.Equal("IN " + weapon.Int32_1 + ", IDLE " + weapon.Int32_1, Cycle(weapon, Weapon.EventState.WeaponIn));
+        Assert.Equal("IN " + weapon.MagazineCapacity + ", IDLE " + weapon.MagazineCapacity, Cycle(weapon, Weapon.EventState.WeaponIn));
         Assert.Equal(shot, Cycle(weapon, Weapon.EventState.Shoot));
         Cycle(weapon, Weapon.EventState.Shoot);
         Assert.Equal(reload, Cycle(weapon, Weapon.EventState.Load));

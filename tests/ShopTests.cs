@@ -137,7 +137,7 @@ public class ShopTests
         Click("UIWeaponMenu.ClickEquip");
         Assert.Contains("EQUIPPED", UIRoot.ScreenText());
         // Player.Awake builds the weapon in use from its table row's asset.
-        Assert.Equal("rifle_auto", DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).WeaponData_1.weaponName);
+        Assert.Equal("rifle_auto", DataManager.GetWeaponTableData(PlayerDataManager.GetCurrentUseWeapon()).CurrentData.weaponName);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -159,13 +159,13 @@ public class ShopTests
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         Assert.Equal(500, PlayerDataManager.GetCurrentCoinsOne());
         Assert.Contains("UPGRADING", UIRoot.ScreenText());
-        Assert.Equal(100f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+        Assert.Equal(100f, DataManager.GetWeaponTableData("rifle_bolt").CurrentData.damage);
         Click("UIWeaponUpgradeMenu.ClickUpgrade");
         Assert.True(Open(UITopMenu.Instance.importTipsDialog_0));
         Click("ImportTipsDialog.ClickYes");
         Assert.Equal(10 - (UIWeaponUpgradeMenu.UPGRADE_SECONDS + 59) / 60, PlayerDataManager.GetCurrentCoinsTwo());
         Assert.Contains("DamageUpgrade 1/2", UIRoot.ScreenText());
-        Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").WeaponData_1.damage);
+        Assert.Equal(120f, DataManager.GetWeaponTableData("rifle_bolt").CurrentData.damage);
     }
 
     [Fact]
