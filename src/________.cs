@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 
 	/// <summary>
-	/// Burst and continuous fire state: phase is the phase (0 firing, 1 playing the end animation),
+	/// Burst and continuous fire state: phase is 0 while firing and 1 while playing the end animation,
 	/// shotCount counts shots fired in this burst.
 	/// </summary>
 	public class WeaponMoreShot : FSMState<Weapon>
@@ -254,7 +254,7 @@ using UnityEngine;
 	}
 	
 	/// <summary>
-	/// Plays TakeOut backwards to holster, then moves to state 0, 9 or 10 depending on sightFlag.
+	/// Plays TakeOut backwards to holster, then moves to state 0, 9 or 10 depending on mode.
 	/// </summary>
 	public class WeaponOut : FSMState<Weapon>
 	{
@@ -473,7 +473,7 @@ using UnityEngine;
 				if (!isWalking)
 				{
 					this.SetState(1, new object[0]);
-					// sightFlag is set to 3 after SetState, and no case handles 3, so Update does
+					// phase is set to 3 after SetState, and no case handles 3, so Update does
 					// nothing further unless the state is re-entered.
 					this.phase = 3;
 				}
