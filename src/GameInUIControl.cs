@@ -548,7 +548,7 @@ public class GameInUIControl : MonoBehaviour
 	/// Picks the animal whose CenterPosition lies closest to the centre-screen ray, limited to 1000
 	/// units, and only within that animal's own Radius. All comparisons are squared
 	/// distances, so no square roots are taken. It returns null when nothing qualifies or when
-	/// Boolean_4 is false.
+	/// IsInSight is false.
 	/// </summary>
 	private Animal GetNearAnimal()
 	{
@@ -580,7 +580,7 @@ public class GameInUIControl : MonoBehaviour
 
 	/// <summary>
 	/// Reports whether any animal falls inside a cone around the centre ray. The allowed radius
-	/// grows with distance, equal to the distance times tan of the reticle angle Single_3. It stops
+	/// grows with distance, equal to the distance times tan of the reticle's Angle. It stops
 	/// at the first match rather than the nearest one, which is enough for a yes/no answer.
 	/// </summary>
 	private void InSightChange()
@@ -1047,8 +1047,8 @@ public class GameInUIControl : MonoBehaviour
 			}
 		}
 		// Shoot, scope and reload are enabled only when the weapon state is none of LOAD, RECHAMBER,
-		// IN, OUT, SPECIAL or NIGHT_VISION, WALK is allowed only while Boolean_6 is set, Boolean_3 is
-		// false and the camera reports Boolean_1.
+		// IN, OUT, SPECIAL or NIGHT_VISION, WALK is allowed only while IsMotionMode is set,
+		// IsChangingSight is false and the camera reports IsPlaying.
 		if (player.Weapon.State != (int)WeaponState.LOAD && player.Weapon.State != (int)WeaponState.RECHAMBER && player.Weapon.State != (int)WeaponState.OUT && player.Weapon.State != (int)WeaponState.SPECIAL && player.Weapon.State != (int)WeaponState.NIGHT_VISION && player.Weapon.State != (int)WeaponState.IN && (player.Weapon.State != (int)WeaponState.WALK || player.IsMotionMode) && !player.IsChangingSight && SingletonUnity<PlayerCamera>.Instance.IsPlaying)
 		{
 			if (!Button_Short.Boolean_0)
