@@ -127,7 +127,7 @@ public class EffectManager : SingletonUnity<EffectManager>
         }
         else
         {
-            // The flash shows unless Boolean_0 is set together with a sight other than Normal.
+            // The flash shows unless IsAiming is set together with a sight other than Normal.
             if (!weapon.IsAiming || weapon.SightType == Sight.SightType.Normal)
             {
                 GameObject e = PoolManager.Instance.ActiveGameObject(resPath);

@@ -952,7 +952,7 @@ public class GameInUIControl : MonoBehaviour
 		{
 			player.MoveDirection = 0;
 			// Walking happens only when exactly one of the two buttons is held. Holding both, or
-			// neither, leaves Int32_0 at 0.
+			// neither, leaves MoveDirection at 0.
 			if (isLeftGoButtonPress == 1f && isRightGoButtonPress == 1f)
 			{
 				player.MoveDirection = 0;
@@ -977,7 +977,7 @@ public class GameInUIControl : MonoBehaviour
 		UpdateGameProgress();
 		ShowAnimaName();
 		InfraredUpdate();
-		// Walk buttons exist only while neither Weapon_0.Boolean_0 nor Boolean_6 is set. Hiding a
+		// Walk buttons exist only while neither Weapon.IsAiming nor IsMotionMode is set. Hiding a
 		// button also clears its pressed flag, so the player cannot keep walking with the button
 		// gone.
 		if (!player.Weapon.IsAiming && !player.IsMotionMode)

@@ -25,7 +25,7 @@ public class Load : FSMState<Weapon>
         if (beloadSpeed <= 0)
             beloadSpeed = 1.0f;
         float time;
-        // Single_1 or Single_2 scaled by speed. With Single_2 of 2 and speed 2, time is 1 and half
+        // LoadStartTime or LoadLoopTime scaled by speed. With LoadLoopTime of 2 and speed 2, time is 1 and half
         // of it, 0.5, goes to the out sound.
         if (internalBullet)
             time = (Owner.LoadStartTime / beloadSpeed);
@@ -82,7 +82,7 @@ public class Load : FSMState<Weapon>
         // and 2 means the end animation before returning to Idle.
         if (internalBullet)
         {
-            // Shooting while Boolean_3 is false cuts the loop short and plays the end animation.
+            // Shooting while IsMagazineEmpty is false cuts the loop short and plays the end animation.
             // The check against 2 keeps it from restarting.
             if (!Owner.IsMagazineEmpty&& Owner.CurrentEventState == Weapon.EventState.Shoot && beloadTimes != 2)
             {

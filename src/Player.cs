@@ -251,7 +251,7 @@ public class Player : MonoBehaviour {
     }
 
     /// <summary>
-    /// Opening only goes ahead when the sight's IsUseNearWeapon allows it, otherwise the player gets a
+    /// Opening only goes ahead when the sight's CanUseInfrared allows it, otherwise the player gets a
     /// cooling-down message. Closing turns the infrared sight off directly with no state change.
     /// </summary>
     public void UseNightVision(bool isOpen)
@@ -694,7 +694,7 @@ public class Player : MonoBehaviour {
 
     /// <summary>
     /// A negative time means the weapon's animTime is used. The Drink prop halves it, so 0.4
-    /// becomes 0.2 seconds. Weapon.IsAttacking is set here and cleared every frame by
+    /// becomes 0.2 seconds. Weapon.IsAiming is set here and cleared every frame by
     /// UpdateSightToIdle.
     /// </summary>
     public void IdleToSight(float stateLastTime)

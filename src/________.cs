@@ -94,7 +94,7 @@ using UnityEngine;
 						{
 							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
-						// This branch comes before the Boolean_2 check, so when both are set,
+						// This branch comes before the IsNoAuto check, so when both are set,
 						// state 2 wins.
 						this.SetState(2, new object[]
 						{
