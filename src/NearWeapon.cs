@@ -16,10 +16,10 @@ public class NearWeapon : MonoBehaviour
     {
         // The capacity of 4 must cover every state index added below.
         this.stateMachine = new StateMachine<NearWeapon>(this, 4);
-        this.stateMachine.AddState(new NearWeaponIn(this), 0);
-        this.stateMachine.AddState(new NearWeaponSuccess(this), 1);
-        this.stateMachine.AddState(new NearWeaponFailure(this), 2);
-        this.stateMachine.AddState(new NearWeaponNone(this), 3);
+        this.stateMachine.AddState(new NearWeaponIn(this), (int)NearWeaponState.In);
+        this.stateMachine.AddState(new NearWeaponSuccess(this), (int)NearWeaponState.Success);
+        this.stateMachine.AddState(new NearWeaponFailure(this), (int)NearWeaponState.Failure);
+        this.stateMachine.AddState(new NearWeaponNone(this), (int)NearWeaponState.Idle);
         this.meshRenderers = base.GetComponentsInChildren<MeshRenderer>();
         this.BloodFXPointTransform = TransformUtil.FindChildTransform(base.transform, "Blood_FX_Point");
     }

@@ -52,7 +52,7 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
             player.FinishAttackState();
             SingletonDontDestoryUnity<GameManger>.Instance.Player.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
-            base.SetState(3);
+            base.SetState((int)NearWeapon.NearWeaponState.Idle);
         }
         // After firing once the delay is set to float.MaxValue so the effect never repeats while
         // the state stays active.

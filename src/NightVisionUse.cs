@@ -98,7 +98,7 @@ public class NightVisionUse : FSMState<Weapon>
         // overlay shown midway is hidden again.
         if (base.Owner.IsAnimDone())
         {
-            base.SetState(6, new object[] { this.stateParam, this.zoomAmount });
+            base.SetState((int)WeaponState.IN, new object[] { this.stateParam, this.zoomAmount });
             base.Owner.Sight.SightInfraredEnable(true);
             SingletonUnity<GameInUIManager>.Instance.SetBkGameObject(false);
             if (this.nightVisionObject != null)

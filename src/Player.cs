@@ -391,7 +391,7 @@ public class Player : MonoBehaviour {
         m_hand.mHand.transform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
         m_hand.AttachToWeapon(m_nearWeapon.gameObject);
         m_hand.mHand.transform.position = m_nearWeapon.transform.position;
-        m_nearWeapon.SetState(0);
+        m_nearWeapon.SetState((int)NearWeapon.NearWeaponState.In);
         SetNearWeaponVisual(true); 
     }
 

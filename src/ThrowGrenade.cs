@@ -64,7 +64,7 @@ public class ThrowGrenade : FSMState<Weapon>
     {
         // A throwTimer of -1 means the grenade was already thrown. Leaving for state 8 before that
         // removes the grenade's physics parts, if one was taken, and returns it to the pool.
-        if ((nextState == 8) && (this.throwTimer != -1f) && (this.grenadeBody != null))
+        if ((nextState == (int)WeaponState.OUT) && (this.throwTimer != -1f) && (this.grenadeBody != null))
         {
             Rigidbody component = this.grenadeBody.GetComponent<Rigidbody>();
             UnityEngine.Object.Destroy(component);
@@ -80,7 +80,7 @@ public class ThrowGrenade : FSMState<Weapon>
         {
             // This runs before the attach and throw logic, so the rest of this frame still
             // executes after the state change.
-            base.SetState(6, new object[] { this.stateParam });
+            base.SetState((int)WeaponState.IN, new object[] { this.stateParam });
         }
         if (this.grenadeBody == null)
         {

@@ -96,7 +96,7 @@ using UnityEngine;
 						}
 						// This branch comes before the IsNoAuto check, so when both are set,
 						// state 2 wins.
-						this.SetState(2, new object[]
+						this.SetState((int)WeaponState.LOAD, new object[]
 						{
 							this.sightFlag
 						});
@@ -108,7 +108,7 @@ using UnityEngine;
 						{
 							SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 						}
-						this.SetState(3, new object[]
+						this.SetState((int)WeaponState.RECHAMBER, new object[]
 						{
 							this.sightFlag
 						});
@@ -118,7 +118,7 @@ using UnityEngine;
 						// The clamped Dartle loop has to be stopped explicitly before returning to
 						// state 1.
 						this.Owner.RealStopAnim();
-						this.SetState(1, new object[0]);
+						this.SetState((int)WeaponState.IDLE, new object[0]);
 					}
 				}
 				break;
@@ -171,7 +171,7 @@ using UnityEngine;
 		{
 			if (this.Owner.CurrentEventState == Weapon.EventState.WeaponIn)
 			{
-				this.SetState(6, new object[0]);
+				this.SetState((int)WeaponState.IN, new object[0]);
 			}
 		}
 	}
@@ -224,7 +224,7 @@ using UnityEngine;
 					{
 						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
-					this.SetState(2, new object[]
+					this.SetState((int)WeaponState.LOAD, new object[]
 					{
 						this.sightFlag
 					});
@@ -236,14 +236,14 @@ using UnityEngine;
 					{
 						SingletonDontDestoryUnity<GameManger>.Instance.Player.ChangeSightTurnState();
 					}
-					this.SetState(3, new object[]
+					this.SetState((int)WeaponState.RECHAMBER, new object[]
 					{
 						this.sightFlag
 					});
 				}
 				else
 				{
-					this.SetState(1, new object[0]);
+					this.SetState((int)WeaponState.IDLE, new object[0]);
 				}
 			}
 		}
@@ -348,16 +348,16 @@ using UnityEngine;
 				switch (this.mode)
 				{
 				case 0:
-					this.SetState(0, new object[0]);
+					this.SetState((int)WeaponState.NONE, new object[0]);
 					break;
 				case 1:
-					this.SetState(9, new object[]
+					this.SetState((int)WeaponState.SPECIAL, new object[]
 					{
 						this.sightFlag
 					});
 					break;
 				case 2:
-					this.SetState(10, new object[]
+					this.SetState((int)WeaponState.NIGHT_VISION, new object[]
 					{
 						this.sightFlag,
 						this.telescopeTime,
@@ -425,7 +425,7 @@ using UnityEngine;
 				{
 					SingletonDontDestoryUnity<GameManger>.Instance.Player.ReturnToSight();
 				}
-				this.SetState(1, new object[0]);
+				this.SetState((int)WeaponState.IDLE, new object[0]);
 			}
 		}
 	}
@@ -446,7 +446,7 @@ using UnityEngine;
 		{
 			// Coming from states 2 or 3 skips MoveStart, and the walk waits for the current
 			// animation first.
-			if (previousState != 2 && previousState != 3)
+			if (previousState != (int)WeaponState.LOAD && previousState != (int)WeaponState.RECHAMBER)
 			{
 				this.phase = 1;
 				this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveStart);
@@ -472,7 +472,7 @@ using UnityEngine;
 			case 0:
 				if (!isWalking)
 				{
-					this.SetState(1, new object[0]);
+					this.SetState((int)WeaponState.IDLE, new object[0]);
 					// phase is set to 3 after SetState, and no case handles 3, so Update does
 					// nothing further unless the state is re-entered.
 					this.phase = 3;
@@ -487,7 +487,7 @@ using UnityEngine;
 				if (!isWalking)
 				{
 					this.Owner.PlayAnim(Weapon.WeaponAnimType.MoveEnd);
-					this.SetState(1, new object[0]);
+					this.SetState((int)WeaponState.IDLE, new object[0]);
 					this.phase = 3;
 				}
 				else if (isAnimDone)
