@@ -654,7 +654,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    }
    float amplitude = mShake * mShakeAmplitude;
    float amplitudeVertical = mShake * mShakeAmplitude_Vertical;
-   mNoise = new Vector3(Mathf.Cos(mPhase * 0.0174532924F) * amplitude , Mathf.Sin(mPhase_Vertical * 0.0174532924F) * amplitudeVertical , 0F);
+   mNoise = new Vector3(Mathf.Cos(mPhase * Mathf.Deg2Rad) * amplitude , Mathf.Sin(mPhase_Vertical * Mathf.Deg2Rad) * amplitudeVertical , 0F);
   }
  }
  public void StartLastShow(Animal animal , List<Animal> animals , Animal.ShotInfo shotInfo)
@@ -727,7 +727,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  public void ApplyWeaponVelocity(float amount)
  {
   amount *= 60f;
-  float angle = - (float)UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * 0.0174532924F;
+  float angle = - (float)UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * Mathf.Deg2Rad;
   Vector2 direction = new Vector2(-Mathf.Sin(angle) , Mathf.Cos(angle));
   mShakeImpulse += new Vector3(-amount * Mathf.Abs(direction.y) , amount * direction.x , 0f);
  }

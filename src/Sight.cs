@@ -9,10 +9,10 @@ public class Sight
     private const float DefaultPower = 1f;
     private const float MaxNormalPower = 1.5f;
     private SightType sightType;
-    private float minPower = 1f;
+    private float minPower = DefaultPower;
     private float maxPower = 20f;
     private float zoomAmount = -1f;
-    private float power = 1f;
+    private float power = DefaultPower;
     private float battery = 1f;
     private float batteryLife;
     private float drainRate = 1f;
@@ -33,8 +33,8 @@ public class Sight
         if (this.sightType != SightType.Scope)
         {
             // Non-scope sights are limited to 1.5x power at most and always start at 1x.
-            this.maxPower = Mathf.Clamp(this.maxPower, 0f, 1.5f);
-            this.minPower = 1f;
+            this.maxPower = Mathf.Clamp(this.maxPower, 0f, MaxNormalPower);
+            this.minPower = DefaultPower;
         }
         this.batteryLife = batteryData.batteryLife;
         // Flicker lasts 20% of battery life, kept within 1-4 s: a 10 s battery flickers for 2 s.

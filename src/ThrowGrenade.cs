@@ -20,7 +20,7 @@ public class ThrowGrenade : FSMState<Weapon>
 
     private void AttachGrenade()
     {
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_body");
+        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(BodyPath);
         if (gameObject != null)
         {
             gameObject.SetActiveRecursively(true);
@@ -31,7 +31,7 @@ public class ThrowGrenade : FSMState<Weapon>
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
         }
-        gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_ring");
+        gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(RingPath);
         if (gameObject != null)
         {
             Transform transform = gameObject.transform;
@@ -41,7 +41,7 @@ public class ThrowGrenade : FSMState<Weapon>
             gameObject.transform.localEulerAngles = Vector3.zero;
             gameObject.SetActiveRecursively(true);
             // The ring is returned to the pool after 1 s.
-            SingletonUnity<PoolManager>.Instance.Destory(gameObject, "WeaponBullets/stungrenade_ring", 1f);
+            SingletonUnity<PoolManager>.Instance.Destory(gameObject, RingPath, 1f);
         }
     }
 
@@ -70,7 +70,7 @@ public class ThrowGrenade : FSMState<Weapon>
             UnityEngine.Object.Destroy(component);
             Collider collider = this.grenadeBody.GetComponent<BoxCollider>();
             UnityEngine.Object.Destroy(collider);
-            SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, "WeaponBullets/stungrenade_body", -1f);
+            SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, BodyPath, -1f);
         }
     }
 
