@@ -48,8 +48,7 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
     {
         if (!base.Owner.animation.isPlaying)
         {
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
-            player.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.FinishAttackState();
             SingletonDontDestoryUnity<GameManger>.Instance.Player.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
             base.SetState((int)NearWeapon.NearWeaponState.Idle);

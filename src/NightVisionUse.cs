@@ -36,9 +36,7 @@ public class NightVisionUse : FSMState<Weapon>
         if (this.nightVisionObject != null)
         {
             this.nightVisionObject.SetActiveRecursively(true);
-            Transform transform = this.nightVisionObject.transform;
-            Transform nightVisionTransform = base.Owner.NightVisionTransform;
-            transform.parent = nightVisionTransform;
+            this.nightVisionObject.transform.parent = base.Owner.NightVisionTransform;
             this.nightVisionObject.transform.localPosition = Vector3.zero;
             this.nightVisionObject.transform.localEulerAngles = Vector3.zero;
         }
@@ -65,10 +63,9 @@ public class NightVisionUse : FSMState<Weapon>
         this.nightVisionObject = null;
         base.Owner.PlayAnim(Weapon.WeaponAnimType.Telescope, WrapMode.Once, 0f);
         float animLength = base.Owner.GetAnimLength();
-        float speed = -1f;
         // The animation speed is scaled so it lasts exactly the given duration: a 1.2 s clip with
         // a 0.6 s duration plays at speed 2. A zero duration gives an infinite speed.
-        speed = animLength / duration;
+        float speed = animLength / duration;
         base.Owner.SetPlayAnimSpeed(speed);
         this.ChangPosition();
     }
@@ -77,11 +74,10 @@ public class NightVisionUse : FSMState<Weapon>
     {
         if (base.Owner.isHasChild)
         {
-            Transform transform = SingletonUnity<PlayerCamera>.Instance.transform;
             // Reparents the first child to the camera; Exit restores it, so Exit must run before
             // this weapon is reused.
             this.childTransform = base.Owner.transform.GetChild(0);
-            this.childTransform.parent = transform;
+            this.childTransform.parent = SingletonUnity<PlayerCamera>.Instance.transform;
             this.childTransform.localPosition = this.sightPosition;
             this.childTransform.localEulerAngles = this.sightEulerAngles;
         }

@@ -235,8 +235,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  public void SetFovFromPower(float power)
  {
-  currentFov = this.CalcFovFromPower(power);
-  CurrentFov = currentFov;
+  CurrentFov = this.CalcFovFromPower(power);
  }
  public void SetDefaultFov()
  {
@@ -260,18 +259,16 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   spectatorCamera.transform.parent = transform;
   spectatorCamera.transform.localPosition = Vector3.zero;
   spectatorCamera.transform.localEulerAngles = Vector3.zero;
-  int num = mCameraLast.cullingMask;
   // Bit 13 of the culling mask is turned off for the main camera only. The spectator camera keeps
   // its own mask.
-  num &= ~8192;
-  mCameraLast.cullingMask = num;
+  mCameraLast.cullingMask &= ~8192;
   mCameraLastProper.fieldOfView = mCameraLast.fieldOfView;
  }
  public Vector2 ScreenCenter
  {
   get
   {
-   return new Vector2((float)(Screen.width / 2) , (float)(Screen.height / 2));
+   return new Vector2(Screen.width / 2 , Screen.height / 2);
   }
  }
  public bool IsPlaying
@@ -536,7 +533,6 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    return;
   }
   this.mCameraPath.Evaluate(currentPos , ref mLastPos , ref mPreRot , ref path_constraints);
-  Quaternion rotation = Quaternion.identity;
   Vector3 eulerAngles = mPreRot.eulerAngles;
   eulerAngles += mViewOffset + mNoise;
   eulerAngles += mShakeVelocity;
@@ -549,9 +545,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
    carTransform.position = position + mCarOffset;
   }
   position = mLastPos + mJoltOffset;
-  rotation = Quaternion.Euler(eulerAngles);
   transform.position = position;
-  transform.rotation = rotation;
+  transform.rotation = Quaternion.Euler(eulerAngles);
  }
  private void UpdateRotation()
  {
@@ -630,12 +625,8 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  }
  private void ClampView()
  {
-  float num = deltaX;
-  float num2 = deltaZ;
-  float num3 = deltaY;
-  float num4 = deltaW;
-  mViewOffset.x = Mathf.Clamp(mViewOffset.x , num , num2);
-  mViewOffset.y = Mathf.Clamp(mViewOffset.y , num3 , num4);
+  mViewOffset.x = Mathf.Clamp(mViewOffset.x , deltaX , deltaZ);
+  mViewOffset.y = Mathf.Clamp(mViewOffset.y , deltaY , deltaW);
  }
  private void UpdateShake()
  {
@@ -727,7 +718,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
  public void ApplyWeaponVelocity(float amount)
  {
   amount *= 60f;
-  float angle = - (float)UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * Mathf.Deg2Rad;
+  float angle = - UnityEngine.Random.Range(mRotNegativeLimit , mRotPositiveLimit) * Mathf.Deg2Rad;
   Vector2 direction = new Vector2(-Mathf.Sin(angle) , Mathf.Cos(angle));
   mShakeImpulse += new Vector3(-amount * Mathf.Abs(direction.y) , amount * direction.x , 0f);
  }
@@ -876,8 +867,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
      SingletonUnity<ViewManager>.Instance.DisableShadows();
     }
     transform.position = mLastShowCameraPos;
-    Quaternion lookRotation = Quaternion.LookRotation(mLookTarget - transform.position);
-    transform.rotation = lookRotation ;
+    transform.rotation = Quaternion.LookRotation(mLookTarget - transform.position);
     break;
   }
  }
@@ -994,8 +984,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
     mMuzzleFlash = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Gunshoot_Shotgun");
     mBullet = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/Bullet_ball");
     mBulletFrom = mMuzzleTransform.position;
-    ShotGunBullets component = mBullet.GetComponent<ShotGunBullets>();
-    component.InitBullets(mBulletFlightTime);
+    mBullet.GetComponent<ShotGunBullets>().InitBullets(mBulletFlightTime);
     mBulletSpin = 300f;
     break;
    default:

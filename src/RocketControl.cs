@@ -64,8 +64,7 @@ public class RocketControl : MonoBehaviour
         }
         else
         {
-            Transform transform = this.cachedTransform;
-            transform.position += ((this.direction * Time.deltaTime) * this.velocity) + (this.cameraVelocity * Time.deltaTime);
+            this.cachedTransform.position += ((this.direction * Time.deltaTime) * this.velocity) + (this.cameraVelocity * Time.deltaTime);
             // The line is checked from the launch point each frame, not from the last position, so
             // any hit along the whole path counts. The mask is a fixed layer set.
             if (Physics.Linecast(this.launchPosition, this.cachedTransform.position, 0x200A00))

@@ -25,18 +25,14 @@ public class ThrowGrenade : FSMState<Weapon>
         {
             gameObject.SetActiveRecursively(true);
             this.grenadeBody = gameObject;
-            Transform transform = gameObject.transform;
-            Transform bodyTransform = base.Owner.StungrenadeBodyTransform;
-            transform.parent = bodyTransform;
+            gameObject.transform.parent = base.Owner.StungrenadeBodyTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
         }
         gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(RingPath);
         if (gameObject != null)
         {
-            Transform transform = gameObject.transform;
-            Transform stungrenadeRingTransform = base.Owner.StungrenadeRingTransform;
-            transform.parent = stungrenadeRingTransform;
+            gameObject.transform.parent = base.Owner.StungrenadeRingTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
             gameObject.SetActiveRecursively(true);
@@ -66,10 +62,8 @@ public class ThrowGrenade : FSMState<Weapon>
         // removes the grenade's physics parts, if one was taken, and returns it to the pool.
         if ((nextState == (int)WeaponState.OUT) && (this.throwTimer != -1f) && (this.grenadeBody != null))
         {
-            Rigidbody component = this.grenadeBody.GetComponent<Rigidbody>();
-            UnityEngine.Object.Destroy(component);
-            Collider collider = this.grenadeBody.GetComponent<BoxCollider>();
-            UnityEngine.Object.Destroy(collider);
+            UnityEngine.Object.Destroy(this.grenadeBody.GetComponent<Rigidbody>());
+            UnityEngine.Object.Destroy(this.grenadeBody.GetComponent<BoxCollider>());
             SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, BodyPath, -1f);
         }
     }

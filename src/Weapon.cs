@@ -582,7 +582,7 @@ public class Weapon : MonoBehaviour
             {
                 asset.Load();              
             }
-            SightVisionObject = (GameObject)Instantiate(asset.LoadAsset(weaponName) as GameObject);
+            SightVisionObject = Instantiate(asset.LoadAsset(weaponName) as GameObject);
             // Unloading with false keeps the instance just created while releasing the bundle.
             asset.UnLoad(false);
         }

@@ -332,7 +332,7 @@ public class WeaponTableData
 
                 // Types at or above DisCount1 are filed under Other, so the discount categories
                 // are filled only by the discount logic below.
-                if ((int)weaponType >= (int)WeaponData.WeaponType.DisCount1)
+                if (weaponType >= WeaponData.WeaponType.DisCount1)
                 {
                     weaponType = WeaponData.WeaponType.Other;
                 }
