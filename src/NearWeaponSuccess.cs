@@ -48,11 +48,10 @@ public class NearWeaponSuccess : FSMState<NearWeapon>
     {
         if (!base.Owner.animation.isPlaying)
         {
-            Player player = SingletonDontDestoryUnity<GameManger>.Instance.Player;
-            player.FinishAttackState();
+            SingletonDontDestoryUnity<GameManger>.Instance.Player.FinishAttackState();
             SingletonDontDestoryUnity<GameManger>.Instance.Player.ShowNearWeapon(false);
             SingletonUnity<PlayerCamera>.Instance.SetCameraState(PlayerCamera.State.Play);
-            base.SetState(3);
+            base.SetState((int)NearWeapon.NearWeaponState.Idle);
         }
         // After firing once the delay is set to float.MaxValue so the effect never repeats while
         // the state stays active.

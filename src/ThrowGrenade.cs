@@ -20,28 +20,24 @@ public class ThrowGrenade : FSMState<Weapon>
 
     private void AttachGrenade()
     {
-        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_body");
+        GameObject gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(BodyPath);
         if (gameObject != null)
         {
             gameObject.SetActiveRecursively(true);
             this.grenadeBody = gameObject;
-            Transform transform = gameObject.transform;
-            Transform bodyTransform = base.Owner.StungrenadeBodyTransform;
-            transform.parent = bodyTransform;
+            gameObject.transform.parent = base.Owner.StungrenadeBodyTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
         }
-        gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject("WeaponBullets/stungrenade_ring");
+        gameObject = SingletonUnity<PoolManager>.Instance.ActiveGameObject(RingPath);
         if (gameObject != null)
         {
-            Transform transform = gameObject.transform;
-            Transform stungrenadeRingTransform = base.Owner.StungrenadeRingTransform;
-            transform.parent = stungrenadeRingTransform;
+            gameObject.transform.parent = base.Owner.StungrenadeRingTransform;
             gameObject.transform.localPosition = Vector3.zero;
             gameObject.transform.localEulerAngles = Vector3.zero;
             gameObject.SetActiveRecursively(true);
             // The ring is returned to the pool after 1 s.
-            SingletonUnity<PoolManager>.Instance.Destory(gameObject, "WeaponBullets/stungrenade_ring", 1f);
+            SingletonUnity<PoolManager>.Instance.Destory(gameObject, RingPath, 1f);
         }
     }
 
@@ -64,13 +60,11 @@ public class ThrowGrenade : FSMState<Weapon>
     {
         // A throwTimer of -1 means the grenade was already thrown. Leaving for state 8 before that
         // removes the grenade's physics parts, if one was taken, and returns it to the pool.
-        if ((nextState == 8) && (this.throwTimer != -1f) && (this.grenadeBody != null))
+        if ((nextState == (int)WeaponState.OUT) && (this.throwTimer != -1f) && (this.grenadeBody != null))
         {
-            Rigidbody component = this.grenadeBody.GetComponent<Rigidbody>();
-            UnityEngine.Object.Destroy(component);
-            Collider collider = this.grenadeBody.GetComponent<BoxCollider>();
-            UnityEngine.Object.Destroy(collider);
-            SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, "WeaponBullets/stungrenade_body", -1f);
+            UnityEngine.Object.Destroy(this.grenadeBody.GetComponent<Rigidbody>());
+            UnityEngine.Object.Destroy(this.grenadeBody.GetComponent<BoxCollider>());
+            SingletonUnity<PoolManager>.Instance.Destory(this.grenadeBody, BodyPath, -1f);
         }
     }
 
@@ -80,7 +74,7 @@ public class ThrowGrenade : FSMState<Weapon>
         {
             // This runs before the attach and throw logic, so the rest of this frame still
             // executes after the state change.
-            base.SetState(6, new object[] { this.stateParam });
+            base.SetState((int)WeaponState.IN, new object[] { this.stateParam });
         }
         if (this.grenadeBody == null)
         {
