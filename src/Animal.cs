@@ -207,7 +207,7 @@ public class Animal : ListedUnity<Animal> {
             if (health != maxHealth) {
                 if (IsAlive) {
                     float value = Mathf.Clamp01(health / maxHealth);
-                    healthSlider.Single_0 = value;
+                    healthSlider.value = value;
                     // The second slider trails the real health and drains at 0.25 per second.
                     // Dropping from 1.0 to 0.6 takes 1.6 s. It only moves down, and it never goes
                     // below the current health.
@@ -216,7 +216,7 @@ public class Animal : ListedUnity<Animal> {
                         if (trailingHealth < value) {
                             trailingHealth = value;
                         }
-                        trailingHealthSlider.Single_0 = trailingHealth;
+                        trailingHealthSlider.value = trailingHealth;
                     }
                 }
             }
@@ -225,7 +225,7 @@ public class Animal : ListedUnity<Animal> {
             if (textObject.active == false) {
                 textObject.SetActiveRecursively(true);
             }
-            bodyLabel.String_0 = temp.bodyData.BodyName;
+            bodyLabel.text = temp.bodyData.BodyName;
             UpdateDisplayPosition();
         } else {
             // AnimText
@@ -252,7 +252,7 @@ public class Animal : ListedUnity<Animal> {
         // Converts screen pixels into -1..1 around the screen centre, then into the orthographic
         // units of the NGUI camera. The label sits at z=-4 in front of the UI.
         Vector2 viewportPoint = new Vector2(screenPoint.x / pixelWidth - 1f, screenPoint.y / pixelHeight - 1f);
-        Vector2 uiPoint = new Vector2(viewportPoint.x * UICamera.Camera_1.orthographicSize * UICamera.Camera_1.aspect, viewportPoint.y * UICamera.Camera_1.orthographicSize);
+        Vector2 uiPoint = new Vector2(viewportPoint.x * UICamera.mainCamera.orthographicSize * UICamera.mainCamera.aspect, viewportPoint.y * UICamera.mainCamera.orthographicSize);
         this.displayTransform.position = new Vector3(uiPoint.x, uiPoint.y, -4f);
         this.healthTransform.localScale = Vector3.one * single;
     }
@@ -335,7 +335,7 @@ public class Animal : ListedUnity<Animal> {
     public void InitDisplay() {
         // One display per animal, parented to the first UIRoot.
         DisplayGameObject = Instantiate(Resources.Load("AnimDisplay")) as GameObject;
-        DisplayGameObject.transform.parent = UIRoot.list_0[0].gameObject.transform;
+        DisplayGameObject.transform.parent = UIRoot.list[0].gameObject.transform;
         DisplayGameObject.transform.localScale = Vector3.one;
         if (DisplayGameObject != null) {
             SetAnimaPlay(DisplayGameObject);

@@ -14,8 +14,8 @@ public class ChangeWeaponDialog : MonoBehaviour
         NGUITools.SetActive(gameObject, true);
         List<string> names = DataManager.GetWeaponTypeList((WeaponData.WeaponType)weaponType);
         WeaponData weapon = DataManager.GetWeaponTableData(names[weaponIndex]).CurrentData;
-        NameLabel.String_0 = weapon.weaponDisplayName;
-        InfoLabel.String_0 = "Damage " + weapon.damage + "  Magazine " + weapon.magazineCapacity + "  Zoom " + weapon.maxPower;
+        NameLabel.text = weapon.weaponDisplayName;
+        InfoLabel.text = "Damage " + weapon.damage + "  Magazine " + weapon.magazineCapacity + "  Zoom " + weapon.maxPower;
     }
 
     public void CloseDialog()

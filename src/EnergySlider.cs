@@ -18,7 +18,7 @@ public class EnergySlider : MonoBehaviour
 
     public void UpdateSlider(int current)
     {
-        uislider.Single_0 = Mathf.Clamp01((float)current / maxEnergy);
-        uilabel.String_0 = current + "/" + maxEnergy;
+        uislider.value = Mathf.Clamp01((float)current / maxEnergy);
+        uilabel.text = current + "/" + maxEnergy;
     }
 }

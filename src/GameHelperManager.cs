@@ -1118,7 +1118,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         }
         // Depth 14 keeps the target above the dimmed background, so it still takes clicks while
         // the rest of the screen is covered.
-        curPanel.Int32_1 = depth;
+        curPanel.depth = depth;
         curPanel.SetDirty();
         // NGUI caches panel membership for widgets. Marking the parent as changed makes child
         // widgets look up their panel again, so the new depth takes effect.
@@ -1133,7 +1133,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         {
             // Depth 12 is the depth a panel is lowered to when the tutorial stops raising it.
             // AddPanel in this class always raises to 14.
-            curPanel.Int32_1 = 12;
+            curPanel.depth = 12;
             NGUITools.MarkParentAsChanged(panelGameObject);
         }
     }
@@ -1144,7 +1144,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
         UIPanel curPanel = panelGameObject.GetComponent<UIPanel>();
         if (curPanel != null)
         {
-            curPanel.Int32_1 = depth;
+            curPanel.depth = depth;
             NGUITools.MarkParentAsChanged(panelGameObject);
         }
     }
@@ -1210,7 +1210,7 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     {
         if (mBkWidget != null)
         {
-            mBkWidget.Single_2 = alpha;
+            mBkWidget.alpha = alpha;
         }
     }
     /// <summary>

@@ -54,7 +54,7 @@ public class GameInPauseControl : MonoBehaviour
     {
         yield return null;
         this.uiretryButton.enabled = (false);
-        this.uiretryButton.GetComponent<UISprite>().Color_0 = new Color(0.5f, 0.5f, 0.5f, 0.2f);
+        this.uiretryButton.GetComponent<UISprite>().color = new Color(0.5f, 0.5f, 0.5f, 0.2f);
     }
 
     public void RetryGame()
@@ -80,7 +80,7 @@ public class GameInPauseControl : MonoBehaviour
     {
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         string ObjectLog = StringUtil.GetPlayingObjectInfoStr(levelManager);
-        ObjectLabel.String_0 = ObjectLog;
+        ObjectLabel.text = ObjectLog;
         SingletonDontDestoryUnity<GameManger>.Instance.Player.Weapon.SightReticle.SetVisual(false);
     }
 

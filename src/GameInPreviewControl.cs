@@ -122,7 +122,7 @@ public class GameInPreviewControl : MonoBehaviour
     public void ShowObjectInfo()
     {
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-        ObjectShowLabel.String_0 = StringUtil.GetObjectInfoStr(levelManager);
-        RewardUILabel.String_0 = levelManager.LevelData_0.bounsValue.ToString();
+        ObjectShowLabel.text = StringUtil.GetObjectInfoStr(levelManager);
+        RewardUILabel.text = levelManager.LevelData_0.bounsValue.ToString();
     }
 }

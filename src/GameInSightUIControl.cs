@@ -81,13 +81,13 @@ public class GameInSightUIControl : MonoBehaviour
 		{
 			// The slider starts at the sight's current zoom; a missing slider would still fail on
 			// the next line.
-			this.uiSightSlider.Single_0 = sight.ZoomAmount;
+			this.uiSightSlider.value = sight.ZoomAmount;
 		}
-		this.initialZoom = this.uiSightSlider.Single_0;
-		this.UpdateZoomSlider(this.uiSightSlider.Single_0);
+		this.initialZoom = this.uiSightSlider.value;
+		this.UpdateZoomSlider(this.uiSightSlider.value);
 		if (sight != null)
 		{
-            this.InfraredSlider.Single_0 = sight.Battery;
+            this.InfraredSlider.value = sight.Battery;
 		}
 	}
 
@@ -135,7 +135,7 @@ public class GameInSightUIControl : MonoBehaviour
 			}
 			if (this.zoomLabel != null)
 			{
-				this.zoomLabel.String_0 = zoomAmount.ToString("f1") + 'X';
+				this.zoomLabel.text = zoomAmount.ToString("f1") + 'X';
 			}
 			this.lastZoomValue = zoomAmount;
 		}
@@ -148,13 +148,13 @@ public class GameInSightUIControl : MonoBehaviour
 		{
 			if (!hasPower)
 			{
-				this.InfraredIconTips.String_0 = "UI_Game_infrared_noelectricity_icon";
-				this.InfraredBkTips.String_0 = "UI_Game_infrared_noelectricity";
+				this.InfraredIconTips.spriteName = "UI_Game_infrared_noelectricity_icon";
+				this.InfraredBkTips.spriteName = "UI_Game_infrared_noelectricity";
 			}
 			else
 			{
-				this.InfraredIconTips.String_0 = "UI_Game_infrared_electricity_icon";
-				this.InfraredBkTips.String_0 = "UI_Game_infrared_electricity_1";
+				this.InfraredIconTips.spriteName = "UI_Game_infrared_electricity_icon";
+				this.InfraredBkTips.spriteName = "UI_Game_infrared_electricity_1";
 			}
 			this.hasBattery = hasPower;
 		}
@@ -164,6 +164,6 @@ public class GameInSightUIControl : MonoBehaviour
 	{
 		// Pushes the slider value to the sight every frame, so the slider always controls the
 		// zoom.
-		UpdateZoomSlider(this.uiSightSlider.Single_0);
+		UpdateZoomSlider(this.uiSightSlider.value);
 	}
 }

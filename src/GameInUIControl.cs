@@ -137,11 +137,11 @@ public class GameInUIControl : MonoBehaviour
 			currentDrinkNumber = PlayerDataManager.GetCurrentDrink();
 			if (currentDrinkNumber == 0)
 			{
-				UIDrinkLabel.String_0 = "+";
+				UIDrinkLabel.text = "+";
 			}
 			else
 			{
-				UIDrinkLabel.String_0 = currentDrinkNumber.ToString();
+				UIDrinkLabel.text = currentDrinkNumber.ToString();
 			}
 		}
 	}
@@ -153,7 +153,7 @@ public class GameInUIControl : MonoBehaviour
 		// the truck shot tutorial moves that tutorial on to its next step.
 		if (currentObjectState != levelManager.HitCount)
 		{
-			UILabelshowObjectData.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
+			UILabelshowObjectData.text = StringUtil.GetPlayingObjectInfoStr(levelManager);
 			currentObjectState = levelManager.HitCount;
 			if (currentObjectState == 1 && SingletonUnity<GameHelperManager>.Instance.IsHelpIndexState(GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE))
 			{
@@ -235,11 +235,11 @@ public class GameInUIControl : MonoBehaviour
 			UIBatterySystem.enableEmission = false;
 			if (PlayerDataManager.GetCurrentBattery() > 0)
 			{
-				UIBatteryLabel.String_0 = PlayerDataManager.GetCurrentBattery().ToString();
+				UIBatteryLabel.text = PlayerDataManager.GetCurrentBattery().ToString();
 			}
 			else
 			{
-				UIBatteryLabel.String_0 = "+";
+				UIBatteryLabel.text = "+";
 			}
 		}
 		else
@@ -247,11 +247,11 @@ public class GameInUIControl : MonoBehaviour
 			UIBatterySystem.enableEmission = true;
 			if (PlayerDataManager.GetCurrentBattery() > 0)
 			{
-				UIBatteryLabel.String_0 = PlayerDataManager.GetCurrentBattery().ToString();
+				UIBatteryLabel.text = PlayerDataManager.GetCurrentBattery().ToString();
 			}
 			else
 			{
-				UIBatteryLabel.String_0 = "+";
+				UIBatteryLabel.text = "+";
 			}
 		}
 		if (Singleton<PerformanceManager>.Instance.GetCurrentPerFormanceLevel() <= PerformanceManager.PerformanceLevel.Low)
@@ -269,11 +269,11 @@ public class GameInUIControl : MonoBehaviour
 			currentBatteryNumber = PlayerDataManager.GetCurrentBattery();
 			if (currentBatteryNumber > 0)
 			{
-				UIBatteryLabel.String_0 = currentBatteryNumber.ToString();
+				UIBatteryLabel.text = currentBatteryNumber.ToString();
 			}
 			else
 			{
-				UIBatteryLabel.String_0 = "+";
+				UIBatteryLabel.text = "+";
 			}
 		}
 	}
@@ -314,13 +314,13 @@ public class GameInUIControl : MonoBehaviour
 		{
 			if (!isElectrity)
 			{
-				InfraredIconTips.String_0 = "UI_Game_infrared_noelectricity_icon";
-				InfraredBkTips.String_0 = "UI_Game_infrared_noelectricity";
+				InfraredIconTips.spriteName = "UI_Game_infrared_noelectricity_icon";
+				InfraredBkTips.spriteName = "UI_Game_infrared_noelectricity";
 			}
 			else
 			{
-				InfraredIconTips.String_0 = "UI_Game_infrared_electricity_icon";
-				InfraredBkTips.String_0 = "UI_Game_infrared_electricity_1";
+				InfraredIconTips.spriteName = "UI_Game_infrared_electricity_icon";
+				InfraredBkTips.spriteName = "UI_Game_infrared_electricity_1";
 			}
 			isBatteryState = isElectrity;
 		}
@@ -339,7 +339,7 @@ public class GameInUIControl : MonoBehaviour
 		if (isLeftGoButtonPress == 0f)
 		{
 			isLeftGoButtonPress = 1f;
-			currentLeftButtonID = UICamera.int_0;
+			currentLeftButtonID = UICamera.currentTouchID;
 		}
 		else
 		{
@@ -353,7 +353,7 @@ public class GameInUIControl : MonoBehaviour
 		if (isRightGoButtonPress == 0f)
 		{
 			isRightGoButtonPress = 1f;
-			currentRightButtonID = UICamera.int_0;
+			currentRightButtonID = UICamera.currentTouchID;
 		}
 		else
 		{
@@ -431,9 +431,9 @@ public class GameInUIControl : MonoBehaviour
 		second -= minute * 60;
 		timeStringBuilder.AppendFormat("{0}:{1}.{2}", minute.ToString("D2"), second.ToString("D2"), millisecond.ToString("D2"));
 		string timeText = timeStringBuilder.ToString();
-		if (UIGameProggressTime.String_0 != timeText)
+		if (UIGameProggressTime.text != timeText)
 		{
-			UIGameProggressTime.String_0 = timeText;
+			UIGameProggressTime.text = timeText;
 		}
 		// Plays a tick once per real second during the last five seconds. When the display reaches
 		// zero, the time stamp is set to float.MaxValue so that Time.time minus it can never reach
@@ -478,8 +478,8 @@ public class GameInUIControl : MonoBehaviour
 		if (currentBulletNumber != player.Weapon.BulletCount)
 		{
 			currentBulletNumber = player.Weapon.BulletCount;
-			UIMaxBulletLabel.String_0 = player.Weapon.MagazineCapacity.ToString();
-			UICurrentBulletLabel.String_0 = player.Weapon.BulletCount.ToString();
+			UIMaxBulletLabel.text = player.Weapon.MagazineCapacity.ToString();
+			UICurrentBulletLabel.text = player.Weapon.BulletCount.ToString();
 		}
 	}
 
@@ -628,11 +628,11 @@ public class GameInUIControl : MonoBehaviour
 			{
 				if (nearAnimal != null)
 				{
-					ShowAnimaNameLabel.String_0 = nearAnimal.AnimalData.GetDisplayName(1);
+					ShowAnimaNameLabel.text = nearAnimal.AnimalData.GetDisplayName(1);
 				}
 				else
 				{
-					ShowAnimaNameLabel.String_0 = string.Empty;
+					ShowAnimaNameLabel.text = string.Empty;
 				}
 			}
 		}
@@ -776,7 +776,7 @@ public class GameInUIControl : MonoBehaviour
 		// state.
 		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.animType == LevelData.AnimType.person)
 		{
-			UIDrinkButton.Boolean_0 = false;
+			UIDrinkButton.isEnabled = false;
 		}
 	}
 
@@ -921,7 +921,7 @@ public class GameInUIControl : MonoBehaviour
 		{
 			if (sight.IsInfraredOn || sight.IsCharging)
 			{
-				InfraredSlider.Single_0 = 1f - sight.Battery;
+				InfraredSlider.value = 1f - sight.Battery;
 				// When the charge drops to 35% or lower, the battery tip is shown once. The scope
 				// is closed first so the tip's button can be reached.
 				if (sight.Battery <= 0.35f && PlayerDataManager.GetHelpUseBattery())
@@ -937,7 +937,7 @@ public class GameInUIControl : MonoBehaviour
 			}
 			else
 			{
-				InfraredSlider.Single_0 = 1f - sight.Battery;
+				InfraredSlider.value = 1f - sight.Battery;
 				if (sight.CanUseInfrared)
 				{
 					SetBatteryState(sight.Battery > 0f);
@@ -1051,17 +1051,17 @@ public class GameInUIControl : MonoBehaviour
 		// IsChangingSight is false and the camera reports IsPlaying.
 		if (player.Weapon.State != (int)WeaponState.LOAD && player.Weapon.State != (int)WeaponState.RECHAMBER && player.Weapon.State != (int)WeaponState.OUT && player.Weapon.State != (int)WeaponState.SPECIAL && player.Weapon.State != (int)WeaponState.NIGHT_VISION && player.Weapon.State != (int)WeaponState.IN && (player.Weapon.State != (int)WeaponState.WALK || player.IsMotionMode) && !player.IsChangingSight && SingletonUnity<PlayerCamera>.Instance.IsPlaying)
 		{
-			if (!Button_Short.Boolean_0)
+			if (!Button_Short.isEnabled)
 			{
-				Button_Short.Boolean_0 = true;
+				Button_Short.isEnabled = true;
 			}
-			if (!Button_Sight.Boolean_0)
+			if (!Button_Sight.isEnabled)
 			{
-				Button_Sight.Boolean_0 = true;
+				Button_Sight.isEnabled = true;
 			}
-			if (!UIReloadButton.Boolean_0)
+			if (!UIReloadButton.isEnabled)
 			{
-				UIReloadButton.Boolean_0 = true;
+				UIReloadButton.isEnabled = true;
 			}
 			player.Weapon.SightReticle.SetVisual(true);
 		}
@@ -1071,22 +1071,22 @@ public class GameInUIControl : MonoBehaviour
 			// other weapon keeps whatever enabled state it already had.
 			if (player.Weapon.State == (int)WeaponState.LOAD)
 			{
-				if (player.Weapon.MagazineType == WeaponData.MagazineType.External && Button_Short.Boolean_0)
+				if (player.Weapon.MagazineType == WeaponData.MagazineType.External && Button_Short.isEnabled)
 				{
-					Button_Short.Boolean_0 = false;
+					Button_Short.isEnabled = false;
 				}
 			}
-			else if (Button_Short.Boolean_0)
+			else if (Button_Short.isEnabled)
 			{
-				Button_Short.Boolean_0 = false;
+				Button_Short.isEnabled = false;
 			}
-			if (Button_Sight.Boolean_0)
+			if (Button_Sight.isEnabled)
 			{
-				Button_Sight.Boolean_0 = false;
+				Button_Sight.isEnabled = false;
 			}
-			if (UIReloadButton.Boolean_0)
+			if (UIReloadButton.isEnabled)
 			{
-				UIReloadButton.Boolean_0 = false;
+				UIReloadButton.isEnabled = false;
 			}
 			player.Weapon.SightReticle.SetVisual(false);
 		}

@@ -146,9 +146,9 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     /// </summary>
     public void SetClickEnable()
     {
-        if (UICamera.uicamera_0 != null)
+        if (UICamera.current != null)
         {
-            UICamera.uicamera_0.eventReceiverMask = 0;
+            UICamera.current.eventReceiverMask = 0;
         }
         bClickEnable = false;
     }
@@ -167,7 +167,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
         if (bShow)
         {
             UISprite bkSprite = mBkGameObject.GetComponent<UISprite>();
-            bkSprite.Color_0 = (Color.black);
+            bkSprite.color = (Color.black);
         }
         NGUITools.SetActive(mBkGameObject, bShow);
     }
@@ -179,8 +179,8 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     public void SetFlashObject()
     {
         UISprite bkSprite = mBkGameObject.GetComponent<UISprite>();
-        bkSprite.Color_0 = (Color.white);
-        bkSprite.Single_2 = 0.0f;
+        bkSprite.color = (Color.white);
+        bkSprite.alpha = 0.0f;
         NGUITools.SetActive(mBkGameObject, true);
 
         UITweener uITween = mBkGameObject.GetComponent<UITweener>();
@@ -192,7 +192,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
             uITween.PlayForward();
             // Adds a finish callback on every flash; the callback hides the backdrop when the
             // tween ends.
-            EventDelegate.Add(uITween.list_0, FlashFinish);
+            EventDelegate.Add(uITween.onFinished, FlashFinish);
         }
     }
 

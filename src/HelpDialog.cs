@@ -25,9 +25,9 @@ public class HelpDialog : MonoBehaviour
                 {
                     // This panel property is set only by some steps and is never reset, so steps
                     // that skip it keep the value left by the previous step.
-                    GetComponent<UIPanel>().Int32_1 = 12;
+                    GetComponent<UIPanel>().depth = 12;
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("Ok,[65ea37]Apprentice Hunter[-]. So you're ready for your upgrading trial? Bring me back your prey to prove your skills.");
+                    InfoLabel.text = ("Ok,[65ea37]Apprentice Hunter[-]. So you're ready for your upgrading trial? Bring me back your prey to prove your skills.");
                     // When bFadeIn is true, the fade tween is rewound and replayed so every step
                     // fades in again from the start.
                     if (bFadeIn == true)
@@ -42,9 +42,9 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.TRUCK_SHOW_CASE_STATE:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
+                    GetComponent<UIPanel>().depth = 15;
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("This is your target. Be careful, do not break its beautiful angle.");
+                    InfoLabel.text = ("This is your target. Be careful, do not break its beautiful angle.");
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -60,8 +60,8 @@ public class HelpDialog : MonoBehaviour
                     NGUITools.SetActive(guideObject, false);
                     // White scaled by 0.5 halves every channel including alpha, giving a
                     // half-transparent grey, for example (0.5, 0.5, 0.5, 0.5).
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Move your finger on the screen.Try to find your target.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Move your finger on the screen.Try to find your target.");
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -74,8 +74,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_STATE:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Aim and shot when you are ready!");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -89,8 +89,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_NEXT_STATE:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Nice shot! Now bring down another one.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Nice shot! Now bring down another one.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -104,7 +104,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_WON_STATE:
                 {
-                    InfoLabel.String_0 = ("Well done. You've completed the upgrading trial. Now you may call yourself an [65ea37]Advanced Hunter[-]. Congratulations!");
+                    InfoLabel.text = ("Well done. You've completed the upgrading trial. Now you may call yourself an [65ea37]Advanced Hunter[-]. Congratulations!");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -118,7 +118,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.TRUCK_SHOT_FAIL_STATE:
                 {
-                    InfoLabel.String_0 = ("Oops, you almost had it! Concentrate on your target and try again!");
+                    InfoLabel.text = ("Oops, you almost had it! Concentrate on your target and try again!");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -132,7 +132,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_CLICK_STATE:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
+                    GetComponent<UIPanel>().depth = 15;
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -146,7 +146,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_RETURN_MAIN_HUNTING_MENU_STATE:
                 {
-                    InfoLabel.String_0 = ("Yet you need to buy a [65ea37]Rifle[-] for this mission. Let us get one from the [65ea37]Hunting Gear Store[-] now.");
+                    InfoLabel.text = ("Yet you need to buy a [65ea37]Rifle[-] for this mission. Let us get one from the [65ea37]Hunting Gear Store[-] now.");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -162,7 +162,7 @@ public class HelpDialog : MonoBehaviour
                 {
                     // This step leaves the label colour unchanged, so it keeps whatever colour an
                     // earlier step set.
-                    InfoLabel1.String_0 = ("Tap here to enter Hunting Gear Store.");
+                    InfoLabel1.text = ("Tap here to enter Hunting Gear Store.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -176,7 +176,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_TYPE_STATE:
                 {
-                    InfoLabel1.String_0 = ("To buy a quality rifle is very important for a hunter.");
+                    InfoLabel1.text = ("To buy a quality rifle is very important for a hunter.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -191,7 +191,7 @@ public class HelpDialog : MonoBehaviour
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_STATE:
                 {
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("That's an awesome weapon. Equip it now and finish your task!");
+                    InfoLabel.text = ("That's an awesome weapon. Equip it now and finish your task!");
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -204,9 +204,9 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_EQUIP_WEAPON_GO_HUNTING_STATE:
                 {
-                    InfoLabel1.String_0 = ("Ready to roll out! Let us shoot something ..less energetic.");
+                    InfoLabel1.text = ("Ready to roll out! Let us shoot something ..less energetic.");
                     NGUITools.SetActive(guideObject, false);
-                    GetComponent<UIPanel>().Int32_1 = 15;
+                    GetComponent<UIPanel>().depth = 15;
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -219,8 +219,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SELECT_MISSSION_STATE:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
-                    InfoLabel.String_0 = ("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!");
+                    GetComponent<UIPanel>().depth = 15;
+                    InfoLabel.text = ("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -234,7 +234,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE:
                 {
-                    InfoLabel1.String_0 = ("Tap here to bring up your sight.It will make it easier to target the zebra.");
+                    InfoLabel1.text = ("Tap here to bring up your sight.It will make it easier to target the zebra.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -248,8 +248,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.SHOT_STATE_SHOT_STATE:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Aim and shot when you are ready!");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -263,7 +263,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.CHANGE_MISSION_TIPS_STATE:
                 {
-                    InfoLabel.String_0 = ("We got lots of orders from worldwide buyers.Finish the [65ea37]Bounty Huntings[-] if you need [65ea37]more money[-].");
+                    InfoLabel.text = ("We got lots of orders from worldwide buyers.Finish the [65ea37]Bounty Huntings[-] if you need [65ea37]more money[-].");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -277,7 +277,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GIVE_TIPS:
                 {
-                    InfoLabel.String_0 = ("This mission requires [65ea37]Thermal Vision Goggles a.k.a. TVG[-]. Put it on and get a [65ea37]lung[-] shot.");
+                    InfoLabel.text = ("This mission requires [65ea37]Thermal Vision Goggles a.k.a. TVG[-]. Put it on and get a [65ea37]lung[-] shot.");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -291,8 +291,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_CLICK_THERMAL:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Tap to active thermal vision to spot organs of the prey.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Tap to active thermal vision to spot organs of the prey.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -306,8 +306,8 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_SHOT_STATE:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Aim at the [65ea37]Lung[-], get a one shot kill.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Aim at the [65ea37]Lung[-], get a one shot kill.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -321,7 +321,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.THERMAL_STATE_GO_WEAPON_STATE:
                 {
-                    InfoLabel.String_0 = ("OK. By the way, you can keep this [65ea37]TVG[-]. Take a look at it in the Hunting Gear Store.");
+                    InfoLabel.text = ("OK. By the way, you can keep this [65ea37]TVG[-]. Take a look at it in the Hunting Gear Store.");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -335,7 +335,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.STUN_GRENADE_STATE:
                 {
-                    InfoLabel.String_0 = ("You can use [65ea37]Stun Grenade[-] to stun animals, make the hunt easier.");
+                    InfoLabel.text = ("You can use [65ea37]Stun Grenade[-] to stun animals, make the hunt easier.");
                     NGUITools.SetActive(tipsObject, false);
                     if (bFadeIn == true)
                     {
@@ -349,7 +349,7 @@ public class HelpDialog : MonoBehaviour
                 break;
             case GameHelperManager.HELPINDEXSTATE.BATTERY_USE_TIPS:
                 {
-                    InfoLabel1.String_0 = ("TVG is overheated. Use Efficient Coolant to make Thermal Vision available immediately.");
+                    InfoLabel1.text = ("TVG is overheated. Use Efficient Coolant to make Thermal Vision available immediately.");
                     NGUITools.SetActive(guideObject, false);
                     if (bFadeIn == true)
                     {
@@ -364,7 +364,7 @@ public class HelpDialog : MonoBehaviour
             case GameHelperManager.HELPINDEXSTATE.ATTACK_HELP_TIPS:
                 {
                     NGUITools.SetActive(guideObject, false);
-                    InfoLabel1.String_0 = ("Tap the button at proper timing to eliminate your target.");
+                    InfoLabel1.text = ("Tap the button at proper timing to eliminate your target.");
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -380,7 +380,7 @@ public class HelpDialog : MonoBehaviour
             case GameHelperManager.HELPINDEXSTATE.UPGRADE_HELP_TIPS_TWO:
                 {
                     NGUITools.SetActive(guideObject, false);
-                    InfoLabel1.String_0 = ("Upgrade your weapon to make the hunt easier.");
+                    InfoLabel1.text = ("Upgrade your weapon to make the hunt easier.");
                     if (bFadeIn == true)
                     {
                         AlphaAnimalControl.ResetToBeginning();
@@ -410,73 +410,73 @@ public class HelpDialog : MonoBehaviour
         {
             case 0:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 12;
+                    GetComponent<UIPanel>().depth = 12;
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("Ok,[65ea37]Apprentice Hunter[-]. So you're ready for your upgrading trial? Bring me back your prey to prove your skills.");
+                    InfoLabel.text = ("Ok,[65ea37]Apprentice Hunter[-]. So you're ready for your upgrading trial? Bring me back your prey to prove your skills.");
                 }
                 break;
             case 1:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
+                    GetComponent<UIPanel>().depth = 15;
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("This is your target. Be careful, do not break its' beautiful angle.");
+                    InfoLabel.text = ("This is your target. Be careful, do not break its' beautiful angle.");
                 }
                 break;
             case 2:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Move your finger on the screen.Try to find your target.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Move your finger on the screen.Try to find your target.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 3:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Aim and shot when you are ready!");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 4:
                 {
-                    InfoLabel.String_0 = ("Oops, you almost had it! Concentrate on your target and try again!");
+                    InfoLabel.text = ("Oops, you almost had it! Concentrate on your target and try again!");
                     NGUITools.SetActive(tipsObject, false);
                 }
                 break;
             case 5:
                 {
-                    InfoLabel.String_0 = ("Well done. You've completed the upgrading trial. Now you may call yourself an [65ea37]Advanced Hunter[-]. Congratulations!");
+                    InfoLabel.text = ("Well done. You've completed the upgrading trial. Now you may call yourself an [65ea37]Advanced Hunter[-]. Congratulations!");
                     NGUITools.SetActive(tipsObject, false);
                 }
                 break;
             case 6:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
-                    InfoLabel.String_0 = ("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!");
+                    GetComponent<UIPanel>().depth = 15;
+                    InfoLabel.text = ("You could sharpen your skills by finish quest in [65ea37]Trials of Hunter[-]!");
                     NGUITools.SetActive(tipsObject, false);
                 }
                 break;
             case 7:
                 {
-                    InfoLabel.String_0 = ("Yet you need to buy a [65ea37]Rifle[-] for this mission. Let us get one from the [65ea37]Hunting Gear Store[-] now.");
+                    InfoLabel.text = ("Yet you need to buy a [65ea37]Rifle[-] for this mission. Let us get one from the [65ea37]Hunting Gear Store[-] now.");
                     NGUITools.SetActive(tipsObject, false);
                 }
                 break;
             case 8:
                 {
-                    InfoLabel1.String_0 = ("Tap here to enter Hunting Gear Store.");
+                    InfoLabel1.text = ("Tap here to enter Hunting Gear Store.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 9:
                 {
-                    GetComponent<UIPanel>().Int32_1 = 15;
-                    InfoLabel1.String_0 = ("Tap here and find a suitable position.");
+                    GetComponent<UIPanel>().depth = 15;
+                    InfoLabel1.text = ("Tap here and find a suitable position.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 10:
                 {
-                    InfoLabel1.String_0 = ("To buy a quality rifle is very important for a hunter.");
+                    InfoLabel1.text = ("To buy a quality rifle is very important for a hunter.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
@@ -489,58 +489,58 @@ public class HelpDialog : MonoBehaviour
             case 12:
                 {
                     NGUITools.SetActive(tipsObject, false);
-                    InfoLabel.String_0 = ("That's an awesome weapon. Equip it now and finish your task!");
+                    InfoLabel.text = ("That's an awesome weapon. Equip it now and finish your task!");
                 }
                 break;
             case 15:
                 {
-                    InfoLabel1.String_0 = ("Ready to roll out! Let us shoot something!");
+                    InfoLabel1.text = ("Ready to roll out! Let us shoot something!");
                     NGUITools.SetActive(guideObject, false);
-                    GetComponent<UIPanel>().Int32_1 = 15;
+                    GetComponent<UIPanel>().depth = 15;
                 }
                 break;
             case 16:
                 {
-                    InfoLabel1.String_0 = ("Tap here and find a suitable position.");
+                    InfoLabel1.text = ("Tap here and find a suitable position.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 17:
                 {
-                    InfoLabel1.String_0 = ("Tap here to bring up your sight.It will make it easier to target the oryx.");
+                    InfoLabel1.text = ("Tap here to bring up your sight.It will make it easier to target the oryx.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 18:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Slide the zoom button, get a clear vision of your target.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Slide the zoom button, get a clear vision of your target.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 19:
                 {
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Aim and shot when you are ready!");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Aim and shot when you are ready!");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;
             case 21:
                 {
-                    InfoLabel.String_0 = ("We got lots of orders from wolrdwide buyers.Finish the [65ea37]Bounty Huntings[-] if you need [65ea37]more money[-].");
+                    InfoLabel.text = ("We got lots of orders from wolrdwide buyers.Finish the [65ea37]Bounty Huntings[-] if you need [65ea37]more money[-].");
                     NGUITools.SetActive(tipsObject, false);
                 }
                 break;
             case 23:
                 {
                     NGUITools.SetActive(guideObject, false);
-                    InfoLabel1.String_0 = ("Tap to use Thermal to spot organs of the prey.");
+                    InfoLabel1.text = ("Tap to use Thermal to spot organs of the prey.");
                 }
                 break;
             case 24:
                 {
                     NGUITools.SetActive(guideObject, false);
-                    InfoLabel1.String_0 = ("Aim at the Lung, get a one shot kill.");
+                    InfoLabel1.text = ("Aim at the Lung, get a one shot kill.");
                 }
                 break;
             case 25:
@@ -550,7 +550,7 @@ public class HelpDialog : MonoBehaviour
                     // the top, and Invalidate refreshes the sprite so it draws right away.
                     otherTipsBk.SetActiveRecursively(true);
                     otherTipsBk.GetComponent<UISprite>().Invalidate(false);
-                    InfoLabel1.String_0 = ("TVG is overheated and needs cooling down before you can use it.");
+                    InfoLabel1.text = ("TVG is overheated and needs cooling down before you can use it.");
                 }
                 break;
             case 26:
@@ -558,20 +558,20 @@ public class HelpDialog : MonoBehaviour
                     NGUITools.SetActive(guideObject, false);
                     otherTipsBk.SetActiveRecursively(true);
                     otherTipsBk.GetComponent<UISprite>().Invalidate(false);
-                    InfoLabel1.String_0 = ("You can use [65ea37]Energy drink[-] to enhance your ability.");
+                    InfoLabel1.text = ("You can use [65ea37]Energy drink[-] to enhance your ability.");
                 }
                 break;
             case 27:
                 {
                     NGUITools.SetActive(guideObject, false);
-                    InfoLabel1.String_0 = ("Tap the button at proper timing to eliminate your target.");
+                    InfoLabel1.text = ("Tap the button at proper timing to eliminate your target.");
                 }
                 break;
             case 30:
                 {
 
-                    InfoLabel1.Color_0 = Color.white * 0.5f;
-                    InfoLabel1.String_0 = ("Nice shot! Now bring down another one.");
+                    InfoLabel1.color = Color.white * 0.5f;
+                    InfoLabel1.text = ("Nice shot! Now bring down another one.");
                     NGUITools.SetActive(guideObject, false);
                 }
                 break;

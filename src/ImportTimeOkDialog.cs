@@ -29,7 +29,7 @@ public class ImportTimeOkDialog : UiDialog
         base.InitDialog(yes, no, p);
         // The title comes from the second parameter, so callers must pass at least two values and
         // the second must be a string.
-        LabelTitlel.String_0 = ((string)p[1]);
+        LabelTitlel.text = ((string)p[1]);
         SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Success);
 
     }

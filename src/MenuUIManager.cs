@@ -283,7 +283,7 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
             return;
         }
         GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(path)) as GameObject;
-        gameObject.transform.parent = UIRoot.list_0[0].transform;
+        gameObject.transform.parent = UIRoot.list[0].transform;
         gameObject.transform.localScale = Vector3.one;
         DialogRecord record = new DialogRecord();
         record.type = type;
@@ -413,9 +413,9 @@ public class MenuUIManager : SingletonUnity<MenuUIManager>
     /// </summary>
     public void SetEventDisEnable()
     {
-        if (UICamera.uicamera_0 != null)
+        if (UICamera.current != null)
         {
-            UICamera.uicamera_0.eventReceiverMask = 0;
+            UICamera.current.eventReceiverMask = 0;
         }
         m_bEventEnable = false;
     }

@@ -26,12 +26,12 @@ public class PackageInfoItem : MonoBehaviour
     public void Init(PackageData data, int kind)
     {
         int count = 1;
-        NameLabel.String_0 = string.Empty;
-        IconSprite.String_0 = icons[kind];
+        NameLabel.text = string.Empty;
+        IconSprite.spriteName = icons[kind];
         switch (kind)
         {
             case 0:
-                NameLabel.String_0 = DataManager.GetWeaponTableData(data.weaponName).BaseData.weaponDisplayName;
+                NameLabel.text = DataManager.GetWeaponTableData(data.weaponName).BaseData.weaponDisplayName;
                 break;
             case 1: count = data.drinkCount; break;
             case 2: count = data.batteryCount; break;
@@ -39,6 +39,6 @@ public class PackageInfoItem : MonoBehaviour
             case 4: count = data.diamondCount; break;
             case 5: count = data.CoinCount; break;
         }
-        CountLabel.String_0 = "x" + count;
+        CountLabel.text = "x" + count;
     }
 }

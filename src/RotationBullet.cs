@@ -18,6 +18,6 @@ public class RotationBullet : MonoBehaviour
 		// second and 9 times after two.
 		count+=Time.deltaTime;
 		//加速运动，x的Z轴越来越快
-		transform.Rotate(Vector3.forward* rotationSpeed *RealTime.Single_1* (count + 1) * (count + 1));
+		transform.Rotate(Vector3.forward* rotationSpeed *RealTime.deltaTime* (count + 1) * (count + 1));
 	}
 }

@@ -93,11 +93,11 @@ public class SightReticle : MonoBehaviour
         {
             Color color = value;
             // The current alpha is kept so only the colour changes.
-            color.a = this.ReticleSprite[0].Single_2;
-            this.ReticleSprite[0].Color_0 = color;
-            this.ReticleSprite[1].Color_0 = color;
-            this.ReticleSprite[2].Color_0 = color;
-            this.ReticleSprite[3].Color_0 = color;
+            color.a = this.ReticleSprite[0].alpha;
+            this.ReticleSprite[0].color = color;
+            this.ReticleSprite[1].color = color;
+            this.ReticleSprite[2].color = color;
+            this.ReticleSprite[3].color = color;
         }
     }
 
@@ -105,10 +105,10 @@ public class SightReticle : MonoBehaviour
     {
         set
         {
-            this.ReticleSprite[0].Single_2 = value;
-            this.ReticleSprite[1].Single_2 = value;
-            this.ReticleSprite[2].Single_2 = value;
-            this.ReticleSprite[3].Single_2 = value;
+            this.ReticleSprite[0].alpha = value;
+            this.ReticleSprite[1].alpha = value;
+            this.ReticleSprite[2].alpha = value;
+            this.ReticleSprite[3].alpha = value;
         }
     }
 

@@ -11,8 +11,8 @@ public class ToastAchievementDialog : MonoBehaviour
 
     public void Init(AchievementData achievement, float duration)
     {
-        TitleLabel.String_0 = achievement.title;
-        DescLabel.String_0 = achievement.desc;
+        TitleLabel.text = achievement.title;
+        DescLabel.text = achievement.desc;
         CancelInvoke("Hide");
         Invoke("Hide", duration);
     }

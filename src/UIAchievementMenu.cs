@@ -50,7 +50,7 @@ public class UIAchievementMenu : MonoBehaviour
         {
             text.AppendLine(list[i].title + "  " + Mathf.Min(Singleton<AchievementManager>.Instance.GetProgress(list[i]), list[i].count) + "/" + list[i].count);
         }
-        this.ListLabel.String_0 = text.ToString();
+        this.ListLabel.text = text.ToString();
         if (list.Count == 0)
         {
             return;
@@ -58,8 +58,8 @@ public class UIAchievementMenu : MonoBehaviour
         this.index = Mathf.Clamp(this.index, 0, list.Count - 1);
         AchievementData achievement = list[this.index];
         string[] states = { "", "CLAIM", "CLAIMED" };
-        this.TitleLabel.String_0 = achievement.title + ": " + achievement.desc + "  " + states[Singleton<AchievementManager>.Instance.GetState(achievement)];
-        this.RewardLabel.String_0 = (achievement.rewardCoins > 0 ? achievement.rewardCoins + " cash " : string.Empty) + (achievement.rewardDiamonds > 0 ? achievement.rewardDiamonds + " diamonds" : string.Empty);
+        this.TitleLabel.text = achievement.title + ": " + achievement.desc + "  " + states[Singleton<AchievementManager>.Instance.GetState(achievement)];
+        this.RewardLabel.text = (achievement.rewardCoins > 0 ? achievement.rewardCoins + " cash " : string.Empty) + (achievement.rewardDiamonds > 0 ? achievement.rewardDiamonds + " diamonds" : string.Empty);
     }
 
     public void ClickLeft()

@@ -45,9 +45,9 @@ public class UIAttackButton : MonoBehaviour
 		shrinkAcceleration = 2f * (startScale - middleScale) / (shrinkDuration * shrinkDuration);
 		NGUITools.SetActive(gameObject, true);
 		transform.localPosition = buttonPosition;
-		ShowSprite[0].String_0 = "UI_touchring_1";
-		Container[0].Single_2 = 0f;
-		Container[1].Single_2 = 0f;
+		ShowSprite[0].spriteName = "UI_touchring_1";
+		Container[0].alpha = 0f;
+		Container[1].alpha = 0f;
 		buttonClickOkParticle.gameObject.SetActiveRecursively(false);
 		buttonClickNoParticle.gameObject.SetActiveRecursively(false);
 		ChangeTransform.localScale = new Vector3(startScale, startScale, startScale);
@@ -94,7 +94,7 @@ public class UIAttackButton : MonoBehaviour
 		state = 3;
 		gameInAttackControl.ButtonClick();
 		gameInAttackControl.AttackSucceed();
-		Container[1].Single_2 = 0f;
+		Container[1].alpha = 0f;
 		timer = 0f;
 	}
 
@@ -112,8 +112,8 @@ public class UIAttackButton : MonoBehaviour
 			startDelay -= Time.deltaTime;
 			if (startDelay <= 0f)
 			{
-				Container[0].Single_2 = 1f;
-				Container[1].Single_2 = 1f;
+				Container[0].alpha = 1f;
+				Container[1].alpha = 1f;
 				timer = 0f;
 				state = 0;
 			}
@@ -126,7 +126,7 @@ public class UIAttackButton : MonoBehaviour
 			ChangeTransform.transform.localScale = new Vector3(currentScale, currentScale, currentScale);
 			// Alpha fades from 1 to 0.6 over the shrink.
 			currentAlpha = 1f - Mathf.Clamp01(timer / shrinkDuration) * 0.4f;
-			Container[0].Single_2 = currentAlpha;
+			Container[0].alpha = currentAlpha;
 			if (timer >= shrinkDuration || currentScale <= middleScale)
 			{
 				ChangeTransform.transform.localScale = new Vector3(middleScale, middleScale, middleScale);
@@ -154,9 +154,9 @@ public class UIAttackButton : MonoBehaviour
 				state = 2;
 				// Timer counts down from 1 here so that it can act as the fade factor in state 2.
 				timer = 1f;
-				ShowSprite[0].String_0 = "UI_touchring_break";
-				currentAlpha = Container[0].Single_2;
-				Container[1].Single_2 = 0f;
+				ShowSprite[0].spriteName = "UI_touchring_break";
+				currentAlpha = Container[0].alpha;
+				Container[1].alpha = 0f;
 				buttonClickNoParticle.gameObject.SetActiveRecursively(true);
 				buttonClickNoParticle.Play();
 				buttonClickNoParticle.transform.position = transform.position;
@@ -164,7 +164,7 @@ public class UIAttackButton : MonoBehaviour
 			break;
 		case 2:
 			timer -= Time.deltaTime;
-			Container[0].Single_2 = currentAlpha * timer;
+			Container[0].alpha = currentAlpha * timer;
 			if (timer <= 0f)
 			{
 				gameInAttackControl.AttackFailure();
@@ -182,7 +182,7 @@ public class UIAttackButton : MonoBehaviour
 			ShowTransform.transform.localScale = new Vector3(timer + 1f, timer + 1f, timer + 1f);
 			// Scales the ring up from 1x to 2x over one second while lowering its alpha by up to
 			// 0.6.
-			Container[0].Single_2 = currentAlpha - timer * 0.6f;
+			Container[0].alpha = currentAlpha - timer * 0.6f;
 			break;
 		case 5:
 			SingletonUnity<GameHelperManager>.Instance.ShowAttack(transform.localPosition);

@@ -73,13 +73,13 @@ public class UIBuyCoinDialog : MonoBehaviour
 					break;
 				}
 			}
-			enoughIconSprite.String_0 = cashIcons[selectedIndex];
+			enoughIconSprite.spriteName = cashIcons[selectedIndex];
 			UISpriteData cashSprite = enoughIconSprite.GetAtlasSprite();
-			enoughIconSprite.Int32_0 = cashSprite.width;
-			enoughIconSprite.Int32_1 = cashSprite.height;
-			enoughCountLabel.String_0 = PlayerDataManager.CoinsOnePackCounts[selectedIndex].ToString();
-			enoughDollarlabel.String_0 = priceTexts[selectedIndex];
-			buyNameLabel.String_0 = "You need more CASH";
+			enoughIconSprite.width = cashSprite.width;
+			enoughIconSprite.height = cashSprite.height;
+			enoughCountLabel.text = PlayerDataManager.CoinsOnePackCounts[selectedIndex].ToString();
+			enoughDollarlabel.text = priceTexts[selectedIndex];
+			buyNameLabel.text = "You need more CASH";
 			return;
 		}
 		for (int j = 0; j < 6; j++)
@@ -90,13 +90,13 @@ public class UIBuyCoinDialog : MonoBehaviour
 				break;
 			}
 		}
-		enoughIconSprite.String_0 = diamondIcons[selectedIndex];
+		enoughIconSprite.spriteName = diamondIcons[selectedIndex];
 		UISpriteData diamondSprite = enoughIconSprite.GetAtlasSprite();
-		enoughIconSprite.Int32_0 = diamondSprite.width;
-		enoughIconSprite.Int32_1 = diamondSprite.height;
-		buyNameLabel.String_0 = "You need more DIAMOND";
-		enoughCountLabel.String_0 = PlayerDataManager.CoinsTwoPackCounts[selectedIndex].ToString();
-		enoughDollarlabel.String_0 = priceTexts[selectedIndex];
+		enoughIconSprite.width = diamondSprite.width;
+		enoughIconSprite.height = diamondSprite.height;
+		buyNameLabel.text = "You need more DIAMOND";
+		enoughCountLabel.text = PlayerDataManager.CoinsTwoPackCounts[selectedIndex].ToString();
+		enoughDollarlabel.text = priceTexts[selectedIndex];
 	}
 
 	public void ClickEnough()

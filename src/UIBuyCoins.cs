@@ -78,20 +78,20 @@ public class UIBuyCoins : MonoBehaviour
 				// and larger ones show their bonus.
 				if (i < enoughIndex)
 				{
-					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
+					NumLable[i].text = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
 				}
 				else if (i == enoughIndex)
 				{
-					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + " [65ea37][ENOUGH][-]";
+					NumLable[i].text = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + " [65ea37][ENOUGH][-]";
 				}
 				else
 				{
-					NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + bonusTexts[i];
+					NumLable[i].text = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString() + bonusTexts[i];
 				}
 			}
 			for (int j = 0; j < 6; j++)
 			{
-				NumLable[j].String_0 = PlayerDataManager.CoinsOnePackCounts[j].ToString();
+				NumLable[j].text = PlayerDataManager.CoinsOnePackCounts[j].ToString();
 			}
 		}
 		else
@@ -100,20 +100,20 @@ public class UIBuyCoins : MonoBehaviour
 			{
 				if (k < enoughIndex)
 				{
-					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString();
+					NumLable[k].text = PlayerDataManager.CoinsOnePackCounts[k].ToString();
 				}
 				else if (k == enoughIndex)
 				{
-					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString() + " [65ea37][ENOUGH][-]";
+					NumLable[k].text = PlayerDataManager.CoinsOnePackCounts[k].ToString() + " [65ea37][ENOUGH][-]";
 				}
 				else
 				{
-					NumLable[k].String_0 = PlayerDataManager.CoinsOnePackCounts[k].ToString() + bonusTexts[k];
+					NumLable[k].text = PlayerDataManager.CoinsOnePackCounts[k].ToString() + bonusTexts[k];
 				}
 			}
 			for (int l = 6; l < 12; l++)
 			{
-				NumLable[l].String_0 = PlayerDataManager.CoinsTwoPackCounts[l - 6].ToString();
+				NumLable[l].text = PlayerDataManager.CoinsTwoPackCounts[l - 6].ToString();
 			}
 		}
 	}
@@ -153,11 +153,11 @@ public class UIBuyCoins : MonoBehaviour
 		{
 			if (i < 6)
 			{
-				NumLable[i].String_0 = PlayerDataManager.CoinsOnePackCounts[i].ToString();
+				NumLable[i].text = PlayerDataManager.CoinsOnePackCounts[i].ToString();
 			}
 			else
 			{
-				NumLable[i].String_0 = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
+				NumLable[i].text = PlayerDataManager.CoinsTwoPackCounts[i - 6].ToString();
 			}
 		}
 	}
@@ -272,7 +272,7 @@ public class UIBuyCoins : MonoBehaviour
 		case -1:
 			// Slides at two screen widths per second on real time, so one page takes about 0.5 s.
 			// Values are clamped at plus or minus 1.
-			slideOffset -= RealTime.Single_1 * 2f;
+			slideOffset -= RealTime.deltaTime * 2f;
 			if (slideOffset < -1f)
 			{
 				slideDirection = 0;
@@ -289,7 +289,7 @@ public class UIBuyCoins : MonoBehaviour
 			}
 			break;
 		case 1:
-			slideOffset += RealTime.Single_1 * 2f;
+			slideOffset += RealTime.deltaTime * 2f;
 			if (slideOffset > 1f)
 			{
 				slideDirection = 0;

@@ -22,17 +22,17 @@ public class UIBuyEnergy : MonoBehaviour
 		{
 			NGUITools.SetActive(buyEnergyDialog, false);
 			BuyIcon.enabled = false;
-			labelInfo1.String_0 = string.Empty;
-			labelInfo3.String_0 = string.Empty;
-			labelInfo2.String_0 = "Your Hunting Pass is full!";
+			labelInfo1.text = string.Empty;
+			labelInfo3.text = string.Empty;
+			labelInfo2.text = "Your Hunting Pass is full!";
 			dialogState = 0;
 			return;
 		}
 		NGUITools.SetActive(buyEnergyDialog, true);
 		BuyIcon.enabled = true;
-		labelInfo1.String_0 = "Hunting requires Hunting Pass!";
-		labelInfo3.String_0 = string.Empty;
-		labelInfo2.String_0 = "You will receive one in:";
+		labelInfo1.text = "Hunting requires Hunting Pass!";
+		labelInfo3.text = string.Empty;
+		labelInfo2.text = "You will receive one in:";
 		dialogState = 1;
 	}
 
@@ -87,15 +87,15 @@ public class UIBuyEnergy : MonoBehaviour
 			TimeSpan timeSpan = new TimeSpan(nexRecordTimeOk);
 			timeBuilder.Length = 0;
 			timeBuilder.AppendFormat("{0:D2}:{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds);
-			labelInfo3.String_0 = timeBuilder.ToString();
+			labelInfo3.text = timeBuilder.ToString();
 		}
 		else if (dialogState == 1)
 		{
 			NGUITools.SetActive(buyEnergyDialog, false);
 			BuyIcon.enabled = false;
-			labelInfo1.String_0 = string.Empty;
-			labelInfo3.String_0 = string.Empty;
-			labelInfo2.String_0 = "Your energy is full!";
+			labelInfo1.text = string.Empty;
+			labelInfo3.text = string.Empty;
+			labelInfo2.text = "Your energy is full!";
 			dialogState = 0;
 		}
 	}

@@ -22,19 +22,19 @@ public class UIBuyPackageOk : MonoBehaviour
 		{
 			iconName = data.weaponName;
 			WeaponData weaponData = DataManager.GetWeaponTableData(iconName).CurrentData;
-			NameLabel.String_0 = weaponData.weaponDisplayName;
+			NameLabel.text = weaponData.weaponDisplayName;
 		}
 		else
 		{
-			NameLabel.String_0 = data.packageName;
+			NameLabel.text = data.packageName;
 		}
 		if (string.IsNullOrEmpty(data.weaponName))
 		{
-			buttonLabel.String_0 = "OK";
+			buttonLabel.text = "OK";
 		}
 		else
 		{
-			buttonLabel.String_0 = "View";
+			buttonLabel.text = "View";
 		}
 		// The prefab is loaded from Resources under the package or weapon name.
 		string path = "PackageIcon/" + iconName + "_Package";

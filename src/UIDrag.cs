@@ -20,19 +20,19 @@ public class UIDrag : MonoBehaviour
 		{
 			if (!isPressed)
 			{
-				touchId = UICamera.int_0;
+				touchId = UICamera.currentTouchID;
 				isPressed = true;
 				released = false;
-				pressPosition = UICamera.GetTouch(touchId).vector2_0;
+				pressPosition = UICamera.GetTouch(touchId).pos;
 			}
 		}
-		else if (isPressed && touchId == UICamera.int_0)
+		else if (isPressed && touchId == UICamera.currentTouchID)
 		{
-			if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
+			if (UICamera.GetTouch(touchId).pos.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
 			{
 				target.SendMessage(leftMessage, SendMessageOptions.DontRequireReceiver);
 			}
-			else if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
+			else if (UICamera.GetTouch(touchId).pos.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
 			{
 				target.SendMessage(rightMessage, SendMessageOptions.DontRequireReceiver);
 			}
@@ -42,15 +42,15 @@ public class UIDrag : MonoBehaviour
 
 	private void OnDrag(Vector2 delta)
 	{
-		if (isPressed && touchId == UICamera.int_0)
+		if (isPressed && touchId == UICamera.currentTouchID)
 		{
-			if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
+			if (UICamera.GetTouch(touchId).pos.x - pressPosition.x > 30f * MyGlobalDefine.GetScreenScaleRec().x)
 			{
 				target.SendMessage(leftMessage, SendMessageOptions.DontRequireReceiver);
 				// Clearing isPressed makes one drag fire only one page turn.
 				isPressed = false;
 			}
-			else if (UICamera.GetTouch(touchId).vector2_0.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
+			else if (UICamera.GetTouch(touchId).pos.x - pressPosition.x < -30f * MyGlobalDefine.GetScreenScaleRec().x)
 			{
 				target.SendMessage(rightMessage, SendMessageOptions.DontRequireReceiver);
 				isPressed = false;

@@ -37,7 +37,7 @@ public class UINecessaryDataDownload : MonoBehaviour {
       if (downLoadState == AssetManager.PackDownLoadState.SUCCEED) {
          LoadWeapon();
          downloadFinished = true;
-         ButtonLabel.String_0 = "OK";
+         ButtonLabel.text = "OK";
       } else if (downLoadState != AssetManager.PackDownLoadState.CANCEL) {
          SingletonUnity<MenuUIManager>.Instance.OpenDialog(Yes, No, 0);
       }
@@ -49,10 +49,10 @@ public class UINecessaryDataDownload : MonoBehaviour {
       float totalMB = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalSize(this.assetList) / 1048576f;
       float loadedMB = SingletonDontDestoryUnity<AssetManager>.Instance.GetToTalProgress(this.assetList) / 1048576f;
       this.progressBuilder.AppendFormat("{0:F1}MB / {1:F1}MB", loadedMB, totalMB);
-      this.DownloadLabel.String_0 = this.progressBuilder.ToString();
+      this.DownloadLabel.text = this.progressBuilder.ToString();
       // Fill ratio is downloaded over total; with an empty list the total is zero and the ratio is
       // not a number.
-      this.SpritefgPreogress.Single_0 = loadedMB / totalMB;
+      this.SpritefgPreogress.fillAmount = loadedMB / totalMB;
    }
 
    #region 取消

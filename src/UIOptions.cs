@@ -22,43 +22,43 @@ public class UIOptions : MonoBehaviour {
    /// </summary>
    private void UpdateState() {
       if (PlayerDataManager.ReadMusic()) {
-         this.MusicSprite.String_0 = "Options_ON";
-         this.MusicLabel.String_0 = "ON";
+         this.MusicSprite.spriteName = "Options_ON";
+         this.MusicLabel.text = "ON";
          // ON rows are blue; OFF rows are white.
-         this.MusicLabel.Color_0 = new Color(0f, 0.33f, 1f);
+         this.MusicLabel.color = new Color(0f, 0.33f, 1f);
       } else {
-         this.MusicSprite.String_0 = "Options_OFF";
-         this.MusicLabel.String_0 = "OFF";
-         this.MusicLabel.Color_0 = Color.white;
+         this.MusicSprite.spriteName = "Options_OFF";
+         this.MusicLabel.text = "OFF";
+         this.MusicLabel.color = Color.white;
       }
       if (PlayerDataManager.ReadSound()) {
-         this.SoundSprite.String_0 = "Options_ON";
-         this.SoundLabel.String_0 = "ON";
-         this.SoundLabel.Color_0 = new Color(0f, 0.33f, 1f);
+         this.SoundSprite.spriteName = "Options_ON";
+         this.SoundLabel.text = "ON";
+         this.SoundLabel.color = new Color(0f, 0.33f, 1f);
       } else {
-         this.SoundSprite.String_0 = "Options_OFF";
-         this.SoundLabel.String_0 = "OFF";
-         this.SoundLabel.Color_0 = Color.white;
+         this.SoundSprite.spriteName = "Options_OFF";
+         this.SoundLabel.text = "OFF";
+         this.SoundLabel.color = Color.white;
       }
 
       if (PlayerDataManager.ReadNotification(0) ) {
-         this.NotificationSprite.String_0 = "Options_ON";
-         this.NotificationLabel.String_0 = "ON";
-         this.NotificationLabel.Color_0 = new Color(0f, 0.33f, 1f);
+         this.NotificationSprite.spriteName = "Options_ON";
+         this.NotificationLabel.text = "ON";
+         this.NotificationLabel.color = new Color(0f, 0.33f, 1f);
       } else {
-         this.NotificationSprite.String_0 = "Options_OFF";
-         this.NotificationLabel.String_0 = "OFF";
-         this.NotificationLabel.Color_0 = Color.white;
+         this.NotificationSprite.spriteName = "Options_OFF";
+         this.NotificationLabel.text = "OFF";
+         this.NotificationLabel.color = Color.white;
       }
 
       if (PlayerDataManager.ReadNotification(1)) {
-         this.NotificationSprite2.String_0 = "Options_ON";
-         this.NotificationLabel2.String_0 = "ON";
-         this.NotificationLabel2.Color_0 = new Color(0f, 0.33f, 1f);
+         this.NotificationSprite2.spriteName = "Options_ON";
+         this.NotificationLabel2.text = "ON";
+         this.NotificationLabel2.color = new Color(0f, 0.33f, 1f);
       } else {
-         this.NotificationSprite2.String_0 = "Options_OFF";
-         this.NotificationLabel2.String_0 = "OFF";
-         this.NotificationLabel2.Color_0 = Color.white;
+         this.NotificationSprite2.spriteName = "Options_OFF";
+         this.NotificationLabel2.text = "OFF";
+         this.NotificationLabel2.color = Color.white;
       }
    }
 

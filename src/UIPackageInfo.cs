@@ -85,12 +85,12 @@ public class UIPackageInfo : MonoBehaviour {
 
 
    private void InitInfo() {
-      PackageNameLabel.String_0 = this.packageData.packageName;
+      PackageNameLabel.text = this.packageData.packageName;
 
       // An owned bundle shows View and opens the weapon screen instead of buying again.
       if (this.packageData.isHaveBuy)
       {
-          CostLabel.String_0 = "View";
+          CostLabel.text = "View";
           if (!string.IsNullOrEmpty(this.packageData.weaponName))
           {
               NGUITools.SetActive(this.DiamondIcon.gameObject, false);
@@ -101,15 +101,15 @@ public class UIPackageInfo : MonoBehaviour {
       {
           NGUITools.SetActive(this.DiamondIcon.gameObject, false);
           // dollarCost 2 shows $9.99.
-          this.CostLabel.String_0 = "$" + this.dollarPrices[this.packageData.dollarCost];
-          this.OrginalPrice.String_0 = "$ " + this.packageData.originalP;
+          this.CostLabel.text = "$" + this.dollarPrices[this.packageData.dollarCost];
+          this.OrginalPrice.text = "$ " + this.packageData.originalP;
           this.OrginalIcon.enabled = false;
       }
       else
       { 
           NGUITools.SetActive(this.CostLabel.gameObject, false);
-          this.DiamondUILabel.String_0 = this.packageData.diamondCost.ToString();
-          this.OrginalPrice.String_0 = this.packageData.originalP.ToString();
+          this.DiamondUILabel.text = this.packageData.diamondCost.ToString();
+          this.OrginalPrice.text = this.packageData.originalP.ToString();
           this.OrginalIcon.enabled = true;
       }
 

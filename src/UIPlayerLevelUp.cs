@@ -10,8 +10,8 @@ public class UIPlayerLevelUp : MonoBehaviour {
    public void OpenDialog() {
       NGUITools.SetActive(gameObject, true);
       this.gameObject.animation.Play();
-      ShowInfo.String_0 = PlayerDataManager.GetPlayerLevel().ToString();
-      this.ShowRewardInfo.String_0 = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
+      ShowInfo.text = PlayerDataManager.GetPlayerLevel().ToString();
+      this.ShowRewardInfo.text = "+" + PlayerDataManager.GetPlayerLevelupReward().ToString();
       SingletonDontDestoryUnity<AudioManager>.Instance.PlaySound(AudioManager.UI_Level_Up);
       // Closes through the top menu, the same path as pressing OK.
       base.Invoke("ClickoK", 2.5f);

@@ -47,7 +47,7 @@ public class UISevenDayBouns : MonoBehaviour {
    public void ClickOK() {
       // The first press claims and saves the reward; later presses close the dialog.
       if (claimState == 0) {
-            this.buttonLabelInfo.String_0 = "CLOSE";
+            this.buttonLabelInfo.text = "CLOSE";
             this.claimLabel.enabled = true;
             this.Wait(dayIndex);
             this.claimState = 1;
@@ -97,10 +97,10 @@ public class UISevenDayBouns : MonoBehaviour {
       if (day < 0) {
          this.claimState = 1;
          day = PlayerDataManager.GetBounsCount();
-         this.buttonLabelInfo.String_0 = "CLOSE";
+         this.buttonLabelInfo.text = "CLOSE";
          this.claimLabel.enabled = true;
       } else {
-         this.buttonLabelInfo.String_0 = "CLAIM NOW!";
+         this.buttonLabelInfo.text = "CLAIM NOW!";
          this.claimLabel.enabled = false;
       }
 
@@ -110,7 +110,7 @@ public class UISevenDayBouns : MonoBehaviour {
          // Earlier days show as claimed with their icons dimmed to 0.35.
          if (i < this.dayIndex) {
             this.GetSprites[i].enabled = true;
-            this.GetSpriteIcons[i].Single_2 = 0.35f;
+            this.GetSpriteIcons[i].alpha = 0.35f;
          } else {
             this.GetSprites[i].enabled = false;
          }
@@ -118,16 +118,16 @@ public class UISevenDayBouns : MonoBehaviour {
       this.SetGetShow(this.dayIndex);
       if (this.claimState == 1) {
          this.GetSprites[this.dayIndex].enabled = true;
-         this.GetSpriteIcons[this.dayIndex].Single_2 = 0.35f;
+         this.GetSpriteIcons[this.dayIndex].alpha = 0.35f;
       }
    }
 
    public void SetGetShow(int day) {
-        this.TodayLabels[day].String_0 = "Today";
-        this.TodayLabels[day].Color_0 = this.todayColor;
-        this.TodayTextures[day].Color_0 = this.todayColor;
-        this.currentGetInfoLabel.String_0 = "x" + rewardCounts[day];
-        this.currentGetSpriteIcon.String_0 = rewardIcons[day];
+        this.TodayLabels[day].text = "Today";
+        this.TodayLabels[day].color = this.todayColor;
+        this.TodayTextures[day].color = this.todayColor;
+        this.currentGetInfoLabel.text = "x" + rewardCounts[day];
+        this.currentGetSpriteIcon.spriteName = rewardIcons[day];
 
         // Width scales by aspect against 480 height over 800; at 1280x720 the factor is
         // 1280/720*480/800, about 1.07.
@@ -139,8 +139,8 @@ public class UISevenDayBouns : MonoBehaviour {
         // Height is not scaled.
         int iconHeight = Mathf.CeilToInt(spriteData.height);
 
-        this.currentGetSpriteIcon.Int32_0 = iconWidth;
-        this.currentGetSpriteIcon.Int32_1 = iconHeight;
+        this.currentGetSpriteIcon.width = iconWidth;
+        this.currentGetSpriteIcon.height = iconHeight;
 
    }
 

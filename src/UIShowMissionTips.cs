@@ -13,15 +13,15 @@ public class UIShowMissionTips : MonoBehaviour
         int mask = Singleton<LevelRequireManager>.Instance.UpdateLevelGunState(level) | Singleton<LevelRequireManager>.Instance.UpdateOtherState(level);
         if (mask == 0)
         {
-            TipsLabel.String_0 = string.Empty;
+            TipsLabel.text = string.Empty;
         }
         else if (level.isMustSpecilaRequire)
         {
-            TipsLabel.String_0 = "Required gear missing";
+            TipsLabel.text = "Required gear missing";
         }
         else
         {
-            TipsLabel.String_0 = "Recommended gear missing";
+            TipsLabel.text = "Recommended gear missing";
         }
     }
 }

@@ -61,14 +61,14 @@ public class UISpecialOfferMenu : MonoBehaviour
     private void ShowOffer()
     {
         WeaponTableData table = this.weapon == null ? null : DataManager.GetWeaponTableData(this.weapon);
-        this.OfferLabel.String_0 = table == null ? string.Empty : table.BaseData.weaponDisplayName;
+        this.OfferLabel.text = table == null ? string.Empty : table.BaseData.weaponDisplayName;
         if (this.offer != null)
         {
-            this.CostLabel.String_0 = this.offer.isHaveBuy ? "View" : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");
+            this.CostLabel.text = this.offer.isHaveBuy ? "View" : (this.offer.dollarCost > -1 ? "$" : this.offer.diamondCost + " diamonds");
         }
         else
         {
-            this.CostLabel.String_0 = table == null ? string.Empty : (PlayerDataManager.GetWeaponState(this.weapon) > 0 ? "OWNED" : UIWeaponMenu.GetPrice(table));
+            this.CostLabel.text = table == null ? string.Empty : (PlayerDataManager.GetWeaponState(this.weapon) > 0 ? "OWNED" : UIWeaponMenu.GetPrice(table));
         }
     }
 

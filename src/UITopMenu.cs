@@ -75,14 +75,14 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		// Snapping the shown value to the real balance stops UpdateCoins from rolling toward it.
 		this.shownCoinsOne = PlayerDataManager.GetCurrentCoinsOne();
 		this.textBuilder.AppendFormat("{0}", PlayerDataManager.GetCurrentCoinsOne());
-		this.uilabel_0.String_0 = this.textBuilder.ToString();
+		this.uilabel_0.text = this.textBuilder.ToString();
 	}
 	public void ShowConisTwo()
 	{
 		this.textBuilder.Length = 0;
 		this.shownCoinsTwo = PlayerDataManager.GetCurrentCoinsTwo();
 		this.textBuilder.AppendFormat("{0}", PlayerDataManager.GetCurrentCoinsTwo());
-		this.uilabel_1.String_0 = this.textBuilder.ToString();
+		this.uilabel_1.text = this.textBuilder.ToString();
 	}
 	/// <summary>
 	/// Called every frame: rolls each shown balance toward the real one by a twentieth of the gap,
@@ -114,7 +114,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			}
 			this.textBuilder.Length = 0;
 			this.textBuilder.AppendFormat("{0}", this.shownCoinsOne);
-			this.uilabel_0.String_0 = this.textBuilder.ToString();
+			this.uilabel_0.text = this.textBuilder.ToString();
 		}
 		if (this.shownCoinsTwo != PlayerDataManager.GetCurrentCoinsTwo())
 		{
@@ -137,7 +137,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			}
 			this.textBuilder.Length = 0;
 			this.textBuilder.AppendFormat("{0}", this.shownCoinsTwo);
-			this.uilabel_1.String_0 = this.textBuilder.ToString();
+			this.uilabel_1.text = this.textBuilder.ToString();
 		}
 	}
 	/// <summary>
@@ -176,7 +176,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.notifyDialog == null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIDialog")) as GameObject;
-			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.parent = UIRoot.list[0].transform;
 			gameObject.transform.localScale = Vector3.one;
 			this.notifyDialog = gameObject.GetComponent<UiDialog>();
 			// The tip type is passed as tipType + 11, and both callbacks subtract 11 to get it
@@ -244,7 +244,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 			if (this.uiorganTipsDialog_0 == null)
 			{
 				GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIOrganTipsDialog")) as GameObject;
-				gameObject.transform.parent = UIRoot.list_0[0].transform;
+				gameObject.transform.parent = UIRoot.list[0].transform;
 				gameObject.transform.localScale = Vector3.one;
 				this.uiorganTipsDialog_0 = gameObject.GetComponent<UIOrganTipsDialog>();
 			}
@@ -297,15 +297,15 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 	{
 		this.textBuilder.Length = 0;
 		this.textBuilder.AppendFormat("{0}", PlayerDataManager.GetPlayerLevel());
-		this.uilabel_2.String_0 = this.textBuilder.ToString();
+		this.uilabel_2.text = this.textBuilder.ToString();
 		this.ShowPlayerProgress();
 	}
 	public void ShowPlayerProgress()
 	{
 		float playerLevelProgress = PlayerDataManager.GetPlayerLevelProgress();
-		if (Mathf.Abs(this.uislider_0.Single_0 - playerLevelProgress) > 0.001f)
+		if (Mathf.Abs(this.uislider_0.value - playerLevelProgress) > 0.001f)
 		{
-			this.uislider_0.Single_0 = playerLevelProgress;
+			this.uislider_0.value = playerLevelProgress;
 		}
 	}
 	public void ShowPlayerEnery()
@@ -424,7 +424,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.fiveStarDialog == null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIFiveStarDialog")) as GameObject;
-			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.parent = UIRoot.list[0].transform;
 			gameObject.transform.localScale = Vector3.one;
 			this.fiveStarDialog = gameObject.GetComponent<UIFiveStarDialog>();
 		}
@@ -442,7 +442,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.upgradeTipsDialog == null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIUpgradeTipsDialog")) as GameObject;
-			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.parent = UIRoot.list[0].transform;
 			gameObject.transform.localScale = Vector3.one;
 			this.upgradeTipsDialog = gameObject.GetComponent<UIUpgradeTipsDialog>();
 		}
@@ -475,7 +475,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.videoWaitDialog == null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIVideoWaitDialog")) as GameObject;
-			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.parent = UIRoot.list[0].transform;
 			gameObject.transform.localScale = Vector3.one;
 			this.videoWaitDialog = gameObject.GetComponent<UIVideoWaitDialog>();
 		}
@@ -492,7 +492,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.videoRewardDialog == null)
 		{
 			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("UIVideoRewardDialog")) as GameObject;
-			gameObject.transform.parent = UIRoot.list_0[0].transform;
+			gameObject.transform.parent = UIRoot.list[0].transform;
 			gameObject.transform.localScale = Vector3.one;
 			this.videoRewardDialog = gameObject.GetComponent<UIVideoRewardDialog>();
 		}
@@ -667,7 +667,7 @@ public partial class UITopMenu : SingletonUnity<UITopMenu>
 		if (this.achievementToast == null)
 		{
 			this.achievementToast = (UnityEngine.Object.Instantiate(Resources.Load("ToastAchievementDialog")) as GameObject);
-			this.achievementToast.transform.parent = UIRoot.list_0[0].transform;
+			this.achievementToast.transform.parent = UIRoot.list[0].transform;
 			this.achievementToast.transform.localScale = Vector3.one;
 		}
 		this.achievementToast.SetActiveRecursively(true);

@@ -14,9 +14,9 @@ public class UIUseSummoner : MonoBehaviour
 	private void ShowInfo()
 	{
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-		this.LevelInfo.String_0 = StringUtil.GetPlayingObjectInfoStr(levelManager);
+		this.LevelInfo.text = StringUtil.GetPlayingObjectInfoStr(levelManager);
 		// Matches the 10 of the second currency spent in ClickBuyUse.
-		this.showPriceLable.String_0 = 10.ToString();
+		this.showPriceLable.text = 10.ToString();
 		if (PlayerDataManager.GetSummoner() <= 0)
 		{
 			if (PlayerDataManager.summonerAdLevelName == levelManager.LevelData_0.LevelName && this.AdsObject != null)
@@ -31,7 +31,7 @@ public class UIUseSummoner : MonoBehaviour
 		NGUITools.SetActive(base.gameObject, true);
 		if (PlayerDataManager.GetSummoner() > 0)
 		{
-			this.Container1LabelInfo.String_0 = "x " + PlayerDataManager.GetSummoner().ToString() + " left.";
+			this.Container1LabelInfo.text = "x " + PlayerDataManager.GetSummoner().ToString() + " left.";
 			NGUITools.SetActive(this.UiContainer2, false);
 		}
 		else

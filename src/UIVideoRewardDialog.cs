@@ -11,12 +11,12 @@ public class UIVideoRewardDialog : MonoBehaviour
 		NGUITools.SetActive(base.gameObject, true);
 		if (this.rewardType == 1)
 		{
-			this.NumLabel.String_0 = "x" + 2.ToString();
-			this.IconSprite.String_0 = "moneyshop_shuijing_1";
+			this.NumLabel.text = "x" + 2.ToString();
+			this.IconSprite.spriteName = "moneyshop_shuijing_1";
 			return;
 		}
-		this.NumLabel.String_0 = "x" + 150.ToString();
-		this.IconSprite.String_0 = "moneyshop_papaermoney_1";
+		this.NumLabel.text = "x" + 150.ToString();
+		this.IconSprite.spriteName = "moneyshop_papaermoney_1";
 	}
 	/// <summary>
 	/// The reward is given on close, so it is granted however the dialog is dismissed: 2 of the

@@ -48,21 +48,21 @@ public class UIWeaponMenu : MonoBehaviour
         if (this.weapons.Count == 0)
         {
             // An empty class shows no weapon.
-            this.NameLabel.String_0 = string.Empty;
-            this.CostLabel.String_0 = string.Empty;
+            this.NameLabel.text = string.Empty;
+            this.CostLabel.text = string.Empty;
             SingletonUnity<MenuUIManager>.Instance.CreateWeapon(null, Vector3.zero, Vector3.zero, 1f);
             return;
         }
         this.index = Mathf.Clamp(this.index, 0, this.weapons.Count - 1);
         WeaponTableData table = DataManager.GetWeaponTableData(this.weapons[this.index]);
-        this.NameLabel.String_0 = table.BaseData.weaponDisplayName;
+        this.NameLabel.text = table.BaseData.weaponDisplayName;
         if (PlayerDataManager.GetWeaponState(table.BaseData.tableName) < 1)
         {
-            this.CostLabel.String_0 = GetPrice(table);
+            this.CostLabel.text = GetPrice(table);
         }
         else
         {
-            this.CostLabel.String_0 = IsInUse(table.BaseData) ? "EQUIPPED" : "OWNED";
+            this.CostLabel.text = IsInUse(table.BaseData) ? "EQUIPPED" : "OWNED";
         }
         SingletonUnity<MenuUIManager>.Instance.CreateWeapon(table, Vector3.zero, Vector3.zero, 1f);
     }

@@ -58,32 +58,32 @@ public class UIWeaponUpgradeMenu : MonoBehaviour
     {
         WeaponTableData table = DataManager.GetWeaponTableData(this.tableName);
         WeaponData data = table.CurrentData;
-        this.NameLabel.String_0 = data.weaponDisplayName;
-        this.StatsLabel.String_0 = "Damage " + data.damage + "  Magazine " + data.magazineCapacity + "  Zoom " + data.maxPower + "  Battery " + data.batteryLife + "  Shock " + data.shock;
+        this.NameLabel.text = data.weaponDisplayName;
+        this.StatsLabel.text = "Damage " + data.damage + "  Magazine " + data.magazineCapacity + "  Zoom " + data.maxPower + "  Battery " + data.batteryLife + "  Shock " + data.shock;
         if (this.slots.Count == 0)
         {
-            this.SlotLabel.String_0 = string.Empty;
-            this.CostLabel.String_0 = "MAX";
+            this.SlotLabel.text = string.Empty;
+            this.CostLabel.text = "MAX";
             return;
         }
         this.index = Mathf.Clamp(this.index, 0, this.slots.Count - 1);
         int slot = this.slots[this.index];
         int level = PlayerDataManager.GetUpgrade(PlayerDataManager.GetWeaponState(this.tableName), slot);
         int max = table.GetUpdateWeaponList(slot).Count;
-        this.SlotLabel.String_0 = (WeaponData.WeaponDataType)(slot + 1) + " " + level + "/" + max;
+        this.SlotLabel.text = (WeaponData.WeaponDataType)(slot + 1) + " " + level + "/" + max;
         ImportUpdateManager.UpdateWeaponInfo info;
         WeaponData next = table.GetUpdateWeaponData(slot, level + 1);
         if (Singleton<ImportUpdateManager>.Instance.isHaveWait(this.tableName, slot, out info))
         {
-            this.CostLabel.String_0 = "UPGRADING";
+            this.CostLabel.text = "UPGRADING";
         }
         else if (next == null)
         {
-            this.CostLabel.String_0 = "MAX";
+            this.CostLabel.text = "MAX";
         }
         else
         {
-            this.CostLabel.String_0 = next.cost + (next.costType == 1 ? " diamonds" : " cash");
+            this.CostLabel.text = next.cost + (next.costType == 1 ? " diamonds" : " cash");
         }
     }
 

@@ -51,7 +51,6 @@ public static partial class RealTime
 {
     public static float time => Time.realtimeSinceStartup;
     public static float deltaTime => Time.unscaledDeltaTime;
-    public static float Single_1 => deltaTime;
 }
 
 /// <summary>A call NGUI makes on an event: a Callback, or a method named on a target script (as a prefab wires it).</summary>

@@ -21,7 +21,6 @@ public partial class UICamera : MonoBehaviour
     {
         public Vector2 pos;
         public ClickNotification clickNotification = ClickNotification.Always;
-        public Vector2 vector2_0 { get => pos; set => pos = value; }
     }
 
     /// <summary>Every enabled UICamera.</summary>
@@ -30,10 +29,8 @@ public partial class UICamera : MonoBehaviour
 
     /// <summary>The UI camera (the first enabled one).</summary>
     public static UICamera current;
-    public static UICamera uicamera_0 { get => current; set => current = value; }
     /// <summary>The touch being handled; -1 is the left mouse button.</summary>
     public static int currentTouchID = -1;
-    public static int int_0 { get => currentTouchID; set => currentTouchID = value; }
     public static MouseOrTouch currentTouch;
     public static RaycastHit lastHit;
 
@@ -42,7 +39,6 @@ public partial class UICamera : MonoBehaviour
 
     /// <summary>The camera the UI is drawn with.</summary>
     public static Camera mainCamera => current != null ? current.GetComponent<Camera>() : null;
-    public static Camera Camera_1 => mainCamera;
 
     void OnEnable() { list.Add(this); if (current == null) current = this; }
     void OnDisable() { list.Remove(this); if (current == this) current = list.Count > 0 ? list[0] : null; }
@@ -101,7 +97,6 @@ public partial class UIButton : MonoBehaviour
 
     /// <summary>False: the button takes no clicks (the game greys its sprite itself).</summary>
     public bool isEnabled { get => mIsEnabled; set => mIsEnabled = value; }
-    public bool Boolean_0 { get => isEnabled; set => isEnabled = value; }
 
     void OnClick()
     {

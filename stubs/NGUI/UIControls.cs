@@ -9,7 +9,6 @@ public partial class UIProgressBar : MonoBehaviour
 
     /// <summary>0..1.</summary>
     public float value { get => mValue; set => mValue = Mathf.Clamp01(value); }
-    public float Single_0 { get => value; set => this.value = value; }
 }
 
 public partial class UISlider : UIProgressBar { }

@@ -11,7 +11,6 @@ public partial class UIRoot : MonoBehaviour
 {
     /// <summary>Every enabled UIRoot.</summary>
     public static List<UIRoot> list = new List<UIRoot>();
-    public static List<UIRoot> list_0 => list;
 
     public int manualHeight = 720;
 
@@ -43,7 +42,6 @@ public partial class UIPanel : UIRect
 
     /// <summary>Draw and click order among panels; kept only.</summary>
     public int depth { get => mDepth; set => mDepth = value; }
-    public int Int32_1 { get => depth; set => depth = value; }
 
     /// <summary>NGUI rebuilds the draw calls; nothing is drawn here.</summary>
     public void SetDirty() { }

@@ -16,7 +16,6 @@ public partial class UITweener : MonoBehaviour
     /// <summary>True: the tween runs on real time and keeps running while the game is paused.</summary>
     public bool ignoreTimeScale = true;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    public List<EventDelegate> list_0 => onFinished;
 
     bool mStarted;
     float mStartTime, mFactor;

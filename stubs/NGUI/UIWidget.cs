@@ -16,13 +16,9 @@ public partial class UIWidget : UIRect
     [SerializeField] protected int mHeight = 100;
 
     public Color color { get => mColor; set => mColor = value; }
-    public Color Color_0 { get => color; set => color = value; }
     public float alpha { get => mColor.a; set => mColor.a = value; }
-    public float Single_2 { get => alpha; set => alpha = value; }
     public int width { get => mWidth; set => mWidth = value; }
     public int height { get => mHeight; set => mHeight = value; }
-    public int Int32_0 { get => width; set => width = value; }
-    public int Int32_1 { get => height; set => height = value; }
 
     public virtual void MakePixelPerfect() { }
 
@@ -37,7 +33,6 @@ public partial class UILabel : UIWidget
     public NGUIText.SymbolStyle symbolStyle = NGUIText.SymbolStyle.Normal;
 
     public string text { get => mText; set => mText = value ?? ""; }
-    public string String_0 { get => text; set => text = value; }
     /// <summary>The text as shown (no wrapping or encoding is applied here).</summary>
     public string processedText => mText;
 
@@ -50,9 +45,7 @@ public partial class UISprite : UIWidget
     [SerializeField] float mFillAmount = 1f;
 
     public string spriteName { get => mSpriteName; set => mSpriteName = value; }
-    public string String_0 { get => spriteName; set => spriteName = value; }
     public float fillAmount { get => mFillAmount; set => mFillAmount = Mathf.Clamp01(value); }
-    public float Single_0 { get => fillAmount; set => fillAmount = value; }
 
     /// <summary>The atlas entry of the sprite; there is no atlas art, so its size is the widget's.</summary>
     public UISpriteData GetAtlasSprite() => new UISpriteData { name = mSpriteName, width = mWidth, height = mHeight };
