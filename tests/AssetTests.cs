@@ -11,7 +11,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: packs from the asset server (stubs/AssetServer/serve.sh, started here on a free port)
+/// Packs from the asset server (stubs/AssetServer/serve.sh, started here on a free port)
 /// through AssetManager, DownLoadManager, FileDownLoad and FileDecompress, in a fresh pack folder.
 /// </summary>
 [Collection("PlayerPrefs")]

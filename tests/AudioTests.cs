@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 19: the start's AudioManager (Scenes.Audio) playing clips from packs (one pack file per clip, written here and
+/// The start's AudioManager (Scenes.Audio) playing clips from packs (one pack file per clip, written here and
 /// entered in AssetManager's catalogue), its events run by the player loop.
 /// </summary>
 [Collection("PlayerPrefs")]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 5: tables and the player's save, through DataManager, PlayerDataManager and
+/// Tables and the player's save, through DataManager, PlayerDataManager and
 /// WeaponTableData. The save lives in a temporary PlayerPrefs folder, fresh for each test; the
 /// tests share that static state and so run one at a time.
 /// </summary>

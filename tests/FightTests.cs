@@ -6,7 +6,7 @@ using Xunit;
 using State = GameInUIManager.State;
 
 /// <summary>
-/// Issue 8 jobs 3, 4 and 7: the boars' attack, the stun grenade and the thermal view, the revive and the organ hint;
+/// The boars' attack, the stun grenade and the thermal view, the revive and the organ hint;
 /// from the start's scene table on a fresh save.
 /// </summary>
 [Collection("PlayerPrefs")]
@@ -91,7 +91,7 @@ public class FightTests : StartedGame
         EngineHost.Run(1f);
         Assert.Equal(InfraredManager.ViewMode.Infrared, ViewManager.Instance.ViewMode);
         Assert.Equal("Custom/ThermalBody", body.sharedMaterial.shader.name);
-        ListedUnity<Animal>.List[0].GetComponent<InfraredManager>().AnimalKilled(); // issue 20: cold at once
+        ListedUnity<Animal>.List[0].GetComponent<InfraredManager>().AnimalKilled(); // cold at once
         Assert.Equal(0.25f, body.sharedMaterial.GetFloat("_RangeMax"));
         EngineHost.Run(12f);
         Assert.Equal(InfraredManager.ViewMode.Default, ViewManager.Instance.ViewMode);

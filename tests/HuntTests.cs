@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8: from the start's scene table (example/Scenes.cs) through the menu into a level, on a fresh save.
+/// From the start's scene table (example/Scenes.cs) through the menu into a level, on a fresh save.
 /// </summary>
 [Collection("PlayerPrefs")]
 public class HuntTests : StartedGame

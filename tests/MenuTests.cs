@@ -5,7 +5,7 @@ using AdUnionPlugin;
 using UnityEngine;
 using Xunit;
 
-// Issue 6 jobs through the menu scene (MenuUIRoot) and the persistent managers.
+// The main menu's screens and dialogs, through the menu scene (MenuUIRoot) and the persistent managers.
 [Collection("engine")]
 public class MenuTests : IDisposable
 {

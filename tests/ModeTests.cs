@@ -4,8 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 8 jobs 8 and 9 from the start's scene table on a fresh save: the tutorial, a wave mission and a motion
-/// (truck) mission; and issue 4's truck-row check.
+/// From the start's scene table on a fresh save: the tutorial, a wave mission and a motion (truck) mission; and
+/// the truck-row check.
 /// </summary>
 [Collection("PlayerPrefs")]
 public class ModeTests : StartedGame
@@ -133,7 +133,7 @@ public class ModeTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Issue 20: on a layout whose region has no InState node the wave mission sends nothing and runs on.</summary>
+    /// <summary>On a layout whose region has no InState node the wave mission sends nothing and runs on.</summary>
     [Fact]
     public void WaveMissionWithoutAnInStateNodeRunsOn()
     {
@@ -145,7 +145,7 @@ public class ModeTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Issue 13: the truck passes the layout's triggers: the eagle left on its node takes off at its tip, the second
+    /// <summary>The truck passes the layout's triggers: the eagle left on its node takes off at its tip, the second
     /// wave of two comes at "TrigerNew", and the four kills win.</summary>
     [Fact]
     public void MotionWaveMissionsTriggersLetTheEaglesTakeOffAndBringTheSecondWave()
@@ -172,7 +172,7 @@ public class ModeTests : StartedGame
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Also issue 4's truck row: the jolt comes after 250 frames (frequency 0.5) with the truck's shock; the
+    /// <summary>Also the truck row: the jolt comes after 250 frames (frequency 0.5) with the truck's shock; the
     /// gun's row (no frequency, no shock) would give a still camera.</summary>
     [Fact]
     public void MotionMissionDrivesTheTruckAlongThePathJoltingByTheTruckRow()

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: mismatched names whose wrong mend would still compile. Each test goes through the
+/// Members of like names, where the wrong one would still compile. Each test goes through the
 /// game's classes with a GameManger holding the first Desert level.
 /// </summary>
 [Collection("PlayerPrefs")]

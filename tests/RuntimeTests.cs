@@ -6,8 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 4: the game's state machines and node search, built the way the level builds them; issue 20: the hunt's
-/// effects.
+/// The game's state machines and node search, built the way the level builds them; the hunt's effects.
 /// </summary>
 [Collection("PlayerPrefs")]
 public class RuntimeTests
@@ -94,7 +93,7 @@ public class RuntimeTests
         Assert.Equal((int)Animal.AnimalState.Stun, animal.StateMachine.CurrentId);
     }
 
-    /// <summary>Issue 20: a stun entered with arguments wears off as one entered without.</summary>
+    /// <summary>A stun entered with arguments wears off as one entered without.</summary>
     [Fact]
     public void AStunEnteredWithArgumentsWearsOffIntoAlert()
     {
@@ -108,7 +107,7 @@ public class RuntimeTests
         Assert.Empty(EngineHost.Errors);
     }
 
-    /// <summary>Issue 20: a close neighbour on either side pushes a walker away from it.</summary>
+    /// <summary>A close neighbour on either side pushes a walker away from it.</summary>
     [Fact]
     public void AWalkerIsPushedAwayFromACloseNeighbourOnEitherSide()
     {
@@ -121,7 +120,7 @@ public class RuntimeTests
         Assert.True(adjustor.CalculateDirection(walker).x < -0.1f);
     }
 
-    /// <summary>Issue 20: an animal on a detour (a round obstacle on layer 10 gives no corner) that passes its node
+    /// <summary>An animal on a detour (a round obstacle on layer 10 gives no corner) that passes its node
     /// aims at the next node, not back at the one passed.</summary>
     [Fact]
     public void ADetourPastANodeAimsAtTheNextNode()
@@ -173,7 +172,7 @@ public class RuntimeTests
         finally { Messager.onAnimalExited -= onExited; }
     }
 
-    /// <summary>Issue 20: the blood splash of a lost attack, shown again from its pool, replays its stages on their
+    /// <summary>The blood splash of a lost attack, shown again from its pool, replays its stages on their
     /// times; a particle effect runs on; a tip trigger without a collider gets one.</summary>
     [Fact]
     public void EffectsReplayAndRunOnAndATipTriggerGetsItsCollider()

@@ -4,8 +4,8 @@ using AdUnionPlugin;
 using UnityEngine;
 using Xunit;
 
-// Issue 7 jobs through the menu scene (MenuUIRoot): missions, weapon shop, upgrades, packs and
-// achievements, with the tutorials done and a fresh save.
+// Missions, weapon shop, upgrades, packs and achievements through the menu scene (MenuUIRoot), with the
+// tutorials done and a fresh save.
 [Collection("PlayerPrefs")]
 public class ShopTests
 {
