@@ -1,6 +1,5 @@
 // Stand-in for NGUI's widgets (UIRect, UIWidget, UILabel, UISprite, UITexture, UISpriteData, NGUIText): property
-// bags that keep what the game sets, under the real and the obfuscated names. Nothing is drawn; UIRoot.ScreenText()
-// lists the enabled labels and sprites.
+// bags that keep what the game sets. Nothing is drawn; UIRoot.ScreenText() lists the enabled labels and sprites.
 using UnityEngine;
 
 public partial class UIRect : MonoBehaviour
