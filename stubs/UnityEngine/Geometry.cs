@@ -29,8 +29,6 @@ namespace UnityEngine
             return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
         }
 
-        // Slab test; distance is 0 when the origin is inside.
-
         public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
     }
 }
