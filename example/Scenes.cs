@@ -76,7 +76,7 @@ public static class Scenes
         GameObject showCase = new GameObject("ShowCase");
         new GameObject("Look").transform.parent = showCase.transform;
         showCase.AddComponent<ShowCase>();
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.gameMode != LevelData.GameMode.Hunt_Mode)
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.gameMode != LevelData.GameMode.Hunt_Mode)
             new GameObject("SpecialLevelManager").AddComponent<SpecialLevelManager>().SpeedCurve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
         new GameObject("UILoadControl").AddComponent<UILoadControl>();
     }

@@ -146,7 +146,7 @@ public class Animal : ListedUnity<Animal> {
     public void SetAnimalData(AnimalData data) {
         animalData = data;
         AnimalAudioData = DataManager.GetAnimalAudioData(data.AnimalAudioName);
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
         // Current and maximum health both start at the level-specific value.
         maxHealth = health = animalData.GetAnimalHealth(levelData.OrgameName);
         RegionIndex = 0;
@@ -164,10 +164,10 @@ public class Animal : ListedUnity<Animal> {
     public void InitAttackPlayer() {
         int tempInt = UnityEngine.Random.Range(0, 100);
         AttackPlayer = false;
-        if (levelManager.LevelData_0.attackPlayerValue > -1 && AnimalData.attackChance > -1) {
-            if (levelManager.LevelData_0.attackPlayerValue == 100) {
+        if (levelManager.LevelData.attackPlayerValue > -1 && AnimalData.attackChance > -1) {
+            if (levelManager.LevelData.attackPlayerValue == 100) {
                 AttackPlayer = true;
-            } else if (UnityEngine.Random.Range(0, 10000) < levelManager.LevelData_0.attackPlayerValue * AnimalData.attackChance) {
+            } else if (UnityEngine.Random.Range(0, 10000) < levelManager.LevelData.attackPlayerValue * AnimalData.attackChance) {
                 AttackPlayer = true;
             }
         }
@@ -363,7 +363,7 @@ public class Animal : ListedUnity<Animal> {
         // while the last-shot camera is playing.
         if (eventId == 0 || eventId == 2) {
             if (levelManager.LevelProcess != 1f) {
-                if (levelManager.LevelData_0.gameMode == LevelData.GameMode.Hunt_Mode) {
+                if (levelManager.LevelData.gameMode == LevelData.GameMode.Hunt_Mode) {
                     if (!SingletonUnity<PlayerCamera>.Instance.IsDoingLastShow()) {
                         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusic(AudioManager.Bgm_Animal_Run1, true, 1f, 0f, 0f);
                     }
@@ -1099,7 +1099,7 @@ public class Animal : ListedUnity<Animal> {
         current.isInfrared = SingletonUnity<ViewManager>.Instance.ViewMode == InfraredManager.ViewMode.Infrared;
         current.hitResults = null;
         // GetTargetBodyData ignores its argument and always returns the Body entry.
-        current.bodyData = GetTargetBodyData(levelManager.LevelData_0.OrgameName);
+        current.bodyData = GetTargetBodyData(levelManager.LevelData.OrgameName);
         health = 0f;
         current.score = AnimalData.KillValue;
         current.isKill = true;

@@ -83,7 +83,7 @@ public class Attack : FSMState<Animal> {
         /// </summary>
         public void ReturnAnimaSpeed() {
             float attackAnimTime = this.Owner.AnimalData.attackEndTime - this.Owner.AnimalData.attackStartTime;
-            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
+            float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.attackHangTime * (SingletonDontDestoryUnity<GameManger>.Instance.NumButton - 1);
             float animSpeed = 1;
             if (attackAllDelayTime > 0) {
                 animSpeed = attackAnimTime / attackAllDelayTime;
@@ -99,7 +99,7 @@ public class Attack : FSMState<Animal> {
                     if (this.Owner.CurrentAnimState.time >= this.Owner.AnimalData.attackStartTime) {
                         //开始降落后
                         float attackAnimTime = this.Owner.AnimalData.attackEndTime - this.Owner.AnimalData.attackStartTime;
-                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
+                        float attackAllDelayTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.attackHangTime;
                         if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
                         {
                             attackAllDelayTime *= 2;

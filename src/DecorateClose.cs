@@ -11,7 +11,7 @@ public class DecorateClose : MonoBehaviour
 		LevelManager m_LevelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 		if(m_LevelManager != null)
 		{
-			LevelData levelData = m_LevelManager.LevelData_0;
+			LevelData levelData = m_LevelManager.LevelData;
 			if(levelData.animType == LevelData.AnimType.Normal)
 			{
 				gameObject.SetActiveRecursively(false);

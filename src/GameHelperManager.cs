@@ -1261,8 +1261,8 @@ public class GameHelperManager : SingletonUnity<GameHelperManager>
     /// </summary>
     public bool NeedStopLevelTime()
     {
-        var levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
-        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+        var levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
+        if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.missionMode == LevelData.MissionMode.LevelMode)
         {
             if (SingletonUnity<GameHelperManager>.Instance.GetHelperState(GameHelperManager.HelpState.THERMAL_STATE))
             {

@@ -62,7 +62,7 @@ public class GameInAttackControl : MonoBehaviour
 			// buttonCount doubles as the number of taps still needed; ButtonClick counts it down
 			// and AttackSucceed only acts at zero.
 			this.buttonCount = SingletonDontDestoryUnity<GameManger>.Instance.NumButton;
-			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.attackHangTime;
+			this.hangTime = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.attackHangTime;
 			if (SingletonDontDestoryUnity<GameManger>.Instance.Player.IsUseProp(Player.PropType.Drink))
 			{
 				// The Drink prop doubles the time each button stays up, e.g. 2s becomes 4s.

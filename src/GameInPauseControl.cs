@@ -31,7 +31,7 @@ public class GameInPauseControl : MonoBehaviour
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         // The first call with true only checks for enough energy; the call with false further down
         // spends it.
-        if (PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, true))
+        if (PlayerDataManager.UsePlayerEnergy(levelManager.LevelData.energyCost, true))
         {
             PlayerDataManager.playCount++;
             // The level reloads one real second later through Update; realtime is used because
@@ -40,7 +40,7 @@ public class GameInPauseControl : MonoBehaviour
             // The button is greyed out on the next frame so a second tap can't spend energy twice.
             base.StartCoroutine(this.NextFrame());
             SingletonUnity<GameInUIManager>.Instance.SetClickEnable();
-            PlayerDataManager.UsePlayerEnergy(levelManager.LevelData_0.energyCost, false);
+            PlayerDataManager.UsePlayerEnergy(levelManager.LevelData.energyCost, false);
             SingletonDontDestoryUnity<GameManger>.Instance.SetGameStateNone();
             SingletonDontDestoryUnity<GameManger>.Instance.DisableFeatureView();
             return;
@@ -62,11 +62,11 @@ public class GameInPauseControl : MonoBehaviour
         Time.timeScale = 1f;
         SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-        string levelName = levelManager.LevelData_0.ScenceName;                
+        string levelName = levelManager.LevelData.ScenceName;                
         // Stores the level to load, then goes through the "Empty" scene so the old level is
         // unloaded first.
         SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelName;
-        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.LevelEvents, "level_pause_retry", levelManager.LevelData_0.LevelName);
+        SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.LevelEvents, "level_pause_retry", levelManager.LevelData.LevelName);
         Application.LoadLevel("Empty");
     }
 

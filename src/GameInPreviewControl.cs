@@ -27,11 +27,11 @@ public class GameInPreviewControl : MonoBehaviour
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         // Turn levels skip the preview and start at once; the others hide whichever figure doesn't
         // fit the mode.
-        if (levelManager.LevelData_0.animType != LevelData.AnimType.Turn)
+        if (levelManager.LevelData.animType != LevelData.AnimType.Turn)
         {
             // Motion hunt and motion wave modes keep the car and hide the men; every other mode
             // hides the car.
-            if (levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
+            if (levelManager.LevelData.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData.gameMode != LevelData.GameMode.Motion_Wave_Mode)
             {
                 UICar.SetActiveRecursively(false);
             }    
@@ -48,7 +48,7 @@ public class GameInPreviewControl : MonoBehaviour
         {
             SingletonDontDestoryUnity<GameManger>.Instance.StartLevel();
         }
-		string levelName = levelManager.LevelData_0.LevelName;
+		string levelName = levelManager.LevelData.LevelName;
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.LevelEvents, "level_enter", levelName);
     }
 
@@ -123,6 +123,6 @@ public class GameInPreviewControl : MonoBehaviour
     {
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
         ObjectShowLabel.text = StringUtil.GetObjectInfoStr(levelManager);
-        RewardUILabel.text = levelManager.LevelData_0.bounsValue.ToString();
+        RewardUILabel.text = levelManager.LevelData.bounsValue.ToString();
     }
 }

@@ -192,7 +192,7 @@ public class GameInUIControl : MonoBehaviour
 				player.UseStunGrenade();
 				SingletonUnity<PlayerCamera>.Instance.Shake = 0f;
 				Singleton<AchievementManager>.Instance.AddAchievementDrink();
-				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+				LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
 				SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.DrinkUse, lastPlayLevelData.LevelName);
 			}
 			else
@@ -295,7 +295,7 @@ public class GameInUIControl : MonoBehaviour
 		ShowBatteryInfo(false);
 		UIBatteryButton.enabled = false;
 		Singleton<AchievementManager>.Instance.AddAchievementBattery();
-		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+		LevelData lastPlayLevelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
 		SingletonDontDestoryUnity<GameManger>.Instance.FlurrySend(GameManger.PropUseEvents, GameManger.BatteryUse, lastPlayLevelData.LevelName);
 	}
 
@@ -691,10 +691,10 @@ public class GameInUIControl : MonoBehaviour
 			SingletonUnity<GameHelperManager>.Instance.SetShotButton(ShotButtonGameObject, ShotButtonBgGameObject);
 			SingletonUnity<GameHelperManager>.Instance.ShowHelpState(GameHelperManager.HELPINDEXSTATE.SHOT_STATE_OPEN_SIGHT_STATE);
 		}
-		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+		else if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.missionMode == LevelData.MissionMode.LevelMode)
 		{
 			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-			LevelData ld = lm.LevelData_0;
+			LevelData ld = lm.LevelData;
 			// The branches below are exclusive and are ordered by tutorial priority: the thermal
 			// tip first, then the stun grenade tip, then retiring finished tutorials. Each one
 			// hides the widgets its tutorial will reveal later.
@@ -759,7 +759,7 @@ public class GameInUIControl : MonoBehaviour
 		else
 		{
 			LevelManager lm = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-			LevelData ld = lm.LevelData_0;
+			LevelData ld = lm.LevelData;
 			if (PlayerDataManager.GetHelpUseEnergy())
 			{
 				if (PlayerDataManager.GetRegionLevelProgress(ld.RegionName + LevelData.MissionMode.LevelMode) > PlayerDataManager.UseEnergyHelpProgress)
@@ -774,7 +774,7 @@ public class GameInUIControl : MonoBehaviour
 		}
 		// Levels with a person target always disable the grenade button, whatever the tutorial
 		// state.
-		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0.animType == LevelData.AnimType.person)
+		if (SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData.animType == LevelData.AnimType.person)
 		{
 			UIDrinkButton.isEnabled = false;
 		}

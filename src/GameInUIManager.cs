@@ -125,7 +125,7 @@ public class GameInUIManager : SingletonUnity<GameInUIManager>
     void Start()
     {
         // Picks the level's music track by name from the current level data.
-        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+        LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
         SingletonDontDestoryUnity<AudioManager>.Instance.PlayMusicClock(levelData.audioName, 1f, 1f, 2f, 16f);
     }
 

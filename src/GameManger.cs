@@ -173,13 +173,13 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                 AudioManager.Instance.PlaySound(AudioManager.UI_Success, 0.5f, 0.0f);
 
                 PlayerDataManager.RemoveGameFaiure();
-                Instance.FlurrySend(LevelEvents, "level_success", LevelManager.LevelData_0.LevelName);
-                if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.LevelMode)
+                Instance.FlurrySend(LevelEvents, "level_success", LevelManager.LevelData.LevelName);
+                if (LevelManager.LevelData.missionMode == LevelData.MissionMode.LevelMode)
                 {
                     // Save next region.
-                    PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
-                    AchievementManager.Instance.AddChievementRegionFinish(LevelManager.LevelData_0);
-                    if (GameManger.Instance.LevelManager.GetCurrentMissionByMode(LevelManager.LevelData_0.RegionName, LevelData.MissionMode.LevelMode) == null)
+                    PlayerDataManager.AddRegionLevelName(LevelManager.LevelData.RegionName + LevelManager.LevelData.missionMode);
+                    AchievementManager.Instance.AddChievementRegionFinish(LevelManager.LevelData);
+                    if (GameManger.Instance.LevelManager.GetCurrentMissionByMode(LevelManager.LevelData.RegionName, LevelData.MissionMode.LevelMode) == null)
                     {
                         List<RegionData> list = DataManager.GetRegionDataList();
                         string current = PlayerDataManager.GetCurrentRegionName();
@@ -200,34 +200,34 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                         }
                     }
                 }
-                else if (LevelManager.LevelData_0.missionMode == LevelData.MissionMode.ChallengeMode ||
-                    LevelManager.LevelData_0.missionMode == LevelData.MissionMode.SpecialMode ||
-                    LevelManager.LevelData_0.missionMode == default(LevelData.MissionMode))
+                else if (LevelManager.LevelData.missionMode == LevelData.MissionMode.ChallengeMode ||
+                    LevelManager.LevelData.missionMode == LevelData.MissionMode.SpecialMode ||
+                    LevelManager.LevelData.missionMode == default(LevelData.MissionMode))
                 {
                     // Save Challenge mission.
                     if (PlayerDataManager.countChallengeProgress)
                     {
-                        PlayerDataManager.AddRegionLevelName(LevelManager.LevelData_0.RegionName + LevelManager.LevelData_0.missionMode);
+                        PlayerDataManager.AddRegionLevelName(LevelManager.LevelData.RegionName + LevelManager.LevelData.missionMode);
                     }
                     else
                     {
-                        LevelManager.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager.LevelData_0);
+                        LevelManager.UpdateRandomMission(PlayerDataManager.GetCurrentRegionName(), LevelManager.LevelData);
                     }
                 }
             }
             else
             {
                 PlayerDataManager.AddGameFaiure();
-                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager.LevelData_0.LevelName == PlayerDataManager.TruckHelpLevel ||
-                    LevelManager.LevelData_0.LevelName == PlayerDataManager.ShotHelpLevel ||
-                    LevelManager.LevelData_0.LevelName == PlayerDataManager.ThermalHelpLevel))
+                if (PerformanceManager.Instance.GetCurrentPerFormanceLevel() != PerformanceManager.PerformanceLevel.Low && (LevelManager.LevelData.LevelName == PlayerDataManager.TruckHelpLevel ||
+                    LevelManager.LevelData.LevelName == PlayerDataManager.ShotHelpLevel ||
+                    LevelManager.LevelData.LevelName == PlayerDataManager.ThermalHelpLevel))
                 {
                     GameInUIManager.Instance.SetState(GameInUIManager.State.GameHelpOverState);
                 }
                 else
                 {
                     // Show
-                    if (LevelManager.LevelData_0.goal != 1 && LevelManager.HitCount != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
+                    if (LevelManager.LevelData.goal != 1 && LevelManager.HitCount != 0 && !GameHelperManager.Instance.GetHelperState(GameHelperManager.HelpState.TRUCK_STATE))
                     {
                         AudioManager.Instance.PlaySound(AudioManager.UI_Fail, 0.5f, 0.0f);
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GamePreOverState);
@@ -238,7 +238,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
                         GameInUIManager.Instance.SetState(GameInUIManager.State.GameOverState);
                     }
                 }
-                Instance.FlurrySend(LevelEvents, "level_fail", LevelManager.LevelData_0.LevelName);
+                Instance.FlurrySend(LevelEvents, "level_fail", LevelManager.LevelData.LevelName);
                 
             }
 
@@ -295,9 +295,9 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     {
         Instance.DisableFeatureView();
         NeedState = MenuUIManager.UIState.MainMenuState;
-        LevelManager.LevelData_0 = levelData;
+        LevelManager.LevelData = levelData;
         PlayerDataManager.UsePlayerEnergy(levelData.energyCost, false);
-        this.LoadSceneName = LevelManager.LevelData_0.ScenceName;
+        this.LoadSceneName = LevelManager.LevelData.ScenceName;
         PlayerDataManager.string_42 = string.Empty;
         if (MenuUIManager.IsCreated)
         {
@@ -323,7 +323,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
     public void SetNext()
     {
         Instance.DisableFeatureView();
-        LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
+        LevelManager.LevelData = LevelManager.GetNextLevelData(LevelManager.LevelData);
         NeedState = MenuUIManager.UIState.ShowMissionState;
         this.LoadSceneName = "Main";
         UnloadResources();
@@ -341,7 +341,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         Instance.DisableFeatureView();
         if (LevelManager.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
-            LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
+            LevelManager.LevelData = LevelManager.GetNextLevelData(LevelManager.LevelData);
         }
         NeedState = MenuUIManager.UIState.ShowMissionState;
         UnloadResources();
@@ -354,7 +354,7 @@ public class GameManger : SingletonDontDestoryUnity<GameManger> {
         Instance.DisableFeatureView();
         if (LevelManager.CurrentLeveState == LevelManager.LevelState.SUCCESS)
         {
-            LevelManager.LevelData_0 = LevelManager.GetNextLevelData(LevelManager.LevelData_0);
+            LevelManager.LevelData = LevelManager.GetNextLevelData(LevelManager.LevelData);
         }
         NeedState = uiState;
         UnloadResources();

@@ -83,7 +83,6 @@ public class LevelManager {
         get { return levelData; }
         set { levelData = value; }
     }
-    public LevelData LevelData_0 { get { return levelData; } set { levelData = value; } }
     
     public string RegionName
     {

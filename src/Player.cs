@@ -197,7 +197,7 @@ public class Player : MonoBehaviour {
         mWeaponTableData = DataManager.GetWeaponTableData(weaponName);
 
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-        m_levelData = levelManager.LevelData_0;
+        m_levelData = levelManager.LevelData;
 
         WeaponData weaponData = mWeaponTableData.CurrentData;
         if (m_hand == null)
@@ -454,7 +454,7 @@ public class Player : MonoBehaviour {
         
         LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
 
-        if(levelManager.LevelData_0.attackPlayerValue >= 0 && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData_0.gameMode != LevelData.GameMode.Motion_Wave_Mode)
+        if(levelManager.LevelData.attackPlayerValue >= 0 && levelManager.LevelData.gameMode != LevelData.GameMode.Motion_Hunt_Mode && levelManager.LevelData.gameMode != LevelData.GameMode.Motion_Wave_Mode)
         {
             if (m_nearWeapon == null)
             {
@@ -474,7 +474,7 @@ public class Player : MonoBehaviour {
             m_nearWeapon.SetState((int)NearWeapon.NearWeaponState.Idle);
 
 
-            AnimalData animalData = DataManager.GetAnimData(levelManager.LevelData_0.target);
+            AnimalData animalData = DataManager.GetAnimData(levelManager.LevelData.target);
 
             AddClipToPlayerCamera(animalData);
 

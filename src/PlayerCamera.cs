@@ -303,7 +303,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   }
   if (carTransform != null)
   {
-   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+   LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
    if (!levelData.isReserve)
    {
     // The car model is turned 180 degrees unless the level is a reserve level, which uses the
@@ -335,7 +335,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   SetCameraState(State.StartShow);
   Transform lookPoint = SingletonUnity<ShowCase>.Instance.tran;
   Vector3 cameraPoint = SingletonUnity<ShowCase>.Instance.anim.position;
-  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+  LevelData levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
   AnimalData animData = DataManager.GetAnimData(levelData.target);
   Animal animal = Singleton<AnimalFactroy>.Instance.CreateAnim(animData);
   animal.SetAnimalData(animData);
@@ -378,7 +378,7 @@ public class PlayerCamera : SingletonUnity<PlayerCamera>
   LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
   Singleton<AnimalFactroy>.Instance.DestroyAllAnimal();
   SetCameraState(State.Play);
-  this.SetPathPosition(levelManager.LevelData_0.startPostion);
+  this.SetPathPosition(levelManager.LevelData.startPostion);
  }
  public float Shake
  {

@@ -40,7 +40,7 @@ public class StringUtil
     /// </summary>
     public static string GetObjectInfoStr(LevelManager levelManager)
     {
-        LevelData levelData = levelManager.LevelData_0;
+        LevelData levelData = levelManager.LevelData;
         AnimalData animalData = DataManager.GetAnimData(levelData.target);
         return GetObjectInfoStr(levelData, animalData);
     }
@@ -58,7 +58,7 @@ public class StringUtil
     }
     public static string GetPlayingObjectInfoStr(LevelManager levelManager)
     {
-        LevelData levelData = levelManager.LevelData_0;
+        LevelData levelData = levelManager.LevelData;
         AnimalData animalData = DataManager.GetAnimData(levelData.target);
         string objInfoStr = GetObjectInfoStr(levelData, animalData);
         // Appends progress as "(HitCount/goal)", e.g. "Kill 5 <name> (2/5)".

@@ -14,7 +14,7 @@ public class UIOrganTipsDialog : MonoBehaviour {
 
    public void OpenDialog() {
       NGUITools.SetActive(gameObject, true);
-      this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+      this.levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
       // An empty or unknown name hides nothing, so all organs stay visible.
       if (!string.IsNullOrEmpty(this.levelData.OrgameName)) {
          if (this.levelData.OrgameName == "Lung") {

@@ -19,11 +19,11 @@ public class UIUseSummoner : MonoBehaviour
 		this.showPriceLable.text = 10.ToString();
 		if (PlayerDataManager.GetSummoner() <= 0)
 		{
-			if (PlayerDataManager.summonerAdLevelName == levelManager.LevelData_0.LevelName && this.AdsObject != null)
+			if (PlayerDataManager.summonerAdLevelName == levelManager.LevelData.LevelName && this.AdsObject != null)
 			{
 				NGUITools.SetActive(this.AdsObject, false);
 			}
-			PlayerDataManager.summonerAdLevelName = levelManager.LevelData_0.LevelName;
+			PlayerDataManager.summonerAdLevelName = levelManager.LevelData.LevelName;
 		}
 	}
 	public void OpenDialog()
@@ -68,7 +68,7 @@ public class UIUseSummoner : MonoBehaviour
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-		LevelData levelData = levelManager.LevelData_0;
+		LevelData levelData = levelManager.LevelData;
 		PlayerDataManager.SetUseAgain(true);
 		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
@@ -81,7 +81,7 @@ public class UIUseSummoner : MonoBehaviour
 		PlayerDataManager.UseSummoner();
 		Singleton<AchievementManager>.Instance.AddAchievementSummoner();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-		LevelData levelData = levelManager.LevelData_0;
+		LevelData levelData = levelManager.LevelData;
 		PlayerDataManager.SetUseAgain(true);
 		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();
@@ -103,7 +103,7 @@ public class UIUseSummoner : MonoBehaviour
 	{
 		SingletonUnity<UITopMenu>.Instance.CloseDialog();
 		LevelManager levelManager = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager;
-		LevelData levelData = levelManager.LevelData_0;
+		LevelData levelData = levelManager.LevelData;
 		PlayerDataManager.SetUseAgain(true);
 		SingletonDontDestoryUnity<GameManger>.Instance.LoadSceneName = levelData.ScenceName;
 		SingletonDontDestoryUnity<GameManger>.Instance.UnloadResources();

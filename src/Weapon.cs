@@ -643,7 +643,7 @@ public class Weapon : MonoBehaviour
     {
         weaponData = data;
         // Level data is captured once here and read later by SetFlee.
-        levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0;
+        levelData = SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData;
         AudioData = DataManager.GetWeaponAudioData(weaponData.WeaponAudioName);
         string uuid = PlayerDataManager.GetCurrentUseVision();
 

@@ -173,9 +173,9 @@ public class AssetTests : IDisposable
         MenuUIManager.Instance.SetState(MenuUIManager.UIState.ShowMissionState);
         EngineHost.Step();
         Find<UIShowMissionInfo>().ClickPlayButton();
-        Assert.Null(GameManger.Instance.LevelManager.LevelData_0);
-        Assert.True(RunUntil(() => GameManger.Instance.LevelManager.LevelData_0 != null));
-        Assert.Equal("Advanced", GameManger.Instance.LevelManager.LevelData_0.RegionName);
+        Assert.Null(GameManger.Instance.LevelManager.LevelData);
+        Assert.True(RunUntil(() => GameManger.Instance.LevelManager.LevelData != null));
+        Assert.Equal("Advanced", GameManger.Instance.LevelManager.LevelData.RegionName);
         Assert.True(File.Exists(Path.Combine(packRoot, "0001", "Scene", "advanced_scene.unity3d")));
     }
 

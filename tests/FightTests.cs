@@ -66,7 +66,7 @@ public class FightTests : StartedGame
     public void ChargingBoarDiesWhenEveryRingIsTappedAndWinsWhenOneBreaks()
     {
         LevelManager level = EnterMission(2);
-        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_3", level.LevelData.LevelName);
         Click("GameInUIControl.ClickShotButton");
         RunUntil(() => In(State.GameAttackState), 30f);
         Assert.Contains("[UI_touchring_1]", UIRoot.ScreenText());
@@ -178,7 +178,7 @@ public class FightTests : StartedGame
         if (option == "ClickAds") Assert.True(AdVedioCallBack.Instance.Watched());
         EngineHost.Run(5f);
         level = EndPreview();
-        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_3", level.LevelData.LevelName);
         Assert.Equal(LevelManager.LevelState.Playing, level.CurrentLeveState);
         Assert.Equal(1, level.HitCount);
         Assert.Contains("(1/3)", UIRoot.ScreenText());

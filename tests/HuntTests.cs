@@ -54,7 +54,7 @@ public class HuntTests : StartedGame
     public void FirstStoryMissionIsWonByHeadShots()
     {
         LevelManager level = EnterHunt();
-        Assert.Equal("A_Level_2", level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_2", level.LevelData.LevelName);
         Assert.Equal(2, ListedUnity<Animal>.List.FindAll(a => a.IsAlive).Count);
         Assert.Contains("Head[-] shot (0/2)", UIRoot.ScreenText());
         Hunt(level);
@@ -119,7 +119,7 @@ public class HuntTests : StartedGame
         PlayerDataManager.SetHelpAttackState();
         PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         LevelManager level = EnterHunt();
-        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_3", level.LevelData.LevelName);
         Click("GameInUIControl.ClickShotButton");
         for (float end = Time.time + 120f; level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < end; TapRings()) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
@@ -142,7 +142,7 @@ public class HuntTests : StartedGame
         PlayerDataManager.AddRegionLevelName("DesertLevelMode");
         PlayerDataManager.AddPlayerValue(120);
         LevelManager level = EnterHunt(1);
-        Assert.Equal("A_Level_3", level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_3", level.LevelData.LevelName);
         Hunt(level);
         Assert.Equal(LevelManager.LevelState.Won, level.CurrentLeveState);
         Click("UIFiveStarDialog.ClickoK");
@@ -166,17 +166,17 @@ public class HuntTests : StartedGame
         }
         while (level.CurrentLeveState == LevelManager.LevelState.Playing && Time.time < 200f) EngineHost.Step();
         Assert.Equal(LevelManager.LevelState.Lost, level.CurrentLeveState);
-        Assert.True(scare == level.LevelTime > 0f, level.LevelTime + " " + Time.time + " " + level.LevelData_0.LevelName + " " + GameInUIManager.Instance.CurrentState);
+        Assert.True(scare == level.LevelTime > 0f, level.LevelTime + " " + Time.time + " " + level.LevelData.LevelName + " " + GameInUIManager.Instance.CurrentState);
         EngineHost.Run(3f);
         Assert.Equal(GameInUIManager.State.GameHelpOverState, GameInUIManager.Instance.CurrentState);
         Click("UIOrganTipsDialog.ClickCloseDialog");
         Assert.Equal(GameInUIManager.State.GameOverState, GameInUIManager.Instance.CurrentState);
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("GameEndControl.ClickRetryButton");
-        Assert.Equal(energy - level.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
+        Assert.Equal(energy - level.LevelData.energyCost, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(5f);
         Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
-        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
+        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData.LevelName);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -215,7 +215,7 @@ public class HuntTests : StartedGame
         Assert.Contains("\"" + PlayerDataManager.GetCurrentCoinsOne() + "\"", UIRoot.ScreenText());
         Click("UIMainMenu.ClickPlayButton");
         EngineHost.Run(4f);
-        LevelData level = GameManger.Instance.LevelManager.LevelData_0;
+        LevelData level = GameManger.Instance.LevelManager.LevelData;
         Assert.Equal(level.ScenceName, Application.loadedLevelName);
         Assert.Equal(DataManager.GetLevelDataList(level.RegionName, LevelData.MissionMode.LevelMode)[0], level);
         Assert.Contains("Kill 1 Deer", UIRoot.ScreenText());
@@ -235,10 +235,10 @@ public class HuntTests : StartedGame
         Click("GameInUIControl.ClickPauseButton");
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("GameInPauseControl.ClicRetry");
-        Assert.Equal(energy - GameManger.Instance.LevelManager.LevelData_0.energyCost, PlayerDataManager.GetPlayerEnergy());
+        Assert.Equal(energy - GameManger.Instance.LevelManager.LevelData.energyCost, PlayerDataManager.GetPlayerEnergy());
         EngineHost.Run(4f);
         Assert.Equal(GameInUIManager.State.GamePreViewState, GameInUIManager.Instance.CurrentState);
-        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData_0.LevelName);
+        Assert.Equal("A_Level_2", GameManger.Instance.LevelManager.LevelData.LevelName);
         EngineHost.Drag(0, 0);
         EngineHost.Run(1f);
         Click("GameInUIControl.ClickPauseButton");

@@ -36,7 +36,7 @@ public class ModeTests : StartedGame
         Assert.Contains("upgrading trial", UIRoot.ScreenText());
         Click("UIMainMenu.ClickPlayButton");
         EngineHost.Run(4f);
-        Assert.Equal("A_Level_1", Level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_1", Level.LevelData.LevelName);
         Assert.Contains("This is your target", UIRoot.ScreenText());
         EngineHost.Run(1.5f);
         Tap();
@@ -67,7 +67,7 @@ public class ModeTests : StartedGame
         EngineHost.Run(4f);
         Tap();
         EngineHost.Run(1f);
-        Assert.Equal("A_Level_2", Level.LevelData_0.LevelName);
+        Assert.Equal("A_Level_2", Level.LevelData.LevelName);
         Assert.Contains("bring up your sight", UIRoot.ScreenText());
         Assert.False(UICamera.Click("GameInUIControl.ClickShotButton"));
         Click("GameInUIControl.ClickSightButton");
@@ -95,7 +95,7 @@ public class ModeTests : StartedGame
         for (int i = 0; i < 4; i++) PlayerDataManager.AddRegionLevelName("AdvancedLevelMode");
         Enter("Advanced", LevelData.MissionMode.LevelMode, 4);
         EngineHost.Run(3f);
-        Assert.Equal("B_Level_5", Level.LevelData_0.LevelName);
+        Assert.Equal("B_Level_5", Level.LevelData.LevelName);
         Assert.Contains("Put it on and get a", UIRoot.ScreenText());
         Assert.Contains("Kill 5 Deer with a [65ea37]Lung", UIRoot.ScreenText());
         Assert.False(UICamera.Click("GameInUIControl.ClickSightButton"));
@@ -122,7 +122,7 @@ public class ModeTests : StartedGame
     {
         Enter("Desert", LevelData.MissionMode.SpecialMode, 0);
         EngineHost.Run(2f);
-        Assert.Equal(LevelData.GameMode.Wave_Mode, Level.LevelData_0.gameMode);
+        Assert.Equal(LevelData.GameMode.Wave_Mode, Level.LevelData.gameMode);
         Assert.True(ListedUnity<Animal>.List.Find(a => a.IsAlive && a.gameObject.active).transform.position.y > 1f);
         Shoot();
         Assert.Contains("Kill 5 Eagles (1/5)", UIRoot.ScreenText());
@@ -178,7 +178,7 @@ public class ModeTests : StartedGame
     public void MotionMissionDrivesTheTruckAlongThePathJoltingByTheTruckRow()
     {
         Enter("Desert", LevelData.MissionMode.SpecialMode, 1);
-        Assert.Equal(LevelData.GameMode.Motion_Wave_Mode, Level.LevelData_0.gameMode);
+        Assert.Equal(LevelData.GameMode.Motion_Wave_Mode, Level.LevelData.gameMode);
         Transform camera = PlayerCamera.Instance.transform;
         Assert.True(camera.position.z < 0.1f);
         int start = Time.frameCount;

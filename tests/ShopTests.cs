@@ -68,7 +68,7 @@ public class ShopTests
         int energy = PlayerDataManager.GetPlayerEnergy();
         Click("UIShowMissionInfo.ClickPlayButton");
         Assert.Equal(energy - level.energyCost, PlayerDataManager.GetPlayerEnergy());
-        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData_0);
+        Assert.Same(level, SingletonDontDestoryUnity<GameManger>.Instance.LevelManager.LevelData);
     }
 
     [Fact]
